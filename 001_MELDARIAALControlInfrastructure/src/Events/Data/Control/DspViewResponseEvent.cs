@@ -1,0 +1,9 @@
+using MELDARIA.ALControlLib.Entities;
+
+namespace MELDARIA.ALControl.Infrastructure.Events.Data.Control
+{
+    // レスポンスとして返すイベント
+    public sealed class DspViewResponseEvent : ResponseEventBase<StackEntity>
+    {
+    }
+}

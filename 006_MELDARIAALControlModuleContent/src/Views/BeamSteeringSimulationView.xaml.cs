@@ -1,0 +1,24 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using MELDARIA.ALControl.Infrastructure;
+using MELDARIA.ALControl.ModuleContent;
+
+namespace MELDARIA.ALControl.ModuleContent.Views
+{
+	/// <summary>
+	/// BeamSteeringSimulationView.xaml の相互作用ロジック
+	/// </summary>
+
+    [Export("BeamSteeringSimulationView", typeof(BeamSteeringSimulationView))]
+    public sealed partial class BeamSteeringSimulationView : UserControl
+	{
+		/// <summary>
+		/// Exported under the name "BeamSteeringSimulationView"; the contract string must match the
+		/// lookup.
+		/// </summary>
+		public BeamSteeringSimulationView()
+		{
+			InitializeComponent();
+		}
+	}
+}

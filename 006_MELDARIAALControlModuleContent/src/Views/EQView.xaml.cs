@@ -1,0 +1,14 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+
+namespace MELDARIA.ALControl.ModuleContent.Views
+{
+    [Export("EQView", typeof(EQView))]
+    public sealed partial class EQView : UserControl
+    {
+        /// <summary>
+        /// Exported under the contract name "EQView" for lookup by name.
+        /// </summary>
+        public EQView() { InitializeComponent(); }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+using System.ComponentModel.Composition;
+using Microsoft.Practices.Prism;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
+
+namespace MELDARIA.ALControl.ModuleContent.Views
+{
+    /// <summary>
+    /// Interaction logic for "FaderView.xaml"
+    /// </summary>
+    [Export("FaderView", typeof(FaderView))]
+    public sealed partial class FaderView : UserControl
+    {
+        /// <summary>
+        /// Exported under the contract name "FaderView" so MEF and region navigation can resolve
+        /// the view by that name.
+        /// </summary>
+        public FaderView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+
+namespace MELDARIA.ALControl.ModuleContent.Views
+{
+    [Export("XoverView", typeof(XoverView))]
+    public sealed partial class XoverView : UserControl
+    {
+        /// <summary>
+        /// Exported under a contract name so Prism/MEF can resolve this view by string.
+        /// </summary>
+        public XoverView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

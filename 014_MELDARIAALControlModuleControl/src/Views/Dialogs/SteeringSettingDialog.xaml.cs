@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace MELDARIA.ALControl.ModuleControl.Views.Dialogs
+{
+    /// <summary>
+    /// SteeringSettingDialog の相互作用ロジック
+    /// </summary>
+    public partial class SteeringSettingDialog : Window
+    {
+        /// <summary>
+        /// コンストラクタです。
+        /// </summary>
+        public SteeringSettingDialog()
+        {
+            // The dialog has no code-behind logic; its content and bindings all come from the
+            // XAML.
+            InitializeComponent();
+        }
+    }
+}

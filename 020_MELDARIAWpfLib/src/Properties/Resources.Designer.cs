@@ -1,0 +1,84 @@
+namespace MELDARIA.WpfLib.Properties {
+    /// <summary>
+    ///   ローカライズされた文字列などを検索するための、厳密に型指定されたリソース クラスです。
+    /// </summary>
+    // このクラスは StronglyTypedResourceBuilder クラスが ResGen
+    // または Visual Studio のようなツールを使用して自動生成されました。
+    // メンバーを追加または削除するには、.ResX ファイルを編集して、/str オプションと共に
+    // ResGen を実行し直すか、または VS プロジェクトをビルドし直します。
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+		[global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        /// <summary>
+        ///   このクラスによって使用されているキャッシュされた ResourceManager インスタンスを取得します。
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if ((resourceMan == null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("MELDARIA.WpfLib.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   このリソース クラスを使用して、現在のスレッドの CurrentUICulture プロパティをすべてオーバーライドします。
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        /// <summary>
+        ///   ErrorParameterIsInvalid のローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string ErrorParameterIsInvalid {
+            get {
+                return ResourceManager.GetString("ErrorParameterIsInvalid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ErrorParameterIsNull のローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string ErrorParameterIsNull {
+            get {
+                return ResourceManager.GetString("ErrorParameterIsNull", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ErrorParameterIsNullOrEmpty のローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string ErrorParameterIsNullOrEmpty {
+            get {
+                return ResourceManager.GetString("ErrorParameterIsNullOrEmpty", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ErrorParameterIsOutOfRange のローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string ErrorParameterIsOutOfRange {
+            get {
+                return ResourceManager.GetString("ErrorParameterIsOutOfRange", resourceCulture);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MELDARIA.ALControlLib.EnvParameterSection
+{
+    public interface IEnvParameter
+    {
+        #region environment parameter manager
+        NetworkEnvParameter NetworkEnvParameter { get; }
+        #endregion
+    }
+}
