@@ -42,6 +42,11 @@ namespace MELDARIA.ALControlLib.AppParameterSection
 		private const ushort UDP_COMM_REMOTE_PORT = 35286;
 
 		/// <summary>
+		/// UDP通信対象デバイスリモートアドレス初期値(ブロードキャスト)
+		/// </summary>
+		private const string UDP_COMM_REMOTE_ADDRESS = "255.255.255.255";
+
+		/// <summary>
 		/// ステータス通信の周期初期値
 		/// </summary>
 		private const ushort SPEAKER_STATUS_INTERVAL_DEFAULT = 200;
@@ -154,6 +159,12 @@ namespace MELDARIA.ALControlLib.AppParameterSection
 		public ushort UdpCommRemotePort { get; set; }
 
 		/// <summary>
+		/// UDP通信(ユニット検索・IP変更・制御)の送信先アドレスを取得、設定をします。
+		/// 既定値はブロードキャスト(255.255.255.255)。機器の代替をこのPCで動かす場合はその機器のアドレス(例:127.0.0.1)を設定します。
+		/// </summary>
+		public String UdpCommRemoteAddress { get; set; }
+
+		/// <summary>
 		/// SpeakerのStatusのポーリング周期を取得、設定をします。
 		/// </summary>
 		public ushort SpeakerStatusInterval { get; set; }
@@ -255,6 +266,7 @@ namespace MELDARIA.ALControlLib.AppParameterSection
 			StatusCommRemotePort = STATUS_COMM_REMOTE_PORT_DEFAULT;
 			UdpCommLocalPort = UDP_COMM_LOCAL_PORT;
 			UdpCommRemotePort = UDP_COMM_REMOTE_PORT;
+			UdpCommRemoteAddress = UDP_COMM_REMOTE_ADDRESS;
 			// Units are not set here. The sync and status timeouts look like seconds, while the
 			// UDP and scan values look like milliseconds, for example 5000 for 5 s. Each value
 			// must fit in a ushort, so it must be at most 65535.

@@ -3,7 +3,6 @@ using System.Windows;
 using MELDARIA.ALControlLib;
 using MELDARIA.ALControlLib.AppParameterSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
-using MELDARIA.ALControlLib.SoftwareParameterSection;
 using System.Collections.Generic;
 
 namespace MELDARIA.ALControlLib.AppParameterSection

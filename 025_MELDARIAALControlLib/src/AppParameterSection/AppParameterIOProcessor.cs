@@ -2,7 +2,6 @@ using System.IO;
 using System.Reflection;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.ProjectParameterSection;
-using MELDARIA.ALControlLib.SpeakerStatusSection;
 
 namespace MELDARIA.ALControlLib.AppParameterSection {
 

@@ -1561,7 +1561,7 @@ namespace MELDARIA.ALControlLib.Common
             }
 
             UInt16 bundle = static_routing.RouteCobraBundleConfigure.GetBundle(physical_no);
-            if (bundle == HostNetByteOrderProcessor.Constant.INVALID_DATA_UNSIGNED_16)
+            if (bundle == RouteCobraBundleConfigure.Constant.BUNDLE_PHYSICAL_INVALID)
             {
                 return ControlParameterFormatProcessor.Constant.INVALID_PARAMETERS;
             }

@@ -2,13 +2,13 @@ namespace MELDARIA.ALControlLib.Common {
     /// <summary>
     /// (内部使用)スピーカー制御種別定数群
     /// </summary>
-    internal static class ControlSpeakerTypeConstant {
+    internal static class ControlId {
         /// <summary>スピーカー確認</summary>
         public const ushort CHECK_SPEAKER = 0x00;
         /// <summary>設定</summary>
-        public const ushort SETUP = 0x01;
+        public const ushort SETUP_SPEAKER = 0x01;
         /// <summary>LED制御</summary>
-        public const ushort CONTROL_LED = 0x04;
+        public const ushort BLINK_LED = 0x04;
         /// <summary>フィルタ制御</summary>
         public const ushort CONTROL_FILTER = 0x11;
         /// <summary>ルーティング制御</summary>

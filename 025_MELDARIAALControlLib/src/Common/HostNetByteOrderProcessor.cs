@@ -683,6 +683,14 @@ namespace MELDARIA.ALControlLib.Common
 
             #endregion 値
         }
+        /// <summary>
+        /// 各型のバイト数(読込み位置を進める量)
+        /// </summary>
+        public const int SIZE_OF_TYPE_UNSIGNED_16 = sizeof(UInt16);
+        public const int SIZE_OF_TYPE_SIGNED_16 = sizeof(Int16);
+        public const int SIZE_OF_TYPE_SIGNED_32 = sizeof(Int32);
+        public const int SIZE_OF_TYPE_SIGNED_64 = sizeof(Int64);
+        public const int SIZE_OF_TYPE_FLOAT = sizeof(Single);
         #region 構造体
         #endregion 構造体
         #region 列挙

@@ -2,8 +2,6 @@
 
 using System;
 
-using MELDARIA.CommonLib.Serializer;
-using MELDARIA.CommonLib.Debug;
 
 #endregion
 

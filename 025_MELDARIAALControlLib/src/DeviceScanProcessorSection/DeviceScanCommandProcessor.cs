@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Text;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.Common.Enums;
 
 using DscConstant = MELDARIA.ALControlLib.Common.DeviceScanConstant;
 using SscConstant = MELDARIA.ALControlLib.Common.SpeakerStatusConstant;

@@ -1,9 +1,7 @@
 using System;
-using MELDARIA.ALControlLib.DataSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 using MELDARIA.ALControlLib.TcpNetworkProcessorSection;
-using MELDARIA.ALControlLib.UdpNetworkProcessorSection;
 
 namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 {

@@ -4,13 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Timers;
 
-using CommonLib;
-using CommonLib.DiagManagement;
-using CommonLib.LogManagement;
-using CommonLib.RcvAlart;
-using WPFLib;
-using WPFLib.Controls;
-using WPFLib.LogManagement;
 using MELDARIA.ALControlLib.Common;
 
 using MELDARIA.ALControlLib.Interface;
@@ -740,10 +733,10 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			IPEndPoint remoteEp;
 			try
 			{
-				// Every request goes to the limited broadcast address on the configured remote
-				// port. IPEndPoint throws for a port outside 0 to 65535, and that is returned as a
-				// failed send.
-				remoteEp = new IPEndPoint(IPAddress.Broadcast, GetRemotePort());
+				// Every request goes to the configured remote address (the limited broadcast
+				// address by default) on the configured remote port. IPEndPoint throws for a port
+				// outside 0 to 65535, and that is returned as a failed send.
+				remoteEp = new IPEndPoint(IPAddress.Parse(GetRemoteAddress()), GetRemotePort());
 			}
 			catch (Exception)
 			{
@@ -1399,6 +1392,14 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 		private int GetRemotePort()
 		{
 			return (MainControlProcessor.GetInstance().AppParameterInterface.Parameter.NetworkConfig.UdpCommRemotePort);
+		}
+
+		/// <summary>
+		/// GetRemoteAddress
+		/// </summary>
+		private string GetRemoteAddress()
+		{
+			return (MainControlProcessor.GetInstance().AppParameterInterface.Parameter.NetworkConfig.UdpCommRemoteAddress);
 		}
 
 		/// <summary>

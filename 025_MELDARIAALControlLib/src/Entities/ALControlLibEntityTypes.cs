@@ -281,5 +281,8 @@ namespace MELDARIA.ALControlLib.Entities
         /// </summary>
         Administrator = 255,
         Operator = 0,
+        // The names the UI's authority converters use for the same two levels.
+        Authorized = Administrator,
+        UnAuthorized = Operator,
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using MELDARIA.ALControlLib.AppParameterSection;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.CommonLib.LogSection;
 
 namespace MELDARIA.ALControlLib.Entities
 {

@@ -67,7 +67,7 @@ namespace MELDARIA.ALControlLib.Entities
                     // Attribute1 is the 1-based channel number set by the speaker constructor.
                     // GetChIndex maps it to the slot in the Param arrays.
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_THRESH_DEFAULT;
                     }
@@ -86,7 +86,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -125,7 +125,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_HYSTERSIS_DEFAULT;
                     }
@@ -144,7 +144,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -174,7 +174,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_DEPTH_DEFAULT;
                     }
@@ -193,7 +193,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -224,7 +224,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_HOLD_DEFAULT;
                     }
@@ -243,7 +243,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -274,7 +274,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_ATACK_DEFAULT;
                     }
@@ -293,7 +293,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
                     
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -323,7 +323,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_RELEASE_DEFAULT;
                     }
@@ -342,7 +342,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -373,7 +373,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.GATE_USE_DEFAULT;
                     }
@@ -392,7 +392,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -424,7 +424,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.AUTOMIX_FILTER_DEFAULT;
                     }
@@ -444,7 +444,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -547,7 +547,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.DUCKER_THRESH_DEFAULT;
                     }
@@ -566,7 +566,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -597,7 +597,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.DUCKER_DEPTH_DEFAULT;
                     }
@@ -616,7 +616,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -646,7 +646,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.DUCKER_ATACK_DEFAULT;
                     }
@@ -665,7 +665,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -695,7 +695,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.DUCKER_RELEASE_DEFAULT;
                     }
@@ -715,7 +715,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }
@@ -745,7 +745,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return Constant.DUCKER_USE_DEFAULT;
                     }
@@ -764,7 +764,7 @@ namespace MELDARIA.ALControlLib.Entities
                     }
 
                     int index = config.GetChIndex(Attribute1);
-                    if (index == ProjectParameterSection.RouteMixerConfigure.INVALID_INDEX_VALUE)
+                    if (index == ProjectParameterSection.RouteMixerConfigure.Constant.INDEX_INVALID)
                     {
                         return;
                     }

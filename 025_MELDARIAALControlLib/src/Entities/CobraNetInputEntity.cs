@@ -357,7 +357,7 @@ namespace MELDARIA.ALControlLib.Entities
                 _bundleAreaImp = BundleArea.D1;
                 // The default channel is offset from A by the channel number, e.g. Index 2 gives
                 // ChannelPoint.A + 2.
-                _channelPointImp = ChannelPoint.A + this.Index;
+                _channelPointImp = ChannelPoint.D1 + this.Index;
             }
 
             #endregion コンストラクタ

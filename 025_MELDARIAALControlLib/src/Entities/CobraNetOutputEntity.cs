@@ -96,15 +96,15 @@ namespace MELDARIA.ALControlLib.Entities {
                 var outputSelectConfigure = _manager.WorkMemoryOrigin.GetOutputSletectorConfigure( ID );
                 // Unknown physical bytes read as Mute.
                 switch ( outputSelectConfigure.Physical ) {
-                    case ( byte ) Constant.OutputType.MUTE:
+                    case ( byte ) CobraNetOutputType.Mute:
                         return ( CobraNetOutputType.Mute );
-                    case ( byte ) Constant.OutputType.ANALOGIN:
+                    case ( byte ) CobraNetOutputType.AnalogIn:
                         return ( CobraNetOutputType.AnalogIn );
-                    case ( byte ) Constant.OutputType.MIXOUT:
+                    case ( byte ) CobraNetOutputType.MixOut:
                         return ( CobraNetOutputType.MixOut );
-                    case ( byte ) Constant.OutputType.ANALOGIN_DELAY:
+                    case ( byte ) CobraNetOutputType.AnalogInDelay:
                         return ( CobraNetOutputType.AnalogInDelay );
-                    case ( byte ) Constant.OutputType.MIXOUT_DELAY:
+                    case ( byte ) CobraNetOutputType.MixOutDelay:
                         return ( CobraNetOutputType.MixOutDelay );
                     default:
                         return CobraNetOutputType.Mute;
@@ -113,8 +113,7 @@ namespace MELDARIA.ALControlLib.Entities {
             set {
                 // 出力設定を設定
                 var outputSelectConfigure = _manager.WorkMemoryOrigin.GetOutputSletectorConfigure( ID );
-                // The enum's number is stored as the byte. For a value to read back as written,
-                // each CobraNetOutputType member must equal the matching Constant.OutputType byte.
+                // The enum's number is stored as the byte, and the getter reads it back the same way.
                 outputSelectConfigure.Physical = ( byte ) value;
                 BeginRaisePropertyChanged( () => CobraNetOutput );
                 this.IsOutputTypeEdited = true;

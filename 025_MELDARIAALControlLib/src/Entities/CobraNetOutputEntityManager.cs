@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using MELDARIA.ALControlLib.Manager;
-using MELDARIA.ALControlLib.SpeakerSettingsSection;
-using MELDARIA.ALControlLib.ProjectSettingsSection;
 using Livet;
-using MELDARIA.CommonLib.Data;
 
 namespace MELDARIA.ALControlLib.Entities {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using CommonLib.Logging;
 
 namespace MELDARIA.ALControlLib.Entities
 {

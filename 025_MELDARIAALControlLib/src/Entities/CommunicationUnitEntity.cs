@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 
 namespace MELDARIA.ALControlLib.Entities
 {

@@ -1,7 +1,7 @@
 using System;
 
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Common.Enums;
+using static MELDARIA.ALControlLib.Common.Enums;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.MainControlProcessorSection;

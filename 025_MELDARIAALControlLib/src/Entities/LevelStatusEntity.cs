@@ -34,7 +34,7 @@ namespace MELDARIA.ALControlLib.Entities
 
                 // When no status is found, the application's meter minimum is returned, so a
                 // missing meter reads as silence rather than failing.
-                return levelStatus._level._arithmetricValue;
+                return (int)levelStatus._level._arithmetricValue;
             }
         }
 

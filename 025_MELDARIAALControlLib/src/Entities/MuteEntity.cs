@@ -7,9 +7,6 @@ using MELDARIA.ALControlLib.Properties;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.ALControlLib.SpkDriver;
-using MELDARIA.ALControlLib.SpkControlProcessorSection;
-using MELDARIA.ALControlLib.TimerProcessorSection;
 
 namespace MELDARIA.ALControlLib.Entities
 {

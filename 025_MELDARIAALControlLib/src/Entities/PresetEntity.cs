@@ -2,8 +2,6 @@ namespace MELDARIA.ALControlLib.Entities {
     using System.Linq;
     using System;
     using System.Diagnostics.CodeAnalysis;
-    using Livet.Messaging;
-    using MELDARIA.ALControlLib.Parameters.File;
     using MELDARIA.ALControlLib.MainControlProcessorSection;
     using MELDARIA.ALControlLib.ProjectParameterSection;
 

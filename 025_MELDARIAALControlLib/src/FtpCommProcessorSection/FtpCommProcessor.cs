@@ -4,7 +4,6 @@ using System.Net;
 using System.IO;
 using System.Threading;
 
-using MELDARIA.Core;
 
 namespace MELDARIA.ALControlLib.FtpCommProcessorSection
 {

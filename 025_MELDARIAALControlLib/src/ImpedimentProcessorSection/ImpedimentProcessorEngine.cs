@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using MELDARIA.ALControlLib.Common;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
@@ -310,49 +311,49 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
             {
                 // Year, month and day values are passed through unchanged; the other keys are cut
                 // to 16 bits.
-                if (findKey == (ushort)SearchTypeENUM.ID)
+                if (findKey == (ushort)ImpLogSearchInfoTypeENUM.Id)
                 {
                     // 번호 검색
                     UInt64 num = findVal;
                     return ImpedimentSearchProcessor.SearchImpLogId(num, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.YEAR)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.DateYear)
                 {
                     // 년도 검색
                     UInt64 year = findVal;
                     return ImpedimentSearchProcessor.SearchImpLogYear(year, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.MONTH)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.DateMonth)
                 {
                     // 월 검색
                     UInt64 month = findVal;
                     return ImpedimentSearchProcessor.SearchImpLogMonth(month, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.DAY)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.DateDay)
                 {
                     // 일 검색
                     UInt64 day = findVal;
                     return ImpedimentSearchProcessor.SearchImpLogDay(day, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.IMPEDIMENT)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.Impediment)
                 {
                     // 불량스피커 검색
                     UInt16 impediment = (UInt16)findVal;
                     return ImpedimentSearchProcessor.SearchImpLogImpediment(impediment, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.MODE)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.Mode)
                 {
                     // 수행모드 검색
                     UInt16 mode = (UInt16)findVal;
                     return ImpedimentSearchProcessor.SearchImpLogMode(mode, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.STACK)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.Stack)
                 {
                     // 스택 검색
                     UInt16 stack = (UInt16)findVal;
                     return ImpedimentSearchProcessor.SearchImpLogStack(stack, _impLogs, manager);
                 }
-                else if (findKey == (ushort)SearchTypeENUM.SPEAKER)
+                else if (findKey == (ushort)ImpLogSearchInfoTypeENUM.Speaker)
                 {
                     // 스피커 검색
                     UInt16 speaker = (UInt16)findVal;

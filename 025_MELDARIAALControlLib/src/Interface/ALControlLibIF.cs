@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.ALControlLib.MainControlWindowSection.ViewModel;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 
 namespace MELDARIA.ALControlLib.Interface
@@ -33,7 +32,32 @@ namespace MELDARIA.ALControlLib.Interface
 			ProjectExporting,
 			LogExporting,
 			BeamSteeringSimurating,
-			Connect
+			Connect,
+
+			// Named by the screens only (001 TransactionManager, 024 wizard); the engine raises none of these.
+			GetUnknowUnitList,
+			SetLogicoPosSetting,
+			SyncLogicoPosSetting,
+			SetLogicoArrayModeSetting,
+			SyncLogicoArrayModeSetting,
+			SetDSPSetting,
+			SetArrayQuantity,
+			SetAudioSetting,
+			AllInit,
+			SetArraySimulation,
+			SetDSPSimulation,
+			SetAreaSetAudioEngine,
+			SetConnectedArrayDataInfo,
+			SetAutoSimulation,
+			SetManualSimulation,
+			SimulationStop,
+			BandySetting,
+			ArraySetting,
+			EQSetting,
+			FaderSetting,
+			PowerSetting,
+			SoftLimiter,
+			ShowArrayModelInfo
 		}
 
 		public enum TransactionResultENUM

@@ -1,4 +1,5 @@
 using MELDARIA.ALControlLib.Entities;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 
 namespace MELDARIA.ALControlLib.LogProcessorSection
 {
@@ -108,12 +109,12 @@ namespace MELDARIA.ALControlLib.LogProcessorSection
 
             // An unrecognised key matches nothing, so the search returns true with an empty result
             // list.
-            if (findKey == (ushort)SearchTypeENUM.ALL)
+            if (findKey == (ushort)LogSearchInfoTypeENUM.All)
             {
                 ret = true;
             }
             // 년도 검색
-            else if (findKey == (ushort)SearchTypeENUM.YEAR)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.DateYear)
             {
                 // Only the masked byte of the packed date is compared; MONTH and DAY widen the
                 // mask by one byte each, so a month match also requires the same year and a day
@@ -121,34 +122,34 @@ namespace MELDARIA.ALControlLib.LogProcessorSection
                 ret = ((findVal & 0x0000FF0000000000UL) == (record._date & 0x0000FF0000000000UL));
             }
             // 월 검색
-            else if (findKey == (ushort)SearchTypeENUM.MONTH)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.DateMonth)
             {
                 ret = ((findVal & 0x0000FFFF00000000UL) == (record._date & 0x0000FFFF00000000UL));
             }
             // 일 검색
-            else if (findKey == (ushort)SearchTypeENUM.DAY)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.DateDay)
             {
                 ret = ((findVal & 0x0000FFFFFF000000UL) == (record._date & 0x0000FFFFFF000000UL));
             }
             // 사용자 검색
-            else if (findKey == (ushort)SearchTypeENUM.USER)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.User)
             {
                 // The search value is cut to 16 bits before comparing, so any higher bits of
                 // findVal are ignored.
                 ret = ((ushort)findVal == record._user);
             }
             // 동작 검색
-            else if (findKey == (ushort)SearchTypeENUM.OPERATION)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.Operation)
             {
                 ret = ((ushort)findVal == record._operation);
             }
             // 스택 검색
-            else if (findKey == (ushort)SearchTypeENUM.STACK)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.Stack)
             {
                 ret = ((ushort)findVal == record._stack);
             }
             // 스피커 검색
-            else if (findKey == (ushort)SearchTypeENUM.SPEAKER)
+            else if (findKey == (ushort)LogSearchInfoTypeENUM.Speaker)
             {
                 ret = ((ushort)findVal == record._speaker);
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.Common.Enums;
+using static MELDARIA.ALControlLib.Common.Enums;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
@@ -1183,7 +1183,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             RouteInputSelecctorTAG param;
             param._physical = (byte)0;
             param._ch = (byte)0;
-            param._gain = (sbyte)0;
+            param._gain = (byte)0;
 
             int ret = ControlParameterFormatProcessor.ControlParameterFormatProcessorInputSelector2Value(
                 ref param,

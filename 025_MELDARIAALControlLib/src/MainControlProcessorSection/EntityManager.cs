@@ -1,9 +1,4 @@
 using System;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.EventListeners;
-using Livet.Messaging.IO;
-using Livet.Messaging.Windows;
 
 using MELDARIA.ALControlLib.Entities;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.Common.Enums;
+using static MELDARIA.ALControlLib.Common.Enums;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.WpfLib.Common;
@@ -235,15 +235,15 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // SPEAKER MUTE SYNC
                 case 0:
                     dst_spk.SpkConfigure.SpkMuteConfigure.Copy(origin_spk.SpkConfigure.SpkMuteConfigure);
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_MUTE, 0);
-                    SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_MUTE, 0, transaction);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.MUTE_SW, 0);
+                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.MUTE, 0, transaction);
                     break;
 
                 // SPEAKER GAIN SYNC
                 case 1:
                     dst_spk.SpkConfigure.SpkGainConfigure.Copy(origin_spk.SpkConfigure.SpkGainConfigure);
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_GAIN, 0);
-                    SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_GAIN, 0, transaction);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.SRC_GAIN, 0);
+                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.GAIN, 0, transaction);
                     break;
 
                 // LPF/HPF SYNC
@@ -252,8 +252,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // parameter is copied and not the whole filter set.
                     index = origin_spk.SpkConfigure.SpkFilterConfigure.GetIndex(attr);
                     dst_spk.SpkConfigure.SpkFilterConfigure.Param[index] = origin_spk.SpkConfigure.SpkFilterConfigure.Param[index];
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_LPF_FREQ, entity_index);
-                    SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_LPF, attr, transaction);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.XO_FA, entity_index);
+                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.LPF_HPF, attr, transaction);
                     break;
 
                 // PEQ SYNC
@@ -261,15 +261,15 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // attr is used directly as the EQ band index, so it must be within the bounds
                     // of the EQ parameter array.
                     dst_spk.SpkConfigure.SpkEqConfigure.Param[attr] = origin_spk.SpkConfigure.SpkEqConfigure.Param[attr];
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_PEQ0_FREQ, entity_index);
-                    SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_EQ, attr, transaction);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.EQ_FILTER, entity_index);
+                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.EQ, attr, transaction);
                     break;
 
                 // COMPRESSOR SYNC
                 case 4:
                     dst_spk.SpkConfigure.SpkCompConfigure.Copy(origin_spk.SpkConfigure.SpkCompConfigure);
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_COMP_THRES, 0);
-                    SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_FULL_BAND_COMP, 0, transaction);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.COMP_PARAM, 0);
+                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.COMP, 0, transaction);
                     break;
 
                 // BAND COMPRESSOR SYNC
@@ -280,23 +280,23 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     dst_spk.SpkConfigure.SpkBandCompConfigure.Copy(origin_spk.SpkConfigure.SpkBandCompConfigure);
                     if (attr == 0)
                     {
-                        _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_LOW_COMP_THRES, 0);
-                        SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_LOW_BAND_COMP, 0, transaction);
+                        _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.LPF_COMP_PARAM, 0);
+                        SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.BAND_COMP, 0, transaction);
                     }
                     else
                     {
-                        _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_HIGH_COMP_THRES, 0);
+                        _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.HPF_COMP_PARAM, 0);
                         // The high band is sent with the low-band filter code and attribute 1, so
                         // the attribute, not the filter code, selects the band on the device.
-                        SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_LOW_BAND_COMP, 1, transaction);
+                        SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.BAND_COMP, 1, transaction);
                     }
                     break;
 
                 // DELAY SYNC
                 case 6:
                     dst_spk.SpkConfigure.SpkDelayConfigure.Copy(origin_spk.SpkConfigure.SpkDelayConfigure);
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_DELAY, 0);
-                    SynchronizeControl(dst_spk, (ushort)ProtocolSpeakerParamSpkControl.FILTER_DELAY, 0, transaction);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.DELAY_TIME, 0);
+                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.DELAY, 0, transaction);
                     break;
 
                 default:
@@ -337,7 +337,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             };
 
             // SPEAKER PARAMETERS SYNCHRONIZE
-            ControlSpeakerHandler(request_id, spk.LinkSpkInformation._spkID, (int)ProtocolSubCommand.EX_REQ_UPLOAD_SPK_PARAM_SPKCONTROL, param);
+            ControlSpeakerHandler(request_id, spk.LinkSpkInformation._spkID, ControlId.CONTROL_FILTER, param);
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     sec(SecurityCategory.Mute);
                     // Only the mute case refreshes its entity here; the other cases update values
                     // and security without an entity refresh.
-                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)EntityCollection.ENTITY_SPK_MUTE, 0);
+                    _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.MUTE_SW, 0);
                     break;
 
                 case 1:

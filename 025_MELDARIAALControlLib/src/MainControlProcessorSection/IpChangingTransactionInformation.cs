@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using MELDARIA.CommonLib.Communication;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 

@@ -86,12 +86,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                                     leadingConfigure.SpkDelayConfigure);
 
                             item.Value.
-                                SpkGroupSyncConfigure._sync[(int)Constant.MicAudioSourceChannel.SteeringMic]
-                                    = leadingConfigure.SpkGroupSyncConfigure._sync[(int)Constant.MicAudioSourceChannel.SteeringMic];
+                                SpkGroupSyncConfigure._sync[(int)Enums.SyncFilterENUM.Delay]
+                                    = leadingConfigure.SpkGroupSyncConfigure._sync[(int)Enums.SyncFilterENUM.Delay];
 
                             item.Value.
-                                SpkSecurityConfigure.SecurityLevel[(int)Constant.MicAudioSourceChannel.SteeringMic]
-                                    = leadingConfigure.SpkSecurityConfigure.SecurityLevel[(int)Constant.MicAudioSourceChannel.SteeringMic];
+                                SpkSecurityConfigure.SecurityLevel[(int)Enums.SyncFilterENUM.Delay]
+                                    = leadingConfigure.SpkSecurityConfigure.SecurityLevel[(int)Enums.SyncFilterENUM.Delay];
                         }
                     }
                     else
@@ -100,8 +100,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         // mic, so sync is forced on in every preset.
                         foreach (SpkConfigure item in speakerInfo.PresetManager.SpkConfig)
                         {
-                            item.SpkGroupSyncConfigure._sync[(int)Constant.MicAudioSourceChannel.SteeringMic]
-                                    = CommonConstant.CONST_ON;
+                            item.SpkGroupSyncConfigure._sync[(int)Enums.SyncFilterENUM.Delay]
+                                    = Constant.FILTERING_PARAMETER_ENABLE;
                         }
                     }
                 }
@@ -315,7 +315,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // Any connection status other than a successful connect counts as a network
                     // impediment.
                     MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.
-                        NotifyUnitNetworkImpediment(device_id, status == (Int32)ValueDefinition.ConnectStatus.EnumConnectSucceed ? false : true);
+                        NotifyUnitNetworkImpediment(device_id, status == (Int32)ControlINDStatus.CONNECTION_COMPLETE ? false : true);
 
                     RaiseStatusChanged(device_id);
                 }

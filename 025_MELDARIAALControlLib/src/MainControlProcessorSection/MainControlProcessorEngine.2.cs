@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MELDARIA.ALControlLib.Common;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 using MELDARIA.ALControlLib.Entities;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
@@ -78,9 +79,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             circle._currentPresetNumber = preset_number;
             // Only stacks and speakers belonging to the default circle are updated.
-            foreach (var stack in param.StackManager.ListStackInformation.Where(x => x._belongCircleId == circle._id))
+            foreach (var stack in param.StackManager.ListStackInformation.Where(x => x._circle == circle._id))
                 stack._currentPresetNo = preset_number;
-            foreach (var spk in param.SpkManager.ListSpkInformation.Where(x => x._belongCircleId == circle._id))
+            foreach (var spk in param.SpkManager.ListSpkInformation.Where(x => x._circle == circle._id))
                 spk._currentPresetNo = preset_number;
         }
 
@@ -130,7 +131,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var info = _transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 var data = new ControlSpeakerParamTAG()
                 {
@@ -144,7 +145,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 // If the speakers cannot be addressed, the transaction is removed so it is never
                 // left open; the local preset change made above remains in place.
-                bool ret = TransactionSpeakers(info, (UInt16)DeviceFunctionIndex.FUNC_SRD_08_GROUP_PRESET_LOAD, data);
+                bool ret = TransactionSpeakers(info, (UInt16)ControlId.LOAD_PRESET, data);
                 if (!ret)
                 {
                     _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -154,7 +155,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // The transaction is marked prepared before it is started, so every request
                 // TransactionSpeakers added is already registered.
                 info.IsPrepareComplete = true;
-                this.le(info.TransactionID, info.TransactionType);
+                this.TransactionStart(info.TransactionID, info.TransactionType);
             }
 
             return true;
@@ -202,7 +203,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var info = _transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 var data = new ControlSpeakerParamTAG()
                 {
@@ -214,7 +215,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     ulattr = timestamp,
                 };
 
-                bool ret = TransactionSpeakers(info, (UInt16)DeviceFunctionIndex.FUNC_SRD_08_GROUP_PRESET_SAVE, data);
+                bool ret = TransactionSpeakers(info, (UInt16)ControlId.STORE_PRESET, data);
                 if (!ret)
                 {
                     _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -222,7 +223,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 }
 
                 info.IsPrepareComplete = true;
-                this.le(info.TransactionID, info.TransactionType);
+                this.TransactionStart(info.TransactionID, info.TransactionType);
             }
 
             return true;
@@ -251,7 +252,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var info = _transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 var data = new ControlSpeakerParamTAG()
                 {
@@ -263,7 +264,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     ulattr = 0,
                 };
 
-                bool ret = TransactionSpeakers(info, (UInt16)DeviceFunctionIndex.FUNC_SRD_08_GROUP_PRESET_TRASH, data);
+                bool ret = TransactionSpeakers(info, (UInt16)ControlId.TRASH_PRESET, data);
                 if (!ret)
                 {
                     _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -271,7 +272,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 }
 
                 info.IsPrepareComplete = true;
-                this.le(info.TransactionID, info.TransactionType);
+                this.TransactionStart(info.TransactionID, info.TransactionType);
             }
 
             return true;
@@ -358,7 +359,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
         public System.Collections.ObjectModel.ReadOnlyCollection<GroupingEntity> GetGroupingEntities()
         {
-            return null;
+            var stack_link_entity = this._entityManager.DefaultStackLink;
+            if (stack_link_entity == null)
+                return null;
+            // The grouping of every speaker of the default stack link, stack by stack.
+            return stack_link_entity.StackEntities
+                .SelectMany(stack => stack.SpeakerEntities)
+                .Select(speaker => speaker.GroupingEntity)
+                .ToList().AsReadOnly();
         }
 
         public ApplicationEntity GetApplicationEntity()
@@ -416,7 +424,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 lock (this._lockTransaction)
                 {
                     var info = this._transactionManager.CreateNewTransactionInformation();
-                    info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                    info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                     var data = new ControlSpeakerParamTAG()
                     {
@@ -428,7 +436,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         ulattr = 0,
                     };
 
-                    bool ret = TransactionSpeakers(info, (UInt16)DeviceFunctionIndex.FUNC_SRD_08_PRESET_NAME, data);
+                    bool ret = TransactionSpeakers(info, (UInt16)ControlId.UPLOAD_PRESET_NAME, data);
                     if (!ret)
                     {
                         _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -436,7 +444,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     }
 
                     info.IsPrepareComplete = true;
-                    this.le(info.TransactionID, info.TransactionType);
+                    this.TransactionStart(info.TransactionID, info.TransactionType);
                 }
             }
 
@@ -524,11 +532,11 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (this._lockTransaction)
             {
                 var info = this._transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
                 // The transaction is started before its request IDs are added and before it is
                 // marked prepared, so the transaction must already be open when the speaker
                 // requests are queued inside this lock.
-                this.le(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
+                this.TransactionStart(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
 
                 uint request_id = this._transactionManager.GetRequestId();
                 info.AddRequestId(request_id);
@@ -546,7 +554,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // The send is asynchronous through BeginInvoke; completion is tracked through the
                 // request ID registered on the transaction, not through a callback.
                 this.ControlSpeakerHandler.BeginInvoke(request_id, spk.LinkSpkInformation._spkID,
-                    (UInt16)DeviceFunctionIndex.FUNC_SRD_08_CONTROL,
+                    (UInt16)ControlId.CONTROL_FILTER,
                     data, null, null);
 
                 // Group synchronization receives the same transaction, so any requests it adds
@@ -598,8 +606,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (this._lockTransaction)
             {
                 var info = this._transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
-                this.le(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
+                this.TransactionStart(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
 
                 uint request_id = this._transactionManager.GetRequestId();
                 info.AddRequestId(request_id);
@@ -618,7 +626,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 };
 
                 this.ControlSpeakerHandler.BeginInvoke(request_id, stack.LinkSpkInformation._spkID,
-                    (UInt16)DeviceFunctionIndex.FUNC_SRD_08_CONTROL,
+                    (UInt16)ControlId.CONTROL_FILTER,
                     data, null, null);
             }
 
@@ -654,25 +662,25 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             ushort attr1;
             switch (group_index)
             {
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.Input_Mute:
+                case (int)Enums.SyncFilterENUM.Mute:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_INPUT_MUTE;
                     break;
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.Input_Gain:
+                case (int)Enums.SyncFilterENUM.Gain:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_INPUT_GAIN;
                     break;
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.Xover:
+                case (int)Enums.SyncFilterENUM.Pf:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_XOVER_LPF_HPF;
                     break;
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.Eq:
+                case (int)Enums.SyncFilterENUM.Eq:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_EQ;
                     break;
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.Comp:
+                case (int)Enums.SyncFilterENUM.Comp:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_COMP_LIMITTER;
                     break;
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.LfComp:
+                case (int)Enums.SyncFilterENUM.Fcomp:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_LF_COMP_LIMITTER;
                     break;
-                case (int)ProjectParameterSection.ProjectParameter.GroupType.Delay:
+                case (int)Enums.SyncFilterENUM.Delay:
                     attr1 = (UInt16)DeviceFunctionIndex.FUNC_SRD_08_DELAY;
                     break;
                 default:
@@ -682,8 +690,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (this._lockTransaction)
             {
                 var info = this._transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
-                this.le(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
+                this.TransactionStart(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
 
                 uint request_id = this._transactionManager.GetRequestId();
                 info.AddRequestId(request_id);
@@ -695,7 +703,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 data.attr2 = (UInt16)(attr1 >> 8);
                 data.attr3 = (UInt16)(attr1 & 0xFF);
                 ControlSpeakerHandler.BeginInvoke(request_id, device_address,
-                    (UInt16)DeviceFunctionIndex.FUNC_SRD_08_CONTROL,
+                    (UInt16)ControlId.CONTROL_FILTER,
                     data, null, null);
 
                 // The function write is added to the same transaction only when the group
@@ -708,7 +716,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     data = new ControlSpeakerParamTAG();
                     data.attr1 = (UInt16)attr1;
                     ControlSpeakerHandler.BeginInvoke(request_id, device_address,
-                        (UInt16)DeviceFunctionIndex.FUNC_SRD_08_CONTROL,
+                        (UInt16)ControlId.CONTROL_FILTER,
                         data, null, null);
                 }
 
@@ -738,8 +746,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var info = _transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
-                this.le(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
+                this.TransactionStart(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
 
                 uint request_id = this._transactionManager.GetRequestId();
                 info.AddRequestId(request_id);
@@ -756,7 +764,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 };
 
                 this.ControlSpeakerHandler.BeginInvoke(request_id, stack.LinkSpkInformation._spkID,
-                    (UInt16)DeviceFunctionIndex.FUNC_SRD_08_CONTROL,
+                    (UInt16)ControlId.CONTROL_FILTER,
                     data, null, null);
             }
 
@@ -785,7 +793,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 lock (this._lockTransaction) // Live - CobraNet WRITE
                 {
                     var info = this._transactionManager.CreateNewTransactionInformation();
-                    info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                    info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                     var data = new ControlSpeakerParamTAG()
                     {
@@ -797,8 +805,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         ulattr = GetCurrentProjectParameter().StaticParameterManager._timeStamp,
                     };
 
-                    bool ret = TransactionSpeakers(info, (UInt16)ProjectParameterSection.ProjectParameter.MessageIndex.
-                        GUI_STATIC_SET,
+                    bool ret = TransactionSpeakers(info, ControlId.CONTROL_STATIC,
                         data);
                     if (!ret)
                     {
@@ -807,7 +814,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     }
 
                     info.IsPrepareComplete = true;
-                    this.le(info.TransactionID, info.TransactionType);
+                    this.TransactionStart(info.TransactionID, info.TransactionType);
                 }
             }
         }
@@ -825,7 +832,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 lock (this._lockTransaction) // PowerOn Memory WRITE
                 {
                     var info = this._transactionManager.CreateNewTransactionInformation();
-                    info.TransactionType = (uint)ProcessMessageType.GuiRequest;
+                    info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                     var data = new ControlSpeakerParamTAG()
                     {
@@ -837,8 +844,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         ulattr = GetCurrentProjectParameter().StaticParameterManager._timeStamp,
                     };
 
-                    bool ret = TransactionSpeakers(info, (UInt16)ProjectParameterSection.ProjectParameter.MessageIndex.
-                        GUI_STATIC_SET,
+                    bool ret = TransactionSpeakers(info, ControlId.CONTROL_STATIC,
                         data);
                     if (!ret)
                     {
@@ -847,7 +853,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     }
 
                     info.IsPrepareComplete = true;
-                    this.le(info.TransactionID, info.TransactionType);
+                    this.TransactionStart(info.TransactionID, info.TransactionType);
                 }
             }
         }
@@ -893,8 +899,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (this._lockTransaction)
             {
                 var info = this._transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
-                this.le(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
+                this.TransactionStart(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
 
                 uint request_id = this._transactionManager.GetRequestId();
                 info.AddRequestId(request_id);
@@ -911,7 +917,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 };
 
                 this.ControlSpeakerHandler.BeginInvoke(request_id, spk.LinkSpkInformation._spkID,
-                    (UInt16)ProjectParameterSection.ProjectParameter.MessageIndex.GUI_STATIC_SET,
+                    ControlId.CONTROL_STATIC,
                     data, null, null);
             } // end lock transaction
 
@@ -942,7 +948,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 return false;
 
             UInt16 message_index = !stack.IsPresetMode
-                ? (UInt16)ProjectParameterSection.ProjectParameter.MessageIndex.GUI_STATIC_SET
+                ? ControlId.CONTROL_STATIC
                 : (UInt16)33;
             UInt16 function_index = !stack.IsPresetMode
                 ? (UInt16)DeviceFunctionIndex.FUNC_SRD_08_COBRANET_FILTER_SET
@@ -972,8 +978,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (this._lockTransaction)
             {
                 var info = this._transactionManager.CreateNewTransactionInformation();
-                info.TransactionType = (uint)ProcessMessageType.GuiRequest;
-                this.le(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
+                info.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
+                this.TransactionStart(info.TransactionID, info.TransactionType); // 対象スピーカー送信を含むトランザクション開始
 
                 uint request_id = this._transactionManager.GetRequestId();
                 info.AddRequestId(request_id);

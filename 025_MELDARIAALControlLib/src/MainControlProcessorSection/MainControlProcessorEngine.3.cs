@@ -3,9 +3,10 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Net;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.Common.Enums;
+using FilterType = MELDARIA.ALControlLib.Common.ControlParameterFormatProcessor.ControlFilterTypeConstant;
+using static MELDARIA.ALControlLib.Common.Enums;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 
@@ -28,7 +29,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
         {
             // Tail mode refreshes the static-parameter timestamp and flags a static store, then
             // sends one request to the linked speaker of the main speaker. Preset mode sends a
-            // Static|Set command with a preset action and does not touch the timestamp. Null stack
+            // CONTROL_STATIC command with a preset action and does not touch the timestamp. Null stack
             // or null main speaker returns false before anything is marked for saving.
             if (stack == null)
                 return false;
@@ -56,21 +57,21 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (spk == null)
                 return false;
 
-            // Preset mode uses the Static|Set command and tail mode uses command 0x31. The action
+            // Both modes send CONTROL_STATIC (0x31). The action
             // code tells the unit which bundle-transmit variant is meant. The same pairing appears
             // in the input and output selector methods below.
-            var command = stack.IsPresetMode ? (ushort)((ushort)ControlClass.Static | (ushort)ControlCommand.Set) : (ushort)0x31;
-            var action = stack.IsPresetMode ? (ushort)StaticType.BundleTxPreset : (ushort)StaticType.BundleTxTail;
+            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : (ushort)0x31;
+            var action = stack.IsPresetMode ? FilterType.COBRA_BUNDLE : FilterType.STATIC_COBRA_BUNDLE;
 
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
-                // Here le is called before the request id is added and before IsPrepareComplete is
+                // Here TransactionStart is called before the request id is added and before IsPrepareComplete is
                 // set. In the mute methods it is called only after both. Keep this order unless
                 // the transaction handling is checked for both sequences.
-                le(tran.TransactionID,tran.TransactionType);
+                TransactionStart(tran.TransactionID,tran.TransactionType);
 
                 var reqId = _transactionManager.GetRequestId();
                 tran.AddRequestId(reqId);
@@ -178,7 +179,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 // A single transaction collects one request id for each reachable speaker.
                 // Speakers that are null, not found, or whose TcpConnectionStatus is not 1 are
@@ -219,10 +220,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     }
                 }
                 // The transaction is marked prepared only after every request id has been added,
-                // and le follows. The loop's requests are already in flight at this point.
+                // and TransactionStart follows. The loop's requests are already in flight at this point.
                 tran.IsPrepareComplete = true;
 
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
             return true;
         }
@@ -242,7 +243,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 // Each stack speaker is first resolved in the current project by ID. The unit is
                 // then looked up by the project entry's _idx, not by the entity ID. Speakers
@@ -284,7 +285,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 }
                 tran.IsPrepareComplete = true;
 
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
             return true;
         }
@@ -302,13 +303,13 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 lock (_lockSpeakerUnit)
                 {
                     // Unlike the stack loop, this looks the unit up directly by entity.ID.
                     // Returning false inside the locks leaves the new transaction behind with no
-                    // request id and without calling le.
+                    // request id and without raising TransactionStart.
                     var spkUnit = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindSpeaker(entity.ID);
                     if (spkUnit == null)
                         return false;
@@ -330,7 +331,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         structControlSpeakerParamTag, null, null);
                 }
 
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
             return true;
         }
@@ -348,7 +349,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 lock (_lockSpeakerUnit)
                 {
@@ -373,7 +374,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         structControlSpeakerParamTag, null, null);
                 }
 
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
             return true;
         }
@@ -394,7 +395,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 lock (_lockSpeakerUnit)
                 {
@@ -409,19 +410,19 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     tran.IsPrepareComplete = true;
 
                     var structControlSpeakerParamTag = new ControlSpeakerParamTAG();
-                    // The action CobraInputSelectRT is sent with Static|Set and no channel. Which
+                    // The processor input selector block is sent with CONTROL_STATIC and no channel. Which
                     // input is meant must come from state already held for the unit.
-                    structControlSpeakerParamTag.attr1 = (ushort)StaticType.CobraInputSelectRT;
+                    structControlSpeakerParamTag.attr1 = FilterType.PROCESSOR_INPUT_SELECTOR;
                     structControlSpeakerParamTag.attr2 = 0;
                     structControlSpeakerParamTag.attr3 = 0;
                     structControlSpeakerParamTag.iattr1 = 0;
                     structControlSpeakerParamTag.iattr2 = 0;
                     structControlSpeakerParamTag.ulattr = 0;
-                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId,((ushort)ControlClass.Static | (ushort)ControlCommand.Set),
+                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId,ControlId.CONTROL_STATIC,
                         structControlSpeakerParamTag, null, null);
                 }
 
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
             return true;
         }
@@ -467,7 +468,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 lock (_lockSpeakerUnit)
                 {
@@ -480,17 +481,17 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     tran.IsPrepareComplete = true;
 
                     var structControlSpeakerParamTag = new ControlSpeakerParamTAG();
-                    structControlSpeakerParamTag.attr1 = (ushort)StaticType.RoutingConfigureSelect;
+                    structControlSpeakerParamTag.attr1 = FilterType.ROUTING_ALL;
                     structControlSpeakerParamTag.attr2 = 0;
                     structControlSpeakerParamTag.attr3 = 0;
                     structControlSpeakerParamTag.iattr1 = 0;
                     structControlSpeakerParamTag.iattr2 = 0;
                     structControlSpeakerParamTag.ulattr = 0;
 
-                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, ((ushort)ControlClass.Static | (ushort)ControlCommand.Set), structControlSpeakerParamTag, null, null);
+                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, ControlId.CONTROL_STATIC, structControlSpeakerParamTag, null, null);
                 }
 
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
             return true;
         }
@@ -519,15 +520,15 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (spk == null)
                 return false;
 
-            var command = stack.IsPresetMode ? (ushort)((ushort)ControlClass.Static | (ushort)ControlCommand.Set) : (ushort)0x31;
-            var action = stack.IsPresetMode ? (ushort)StaticType.InputSelectPreset : (ushort)StaticType.InputSelectTail;
+            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : (ushort)0x31;
+            var action = stack.IsPresetMode ? FilterType.COBRA_INPUT_SELECTOR : FilterType.STATIC_COBRA_INPUT_SELECTOR;
 
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
-                le(tran.TransactionID,tran.TransactionType);
+                TransactionStart(tran.TransactionID,tran.TransactionType);
 
                 var reqId = _transactionManager.GetRequestId();
                 tran.AddRequestId(reqId);
@@ -573,15 +574,15 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (spk == null)
                 return false;
 
-            var command = stack.IsPresetMode ? (ushort)((ushort)ControlClass.Static | (ushort)ControlCommand.Set) : (ushort)0x31;
-            var action = stack.IsPresetMode ? (ushort)StaticType.OutputSelectPreset : (ushort)StaticType.OutputSelectTail;
+            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : (ushort)0x31;
+            var action = stack.IsPresetMode ? FilterType.COBRA_OUTPUT_SELECTOR : FilterType.STATIC_COBRA_OUTPUT_SELECTOR;
 
             lock (_lockTransaction)
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
-                le(tran.TransactionID,tran.TransactionType);
+                TransactionStart(tran.TransactionID,tran.TransactionType);
 
                 var reqId = _transactionManager.GetRequestId();
                 tran.AddRequestId(reqId);
@@ -678,7 +679,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 if (MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.IsOnline == isOnline)
                     return;
                 MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.IsOnline = isOnline;
-                var type = isOnline ? LogOperationTypeENUM.OnLine : LogOperationTypeENUM.OffLine;
+                var type = isOnline ? LogOperationTypeENUM.OperationConnect : LogOperationTypeENUM.OperatoinDisconnect;
                 LogOperation((ushort)type, 0, 0, 0, 0, 0, true);
             }
 
@@ -691,7 +692,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             {
                 var tran = _transactionManager.CreateNewTransactionInformation();
 
-                tran.TransactionType = (uint)EngineNotifyActionType.ControlSpeaker;
+                tran.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 var structControlSpeakerParamTag = new ControlSpeakerParamTAG();
                 structControlSpeakerParamTag.attr1 = 0;
@@ -711,7 +712,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     return;
                 }
                 tran.IsPrepareComplete = true;
-                le(tran.TransactionID, tran.TransactionType);
+                TransactionStart(tran.TransactionID, tran.TransactionType);
             }
 
             // 全体ミュート

@@ -4,12 +4,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.Connection;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.DeviceControlSection;
-using MELDARIA.ALControlLib.OperationLogProcessingSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
-using MELDARIA.ALControlLib.AbnormalDetectabilityProcessingSection;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
 {
@@ -555,7 +551,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // call below then hands it on by ID and type, still inside the lock.
                 transactionInformation.IsPrepareComplete = true;
 
-                le(
+                TransactionStart(
                     transactionInformation.TransactionID,
                     transactionInformation.TransactionType);
 

@@ -5,10 +5,9 @@ using System.Linq.Expressions;
 using System.Net;
 using System.Text;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.Common.MTUProcessorSection;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.Interface;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 
@@ -140,10 +139,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             SpeakerUnitInformation targetSpeakerUnit = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(deviceId);
             // Only power amps take part in the static filter check; other unit types never report
             // a mismatch.
-            if (targetSpeakerUnit.SpeakerType != MTULogicalType.POWER_AMP)
+            if (targetSpeakerUnit.SpeakerType != (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                 return false;
 
-            IEnumerable<SpeakerUnitInformation> onlinizeUnitList = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.GetOnlinizeUnitList().Where(unit => unit.SpeakerType == MTULogicalType.POWER_AMP);
+            IEnumerable<SpeakerUnitInformation> onlinizeUnitList = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.GetOnlinizeUnitList().Where(unit => unit.SpeakerType == (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main);
 
             // With one power amp or none there is nothing to compare. Otherwise the first power
             // amp online is the reference for latency and resolution.
@@ -292,7 +291,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             foreach (SpeakerUnitInformation unitInfo in onlineUnits)
             {
                 // Only power amps carry preset sync status to be checked.
-                if (unitInfo.SpeakerType != MTULogicalType.POWER_AMP)
+                if (unitInfo.SpeakerType != (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                     continue;
 
                 for (ushort i = 0; i < 32; i++)
@@ -309,10 +308,22 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
         public void StartCheckingConnection()
         {
+            // The check list starts empty; MakeSpeakerUnitInformation fills it for this check.
+            lock (_lockSpeakerUnit)
+            {
+                _entityManager.ProjectEntityInstance._checkingConnections.Clear();
+            }
         }
 
         public void EndCheckingConnection()
         {
+            try
+            {
+                // Clearing the check list ends the connection check, as EndCommunication does for
+                // the sync targets.
+                _entityManager.ProjectEntityInstance._checkingConnections.Clear();
+            }
+            catch { }
         }
 
         /// <summary>
@@ -384,7 +395,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // ユニットIDから、SPKリンク情報を検索する。SpkIDは、デバイスIDへ変更する。
                     var linkSpkInfo =
                         spkInformationList
-                        .First(spk => (spk.LinkSpkInformation.UnitId == unitInfo.LinkSpeakerId))
+                        .First(spk => (spk.LinkSpkInformation._spkID == unitInfo.LinkSpeakerId))
                         .LinkSpkInformation;
 
                     // The lookup above must run before this line, because it matches on the old
@@ -409,7 +420,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                     //ユニットID=0xFFFFFFFFの機器とのリンクを解除する。
                     //（SPKリンクに設定されている機器が複数になってるものが複数あると困るため）
-                    var initLinkSpks = spkInformationList.Where(spk => spk.LinkSpkInformation.UnitId == 0xFFFFFFFF);
+                    var initLinkSpks = spkInformationList.Where(spk => spk.LinkSpkInformation._spkID == 0xFFFFFFFF);
                     foreach (SpkInformation spk in initLinkSpks)
                     {
                         spk.LinkSpkInformation.SetDefault();

@@ -6,21 +6,15 @@ using System.Threading;
 
 using MELDARIA.ALControlLib;
 using MELDARIA.ALControlLib.AppParameterSection;
-using MELDARIA.ALControlLib.CommunicationSection;
-using MELDARIA.ALControlLib.CommunicationSection.RouterControl;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.AmpDeviceSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
-using MELDARIA.ALControlLib.StreamingSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 using MELDARIA.ALControlLib.SteeringProcessorSection;
-using MELDARIA.ALControlLib.Consts;
-using MELDARIA.ALControlLib.Utility;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.CommunicationSection.LocalCommunication;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
+using FilterType = MELDARIA.ALControlLib.Common.ControlParameterFormatProcessor.ControlFilterTypeConstant;
 
 using MELDARIA.CommonLib;
-using MELDARIA.CommonLib.Utility;
 
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
@@ -121,7 +115,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 foreach (var dummy in dummyUnit)
                 {
                     while (onlinizeUnitList.Any((unit) => unit.UnitIdInfo.UnitId == idCounter)) idCounter++;
-                    dummy.UnitIdInfo.UnitId = (uint)idCounter;
+                    dummy.UnitIdInfo.UnitId = (ushort)idCounter;
                 }
 
                 /*
@@ -383,9 +377,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             {
                 Monitor.Enter(this._lockTransaction, ref lockTaken);
                 transaction = this._transactionManager.CreateNewTransactionInformation();
-                transaction.TransactionType = (uint)ProtocolConsts.TransactionType.ControlSpeakerChange;
+                transaction.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
-                this.le(
+                this.TransactionStart(
                     transaction.TransactionID,
                     transaction.TransactionType);
                 
@@ -405,7 +399,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         transaction.AddRequestId(requestId);
 
                         ControlSpeakerParamTAG attr = new ControlSpeakerParamTAG();
-                        attr.attr1 = (ushort)SpeakerUnitProcessor.CC_SetFilterChangedID.Filter;
+                        attr.attr1 = FilterType.STEERING_FILTER;
                         attr.attr2 = 0;
                         attr.attr3 = 0;
                         attr.iattr1 = 0;
@@ -414,7 +408,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                         this.ControlSpeakerHandler.BeginInvoke(
                             requestId, speakerUnit.SpeakerDeviceId,
-                            (ushort)ProtocolConsts.ControlSpeakerType.CBC_CMD_SET_FILTER,
+                            ControlId.CONTROL_FILTER,
                             attr, null, null);
                     }
                     finally
@@ -435,7 +429,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
         
         /// <summary>
         /// Sends a parameter save of block_no to all speakers, then a preset timestamp, in one
-        /// transaction. If either stage fails, the transaction is removed and le is not called.
+        /// transaction. If either stage fails, the transaction is removed and TransactionStart is not called.
         /// </summary>
         private void TransactionSystemParams( byte block_no, ulong timestamp)
         {
@@ -445,14 +439,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             {
                 Monitor.Enter(this._lockTransaction, ref lockTaken);
                 transaction = this._transactionManager.CreateNewTransactionInformation();
-                transaction.TransactionType = (uint)ProtocolConsts.TransactionType.ControlSpeakerChange;
+                transaction.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 ControlSpeakerParamTAG attr1 = new ControlSpeakerParamTAG();
                 attr1.attr1 = block_no;
 
                 bool result_attr1 = this.TransactionSpeakers(
                     transaction,
-                    (ushort)ProtocolConsts.ControlSpeakerType.CBC_CMD_EXECUTE_PARAMSAVE,
+                    ControlId.UPLOAD_SYSTEM_PARAM,
                     attr1);
                 
                 if (!result_attr1)
@@ -466,7 +460,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 bool result_attr2 = this.TransactionSpeakers(
                     transaction,
-                    (ushort)ProtocolConsts.ControlSpeakerType.CBC_CMD_SYSTEM_PRESET_TIMESTAMP_CHANGE,
+                    ControlId.UPDATE_SYSTEM_TIMESTAMP,
                     attr2);
                 
                 if (!result_attr2)
@@ -475,10 +469,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     return;
                 }
 
-                // Here, unlike TransactionSteeringFilter, le is called only after the transaction
+                // Here, unlike TransactionSteeringFilter, TransactionStart is called only after the transaction
                 // is marked complete.
                 transaction.IsPrepareComplete = true;
-                this.le(
+                this.TransactionStart(
                     transaction.TransactionID,
                     transaction.TransactionType);
             }
@@ -503,7 +497,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 Monitor.Enter(this._lockTransaction, ref lockTaken);
                 transaction = this._transactionManager.CreateNewTransactionInformation();
-                transaction.TransactionType = (uint)ProtocolConsts.TransactionType.ControlSpeakerChange;
+                transaction.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 foreach (var index in indexList)
                 {
@@ -511,7 +505,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     attr.attr1 = index;
                     bool result = this.TransactionSpeakers(
                             transaction,
-                            (ushort)ProtocolConsts.ControlSpeakerType.CBC_CMD_CHANGE_BANK_VALUE,
+                            ControlId.UPLOAD_BUNDLE_NAME,
                             attr);
                     
                     if (!result)
@@ -525,7 +519,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 timestampAttr.ulattr = timestamp;
                 bool resulttimestamp = this.TransactionSpeakers(
                         transaction,
-                        (ushort)ProtocolConsts.ControlSpeakerType.CBC_CMD_SYSTEM_PRESET_TIMESTAMP_CHANGE,
+                        ControlId.UPDATE_SYSTEM_TIMESTAMP,
                         timestampAttr);
                 
                 if (!resulttimestamp)
@@ -535,7 +529,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 }
 
                 transaction.IsPrepareComplete = true;
-                le(transaction.TransactionID, transaction.TransactionType);               
+                TransactionStart(transaction.TransactionID, transaction.TransactionType);               
             }
             finally
             {
@@ -546,12 +540,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
         /// <summary>
         /// Asks every bound view entity to raise its property changes again so views reread the
-        /// project, stack-link, preset, stack and speaker data. The lg callback, if set, runs
+        /// project, stack-link, preset, stack and speaker data. The NotifyInvalidate event, if subscribed, runs
         /// first.
         /// </summary>
         private void OnNotifyInvalidate()
         {
-            if (this.lg != null) this.lg();
+            if (this.NotifyInvalidate != null) this.NotifyInvalidate();
 
             ProjectEntity project = this._entityManager.ProjectEntityInstance;
 

@@ -5,6 +5,7 @@ using System.Net;
 using System.Windows.Threading;
 using System.Xml;
 using MELDARIA.ALControlLib.Common;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.LogProcessorSection;
@@ -50,7 +51,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // The export runs as its own transaction with one request id; its completion
                     // is matched by that id in ProjectCompleteCallback.
                     TransactionInformation transaction = this._transactionManager.CreateNewTransactionInformation();
-                    transaction.TransactionType = (uint)MainControlProcessor.ServiceTransactionType.OperationLog;
+                    transaction.TransactionType = (uint)TransactionTypeENUM.LogExporting;
 
                     uint request_id = this._transactionManager.GetRequestId();
                     transaction.AddRequestId(request_id);
@@ -158,7 +159,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //操作ログ
                 this.LogOperation(
-                    (ushort)MainControlProcessor.OperationIDKind.Page_Power_ON,
+                    (ushort)Enums.LogOperationTypeENUM.LoadProject,
                     (ushort)0x00, (ushort)0x00, 0x00, 0x00, 0x00);
             }
 
@@ -194,11 +195,11 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // Only a zero result counts as success here; any other value reaches the
                     // listener as -1.
                     int cResult
-                        = (result == 0) ? (int)MainControlProcessor.ExecResultKind.Success : -1;
-                    if (this.lf != null)
+                        = (result == 0) ? (int)MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionResultENUM.Success : -1;
+                    if (this.TransactionComplete != null)
                     {
                         //処理結果を通知する
-                        this.lf(
+                        this.TransactionComplete(
                             transaction.TransactionID, transaction.TransactionType, cResult);
                     }
                 }
@@ -356,14 +357,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 int cResult =
                     (transaction.TransactionType == 0
                     || transaction.TransactionType == 1)
-                    ? (int)MainControlProcessor.ExecResultKind.Success
+                    ? (int)MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionResultENUM.Success
                     // ↑リストアップで、タイムアウト、もしくは、少なくとも一台処理可能な機器があった場合は、成功
                     : (transaction.IsTransactionError == false)
-                        ? (int)MainControlProcessor.ExecResultKind.Success
+                        ? (int)MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionResultENUM.Success
                         : -1;
-                if (this.lf != null)
+                if (this.TransactionComplete != null)
                 {
-                    this.lf(
+                    this.TransactionComplete(
                         transaction.TransactionID, transaction.TransactionType,
                         cResult);
                 }
@@ -390,7 +391,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     ClearTcpSessions();
 
                 MainControlProcessor.GetInstance().TcpNetworkProcessorInterface.NetworkStatus
-                    = (uint)NetworkStatusKind.NotConnect;
+                    = (int)Enums.TcpNetworkStatusENUM.OFFLINE;
 
                 // The unit list is cleared under the unit lock, the same lock that registration
                 // and IP scanning take.
@@ -457,10 +458,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     CreateNewTransactionInformation();
 
                 transaction.TransactionType = (uint)
-                    MainControlProcessor.ServiceTransactionType.Reconnect;
+                    TransactionTypeENUM.SynchronizationAuto;
 
                 //開始処理実行
-                this.le(
+                this.TransactionStart(
                     transaction.TransactionID, transaction.TransactionType);
 
                 //進捗状況
@@ -488,7 +489,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // The standby sync is sent before IsPrepareComplete is set; the transaction lock
                 // keeps the completion callback from finalising it early.
                 this.ExecSyncHandler.BeginInvoke(
-                    request_id, unit.SpeakerDeviceId, (int)SynchroParamKind.Standby,
+                    request_id, unit.SpeakerDeviceId, (byte)SpeakerControlProcessorSection.SpeakerControlProcessor.SyncWayENUM.PC_to_UNIT,
                     null, null);
 
                 transaction.IsPrepareComplete = true;
@@ -502,10 +503,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     this._transactionManager.CreateNewTransactionInformation();
 
                 transaction.TransactionType =
-                    (uint)MainControlProcessor.ServiceTransactionType.Mute;
+                    (uint)TransactionTypeENUM.RealTimeCommunicating;
 
                 //開始処理実行
-                this.le(
+                this.TransactionStart(
                     transaction.TransactionID, transaction.TransactionType);
 
                 //ミュート情報送信開始
@@ -520,7 +521,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     BeginInvoke(
                         request_id,
                         unit.SpeakerDeviceId,
-                        (ushort)MELDARIA.ALCommonLib.MidiControlLib.MSG_ATTRIBUTE.SET_MUTE,
+                        ControlId.CONTROL_MUTE_ALL,
                         parameter, null, null);
 
                 //ｽｸﾘｰﾝ7(ﾐｭｰﾄ)[念の為同期送信する。]
@@ -532,7 +533,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     BeginInvoke(
                         request_id,
                         unit.SpeakerDeviceId,
-                        (ushort)MELDARIA.ALCommonLib.MidiControlLib.MSG_ATTRIBUTE.SET_MUTE2,
+                        ControlId.CONTROL_MUTE_STACK,
                         parameterManual, null, null);
 
                 //履歴制御ﾐｭｰﾄ#3[念の為同期送信する。]
@@ -544,7 +545,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     BeginInvoke(
                         request_id,
                         unit.SpeakerDeviceId,
-                        (ushort)MELDARIA.ALCommonLib.MidiControlLib.MSG_ATTRIBUTE.SET_MUTE3,
+                        ControlId.CONTROL_MUTE_SPEAKER,
                         parameterInterval, null, null);
 
                 //ﾒｰﾄﾞ情報送信開始
@@ -555,7 +556,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     BeginInvoke(
                         request_id,
                         unit.SpeakerDeviceId,
-                        (ushort)MELDARIA.ALCommonLib.MidiControlLib.MSG_ATTRIBUTE.SET_ROOMMIX_STATUS,
+                        ControlId.CONTROL_MUTE_UNIT,
                         parameterMode, null, null);
 
                 //LEDは同期送信
@@ -567,7 +568,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     BeginInvoke(
                         request_id,
                         device_id,
-                        (ushort)MELDARIA.ALCommonLib.MidiControlLib.MSG_ATTRIBUTE.LED,
+                        ControlId.BLINK_LED,
                         parameterLed, null, null);
 
                 transaction.IsPrepareComplete = true;

@@ -2,7 +2,6 @@ using System;
 using MELDARIA.ALControlLib.Common;
 using System.Collections.Generic;
 using MELDARIA.ALControlLib.ProjectParameterSection;
-using MELDARIA.ALControlLib.CommonTransactionSection;
 using MELDARIA.ALControlLib.Entities;
 using System.Linq;
 using System.Collections;
@@ -251,7 +250,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 				ProjectParameter projectIF = this._projectProcessor.ProjectParameterInterface.Parameter;
 				projectIF.StackManager.ListStackInformation.Single((StackInformation stack) => stack._id == projectIF.CircleManager.GetDefaultCircle()._stack[0]);
 				SpeakerUnitInformation masterDevice = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindMasterDevice();
-				if (masterDevice.SyncStatus.SyncDirection == SyncDirectionKind.UNIT_to_PC)
+				if (masterDevice.SyncStatus.SyncDirection == (byte)SpeakerStatusConstant.SyncDirectionENUM.UnitToPc)
 				{
 					if (this.IsNeedMismatchStore)
 					{
@@ -262,7 +261,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 						bool staticChanged = false;
 						TransactionInformation transactionInformation = this._transactionManager.CreateNewTransactionInformation();
 						transactionInformation.TransactionType = 12U;
-						this.le(transactionInformation.TransactionID, transactionInformation.TransactionType);
+						this.TransactionStart(transactionInformation.TransactionID, transactionInformation.TransactionType);
 						SpeakerControlProcessor.SyncWayENUM syncWay = SpeakerControlProcessor.SyncWayENUM.PC_to_UNIT;
 						uint syncCount = 0U;
 						// The system and static flags are assigned from the opposite status kinds;
@@ -344,7 +343,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 										steeringProcessor2.SetFilter(dst_spk, (ushort)(presetIndex + 1));
 										syncCount += 1U;
 										currentProjectParameter.SpkManager.ListSpkInformation.First((SpkInformation spk) => 
-										spk._id == dst_spk._id).PresetManager._spkTimeStamp[(int)presetIndex] = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
+										spk._idx == dst_spk._idx).PresetManager._spkTimeStamp[(int)presetIndex] = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
 										syncStatus.PresetStatus[(int)presetIndex].SyncStatus = 1;
 										syncStatus.PresetStatus[(int)presetIndex].IsMismatch = true;
 									}
@@ -388,7 +387,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 					// current preset and redraws the display.
 					this.IsNeedSystemStore = false;
 					this.IsNeedStaticStore = false;
-					if (masterDevice.SyncStatus.SyncDirection == SyncDirectionKind.UNIT_to_PC)
+					if (masterDevice.SyncStatus.SyncDirection == (byte)SpeakerStatusConstant.SyncDirectionENUM.UnitToPc)
 					{
 						this.LoadPresetData(masterDevice.SyncStatus.CurrentPresetNo);
 						this.OnNotifyInvalidate();

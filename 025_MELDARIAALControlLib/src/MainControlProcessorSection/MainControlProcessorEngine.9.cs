@@ -4,15 +4,11 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Dispatcher;
 using MELDARIA.CommonLib;
-using MELDARIA.CommonLib.Utility;
-using MELDARIA.AudioCobraLib;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
-using MELDARIA.ALControlLib.AdpCommunicationControlSection;
 using System.Xml;
-using MELDARIA.ALControlLib.SteeringSimulationSection;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
 {
@@ -205,7 +201,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         {
                             buf_spkcfg.SpkGroupSyncConfigure._sync[6] = 1;//現在優先が「publicデータ」でヒットしなかった場合は1
                         }
-                        if (MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(device_id).SpeakerType == (byte)SpeakerUnitKindENUM.MR)
+                        if (MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(device_id).SpeakerType == (byte)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                         {
                             // CURRENT and FIXED_PARAMETER lie outside 1..PRESET_FUNC_LEN, so this
                             // call does not happen on this path.
@@ -266,7 +262,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         {
                             buf_spkcfg.SpkGroupSyncConfigure._sync[6] = 1;//現在優先が「publicデータ」でヒットしなかった場合は1
                         }
-                        if (MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(device_id).SpeakerType == (byte)SpeakerUnitKindENUM.MR)
+                        if (MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(device_id).SpeakerType == (byte)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                         {
                             if (0 < preset_no && preset_no <= LibConstant.PRESET_FUNC_LEN)
                             {
@@ -463,9 +459,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 int res = ((int)OnCommandCompleteMethodResultENUM.Success == result) ?
                             (int)OnCommandCompleteMethodResultENUM.Success : (int)OnCommandCompleteMethodResultENUM.Return;
 
-                if (null != lf)
+                if (null != TransactionComplete)
                 {
-                    lf(transaction_info.TransactionID, transaction_info.TransactionType, res);
+                    TransactionComplete(transaction_info.TransactionID, transaction_info.TransactionType, res);
                 }
 
                 //トランザクションの終了

@@ -5,14 +5,13 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.CommSpeakerSection.StructSpeakerComm;
-using MELDARIA.ALControlLib.CommSpeakerSection.StructTcpComm;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.Interface;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 using UdpControlId = MELDARIA.ALControlLib.Interface.ALControlLibIF.UdpControlId;
 using ControlLed = MELDARIA.ALControlLib.Interface.ALControlLibIF.ControlLed;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
 {
@@ -52,7 +51,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 CobraNetBundleEntity inputEntity;
                 // SingleOrDefault throws if two output bundles share one slot. It gives null when
                 // no bundle uses slot 0 to 3, and that slot is then skipped.
-                inputEntity = _entityManager.ProjectEntityInstance.OutputBundles.SingleOrDefault(bundle => bundle.Slot == index);
+                inputEntity = _entityManager.ProjectEntityInstance.OutputBundles.SingleOrDefault(bundle => bundle.Index == index);
 
                 //編集済みStackのみ
                 if (inputEntity != null && collection[inputEntity.Index].IsNumberEdited)
@@ -148,7 +147,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 //Transaction Object作成
                 TransactionInformation transInfo;
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (ushort)TransactionTypeENUM.EditBundleTxCancelPageing;
+                transInfo.TransactionType = (ushort)TransactionTypeENUM.RealTimeCommunicating;
 
                 #region 編集Bundleへ送信
                 //編集Bundle
@@ -180,7 +179,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     paramTag.ulattr = projectParameter.StaticParameterManager._timeStamp;
 
                     //Bundle Out 設定送信開始
-                    this.ControlSpeakerHandler.BeginInvoke(requestId, spkInfo.LinkSpkInformation._spkID, (ushort)ControlSpeakerCodeENUM.ModifyStaticConfigure, paramTag, null, null);
+                    this.ControlSpeakerHandler.BeginInvoke(requestId, spkInfo.LinkSpkInformation._spkID, ControlId.CONTROL_STATIC_COBRANET_OUTPUT, paramTag, null, null);
                 }
                 #endregion
 
@@ -188,7 +187,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 transInfo.IsPrepareComplete = true;
                 // Here the callback is raised after all request IDs are added and
                 // IsPrepareComplete is set, and still under _lockTransaction.
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
             }
             finally
             {
@@ -262,7 +261,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 onlineUnits = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.GetAllSpeakerUnitList();
 
                 //オフラインのものをピックアップ
-                var offlineEnum = onlineUnits.Where(unit => unit.DeviceStatus != (Int32)SpeakerStatusConstant.SpeakerUnitStatusENUM.Onlined);
+                var offlineEnum = onlineUnits.Where(unit => unit.DeviceStatus != (Int32)SpeakerStatusConstant.SpeakerUnitStatusENUM.Udp_Detect);
 
                 // Offline units are dropped, closing their TCP sessions first, so the search
                 // starts from the online units only.
@@ -303,7 +302,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.SearchUnitIpUdp;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.UdpNetworkScanning;
 
                 //Request ID生成
                 requestId = _transactionManager.GetRequestId();
@@ -324,7 +323,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             }
             // The callback is raised after _lockTransaction is released, and before the search is
             // started asynchronously.
-            this.le(transInfo.TransactionID, transInfo.TransactionType);
+            this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
 
             //通信処理
@@ -395,7 +394,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.ControlLedTcp;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.ControlLed;
 
                 //Request ID生成
                 requestId = _transactionManager.GetRequestId();
@@ -406,7 +405,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction開始可能でCallback
                 transInfo.IsPrepareComplete = true;
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
                 //通信処理
                 Func<UInt32, IPAddress, UInt16, UdpControlId, Int32> method;
@@ -478,7 +477,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.IpSetting;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.IPChanging;
 
                 //IP設定
                 for (Int32 index = 0; index < this._ipTransactionManager.TransactionCount; index++)
@@ -510,7 +509,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     Monitor.Exit((_lockTransaction));
                 }
             }
-            this.le(transInfo.TransactionID, transInfo.TransactionType);
+            this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
 
             //通信処理
@@ -639,7 +638,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.SearchUnitIpTcp;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.TcpNetworkScanning;
 
                 //Request ID生成
                 requestId = _transactionManager.GetRequestId();
@@ -660,7 +659,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 }
             }
 
-            this.le(transInfo.TransactionID, transInfo.TransactionType);
+            this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
 
             //通信処理
@@ -735,7 +734,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
 
                 //Transaction開始可能でCallback
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
                 //Request ID生成
                 foreach (SpeakerUnitInformation unitInfo in unitEnumerable)
@@ -847,7 +846,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
 
                 //Transaction開始可能でCallback
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
                 //StaticConfigure & SystemConfigureの保存が不要な場合
                 if (lstOnlineUnits.Count == 0)
@@ -875,7 +874,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                             ControlSpeakerParamTAG paramTAG = new ControlSpeakerParamTAG();
                             paramTAG.ulattr = GetCurrentProjectParameter().SystemParameterManager.TimeStamp;
                             //ファームウェアストア
-                            this.ControlSpeakerHandler.BeginInvoke(requestId, lstOnlineUnit.SpeakerDeviceId, (UInt16)ControlSpeakerCodeENUM.StoreCurrentSystemConfigure, paramTAG, null, null);
+                            this.ControlSpeakerHandler.BeginInvoke(requestId, lstOnlineUnit.SpeakerDeviceId, ControlId.STORE_SYSTEM_PARAM, paramTAG, null, null);
                         }
 
                         if (IsNeedStaticStore)
@@ -886,7 +885,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                             ControlSpeakerParamTAG paramTAG = new ControlSpeakerParamTAG();
                             paramTAG.ulattr = GetCurrentProjectParameter().StaticParameterManager._timeStamp;
                             //StaticConfigureストア
-                            this.ControlSpeakerHandler.BeginInvoke(requestId, lstOnlineUnit.SpeakerDeviceId, (Int32)ControlSpeakerCodeENUM.StoreCurrentStaticConfigure, paramTAG, null, null);
+                            this.ControlSpeakerHandler.BeginInvoke(requestId, lstOnlineUnit.SpeakerDeviceId, ControlId.STORE_STATIC, paramTAG, null, null);
                         }
                     }
                 }
@@ -972,7 +971,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.FirmwareUpload;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.FwUploading;
 
                 //Request ID生成
                 requestId = _transactionManager.GetRequestId();
@@ -983,7 +982,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction開始可能でCallback
                 transInfo.IsPrepareComplete = true;
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
 
                 //通信処理
@@ -1059,11 +1058,11 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.SendUnitID;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.UnitIdUpdating;
 
 
                 //Transaction開始可能でCallback(Request IDの前に呼ぶ)
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
                 //Request ID生成
                 foreach (SpeakerUnitInformation unitInfo in onlineUnits)
@@ -1164,7 +1163,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.ControlLedTcp;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.ControlLed;
 
                 //Request ID生成
                 requestId = _transactionManager.GetRequestId();
@@ -1175,7 +1174,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction開始可能でCallback
                 transInfo.IsPrepareComplete = true;
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
 
                 //パラメータTAG設定
@@ -1189,7 +1188,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 paramTag.iattr2 = 0;
                 paramTag.ulattr = 0;
                 //LED制御
-                ControlSpeakerHandler.BeginInvoke(requestId, deviceId, (Int32)ControlSpeakerCodeENUM.Blink, paramTag, null, null);
+                ControlSpeakerHandler.BeginInvoke(requestId, deviceId, ControlId.BLINK_LED, paramTag, null, null);
 
                 //スピーカユニット検索直接処理 ---
                 MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.NotifyUnitLedStatus(deviceId, paramTag.attr1);
@@ -1272,7 +1271,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
-                transInfo.TransactionType = (Int32)TransactionTypeENUM.ControlLedTcp;
+                transInfo.TransactionType = (Int32)TransactionTypeENUM.ControlLed;
 
                 //Request ID生成
                 requestId = _transactionManager.GetRequestId();
@@ -1283,7 +1282,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Transaction開始可能でCallback
                 transInfo.IsPrepareComplete = true;
-                this.le(transInfo.TransactionID, transInfo.TransactionType);
+                this.TransactionStart(transInfo.TransactionID, transInfo.TransactionType);
 
 
                 //パラメータTAG設定
@@ -1296,7 +1295,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 paramTag.iattr2 = 0;
                 paramTag.ulattr = 0;
                 //LED制御
-                ControlSpeakerHandler.BeginInvoke(requestId, deviceId, (Int32)ControlSpeakerCodeENUM.Blink, paramTag, null, null);
+                ControlSpeakerHandler.BeginInvoke(requestId, deviceId, ControlId.BLINK_LED, paramTag, null, null);
 
                 //スピーカユニット検索直接処理 ---
                 MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.NotifyUnitLedStatus(deviceId, paramTag.attr1);

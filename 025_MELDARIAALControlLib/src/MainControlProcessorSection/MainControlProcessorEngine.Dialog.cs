@@ -3,19 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Linq.Expressions;
-using MELDARIA.CommonLib.Error;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.Interface;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 using MELDARIA.ALControlLib.LogProcessorSection;
 using MELDARIA.ALControlLib.ImpedimentProcessorSection;
 using MELDARIA.ALControlLib.SpeakerControlProcessorSection;
-using MELDARIA.ALControlLib.Common.Enums;
-using MELDARIA.ALControlLib.Common.SpeakerStatusConstant;
-using MELDARIA.ALControlLib.SpeakerControlProcessorSection.RecMachineInfo;
+using static MELDARIA.ALControlLib.Common.Enums;
+using static MELDARIA.ALControlLib.Common.SpeakerStatusConstant;
 using MELDARIA.ALControlLib.SteeringProcessorSection;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
-using MELDARIA.ALControlLib.TransactionSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.Entities;
 
@@ -56,12 +54,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			// transaction.
 			lock(this._lockTransaction){
 				tran = this._transactionManager.CreateNewTransactionInformation();
-				tran.TransactionType = (uint)TransactionTypeENUM.BbsSearching;
+				tran.TransactionType = (uint)TransactionTypeENUM.UdpFindSpeaker;
 				reqid = this._transactionManager.GetRequestId();
 				tran.AddRequestId(reqid);
                 tran.IsPrepareComplete = true;
 			}
-			le(tran.TransactionID, tran.TransactionType);
+			TransactionStart(tran.TransactionID, tran.TransactionType);
             // The search runs on a pool thread through BeginInvoke; the call returns at once and
             // its int result is never collected.
             new Func<uint,IPAddress,int>(MainControlProcessor.GetInstance().SpeakerControlProcessorInterface.SearchSpeakerUdp).BeginInvoke(reqid, pcIp, null, null);
@@ -88,12 +86,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			uint reqid;
 			lock (this._lockTransaction) {
 				tran = this._transactionManager.CreateNewTransactionInformation();
-				tran.TransactionType = (uint)TransactionTypeENUM.BbsAdding;
+				tran.TransactionType = (uint)TransactionTypeENUM.TcpFindSpeaker;
 				reqid = this._transactionManager.GetRequestId();
 				tran.AddRequestId(reqid);
                 tran.IsPrepareComplete = true;
 			}
-			le(tran.TransactionID, tran.TransactionType);
+			TransactionStart(tran.TransactionID, tran.TransactionType);
             // Runs asynchronously, like the UDP search; the result arrives through the transaction
             // tied to reqid.
             new Func<uint, IPAddress,int>(MainControlProcessor.GetInstance().SpeakerControlProcessorInterface.SearchSpeakerTcp).BeginInvoke(reqid, ipAddress, null, null);
@@ -317,6 +315,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		/// </summary>
 		public void StartGroupingEdit()
 		{
+			// Keeps each speaker's grouping so that a cancelled edit can put it back.
+			_groupingEditBackup = GetCurrentProjectParameter().SpkManager.ListSpkInformation
+				.Where(spk => spk != null)
+				.ToDictionary(spk => spk, spk => (byte[])spk.SpkConfigure.SpkGroupSyncConfigure._sync.Clone());
 		}
 		/// <summary>
 		/// スタック編集を終了する
@@ -324,7 +326,19 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		/// <param name="bOk"></param>
 		public void EndGroupingEdit(bool bOk)
 		{
+			var backup = _groupingEditBackup;
+			_groupingEditBackup = null;
+			if (bOk || backup == null) return;
+			foreach (var item in backup)
+			{
+				Array.Copy(item.Value, item.Key.SpkConfigure.SpkGroupSyncConfigure._sync, item.Value.Length);
+			}
+			OnNotifyInvalidate();
 		}
+		/// <summary>
+		/// StartGroupingEditで保存したスピーカ毎のグルーピング
+		/// </summary>
+		private Dictionary<SpkInformation, byte[]> _groupingEditBackup;
 		#endregion
 
 		#region SteeringSimulation
@@ -342,8 +356,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			// simulation call is not made while the lock is held.
 			lock (this._lockTransaction) {
 				TransactionInformation transaction = this._transactionManager.CreateNewTransactionInformation();
-				transaction.TransactionType = (uint)TransactionTypeENUM.STEERING_SIMULATION;
-				this.le(transaction.TransactionID, transaction.TransactionType);
+				transaction.TransactionType = (uint)TransactionTypeENUM.BeamSteeringSimurating;
+				this.TransactionStart(transaction.TransactionID, transaction.TransactionType);
 				reqid = this._transactionManager.GetRequestId();
 				transaction.AddRequestId(reqid);
                 transaction.IsPrepareComplete = true;
@@ -456,14 +470,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			// added.
 			lock(this._lockTransaction){
 				TransactionInformation transaction = this._transactionManager.CreateNewTransactionInformation();
-				transaction.TransactionType = (uint)TransactionTypeENUM.CheckingConnection;
-				this.le(transaction.TransactionID, transaction.TransactionType);
+				transaction.TransactionType = (uint)TransactionTypeENUM.CheckSpeaker;
+				this.TransactionStart(transaction.TransactionID, transaction.TransactionType);
 				foreach (SpeakerUnitInformation unit in unitCollection) {
 					uint requestId = this._transactionManager.GetRequestId();
 					transaction.AddRequestId(requestId);
                     var param = new ControlSpeakerParamTAG();
                     param.iattr1 = unit.LanInfo.IpAddress;
-                    this.ControlSpeakerHandler.BeginInvoke(requestId, unit.SpeakerDeviceId, (int)SpeakerControlProcessor.ControlSpeakerActionENUM.GetOwnStatus, param, null, null);
+                    this.ControlSpeakerHandler.BeginInvoke(requestId, unit.SpeakerDeviceId, ControlId.CHECK_SPEAKER, param, null, null);
 				}
 				transaction.IsPrepareComplete = true;
 			}
@@ -490,8 +504,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			}
 			lock (this._lockTransaction) {
 				TransactionInformation transaction = this._transactionManager.CreateNewTransactionInformation();
-				transaction.TransactionType = (uint)TransactionTypeENUM.CheckingSynchronzie;
-                this.le(transaction.TransactionID, transaction.TransactionType);
+				transaction.TransactionType = (uint)TransactionTypeENUM.SynchronizeChecking;
+                this.TransactionStart(transaction.TransactionID, transaction.TransactionType);
 
 				foreach (SpeakerUnitInformation unit in onlineUnitCollection) {
 					uint reqId = this._transactionManager.GetRequestId();
@@ -517,8 +531,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 				}
 				lock (this._lockTransaction) {
 					TransactionInformation transaction = this._transactionManager.CreateNewTransactionInformation();
-					transaction.TransactionType = (uint)TransactionTypeENUM.SyncExecuting;
-                    this.le(transaction.TransactionID, transaction.TransactionType);
+					transaction.TransactionType = (uint)TransactionTypeENUM.Synchronization;
+                    this.TransactionStart(transaction.TransactionID, transaction.TransactionType);
 
 					foreach (var device in onlineUnitCollection) {
 						// ProgressTotal is one step per mismatched preset, one step that is always
@@ -556,7 +570,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 						try {
 							// Logging is skipped for None, and any failure to find the speaker is
 							// swallowed, so logging never stops the sync.
-							if (device.SyncStatus.SyncDirection != (byte)SyncDirectionENUM.None) {
+							if (device.SyncStatus.SyncDirection != (byte)SyncDirectionENUM.NoDirection) {
 								SpkInformation spk = this._projectProcessor.ProjectParameterInterface.Parameter.SpkManager.ListSpkInformation.First(spkInfo => spkInfo._idx == device.LinkSpeakerId);
 								LogOperation((ushort)logType, spk._stack, spk._idx, 0, 0, 0, true);
 							}
@@ -564,7 +578,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 					}
 					// もし双方向の場合、マスター機器ならフラグを建てる（本当は前もってチェックしたい）
 					SpeakerUnitInformation masterDevice = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindMasterDevice();
-					if (masterDevice.SyncStatus.SyncDirection == (byte)SyncDirectionENUM.ReadOnly) {
+					if (masterDevice.SyncStatus.SyncDirection == (byte)SyncDirectionENUM.UnitToPc) {
 						if(GetHasMismatch()) IsNeedMismatchStore = true;
 					}
 					transaction.IsPrepareComplete = true;
@@ -649,7 +663,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 				lock (this._lockTransaction) {
 					TransactionInformation transaction = this._transactionManager.CreateNewTransactionInformation();
 					transaction.TransactionType = (uint)transactionType;
-                    this.le(transaction.TransactionID, transaction.TransactionType);
+                    this.TransactionStart(transaction.TransactionID, transaction.TransactionType);
 					foreach (SpeakerUnitInformation device in onlineUnitCollection) {
 						device.SyncStatus.ProgressCurrent = 0;
 						// After the forced mismatch, the total is the number of presets plus 3
@@ -664,7 +678,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 					}
 					// もし双方向の場合、マスター機器ならフラグを建てる（本当は前もってチェックしたい）
 					SpeakerUnitInformation masterDevice = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindMasterDevice();
-					if (masterDevice.SyncStatus.SyncDirection == (byte)SyncDirectionENUM.ReadOnly) {
+					if (masterDevice.SyncStatus.SyncDirection == (byte)SyncDirectionENUM.UnitToPc) {
 						if (GetHasMismatch()) IsNeedMismatchStore = true;
 					}
 					transaction.IsPrepareComplete = true;

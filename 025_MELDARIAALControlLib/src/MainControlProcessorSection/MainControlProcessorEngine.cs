@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
 using MELDARIA.ALControlLib.AppParameterSection;
-using MELDARIA.ALControlLib.CommonConstSection;
 using MELDARIA.ALControlLib.Common;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.GroupSyncProcessorSection;
 using MELDARIA.ALControlLib.LogProcessorSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
-using MELDARIA.ALControlLib.ProjectProcessorSection;
-using MELDARIA.ALControlLib.SecurityProcessorSection;
 using MELDARIA.ALControlLib.SpeakerControlProcessorSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 using MELDARIA.ALControlLib.SteeringProcessorSection;
-using MELDARIA.ALControlLib.WorkMemoryManagerSection;
 
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
@@ -46,7 +42,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		}
 
 		#region イベント通知実装：Engine用コールバック：Transaction
-		public event EngineTransactionStartHandler TransactionStart;
+		// Raised unguarded at every transaction start; no screen subscribes to it.
+		public event EngineTransactionStartHandler TransactionStart = delegate { };
 		#endregion
 
 		#region イベント通知実装：Engine用コールバック：Invalidate
@@ -217,7 +214,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			lock (this._lockTransaction)
 			{
 				info = this._transactionManager.CreateNewTransactionInformation();
-				info.TransactionType = (uint)TransactionType.OpenProject;
+				info.TransactionType = (uint)TransactionTypeENUM.ProjectImporting;
 				this.TransactionStart(info.TransactionID, info.TransactionType);
 
 				request_id = this._transactionManager.GetRequestId();
@@ -261,7 +258,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			lock (this._lockTransaction)
 			{
 				info = this._transactionManager.CreateNewTransactionInformation();
-				info.TransactionType = (uint)TransactionType.SaveProject;
+				info.TransactionType = (uint)TransactionTypeENUM.ProjectExporting;
 				this.TransactionStart(info.TransactionID, info.TransactionType);
 
 				request_id = this._transactionManager.GetRequestId();

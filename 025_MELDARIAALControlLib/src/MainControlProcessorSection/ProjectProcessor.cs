@@ -7,9 +7,6 @@ using System.IO;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
 {
-    // 処理完了通知用のデリゲート
-    public delegate void ProjectProcessorCompleteCallback( int rslt, uint req, ushort cmd );
-
     // Projectの処理モジュール
     public sealed class ProjectProcessor
     {

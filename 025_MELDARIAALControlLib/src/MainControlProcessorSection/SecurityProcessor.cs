@@ -1,6 +1,6 @@
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
 {
-    using MELDARIA.ALControlLib.Common.Enums;
+    using static MELDARIA.ALControlLib.Common.Enums;
     using MELDARIA.ALControlLib.ProjectParameterSection;
 
     /// <summary>

@@ -1028,7 +1028,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//プリセット保存可能数
 				//------------------------------------------------------------------------------------
 				ushort storePreset;
-				for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+				for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 				{
 					conversionResult = HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value(out storePreset , readBuffer , localOffset);
 					if(conversionResult == -1)
@@ -1592,7 +1592,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
 			int localOffset = offset;
 			int result;
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				//------------------------------------------------------------------------------------
 				//タイムスタンプ情報
@@ -2057,7 +2057,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			int localOffset = offset;
 			int result;
 
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				//------------------------------------------------------------------------------------
 				//同期部
@@ -2356,7 +2356,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			localOffset += 2;
 
 			// All LAYER_MAX slots are always present in the file, whatever the speaker count is.
-			for(int i = 0;i < ConstantLib.LAYER_MAX;i++)
+			for(int i = 0;i < Constant.SYS_STACK_SPK_MAX;i++)
 			{
 				//------------------------------------------------------------------------------------
 				//スピーカ番号配列
@@ -2940,7 +2940,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
 			int localOffset = offset;
 			int result;
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				SteeringEnvStackTAG steeringStack = new SteeringEnvStackTAG();
 				SteeringEnvSpaceTAG steeringSpace = new SteeringEnvSpaceTAG();
@@ -3237,7 +3237,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 					//------------------------------------------------------------------------------------
 					ushort stack;
 					// All SRC_MAX stack slots are present, whatever the stack count is.
-					for(int j = 0;j < ConstantLib.SRC_MAX;j++)
+					for(int j = 0;j < Constant.SYS_STACK_MAX;j++)
 					{
 						result = HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value(out stack , readBufferGrp , localOffset);
 						if(result == -1)
@@ -3324,7 +3324,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				return true;
 			}
 
-			if(circleInfo._stackCnt > ConstantLib.SRC_MAX)
+			if(circleInfo._stackCnt > Constant.SYS_STACK_MAX)
 			{
 				return false;
 			}
@@ -3343,7 +3343,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 						return true;
 					}
 
-					if(stackInfo._speakerCnt > ConstantLib.SRC_MAX)
+					if(stackInfo._speakerCnt > Constant.SYS_STACK_MAX)
 					{
 						return false;
 					}
@@ -3872,7 +3872,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//------------------------------------------------------------------------------------
 			//プリセット保存可能数
 			//------------------------------------------------------------------------------------
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				writeOffset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16(prjParameter.SecurityManager.SecurityConfigure._storepreset[i] , writeBuffer , writeOffset);
 				if(writeOffset == -1)
@@ -4351,7 +4351,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				return false;
 			}
 
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				//------------------------------------------------------------------------------------
 				//タイムスタンプ情報
@@ -4554,7 +4554,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				return false;
 			}
 
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				ulong syncGroup = 0;
 				for(int j = 0;j < 7;j++)
@@ -4804,7 +4804,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//------------------------------------------------------------------------------------
 			//スピーカ番号配列
 			//------------------------------------------------------------------------------------
-			for(int i = 0;i < ConstantLib.LAYER_MAX;i++)
+			for(int i = 0;i < Constant.SYS_STACK_SPK_MAX;i++)
 			{
 				writeOffset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16(stackInfo._speaker[i] , writeBuffer , writeOffset);
 				if(writeOffset == -1)
@@ -4920,7 +4920,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//------------------------------------------------------------------------------------
 			//Cobra-Net 入力
 			//------------------------------------------------------------------------------------
-			for(int i = 1;i < (int)(RouteCobraSelectorConfigure.ROUTE_COBRA_SELECTOR_CH_MAX + 1);i++)
+			for(int i = 1;i < (int)(Constant.SYS_COBRA_INPUT_NUM + 1);i++)
 			{
 				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraInputSelector(stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)i , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
@@ -4942,7 +4942,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//Cobra-Net バンドル
 			//------------------------------------------------------------------------------------
 			if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle(
-			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_1 , 
+			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)Enums.CobraPhysicalENUM.RxA , 
 			                                                                                           writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 			{
 				return false;
@@ -4953,7 +4953,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//Cobra-Net バンドル
 			//------------------------------------------------------------------------------------
 			if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle(
-			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_2 , 
+			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)Enums.CobraPhysicalENUM.RxB , 
 			                                                                                           writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 			{
 				return false;
@@ -4964,7 +4964,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//Cobra-Net バンドル
 			//------------------------------------------------------------------------------------
 			if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle(
-			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_3 , 
+			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)Enums.CobraPhysicalENUM.RxC , 
 			                                                                                           writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 			{
 				return false;
@@ -4975,7 +4975,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//Cobra-Net バンドル
 			//------------------------------------------------------------------------------------
 			if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle(
-			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_4 , 
+			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)Enums.CobraPhysicalENUM.RxD , 
 			                                                                                           writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 			{
 				return false;
@@ -4986,7 +4986,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//Cobra-Net バンドル
 			//------------------------------------------------------------------------------------
 			if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle(
-			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_5 , 
+			                                                                                           stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)Enums.CobraPhysicalENUM.Tx , 
 			                                                                                           writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 			{
 				return false;
@@ -5046,7 +5046,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//AutoMixer
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(RouteMixerConfigure.MIXER_MAX + 1);j++)
+				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatAutoMixer(
 					                                                                                  routingInfo.RouteMixerConfigure , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
@@ -5059,7 +5059,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Gate
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(RouteMixerConfigure.MIXER_MAX + 1);j++)
+				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatGate(
 					                                                                             routingInfo.RouteMixerConfigure , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
@@ -5072,7 +5072,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Ducker
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(RouteMixerConfigure.MIXER_MAX + 1);j++)
+				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatDucker(
 					                                                                               routingInfo.RouteMixerConfigure , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
@@ -5085,11 +5085,11 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Fader
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(RouteMixerConfigure.MIXER_MAX + 1);j++)
+				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatFader(
 					                                                                              routingInfo.RouteMixerConfigure , 
-					                                                                              (byte)EnumMxFaderFromGroup.GAIN_VOLUME_METER , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+					                                                                              (byte)Enums.RouteChannelAreaENUM.MatrixInput , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 					{
 						return false;
 					}
@@ -5103,7 +5103,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatFader(
 					                                                                              routingInfo.RouteMixerConfigure , 
-					                                                                              (byte)EnumMxFaderFromGroup.GROUPING , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+					                                                                              (byte)Enums.RouteChannelAreaENUM.MatrixOutput , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 					{
 						return false;
 					}
@@ -5113,9 +5113,9 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Matrix
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(RouteMixerConfigure.MIXER_MAX + 1);j++)
+				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
 				{
-					for(int k = (int)EnumMatrixToChannel.OUT_CH1;k < (int)(RouteMixerConfigure.MIXER_OUT_CHANNEL_MAX + 1);k++)
+					for(int k = (int)EnumMatrixToChannel.OUT_CH1;k < (int)(Constant.SYS_MIXER_OUTPUT_NUM + 1);k++)
 					{
 						if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatMatrix(routingInfo.RouteMixerConfigure , (byte)j , (byte)k , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 						{
@@ -5137,7 +5137,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネット入力選択
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(RouteCobraSelectorConfigure.ROUTE_COBRA_SELECTOR_CH_MAX + 1);j++)
+				for(int j = 1;j < (int)(Constant.SYS_COBRA_INPUT_NUM + 1);j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraInputSelector(routingInfo , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 					{
@@ -5158,7 +5158,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネットバンドル
 				//------------------------------------------------------------------------------------
-				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_1 , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , (byte)Enums.CobraPhysicalENUM.RxA , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
 					return false;
 				}
@@ -5167,7 +5167,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネットバンドル
 				//------------------------------------------------------------------------------------
-				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_2 , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , (byte)Enums.CobraPhysicalENUM.RxB , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
 					return false;
 				}
@@ -5176,7 +5176,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネットバンドル
 				//------------------------------------------------------------------------------------
-				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_3 , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , (byte)Enums.CobraPhysicalENUM.RxC , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
 					return false;
 				}
@@ -5185,7 +5185,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネットバンドル
 				//------------------------------------------------------------------------------------
-				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_4 , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , (byte)Enums.CobraPhysicalENUM.RxD , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
 					return false;
 				}
@@ -5194,7 +5194,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネットバンドル
 				//------------------------------------------------------------------------------------
-				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , RouteCobraBundleConfigure.BUNBLE_PHYSICAL_5 , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
+				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle(routingInfo , (byte)Enums.CobraPhysicalENUM.Tx , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
 					return false;
 				}
@@ -5225,7 +5225,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			// Writes the fields in the same order and at the same sizes that
 			// ReadStackSteeringEnvInfo reads them. The beam use byte is written but is not read
 			// back.
-			for(int i = 0;i < CircleInformation.CIRCLE_PRESET_MAX;i++)
+			for(int i = 0;i < Constant.SYS_SPK_PRESET_NUM;i++)
 			{
 				SteeringEnvParameter steeringParam = stackInfo.SteeringSimulationManager.SteeringSimulationInfo[i].EnvInformation;
 
@@ -5486,7 +5486,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//スタック番号配列
 				//------------------------------------------------------------------------------------
-				for(int j = 0;j < ConstantLib.SRC_MAX;j++)
+				for(int j = 0;j < Constant.SYS_STACK_MAX;j++)
 				{
 					writeOffset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16(prjParameter.CircleManager.ListCircleInformation[i]._stack[j] , writeBuffer , writeOffset);
 					if(writeOffset == -1)

@@ -234,7 +234,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             {
                 // 引数のチェック
                 if( preset_number <= 0
-                 || preset_number > ProjectParameterProcessor.Constant.SPK_PRESET_CONFIG_MAX )
+                 || preset_number > Common.Constant.SYS_SPK_PRESET_NUM )
                 {
                     return;
                 }
@@ -265,7 +265,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             {
                 // 引数のチェック
                 if( preset_number <= 0
-                 || preset_number > ProjectParameterProcessor.Constant.SPK_PRESET_CONFIG_MAX )
+                 || preset_number > Common.Constant.SYS_SPK_PRESET_NUM )
                 {
                     return;
                 }
@@ -351,7 +351,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         {
             // 引数のチェック
             if( preset_no <= 0
-             || preset_no > ProjectParameterProcessor.Constant.SPK_PRESET_CONFIG_MAX )
+             || preset_no > Common.Constant.SYS_SPK_PRESET_NUM )
             {
                 return null;
             }

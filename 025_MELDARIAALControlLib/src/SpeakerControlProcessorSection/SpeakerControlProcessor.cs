@@ -1,4 +1,3 @@
-using CommonLib.Exceptions;
 using System;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;

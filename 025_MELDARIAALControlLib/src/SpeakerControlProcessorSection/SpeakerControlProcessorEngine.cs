@@ -7,7 +7,7 @@ using System.Threading;
 using System.Timers;
 using System.Numerics;
 using System.Security.Cryptography;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.TcpNetworkProcessorSection;
 using MELDARIA.ALControlLib.DeviceScanProcessorSection;
@@ -15,6 +15,7 @@ using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using ControlStatus = MELDARIA.ALControlLib.SpeakerControlProcessorSection.SpeakerControlProcessor.ControlStatus;
 using SyncWayENUM = MELDARIA.ALControlLib.SpeakerControlProcessorSection.SpeakerControlProcessor.SyncWayENUM;
+using SyncSequenceENUM = MELDARIA.ALControlLib.SpeakerControlProcessorSection.SpeakerControlProcessor.SyncSequenceENUM;
 
 namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 {
@@ -325,7 +326,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //制御情報格納メモリのフル検索
                     //検索開始情報としての情報取得が目的
                     //検索情報のパラメータ情報を登録しておく(前提条件)
-                ushort seq_id = _manager.SetTransactionUdp(requestId, UInt16.MaxValue, (UInt16)ControlStatus.SEARCH_UNIT_UDP);
+                ushort seq_id = _manager.SetTransactionUdp(requestId, UInt16.MaxValue, (UInt16)ControlTypeConstant.SEARCH_UNITS_UDP);
                 // UInt16.MaxValue is the manager's sign that the table is full. Every caller
                 // treats it as a failure and reports result 1.
                 if (seq_id == UInt16.MaxValue)
@@ -421,7 +422,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             lock (_lockControlComplete)
             {
                 //制御管理構造体の取得
-                ushort seq_id = _manager.SetTransactionUdp(requestId, UInt16.MaxValue, (UInt16)ControlStatus.SEARCH_SPEAKER_UDP);
+                ushort seq_id = _manager.SetTransactionUdp(requestId, UInt16.MaxValue, (UInt16)ControlTypeConstant.SEARCH_SPEAKER_UDP);
                 if (seq_id == UInt16.MaxValue)
                 {
                     //メモリが足りない = 情報登録による準備終了
@@ -526,7 +527,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             // transactions released below.
             UdpNetwork.TerminateScanUnit();         //UDPでのユニット探索を止める
 
-            SpeakerControlInformation sci = _manager.GetTransactionUdp((ushort)ControlStatus.SEARCH_UNIT_UDP);       //UDPユニット探索のシーケンス番号を取得
+            SpeakerControlInformation sci = _manager.GetTransactionUdp((ushort)ControlTypeConstant.SEARCH_UNITS_UDP);       //UDPユニット探索のシーケンス番号を取得
 
             //キャンセル通知
             if(sci != null)
@@ -539,7 +540,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
             // Unit search and speaker search are each cancelled, if one is registered, so one call
             // ends whichever search is running.
-            sci = _manager.GetTransactionUdp((ushort)ControlStatus.SEARCH_SPEAKER_UDP);       //UDPスピーカ探索のシーケンス番号を取得
+            sci = _manager.GetTransactionUdp((ushort)ControlTypeConstant.SEARCH_SPEAKER_UDP);       //UDPスピーカ探索のシーケンス番号を取得
 
             //キャンセル通知
             if (sci != null)
@@ -568,7 +569,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //制御情報格納メモリのフル検索
                     //検索開始情報としての情報取得が目的
                     //検索情報のパラメータ情報を登録しておく(前提条件)
-                ushort seq_id = _manager.SetTransactionUdp(requestId, device_id, (ushort)ControlStatus.CHANGE_IP_UDP);
+                ushort seq_id = _manager.SetTransactionUdp(requestId, device_id, (ushort)ControlTypeConstant.CHANGE_IP);
                 if (seq_id == UInt16.MaxValue)
                 {
                     //メモリが足りない = 情報登録による準備終了
@@ -606,7 +607,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //制御情報格納メモリのフル検索
                     //検索開始情報としての情報取得が目的
                     //検索情報のパラメータ情報を登録しておく(前提条件)
-                ushort seq_id = _manager.SetTransactionUdp(requestId, UInt16.MaxValue, (ushort)ControlStatus.CHANGE_IP_UDP);
+                ushort seq_id = _manager.SetTransactionUdp(requestId, UInt16.MaxValue, (ushort)ControlTypeConstant.CHANGE_IP);
                 if (seq_id == UInt16.MaxValue)
                 {
                     //メモリが足りない = 情報登録による準備終了
@@ -642,7 +643,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //制御情報格納メモリのフル検索
                     //検索開始情報としての情報取得が目的
                     //検索情報のパラメータ情報を登録しておく(前提条件)
-                ushort seq_id = _manager.SetTransactionUdp(requestId, device_id, (ushort)ControlStatus.SET_UNIT_CONTROL_UDP);
+                ushort seq_id = _manager.SetTransactionUdp(requestId, device_id, (ushort)ControlTypeConstant.UDP_CONTROL);
                 if (seq_id == UInt16.MaxValue)
                 {
                     //メモリが足りない = 情報登録による準備終了
@@ -679,7 +680,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
                 ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                                (ushort)ControlStatus.UPDATE_FW_SEQUENCE_BEGIN,
+                                                                (ushort)ControlTypeConstant.UPDATE_FW,
                                                                 (ushort)ControlStatus.UPDATE_FW_PREPARE,
                                                                 (ushort)fileType);
                 if (seq_id == UInt16.MaxValue)
@@ -724,7 +725,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
                 ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                                (ushort)ControlStatus.BEGIN_UNIT_ID_UPDATING,
+                                                                (ushort)ControlTypeConstant.CHANGE_UNIT_ID,
                                                                 UInt16.MaxValue,
                                                                 0);
                 if (seq_id == UInt16.MaxValue)
@@ -770,7 +771,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
                 ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                                (ushort)ControlStatus.CHECK_COBRANET_DOMAIN_INFO,
+                                                                (ushort)ControlTypeConstant.CHECK_SYNC,
                                                                 UInt16.MaxValue,
                                                                 0);
                 if (seq_id == UInt16.MaxValue)
@@ -819,7 +820,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 // anything, so the first step it examines is 1, which is preset 1.
                 // ControlAttribute holds sync_way.
                 ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                                (ushort)ControlStatus.SYNC_SEQUENCE_BEGIN,
+                                                                (ushort)ControlTypeConstant.EXEC_SYNC,
                                                                 0,
                                                                 sync_way);
                 if (seq_id == UInt16.MaxValue)
@@ -1003,7 +1004,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 // A firmware update is made of many request and reply steps. The reply goes to the
                 // state machine, which releases the transaction and reports only when the sequence
                 // ends.
-                if (sci.ControlType == (ushort)ControlStatus.UPDATE_FW_SEQUENCE_BEGIN)
+                if (sci.ControlType == (ushort)ControlTypeConstant.UPDATE_FW)
                 {
                     //FTP転送系のシーケンスの中なので、コマンド完了が来ても、アップデート完了通知にはしない
                     //UpdateFwSequenceの呼び出しで、シーケンスが終了した後に応答を上位に返答している
@@ -1013,7 +1014,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
                 // During a sync, each reply is first passed to the project side, and then the next
                 // step that differs is sent under the same transaction.
-                if (sci.ControlType == (ushort)ControlStatus.SYNC_SEQUENCE_BEGIN)
+                if (sci.ControlType == (ushort)ControlTypeConstant.EXEC_SYNC)
                 {
                     //同期検索コマンド中
 
@@ -1046,7 +1047,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 int iResult = (result == 0) ? 0 : 1;    //呼び出し元に渡す情報は0,1
                 switch (sci.ControlType)
                 {
-                    case (ushort)ControlStatus.SEARCH_SPEAKER_UDP:
+                    case (ushort)ControlTypeConstant.SEARCH_SPEAKER_UDP:
                             // A speaker check started from CheckDetectUnit is reported through the
                             // detect callback. The caller never gets a request completion for it,
                             // since it was registered with request id 0.
@@ -1054,7 +1055,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     break;
                     // This branch answers the domain-info request sent by TcpNetworkStatusCallback
                     // when a unit reconnects while online.
-                    case (ushort)ControlStatus.RECONNECT_SEQUENCE_BEGIN:
+                    case (ushort)ControlTypeConstant.CHECK_SYNC_AUTO:
                         try
                         {
                             if (result == 0)
@@ -1166,7 +1167,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //検索開始情報としての情報取得が目的
                     //検索情報のパラメータ情報を登録しておく(前提条件)
                 ushort seq_id = _manager.SetTransactionTcp(0, device_id,
-                                                                (ushort)ControlStatus.RECONNECT_SEQUENCE_BEGIN,
+                                                                (ushort)ControlTypeConstant.CHECK_SYNC_AUTO,
                                                                 UInt16.MaxValue,
                                                                 0);
                 // If no slot is free, the connection is dropped rather than kept without the
@@ -1196,7 +1197,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     // A unit that is writing firmware drops its TCP link after flashing. The
                     // transaction that is waiting in UPDATE_FW_DISCONNECT_INTERVAL for this device
                     // is found here.
-                    sci = _manager.GetTransactionListTcp((ushort)ControlStatus.UPDATE_FW_SEQUENCE_BEGIN)
+                    sci = _manager.GetTransactionListTcp(ControlTypeConstant.UPDATE_FW)
                                         .FirstOrDefault((info) =>
                                             {
                                                 return (info.DeviceId == device_id) &&
@@ -1244,8 +1245,8 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
                 // Only scan transactions may be finished here, so a stray scan reply cannot
                 // release an IP-change or control transaction that shares the table.
-                if (sci.ControlType != (ushort)ControlStatus.SEARCH_UNIT_UDP &&
-                    sci.ControlType != (ushort)ControlStatus.SEARCH_SPEAKER_UDP)
+                if (sci.ControlType != (ushort)ControlTypeConstant.SEARCH_UNITS_UDP &&
+                    sci.ControlType != (ushort)ControlTypeConstant.SEARCH_SPEAKER_UDP)
                 {
                     return;  //ユニット探索中のものしか対象にしない
                 }
@@ -1288,7 +1289,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 }
 
                 //リクエストを送ったものか
-                if (sci.ControlType != (ushort)ControlStatus.CHANGE_IP_UDP)
+                if (sci.ControlType != (ushort)ControlTypeConstant.CHANGE_IP)
                 {
                     return;
                 }
@@ -1338,7 +1339,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 }
 
                 //リクエストを送ったものか
-                if (sci.ControlType != (ushort)ControlStatus.SET_UNIT_CONTROL_UDP)
+                if (sci.ControlType != (ushort)ControlTypeConstant.UDP_CONTROL)
                 {
                     return;
                 }
@@ -1367,7 +1368,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 SpeakerControlInformation sci = this._manager.UdpNetworkManager.Find(seq_id);
 
                 //SP検出中であれば、TCPで確認する
-                if (sci != null && sci.ControlType == (ushort)ControlStatus.SEARCH_SPEAKER_UDP)
+                if (sci != null && sci.ControlType == (ushort)ControlTypeConstant.SEARCH_SPEAKER_UDP)
                 {
                     //UDPで通知されたユニットをオブジェクトに変換
                     SpeakerUnitInformation spk_unit = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindMacDevice(info._mac);
@@ -1423,7 +1424,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                         //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
                     seq_id = _manager.SetTransactionTcp(0, spk_unit.SpeakerDeviceId,
-                                                                    (ushort)ControlStatus.SEARCH_SPEAKER_UDP,
+                                                                    (ushort)ControlTypeConstant.SEARCH_SPEAKER_UDP,
                                                                     UInt16.MaxValue,
                                                                     0);
                     if (seq_id == UInt16.MaxValue)
@@ -1608,7 +1609,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //検索情報のパラメータ情報を登録しておく(前提条件)
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.CONTROL_STATIC,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
@@ -1662,7 +1663,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp( requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.STORE_STATIC,
                                                             (ushort)0);
             // The static store is reported to the caller when the unit replies, through the
@@ -1741,7 +1742,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.CONTROL_MUTE_UNIT,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
@@ -1840,7 +1841,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.BLINK_LED,
                                                             0);
             if (seq_id == UInt16.MaxValue)
@@ -1879,7 +1880,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //検索情報のパラメータ情報を登録しておく(前提条件)
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                           (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                           (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                            (ushort)ControlId.UPDATE_SYSTEM_TIMESTAMP,
                                                            (ushort)0);
             if (seq_id == UInt16.MaxValue)
@@ -1916,7 +1917,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //検索情報のパラメータ情報を登録しておく(前提条件)
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.STORE_SYSTEM_PARAM,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
@@ -1952,7 +1953,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //検索情報のパラメータ情報を登録しておく(前提条件)
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.UPLOAD_SYSTEM_PARAM,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
@@ -1988,7 +1989,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //検索情報のパラメータ情報を登録しておく(前提条件)
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.UPLOAD_PRESET_NAME,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
@@ -2024,7 +2025,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //検索情報のパラメータ情報を登録しておく(前提条件)
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             (ushort)ControlId.UPLOAD_PRESET_NAME,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
@@ -2067,7 +2068,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             ctrl_spk_type,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
@@ -2107,7 +2108,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             ctrl_spk_type,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
@@ -2149,7 +2150,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             ctrl_spk_type,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
@@ -2201,7 +2202,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 //検索情報のパラメータ情報を登録しておく(前提条件)
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
-                                                            (ushort)ControlStatus.SET_UNIT_CONTROL_TCP,
+                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
                                                             ctrl_spk_type,
                                                             (ushort)preset_no);
             if (seq_id == UInt16.MaxValue)
@@ -2508,9 +2509,9 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             // The firmware file type stored by UploadFW goes with the FTP request.
             cci.UintAttribute = sci.ControlAttribute;
 
-            // The request code is a transaction code, not a PacketSubCmd value.
+            // The request code is the FTP upload command, not a PacketSubCmd value.
             int result = TcpNetwork.RequestCommand(sci.SequenceId,
-                            (ushort)TransactionCode.FOT_SPEAKER_UPDATE,
+                            (ushort)TcpNetworkProcessor.FtpCommandENUM.Upload,
                                                     sci.DeviceId, cci);
             if (result != 0)
             {
@@ -2590,10 +2591,10 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             bool bRet = true;
             // The loop stops at the first step that sends something. The reply to that send calls
             // this method again. Steps with no mismatch, and an unknown sync_way, are skipped.
-            for (; sci.ControlStatus < (ushort)ControlStatus.SYNC_SEQUENCE_END; )
+            for (; sci.ControlStatus < (ushort)SyncSequenceENUM.Complete; )
             {
                 //プリセットコマンド発行
-                if (sci.ControlStatus <= (ushort)ControlStatus.SYNC_SEQUENCE_PRESET_32)
+                if (sci.ControlStatus <= (ushort)SyncSequenceENUM.PresetLast)
                 {
                     //不一致がない
                     if (!spk_unit.SyncStatus.PresetStatus[sci.ControlStatus - 1].IsMismatch)
@@ -2623,7 +2624,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
                     break;
                 }//1-32番
-                else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_PRESET_CURRENT)
+                else if (sci.ControlStatus == (ushort)SyncSequenceENUM.CurrentWork)
                 {
                     Byte currentPresetNo = spk_unit.SyncStatus.CurrentPresetNo;
                     Byte pc_preset_no;
@@ -2684,7 +2685,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     bRet = this.ExecSyncSequence_TransPreset(sci, pc_ctrl_id, pc_preset_no);
                     break;
                 }//33番目
-                else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_STATIC)
+                else if (sci.ControlStatus == (ushort)SyncSequenceENUM.Statics)
                 {
                     //不一致がない
                     if (!spk_unit.SyncStatus.StaticStatus.IsMismatch)
@@ -2712,7 +2713,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     bRet = this.ExecSyncSequence_TransStatic(sci, pc_ctrl_id);
                     break;
                 }//34番目
-                else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_SYSTEM)
+                else if (sci.ControlStatus == (ushort)SyncSequenceENUM.SystemParam)
                 {
                     //不一致がない
                     if (!spk_unit.SyncStatus.SystemStatus.IsMismatch)
@@ -2752,7 +2753,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             }
 
             //正常終端
-            if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_END)
+            if (sci.ControlStatus == (ushort)SyncSequenceENUM.Complete)
             {
                 NotifyControlCompleteCallback_Invoke(0, sci.RequestId, sci.DeviceId, 0, null);
                 _manager.ReleaseTransactionTcp(sci.SequenceId);
@@ -2891,22 +2892,22 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 return false;
             }
 
-            if (sci.ControlStatus <= (ushort)ControlStatus.SYNC_SEQUENCE_PRESET_32)
+            if (sci.ControlStatus <= (ushort)SyncSequenceENUM.PresetLast)
             {
                 // For preset steps the preset number is the first byte of the reply.
                 NotifyFilterParameterCallback.Invoke(sci.DeviceId, receive_data[0], length, receive_data);
             }//1-32番
-            else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_PRESET_CURRENT)
+            else if (sci.ControlStatus == (ushort)SyncSequenceENUM.CurrentWork)
             {
                 // 255, 254 and 253 mark the current preset, the static block and the system block,
                 // so that the receiver can tell them apart from presets 1 to 32.
                 NotifyFilterParameterCallback.Invoke(sci.DeviceId, 0xff/*255*/, length, receive_data);
             }//33番目
-            else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_STATIC)
+            else if (sci.ControlStatus == (ushort)SyncSequenceENUM.Statics)
             {
                 NotifyFilterParameterCallback.Invoke(sci.DeviceId, 0xfe/*254*/, length, receive_data);
             }//34番目
-            else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_SYSTEM)
+            else if (sci.ControlStatus == (ushort)SyncSequenceENUM.SystemParam)
             {
                 NotifyFilterParameterCallback.Invoke(sci.DeviceId, 0xfd/*253*/, length, receive_data);
             }//35番目
@@ -2922,7 +2923,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <param name="receive_data"></param>
         private bool ExecSync_SendParams(SpeakerControlInformation sci, int length, byte[] receive_data)
         {
-            if (sci.ControlStatus <= (ushort)ControlStatus.SYNC_SEQUENCE_PRESET_32)
+            if (sci.ControlStatus <= (ushort)SyncSequenceENUM.PresetLast)
             {
                 if (length <= 0 || receive_data == null)
                 {
@@ -2933,15 +2934,15 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 // checks the length, because the others never index into the data.
                 NotifySendParameterCallback.Invoke(sci.DeviceId, receive_data[length - 1], length, receive_data);
             }//1-32番
-            else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_PRESET_CURRENT)
+            else if (sci.ControlStatus == (ushort)SyncSequenceENUM.CurrentWork)
             {
                 NotifySendParameterCallback.Invoke(sci.DeviceId, 0xff/*255*/, length, receive_data);
             }//33番目
-            else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_STATIC)
+            else if (sci.ControlStatus == (ushort)SyncSequenceENUM.Statics)
             {
                 NotifySendParameterCallback.Invoke(sci.DeviceId, 0xfe/*254*/, length, receive_data);
             }//34番目
-            else if (sci.ControlStatus == (ushort)ControlStatus.SYNC_SEQUENCE_SYSTEM)
+            else if (sci.ControlStatus == (ushort)SyncSequenceENUM.SystemParam)
             {
                 NotifySendParameterCallback.Invoke(sci.DeviceId, 0xfd/*253*/, length, receive_data);
             }//35番目
@@ -2962,7 +2963,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             lock (_lockControlComplete)
             {
                 //ファームウェア更新シーケンスの取得
-                updFwList = _manager.GetTransactionListTcp((ushort)ControlStatus.UPDATE_FW_SEQUENCE_BEGIN)
+                updFwList = _manager.GetTransactionListTcp(ControlTypeConstant.UPDATE_FW)
                                         .ToList();
 
                 foreach (SpeakerControlInformation sci in updFwList)

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 
-using MELDARIA.Core;
 using MELDARIA.ALControlLib.Common;
 
 namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection

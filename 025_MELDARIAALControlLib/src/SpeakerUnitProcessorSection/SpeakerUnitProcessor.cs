@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using MELDARIA.ALControlLib.Common;
-using MELDARIA.ALControlLib.CommonSoftwareParts;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 
 namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection

@@ -297,7 +297,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                     {
                         find = _manager.CreateDeviceInfomation();
                     }
-                    else if (find.DeviceStatus == (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Online)
+                    else if (find.DeviceStatus == (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Udp_Detect)
                     {
                         //基本情報が重複するため新たに作成する。
                         find = _manager.CreateDeviceInfomation();
@@ -310,7 +310,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 find.UpdateLanInfo.Set(ref info);
                 find.UpdateLanInfo.IsEdit = false;
 
-                find.DeviceStatus = (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Online;
+                find.DeviceStatus = (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Udp_Detect;
 
                 var device = find.SpeakerDeviceId;
                 return device;
@@ -341,7 +341,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
 
                 // TCP detail detection moves the unit to OnlineDetail, which is beyond the plain
                 // Online state that UDP discovery sets.
-                device.DeviceStatus = (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.OnlineDetail;
+                device.DeviceStatus = (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Tcp_Detect;
 
                 return device.SpeakerDeviceId;
 
@@ -388,7 +388,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 }
 
                 // A unit type of 0 means Basic; any other value is treated as Multi.
-                device.SpeakerType = (unit_type == 0) ? ((ushort)SpeakerStatusConstant.SpeakerTypeENUM.Basic) : ((ushort)SpeakerStatusConstant.SpeakerTypeENUM.Multi);
+                device.SpeakerType = (unit_type == 0) ? ((ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Sub) : ((ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main);
                 device.FwVersionInfo.FwVersion = unit_fw_version;
                 device.UnitIdInfo.UnitId = unit_id;
                 device.UnitIdInfo.IsEdit = false;
@@ -1026,7 +1026,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 {
                     var device = _manager.FindDevice(device_id);
                     device.StaticCobraConfigure = staticCobra;
-                    device.SteeringSimulationConfigure = new MELDARIA.CommonLib.Collections.Generic.ReadOnlyDictionary<byte, SteeringSimulationConfigureTAG>(simulation);
+                    device.SteeringSimulationConfigure = new System.Collections.ObjectModel.ReadOnlyDictionary<byte, SteeringSimulationConfigureTAG>(simulation);
                     return true;
                 }
                 catch

@@ -3,7 +3,6 @@ using System.Linq;
 
 using System.Xml.Serialization;
 
-using MELDARIA.Core;
 using MELDARIA.ALControlLib.Common;
 
 namespace MELDARIA.ALControlLib.SteeringProcessorSection

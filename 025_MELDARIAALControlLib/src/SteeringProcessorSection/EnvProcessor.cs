@@ -39,7 +39,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             {
                 case 0:
                     {
-                        bottom_line = stack.x_pos - spk_size.width;
+                        bottom_line = stack.x_pos - (long)spk_size.width;
                         if (stack.angle >= 0)
                         {
                             behind = bottom_line;
@@ -52,7 +52,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
                     }
                 case 1:
                     {
-                        bottom_line = stack.x_pos - spk_size.width;
+                        bottom_line = stack.x_pos - (long)spk_size.width;
                         if (stack.angle <= 0)
                         {
                             behind = bottom_line;

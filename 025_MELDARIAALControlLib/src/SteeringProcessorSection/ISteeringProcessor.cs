@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MELDARIA.ALControlLib.MachineStatus;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 
 namespace MELDARIA.ALControlLib.SteeringProcessorSection

@@ -120,8 +120,8 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
 
             var hBehindSize = EnvProcessor.CalcHorizontalBehindSize(param.Stack, steerParam.SpeakerUnitSize, unit_cnt);
 
-            var pixelPerMilliMeter = EnvProcessor.CalcPixelPerMilliMeter(steerParam.MapSize.MapSize.width, param.Space._width, hBehindSize);
-            var vOffset = EnvProcessor.CalcVirticalOffsetMilliMeter(pixelPerMilliMeter, steerParam.MapSize.y_offset);
+            var pixelPerMilliMeter = EnvProcessor.CalcPixelPerMilliMeter((long)steerParam.MapSize.MapSize.width, param.Space._width, hBehindSize);
+            var vOffset = EnvProcessor.CalcVirticalOffsetMilliMeter(pixelPerMilliMeter, (long)steerParam.MapSize.y_offset);
 
             var firstUnitPos = EnvProcessor.CalcFirstDriverUnitPosition(param.Stack, steerParam.SpeakerUnitDetailParam, driverunit_per_stack);
             var unitsPos = EnvProcessor.CalcUnitsPosition(firstUnitPos,

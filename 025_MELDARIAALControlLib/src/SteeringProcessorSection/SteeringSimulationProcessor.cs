@@ -480,8 +480,8 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             // Order matters: the horizontal offset feeds the pixel scale, and the scale feeds the
             // vertical offset.
             Param.ZeroOffset.x_pos = EnvProcessor.CalcHorizontalBehindSize(Param.Stack, SteeringSimulationConfigure.SpeakerUnitSize, speaker_count);
-			_simulationCoef.pixelPerMilliMeter = EnvProcessor.CalcPixelPerMilliMeter(SteeringSimulationConfigure.MapSize.MapSize.width, Param.Space._width, Param.ZeroOffset.x_pos);
-			Param.ZeroOffset.y_pos = EnvProcessor.CalcVirticalOffsetMilliMeter(_simulationCoef.pixelPerMilliMeter, SteeringSimulationConfigure.MapSize.y_offset);
+			_simulationCoef.pixelPerMilliMeter = EnvProcessor.CalcPixelPerMilliMeter((long)SteeringSimulationConfigure.MapSize.MapSize.width, Param.Space._width, Param.ZeroOffset.x_pos);
+			Param.ZeroOffset.y_pos = EnvProcessor.CalcVirticalOffsetMilliMeter(_simulationCoef.pixelPerMilliMeter, (long)SteeringSimulationConfigure.MapSize.y_offset);
 
 			_complexMaps.Prepare(speaker_count);
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Timers;
+using MELDARIA.ALControlLib.Common;
 
 namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
     /// <summary>
@@ -48,7 +49,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
 
             // Starts offline. Connect and RequestCommand refuse and timer ticks are skipped until
             // Online is called.
-            NetworkStatus = (int)NetworkStatusENUM.Disconnect;
+            NetworkStatus = (int)Enums.TcpNetworkStatusENUM.OFFLINE;
 
             SpkCtrlCommandCompleteCallback = null;
             SpkCtrlReceiveStatusCallback = null;
@@ -121,24 +122,24 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         /// スピーカへの制御ステータスをOnlineにする
         /// </summary>
         public void Online() {
-            if (this.NetworkStatus == (int)NetworkStatusENUM.Connect) {
+            if (this.NetworkStatus == (int)Enums.TcpNetworkStatusENUM.ONLINE) {
                 return;
             }
             // The manager is switched online before the status changes, so no timer tick calls
             // OnTimer before the manager is online.
             this._manager.Online();
-            this.NetworkStatus = (int)NetworkStatusENUM.Connect;
+            this.NetworkStatus = (int)Enums.TcpNetworkStatusENUM.ONLINE;
         }
         /// <summary>
         /// スピーカへの制御ステータスをOfflineにする
         /// </summary>
         public void Offline() {
-            if (this.NetworkStatus == (int)NetworkStatusENUM.Disconnect) {
+            if (this.NetworkStatus == (int)Enums.TcpNetworkStatusENUM.OFFLINE) {
                 return;
             }
             // Status goes to Disconnect first, so ticks that start after this line return early
             // instead of polling a manager that is going offline.
-            this.NetworkStatus = (int)NetworkStatusENUM.Disconnect;
+            this.NetworkStatus = (int)Enums.TcpNetworkStatusENUM.OFFLINE;
             this._manager.Offline();
         }
         /// <summary>
@@ -150,7 +151,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         public Int32 Connect(UInt16 spk_id, IPAddress addr) {
             Int32 ret;
 
-            if (this.NetworkStatus == (int)NetworkStatusENUM.Disconnect) {
+            if (this.NetworkStatus == (int)Enums.TcpNetworkStatusENUM.OFFLINE) {
                 return (int)EngineProcResultENUM.ERROR_RES_CONNECT_NETWORKING_DISCONNECT;
             }
 
@@ -226,7 +227,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
 
             // Offline is checked before the session lookup, so while offline the
             // networking-disconnect code is returned even for an unknown speaker.
-            if (this.NetworkStatus == (int)NetworkStatusENUM.Disconnect) {
+            if (this.NetworkStatus == (int)Enums.TcpNetworkStatusENUM.OFFLINE) {
                 return (int)EngineProcResultENUM.ERROR_RES_NETWORKING_DISCONNECT;
             }
 
@@ -380,7 +381,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         /// </summary>
         private void OnTimerFired() {
             // Runs on a timer thread. While NetworkStatus is Disconnect the manager is not polled.
-            if (NetworkStatus == (int)NetworkStatusENUM.Disconnect) {
+            if (NetworkStatus == (int)Enums.TcpNetworkStatusENUM.OFFLINE) {
                 return;
             }
 

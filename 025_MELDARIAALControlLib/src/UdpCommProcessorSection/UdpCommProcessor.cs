@@ -1,5 +1,7 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
+using MELDARIA.ALControlLib.Common;
 
 namespace MELDARIA.ALControlLib.UdpCommProcessorSection
 {
@@ -474,4 +476,19 @@ namespace MELDARIA.ALControlLib.UdpCommProcessorSection
 
         #endregion
     }
+}
+
+namespace MELDARIA.ALControlLib.UdpCommProcessorSection
+{
+    #region UdpCommThread関連デリゲート定義（コールバック用）
+
+    public delegate void UdpSendThreadCallback(int result);
+    /// <summary>
+    /// remoteEp carries the sender, since UDP has no fixed peer; only the first length bytes of
+    /// param are valid.
+    /// </summary>
+    public delegate void UdpReceiveThreadCallback(int result, IPEndPoint remoteEp, int length, byte[] param);
+
+    #endregion
+
 }
