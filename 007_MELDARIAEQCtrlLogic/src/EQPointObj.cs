@@ -395,13 +395,13 @@ namespace MELDARIA.EQCtrl.Logic
                     return;
                 }
 
-                // Picks the entity list by control type; any type other than LpfHpf and Crossover
+                // Picks the entity list by control type; any type other than LpfHpf and Xover
                 // uses the EQ point list, and index must be valid for the chosen list.
                 if (controlType == ControlEntityBase.ControlType.LpfHpf)
                 {
                     this._entity = speaker.LpfHpfPointEntities[index];
                 }
-                else if (controlType == ControlEntityBase.ControlType.Crossover)
+                else if (controlType == ControlEntityBase.ControlType.Xover)
                 {
                     this._entity = speaker.XoverPointEntities[index];
                 }
@@ -458,7 +458,7 @@ namespace MELDARIA.EQCtrl.Logic
             get
             {
                 var ctrlKind = this._entity == null
-                    ? ControlEntityBase.ControlType.EqPoint
+                    ? ControlEntityBase.ControlType.EQ
                     : this._entity.ControlTypeKind;
 
                 return ctrlKind;
@@ -1420,7 +1420,7 @@ namespace MELDARIA.EQCtrl.Logic
             {
                 // The bandwidth tables are indexed with the same index as tbFineQ, so they apply
                 // only to the types that use tbFineQ and must keep the same length and order.
-                if (eQDispMode != QDispMode.Q && this.IsEnableOctaveDisp())
+                if (eQDispMode != QDispMode.QValueDecimal && this.IsEnableOctaveDisp())
                 {
                     int index = GetQIndex();
 

@@ -111,7 +111,7 @@ namespace MELDARIA.XoverCtrl
                     m_ptMove.Y = newPt.Y - m_ptPrev.Y;
                     // Fires on every move while dragging; the start position is not reset, so the
                     // offset grows with the drag, e.g. start (5,5), now (12,3) gives (7,-2).
-                    RaiseEvent(new RoutedEventArgs( XoverWnd.CrossPointPosChangedEvent, m_ptMove));
+                    RaiseEvent(new RoutedEventArgs( XoverWnd.XoverPosChangedEvent, m_ptMove));
                 }
             }
             catch (System.Exception ex)

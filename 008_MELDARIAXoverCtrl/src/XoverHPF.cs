@@ -29,48 +29,48 @@ namespace MELDARIA.XoverCtrl
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Default,
+                                                                                       {FILTERKIND.HPF6,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
+                                                                                       {FILTERKIND.HPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
+                                                                                       {FILTERKIND.HPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
+                                                                                       {FILTERKIND.HPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
+                                                                                       {FILTERKIND.HPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
-                                                                                        FILTERKIND.Default
+                                                                                       {FILTERKIND.HPF12,
+                                                                                        FILTERKIND.HPF6
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
-                                                                                        FILTERKIND.Default
+                                                                                       {FILTERKIND.HPF12,
+                                                                                        FILTERKIND.HPF6
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
-                                                                                        FILTERKIND.Default
+                                                                                       {FILTERKIND.HPF12,
+                                                                                        FILTERKIND.HPF6
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
-                                                                                        FILTERKIND.Gain
+                                                                                       {FILTERKIND.HPF12,
+                                                                                        FILTERKIND.HPF12
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
-                                                                                        FILTERKIND.Gain
+                                                                                       {FILTERKIND.HPF12,
+                                                                                        FILTERKIND.HPF12
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain,
-                                                                                        FILTERKIND.Gain
+                                                                                       {FILTERKIND.HPF12,
+                                                                                        FILTERKIND.HPF12
                                                                                        }
                                                                                      };
 
@@ -121,8 +121,8 @@ namespace MELDARIA.XoverCtrl
                 var eqXoverObject2 = m_aryEQObject[1] as XoverFltObj;
                 if (eqXoverObject2 != null)
                 {
-                    // Column 1 is the second stage: kind 0 for types 0 to 5, Default for 6 to 8
-                    // and Gain for 9 to 11. Type 10, for example, sets Gain with
+                    // Column 1 is the second stage: kind 0 for types 0 to 5, HPF6 for 6 to 8
+                    // and HPF12 for 9 to 11. Type 10, for example, sets HPF12 with
                     // tbQandAlpha[10].nQ2Index and nA2Index.
                     eqXoverObject2.SetDataType(
                                                Convert.ToInt32(tbRuntimeClass[nXoverType, 1]),
@@ -135,8 +135,8 @@ namespace MELDARIA.XoverCtrl
                 var eqXoverObject1 = m_aryEQObject[0] as XoverFltObj;
                 if (eqXoverObject1 != null)
                 {
-                    // Column 0 is the first stage: kind 0 for type 0, Default for type 1 and Gain
-                    // for types 2 to 11. Unlike the low-pass table, no entry here carries Freq.
+                    // Column 0 is the first stage: kind 0 for type 0, HPF6 for type 1 and HPF12
+                    // for types 2 to 11.
                     eqXoverObject1.SetDataType(
                                                Convert.ToInt32(tbRuntimeClass[nXoverType, 0]),
                                                XoverFlt.tbQandAlpha[nXoverType].nQ1Index,

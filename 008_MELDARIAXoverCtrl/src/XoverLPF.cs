@@ -29,48 +29,48 @@ namespace MELDARIA.XoverCtrl
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Default | FILTERKIND.Freq,
+                                                                                       {FILTERKIND.LPF6,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
+                                                                                       {FILTERKIND.LPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
+                                                                                       {FILTERKIND.LPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
+                                                                                       {FILTERKIND.LPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
+                                                                                       {FILTERKIND.LPF12,
                                                                                         0
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
-                                                                                        FILTERKIND.Default | FILTERKIND.Freq
+                                                                                       {FILTERKIND.LPF12,
+                                                                                        FILTERKIND.LPF6
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
-                                                                                        FILTERKIND.Default | FILTERKIND.Freq
+                                                                                       {FILTERKIND.LPF12,
+                                                                                        FILTERKIND.LPF6
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
-                                                                                        FILTERKIND.Default | FILTERKIND.Freq
+                                                                                       {FILTERKIND.LPF12,
+                                                                                        FILTERKIND.LPF6
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
-                                                                                        FILTERKIND.Gain | FILTERKIND.Freq
+                                                                                       {FILTERKIND.LPF12,
+                                                                                        FILTERKIND.LPF12
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
-                                                                                        FILTERKIND.Gain | FILTERKIND.Freq
+                                                                                       {FILTERKIND.LPF12,
+                                                                                        FILTERKIND.LPF12
                                                                                        },
 
-                                                                                       {FILTERKIND.Gain | FILTERKIND.Freq,
-                                                                                        FILTERKIND.Gain | FILTERKIND.Freq
+                                                                                       {FILTERKIND.LPF12,
+                                                                                        FILTERKIND.LPF12
                                                                                        }
                                                                                      };
 
@@ -121,8 +121,8 @@ namespace MELDARIA.XoverCtrl
                 var eqXoverObject2 = m_aryEQObject[1] as XoverFltObj;
                 if (eqXoverObject2 != null)
                 {
-                    // Column 1 is the second stage: kind 0 for types 0 to 5, Default|Freq for 6 to
-                    // 8 and Gain|Freq for 9 to 11. Type 7, for example, sets Default|Freq with
+                    // Column 1 is the second stage: kind 0 for types 0 to 5, LPF6 for 6 to
+                    // 8 and LPF12 for 9 to 11. Type 7, for example, sets LPF6 with
                     // tbQandAlpha[7].nQ2Index and nA2Index.
                     eqXoverObject2.SetDataType(
                                                Convert.ToInt32(tbRuntimeClass[nXoverType, 1]),
@@ -135,9 +135,8 @@ namespace MELDARIA.XoverCtrl
                 var eqXoverObject1 = m_aryEQObject[0] as XoverFltObj;
                 if (eqXoverObject1 != null)
                 {
-                    // Column 0 is the first stage: kind 0 for type 0, Default|Freq for type 1 and
-                    // Gain|Freq for types 2 to 11. Every nonzero low-pass entry carries Freq,
-                    // unlike the high-pass table.
+                    // Column 0 is the first stage: kind 0 for type 0, LPF6 for type 1 and
+                    // LPF12 for types 2 to 11.
                     eqXoverObject1.SetDataType(
                                                Convert.ToInt32(tbRuntimeClass[nXoverType, 0]),
                                                XoverFlt.tbQandAlpha[nXoverType].nQ1Index,

@@ -143,7 +143,7 @@ namespace MELDARIA.XoverCtrl
                 {
                     // The value is rounded first so the dialog does not show a long fraction of
                     // the stored frequency.
-                    double dNumValue = EQFunc.RoundFreq(Flt.Freq, EQFunc.FREQRESOLUTION.FINE);
+                    double dNumValue = EQFunc.RoundFreq(Flt.Freq, EQFunc.FREQRESOLUTION.FR_3CL);
                     SingleValueDlg dlg = new SingleValueDlg("Frequency Setting", "Frequency(Hz) ", dNumValue);
                     dlg.Owner = Window.GetWindow(this);
                     if (dlg.ShowDialog() == true)
@@ -180,9 +180,9 @@ namespace MELDARIA.XoverCtrl
                 XoverFltObj Flt = ActivePoint as XoverFltObj;
                 if (Flt != null && Flt.IsEnableEdit() && Flt.IsSelectableQ())
                 {
-                    // The menu is shown in linear Q display mode and starts at the current Q
-                    // index.
-                    m_btnQ.ContextMenu = new QMenu(FILTERKIND.XOVER, Flt.GetQIndex(), Flt.SetQIndex, QDispMode.Linear);
+                    // The menu is shown as plain Q values and starts at the current Q index. The
+                    // crossover Q index runs 0 to 50, the coarse table QMenu shows for HPF12.
+                    m_btnQ.ContextMenu = new QMenu(FILTERKIND.HPF12, Flt.GetQIndex(), Flt.SetQIndex, QDispMode.QValueDecimal);
                     m_btnQ.ContextMenu.IsOpen = true;
                     m_btnQ.ContextMenu = null;
                 }

@@ -41,7 +41,7 @@ namespace MELDARIA.XoverCtrl
 			get
 			{
 				// A Through filter shows "-----" in place of a frequency or Q.
-				if (EQPoint1.FilterKind == FILTERKIND.FkThru)
+				if (EQPoint1.FilterKind == FILTERKIND.Thru)
 				{
 					return "-----";
 				}
@@ -54,7 +54,7 @@ namespace MELDARIA.XoverCtrl
 		{
 			get
 			{
-				if (EQPoint1.FilterKind == FILTERKIND.FkThru)
+				if (EQPoint1.FilterKind == FILTERKIND.Thru)
 				{
 					return "-----";
 				}

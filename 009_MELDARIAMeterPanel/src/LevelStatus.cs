@@ -123,8 +123,8 @@ namespace MELDARIA.MeterPanel
         }
 
         /// <summary>
-        /// Only SpeakerInputLevel and Output pick an entity. For any other type _entity stays null
-        /// and the BindNotifyChanged call throws.
+        /// Only SpeakerInputLevel and SpeakerOutputLevel pick an entity. For any other type _entity
+        /// stays null and the BindNotifyChanged call throws.
         /// </summary>
         public LevelStatus(MELDARIA.ALControlLib.Entities.SpeakerEntity speaker, MELDARIA.ALControlLib.Entities.ControlEntityBase.ControlType controlType)
         {
@@ -132,7 +132,7 @@ namespace MELDARIA.MeterPanel
             {
                 _entity = speaker.InputLevelEntity;
             }
-            else if (controlType == MELDARIA.ALControlLib.Entities.ControlEntityBase.ControlType.Output)
+            else if (controlType == MELDARIA.ALControlLib.Entities.ControlEntityBase.ControlType.SpeakerOutputLevel)
             {
                 _entity = speaker.OutputLevelEntity;
             }

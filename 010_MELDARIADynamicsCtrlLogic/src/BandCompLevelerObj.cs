@@ -74,8 +74,8 @@ namespace MELDARIA.DynamicsCtrl.Logic
         /// </summary>
         public BandCompLevelerObj(SpeakerEntity speaker)
         {
-            HF = new CompLevelerObj(speaker, ControlEntityBase.ControlType.HF_Comp);
-            LF = new CompLevelerObj(speaker, ControlEntityBase.ControlType.LF_COMP);
+            HF = new CompLevelerObj(speaker, ControlEntityBase.ControlType.HFComp);
+            LF = new CompLevelerObj(speaker, ControlEntityBase.ControlType.LFComp);
         }
         public void NotifyOnlineStatus()
         {
@@ -113,14 +113,14 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             // Both entries take the band-compressor section of the shared speaker configuration,
             // read through each band's own entity.
-            Func<CompLevelerObj, ProjectParameterSection.SpkBandCompConfigure> getItemFunc = (value) =>
+            Func<CompLevelerObj, ALControlLib.ProjectParameterSection.SpkBandCompConfigure> getItemFunc = (value) =>
                 {
                     return value.CompLevelerEntity.GetSpkInformation().SpkConfigure.SpkBandCompConfigure;
                 };
-            return new Dictionary<ControlEntityBase.ControlType, ProjectParameterSection.SpkBandCompConfigure>()
+            return new Dictionary<ControlEntityBase.ControlType, ALControlLib.ProjectParameterSection.SpkBandCompConfigure>()
                 {
-                   {ControlEntityBase.ControlType.HF_Comp,getItemFunc(HF)},
-                   {ControlEntityBase.ControlType.LF_COMP,getItemFunc(LF)},
+                   {ControlEntityBase.ControlType.HFComp,getItemFunc(HF)},
+                   {ControlEntityBase.ControlType.LFComp,getItemFunc(LF)},
                 };
         }
         /// <summary>
@@ -129,16 +129,16 @@ namespace MELDARIA.DynamicsCtrl.Logic
         /// </summary>
         public override sealed bool PasteData(object data)
         {
-            var convertItem = data as Dictionary<ControlEntityBase.ControlType,ProjectParameterSection.SpkBandCompConfigure>;
+            var convertItem = data as Dictionary<ControlEntityBase.ControlType,ALControlLib.ProjectParameterSection.SpkBandCompConfigure>;
             if (convertItem == null) return false;
 
             bool isChanged = false;
-            isChanged |= HF.CompLevelerEntity.Copy(convertItem[ControlEntityBase.ControlType.HF_Comp]);
+            isChanged |= HF.CompLevelerEntity.Copy(convertItem[ControlEntityBase.ControlType.HFComp]);
             // The entity is sent to the device whether or not Copy reported a change.
-            MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.RequestByControl(HF.CompLevelerEntity);
+            ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.RequestByControl(HF.CompLevelerEntity);
 
-            isChanged |= LF.CompLevelerEntity.Copy(convertItem[ControlEntityBase.ControlType.LF_COMP]);
-            MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.RequestByControl(LF.CompLevelerEntity);
+            isChanged |= LF.CompLevelerEntity.Copy(convertItem[ControlEntityBase.ControlType.LFComp]);
+            ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.RequestByControl(LF.CompLevelerEntity);
 
             return isChanged;
         }

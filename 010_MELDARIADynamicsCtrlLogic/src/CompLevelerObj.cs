@@ -145,7 +145,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
 
                  // HF and LF band entities show the band layout; the full-range COMP entity shows
                  // the single layout.
-                 return _entity.ControlTypeKind != ControlEntityBase.ControlType.COMP ? Visibility.Visible : Visibility.Collapsed;
+                 return _entity.ControlTypeKind != ControlEntityBase.ControlType.Comp ? Visibility.Visible : Visibility.Collapsed;
             }
         }
         public Visibility VisibilityCOMP
@@ -155,7 +155,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
                 if (_entity == null)
                     return Visibility.Collapsed;
 
-                return _entity.ControlTypeKind == ControlEntityBase.ControlType.COMP ? Visibility.Visible : Visibility.Collapsed;
+                return _entity.ControlTypeKind == ControlEntityBase.ControlType.Comp ? Visibility.Visible : Visibility.Collapsed;
 
             }
         }
@@ -165,9 +165,9 @@ namespace MELDARIA.DynamicsCtrl.Logic
             {
                 if (_entity == null) return string.Empty;
 
-                // Any kind other than HF_Comp is labelled as LF, including COMP.
-                return _entity.ControlTypeKind == ControlEntityBase.ControlType.HF_Comp
-                    ? ControlEntityBase.ControlType.HF_Comp.ToString() : ControlEntityBase.ControlType.LF_COMP.ToString();
+                // Any kind other than HFComp is labelled as LF, including Comp.
+                return _entity.ControlTypeKind == ControlEntityBase.ControlType.HFComp
+                    ? ControlEntityBase.ControlType.HFComp.ToString() : ControlEntityBase.ControlType.LFComp.ToString();
 
             }
         }
@@ -618,9 +618,9 @@ namespace MELDARIA.DynamicsCtrl.Logic
 
             switch (compKind)
             {
-                case ControlEntityBase.ControlType.HF_Comp:
+                case ControlEntityBase.ControlType.HFComp:
                     _entity = speaker.HfCompLevelerEntity; break;
-                case ControlEntityBase.ControlType.LF_COMP:
+                case ControlEntityBase.ControlType.LFComp:
                     _entity = speaker.LfCompLevelerEntity; break;
                 default:
                     _entity = speaker.CompLevelerEntity; break;
@@ -703,7 +703,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         }
         public override bool PasteData(object data)
         {
-            var convertItem = data as ProjectParameterSection.SpkCompConfigure;
+            var convertItem = data as ALControlLib.ProjectParameterSection.SpkCompConfigure;
             if (convertItem == null) return false;
 
             // The result only reports whether Copy changed anything; the entity is sent to the

@@ -54,7 +54,7 @@ namespace MELDARIA.EQCtrl.Logic
             var eqPoints = new List<EQPointObj>();
             foreach(int index in types)
             {
-                eqPoints.Add(obj.CreateEQPoint(speaker,ControlEntityBase.ControlType.XoverFilter, index));
+                eqPoints.Add(obj.CreateEQPoint(speaker,ControlEntityBase.ControlType.Xover, index));
             }
             return obj;
         }
@@ -222,13 +222,13 @@ namespace MELDARIA.EQCtrl.Logic
 
             // When the first HPF is missing or off, the application-wide minimum EQ frequency is
             // the lower bound.
-            double dFreqMin = hpf1 != null && hpf1.FilterKind != FILTERKIND.FILTER_NONE
+            double dFreqMin = hpf1 != null && hpf1.FilterKind != FILTERKIND.Thru
                 ? hpf1.Freq
                 : applicationInfor.EQFreqMin;
 
             // When the first LPF is missing or off, the application-wide maximum EQ frequency is
             // the upper bound.
-            double dFreqMax = lpf1 != null && lpf1.FilterKind != FILTERKIND.FILTER_NONE
+            double dFreqMax = lpf1 != null && lpf1.FilterKind != FILTERKIND.Thru
                 ? lpf1.Freq
                 : applicationInfor.EQFreqMax;
 

@@ -58,13 +58,13 @@ namespace MELDARIA.EQCtrl.Logic
         public bool SetDataType(int nType, int nQIndex, int nAlphaIndex)
         {
             //フィルター種類
-            if (Convert.ToInt32(nType) < Convert.ToInt32(FILTERKIND.FILTER_NONE))
-                nType = Convert.ToInt32(FILTERKIND.FILTER_NONE);
-            else if (Convert.ToInt32(nType) > Convert.ToInt32(FILTERKIND.FILTER_MADD_ORL16))
-                nType = Convert.ToInt32(FILTERKIND.FILTER_NONE);
+            if (Convert.ToInt32(nType) < Convert.ToInt32(FILTERKIND.Thru))
+                nType = Convert.ToInt32(FILTERKIND.Thru);
+            else if (Convert.ToInt32(nType) > Convert.ToInt32(FILTERKIND.HornEQ))
+                nType = Convert.ToInt32(FILTERKIND.Thru);
 
-            // An out-of-range type has already been forced to FILTER_NONE, both below the lowest
-            // and above FILTER_MADD_ORL16.
+            // An out-of-range type has already been forced to Thru, both below the lowest
+            // and above HornEQ.
             SetFilterType(nType, nQIndex, nAlphaIndex);
 
             //計算します
@@ -237,8 +237,8 @@ namespace MELDARIA.EQCtrl.Logic
         public override double RoundFreq(double dFreq, bool bFineStep)
         {
             // 細かい（トーンデータとして丸める）
-            return EQFunc.RoundFreq(dFreq, bFineStep ? EQFunc.FREQRESOLUTION.FREQRESOLUTION_TONE :
-                                                 EQFunc.FREQRESOLUTION.FREQRESOLUTION_D);
+            return EQFunc.RoundFreq(dFreq, bFineStep ? EQFunc.FREQRESOLUTION.FR_3CL :
+                                                 EQFunc.FREQRESOLUTION.FR_2CL);
         }
 
         public override double RoundFreq(double dFreq)
@@ -309,9 +309,9 @@ namespace MELDARIA.EQCtrl.Logic
         /// </summary>
         protected override int GetFilterType()
         {
-            // With no delegate bound, the filter reads as FILTER_NONE.
+            // With no delegate bound, the filter reads as Thru.
             return (this.m_dlgGetFilterType != null) ?
-                this.m_dlgGetFilterType() : (int)FILTERKIND.FILTER_NONE;
+                this.m_dlgGetFilterType() : (int)FILTERKIND.Thru;
         }
 
         /// <summary>
@@ -325,9 +325,9 @@ namespace MELDARIA.EQCtrl.Logic
 
         public int GetXoverType()
         {
-            // With no delegate bound, this falls back to the FILTER_NONE value.
+            // With no delegate bound, this falls back to the Thru value.
             return (this.m_dlgGetXoverType != null) ?
-                this.m_dlgGetXoverType() : (int)FILTERKIND.FILTER_NONE;
+                this.m_dlgGetXoverType() : (int)FILTERKIND.Thru;
         }
 
         public void SetXoverType(int nXoverType)

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using MELDARIA.WPFHelper;
 using MELDARIA.EQCtrl.Logic;
-using MELDARIADataManager;
 
 namespace MELDARIA.EQCtrl
 {

@@ -105,7 +105,7 @@ namespace MELDARIA.EQCtrl
             {
                 EQPointObj pobj = this.ActivePoint;
                 if(pobj != null
-                    && pobj.ControlType == ControlEntityBase.ControlType.PEAKING
+                    && pobj.ControlType == ControlEntityBase.ControlType.EQ
                     && pobj.IsEnableEdit())
                 {
                     // The menu is built on every click from the point's current filter kind. It is
@@ -132,7 +132,7 @@ namespace MELDARIA.EQCtrl
 				{
                         // Only the value shown in the dialog is rounded. What the user enters is
                         // clamped but not rounded.
-                        double freq = EQFunc.RoundFreq(pobj.Freq, EQFunc.FREQRESOLUTION.MID);
+                        double freq = EQFunc.RoundFreq(pobj.Freq, EQFunc.FREQRESOLUTION.FR_3CL);
                         MELDARIA.WPFHelper.SingleValueDlg dlg = new SingleValueDlg(
                             "Frequency Setting", "Frequency(Hz) ", freq);
                         dlg.Owner = Window.GetWindow(this);
@@ -261,7 +261,7 @@ namespace MELDARIA.EQCtrl
                 // disabling this button.
                 if(pobj != null
                     && pobj.IsEnableEdit()
-                    && pobj.FilterKind != FILTERKIND.NON_FILTER)
+                    && pobj.FilterKind != FILTERKIND.Thru)
 				{
 						pobj.SetFilterOnOff(pobj.IsFilterOn ? false : true);
 				}
@@ -527,9 +527,9 @@ namespace MELDARIA.EQCtrl
             // one of them is collapsed, so the choice made for the first point stays fixed.
             if(this.m_btnType.Visibility == Visibility.Visible && this.m_lblType.Visibility == Visibility.Visible)
             {
-                // GEQ keeps the read-only label and hides the menu button. Every other control
+                // LpfHpf keeps the read-only label and hides the menu button. Every other control
                 // type keeps the button and hides the label.
-                if(this.ActivePoint.ControlType == ControlEntityBase.ControlType.GEQ)
+                if(this.ActivePoint.ControlType == ControlEntityBase.ControlType.LpfHpf)
                 {
                     this.m_btnType.Visibility = Visibility.Collapsed;
                     return;
@@ -564,7 +564,7 @@ namespace MELDARIA.EQCtrl
                 EnableUIElement(this.m_btnFreq, this.ActivePoint.IsSelectableFreq());
                 EnableUIElement(this.m_btnGain, this.ActivePoint.IsSelectableGain());
                 EnableUIElement(this.m_btnQ, this.ActivePoint.IsSelectableQ());
-                EnableUIElement(this.m_btnOnOff, this.ActivePoint.FilterKind != FILTERKIND.NON_FILTER);
+                EnableUIElement(this.m_btnOnOff, this.ActivePoint.FilterKind != FILTERKIND.Thru);
             }
         }
     }

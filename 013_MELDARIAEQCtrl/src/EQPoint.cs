@@ -624,7 +624,7 @@ namespace MELDARIA.EQCtrl
                              (Double)GetValue(Canvas.TopProperty) + nDelta);
         }
 
-        public void Update()
+        public virtual void Update()
         {
             lock (this)
             {

@@ -184,7 +184,7 @@ namespace MELDARIA.EQCtrl
                 }
 
                 // Only free-EQ points can be dragged out to add a point elsewhere.
-                if (m_eqObject.FilterKind == FILTERKIND.FilterKindFreeEQ)
+                if (m_eqObject.FilterKind == FILTERKIND.Thru)
                 {
                     m_ppMessage.IsOpen = true;
                     var dtmrStartDrag = new DispatcherTimer();
@@ -263,6 +263,16 @@ namespace MELDARIA.EQCtrl
         {
             m_bActive = bFocus;
             EQBitmapChange(bFocus);
+        }
+
+        /// <summary>
+        /// The focused selector shows the focus image; the others show their filter type's image.
+        /// </summary>
+        protected void EQBitmapChange(bool bFocus)
+        {
+            EQBitmap bmp = bFocus ? m_bmpFocus : m_aryEQBmp[EQFilterType];
+            Source = bmp.Source;
+            Clip = bmp.Clip;
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using MELDARIA.EQCtrl.Logic;
-using MELDARIA.Utility;
 using MELDARIA.WPFHelper;
 
 namespace MELDARIA.EQCtrl {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using MELDARIA.EQCtrl.Logic;
-using MELDARIA.Utility;
 using MELDARIA.WPFHelper;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,12 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using MELDARIA.EQCtrl.Logic;
 using MELDARIA.WPFHelper;
-using SRD8ControlLib.Event;
-using MELDARIA.Utility;
 using MELDARIA.D2K.Data;
-using MELDARIA.ALControlLib.Auth;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.D2K.Data.D2KCommand;
 
 namespace MELDARIA.EQCtrl {
 	public partial class EQView : IActiveEQObject, IDisposable {

@@ -12,17 +12,17 @@ namespace MELDARIA.EQCtrl {
         /// name, and cmdBind_Executed parses the name back to the kind.
         /// </summary>
         static RoutedCommand[] aryCommand = {
-				                                new RoutedCommand(FILTERKIND.THROUGH.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.PEAK.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.HPF_6DB.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.HPF_12DB.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.LPF_6DB.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.LPF_12DB.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.HIGH_SHELF.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.LOW_SHELF.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.ALL_PASS.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.NOTCH.ToString(), typeof(FilterTypeMenu)),
-				                                new RoutedCommand(FILTERKIND.HORN_EQ.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.Thru.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.PEQ.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.HPF6.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.HPF12.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.LPF6.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.LPF12.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.HiAttBst.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.LoAttBst.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.APF.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.Notch.ToString(), typeof(FilterTypeMenu)),
+				                                new RoutedCommand(FILTERKIND.HornEQ.ToString(), typeof(FilterTypeMenu)),
 			                                };
 		FILTERKIND m_fkCurrent;
 		Func<int, bool> m_dlgSetFilterType;
@@ -36,22 +36,22 @@ namespace MELDARIA.EQCtrl {
 
 				// Items appear in call order. true adds a separator after the item to group kinds.
 				// The underscore marks the access key.
-				AddItem("_Through", FILTERKIND.THROUGH, true);
+				AddItem("_Through", FILTERKIND.Thru, true);
 
-				AddItem("_PEQ", FILTERKIND.PEAK, true);
+				AddItem("_PEQ", FILTERKIND.PEQ, true);
 
-				AddItem("_HPF (6 dB)", FILTERKIND.HPF_6DB, false);
-				AddItem("HP_F (12 dB)", FILTERKIND.HPF_12DB, true);
-				AddItem("LPF (_6 dB)", FILTERKIND.LPF_6DB, false);
-				AddItem("LPF (_12 dB)", FILTERKIND.LPF_12DB, true);
+				AddItem("_HPF (6 dB)", FILTERKIND.HPF6, false);
+				AddItem("HP_F (12 dB)", FILTERKIND.HPF12, true);
+				AddItem("LPF (_6 dB)", FILTERKIND.LPF6, false);
+				AddItem("LPF (_12 dB)", FILTERKIND.LPF12, true);
 
-				AddItem("H_igh Shelving", FILTERKIND.HIGH_SHELF, false);
-				AddItem("L_ow Shelving", FILTERKIND.LOW_SHELF, true);
+				AddItem("H_igh Shelving", FILTERKIND.HiAttBst, false);
+				AddItem("L_ow Shelving", FILTERKIND.LoAttBst, true);
 
-				AddItem("_All Pass", FILTERKIND.ALL_PASS, false);
-				AddItem("_Notch", FILTERKIND.NOTCH, true);
+				AddItem("_All Pass", FILTERKIND.APF, false);
+				AddItem("_Notch", FILTERKIND.Notch, true);
 
-				AddItem("Horn _EQ", FILTERKIND.HORN_EQ, false);
+				AddItem("Horn _EQ", FILTERKIND.HornEQ, false);
 			}
 			catch ( Exception err ) {
 				LoggingHelper.ErrorLog( err );

@@ -17,8 +17,8 @@ namespace MELDARIA.EQCtrl
         /// can put it back.
         /// </summary>
         protected GraphMinMax m_grpMinMax = null;
-        protected Range m_horz = null;
-        protected Range m_vert = null;
+        protected Range m_horz;
+        protected Range m_vert;
         protected double m_dStepY = -1;
         /// <summary>
         /// Set only by OK. Any other way of closing, including Cancel, IsCancel/Esc or the

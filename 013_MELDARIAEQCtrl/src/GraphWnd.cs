@@ -247,19 +247,19 @@ namespace MELDARIA.EQCtrl
     {
       return EQFunc.GetGraphPoint(dX, dY, HorzMinMax.dMin, HorzMinMax.dMax, VertMinMax.dMin, VertMinMax.dMax, m_rcGraph);
     }
-    public void GetPos(ref double dX, ref double dY, Point point)
+    public void GetPos(out double dX, out double dY, Point point)
     {
       EQFunc.GetPos(out dX, out dY, point, HorzMinMax.dMin, HorzMinMax.dMax, VertMinMax.dMin, VertMinMax.dMax, m_rcGraph);
     }
     /// <summary>
-    /// Both ref arguments are overwritten. Their incoming values are ignored.
+    /// Both out arguments are set from the current range.
     /// </summary>
-    public void GetXRange(ref double dMin, ref double dMax)
+    public void GetXRange(out double dMin, out double dMax)
     {
       dMin = HorzMinMax.dMin;
       dMax = HorzMinMax.dMax;
     }
-    public void GetYRange(ref double dMin, ref double dMax)
+    public void GetYRange(out double dMin, out double dMax)
     {
       dMin = VertMinMax.dMin;
       dMax = VertMinMax.dMax;

@@ -18,7 +18,7 @@ namespace MELDARIA.EQCtrl
         protected GraphMinMax m_grpMinMax = null;
 
         private Action<QDispMode> m_dlgSetQDispMode = null;
-        private QDispMode m_nDispMode = QDispMode.QVALUE_DECIMAL;
+        private QDispMode m_nDispMode = QDispMode.QValueDecimal;
 
         private Action<bool, bool> m_dlgSetResolution = null;
         private bool m_bIsFineFreq = true;
@@ -166,9 +166,9 @@ namespace MELDARIA.EQCtrl
             m_dlgSetQDispMode = dlgSetQDispMode;
             m_nDispMode = nDispMode;
 
-            AddQItem(itemQ, Properties.Resources.IDS_QDISP_QVALUEDECIMAL, QDispMode.QVALUE_DECIMAL);
-            AddQItem(itemQ, Properties.Resources.IDS_QDISP_OCTBANDFRACTION, QDispMode.OCTBAND_FRACTION);
-            AddQItem(itemQ, Properties.Resources.IDS_QDISP_OCTBANDDECIMAL, QDispMode.OCTBAND_DECIMAL);
+            AddQItem(itemQ, Properties.Resources.IDS_QDISP_QVALUEDECIMAL, QDispMode.QValueDecimal);
+            AddQItem(itemQ, Properties.Resources.IDS_QDISP_OCTBANDFRACTION, QDispMode.OctBandFraction);
+            AddQItem(itemQ, Properties.Resources.IDS_QDISP_OCTBANDDECIMAL, QDispMode.OctBandDecimal);
         }
 
         private void AddQItem(MenuItem item, string sHeader, QDispMode nDispMode)

@@ -479,8 +479,8 @@ namespace MELDARIA.EQCtrl
                 // listed, leaves qMenu null, and the menu is then built with no items.
                 switch (m_fkCurrent)
                 {
-                    case MELDARIA.EQCtrl.Logic.FILTERKIND.FILTERKIND_HIGHCUT_FINE:
-                    case MELDARIA.EQCtrl.Logic.FILTERKIND.FILTERKIND_LOWCUT_FINE:
+                    case MELDARIA.EQCtrl.Logic.FILTERKIND.PEQ:
+                    case MELDARIA.EQCtrl.Logic.FILTERKIND.APF:
 
                         //[MELDARIA-LSUP-909-243]
                         switch (nDispMode)
@@ -511,8 +511,8 @@ namespace MELDARIA.EQCtrl
                     //または
                     //5(1ｵｸﾀｰﾌﾞﾀﾞｳﾝ)
                     //の場合は、荒Ｑ表示
-                    case MELDARIA.EQCtrl.Logic.FILTERKIND.FILTERKIND_PEAK_PLUS:
-                    case MELDARIA.EQCtrl.Logic.FILTERKIND.FILTERKIND_PEAK_MINUS:
+                    case MELDARIA.EQCtrl.Logic.FILTERKIND.HPF12:
+                    case MELDARIA.EQCtrl.Logic.FILTERKIND.LPF12:
                         // The coarse table numbers its entries 0 to 50 and has a single form only,
                         // so the display mode is ignored here. Its headers differ from the fine
                         // table at the same index; for example, index 0 is "0.500" here and
@@ -521,7 +521,7 @@ namespace MELDARIA.EQCtrl
                         break;
 
                     //9(ノッチ)の場合は、ノッチＱ表示
-                    case MELDARIA.EQCtrl.Logic.FILTERKIND.FILTERKIND_NOTCH:
+                    case MELDARIA.EQCtrl.Logic.FILTERKIND.Notch:
 
                         //[MELDARIA-LSUP-909-242]
                         switch (nDispMode)

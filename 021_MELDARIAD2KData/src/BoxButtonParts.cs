@@ -9,6 +9,15 @@ namespace MELDARIA.D2K.Data
         ActiveBackground,
         NormalBorder,
         ActiveBorder,
-        ActiveMeterBackground
+        ActiveMeterBackground,
+
+        // The names the box and panel controls use for the same parts.
+        Normal = NormalBackground,
+        Active = ActiveBackground,
+        BboardNormal = NormalBorder,
+        BboardActive = ActiveBorder,
+        Border = ActiveBorder,
+        Meter = ActiveMeterBackground,
+        SoloButtonOn = ActiveBackground
     }
 }

@@ -91,7 +91,7 @@ namespace MELDARIA.D2K.Data
     public class DataDynamic
     {
         /// <summary>
-        /// This is read from the processor on every get. Only PRIVATE maps to Mid, and every other
+        /// This is read from the processor on every get. Only Administrator maps to Mid, and every other
         /// level maps to None.
         /// </summary>
         public static ProtectionLevel UserLogonLevel
@@ -101,7 +101,7 @@ namespace MELDARIA.D2K.Data
                 MELDARIA.ALControlLib.Entities.UserLevelType eUserLevelType = MELDARIA.ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.GetCurrentUserLevel();
                 switch (eUserLevelType)
                 {
-                    case MELDARIA.ALControlLib.Entities.UserLevelType.PRIVATE: return (ProtectionLevel.Mid);
+                    case MELDARIA.ALControlLib.Entities.UserLevelType.Administrator: return (ProtectionLevel.Mid);
                     default: return (ProtectionLevel.None);
                 }
             }

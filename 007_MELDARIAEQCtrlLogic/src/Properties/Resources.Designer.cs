@@ -95,6 +95,24 @@ namespace MELDARIA.EQCtrl.Logic.Properties {
                 return ResourceManager.GetString("IDS_ON", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   \u52a0\u7b97 に類似するローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string IDS_INVERSE {
+            get {
+                return ResourceManager.GetString("IDS_INVERSE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   \u6e1b\u7b97 に類似するローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string IDS_NORMAL {
+            get {
+                return ResourceManager.GetString("IDS_NORMAL", resourceCulture);
+            }
+        }
     }
 }
 

@@ -1,0 +1,22 @@
+using MELDARIA.EQCtrl;
+using Xunit;
+
+namespace ALControl.Tests
+{
+    // 013 EQCtrl, 008 XoverCtrl, 009 MeterPanel, 026 LegacyControls are WPF controls and cannot run
+    // under Mono. GraphMinMax (013) is the one piece holding logic of its own below the screen:
+    // the graph's level range and grid step that the scale dialog and spin buttons step.
+    public class ControlsATests
+    {
+        [Fact]
+        public void Lowering_the_top_stops_one_grid_step_above_the_bottom()
+        {
+            var gmm = new GraphMinMax();   // Amplitude: -18..18 dB, step 3
+
+            while (gmm.FuncYRange(YRangeCommand.DEC_TOP)) { }
+
+            Assert.Equal(new Range(-18.0, -15.0), gmm.Vert);
+            Assert.False(gmm.FuncYRange(YRangeCommand.DEC_TOP));
+        }
+    }
+}
