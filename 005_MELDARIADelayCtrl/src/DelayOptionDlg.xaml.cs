@@ -55,17 +55,17 @@ namespace MELDARIA.DelayCtrl
                 // property assigned by the caller.
                 switch(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().DelayUnit)
                 {
-                case DELAYUNIT.METER: m_rdbMeter.IsChecked  = true; break;
-                case DELAYUNIT.INCH: m_rdbInch.IsChecked    = true; break;
-                case DELAYUNIT.FEET: m_rdbFeet.IsChecked    = true; break;
+                case DELAYUNIT.meters: m_rdbMeter.IsChecked  = true; break;
+                case DELAYUNIT.inches: m_rdbInch.IsChecked    = true; break;
+                case DELAYUNIT.feet: m_rdbFeet.IsChecked    = true; break;
                 }
 
                 // Checking a scale button fills the text box, so Temperature must be set before
                 // the window loads.
                 switch(TemperatureScale)
                 {
-                case TEMPERATURESCALE.CENTIGRADE:   m_rdbCG.IsChecked   = true; break;
-                case TEMPERATURESCALE.FAHRENHEIT:   m_rdbFH.IsChecked   = true; break;
+                case TEMPERATURESCALE.Centigrade:   m_rdbCG.IsChecked   = true; break;
+                case TEMPERATURESCALE.Fahrenheit:   m_rdbFH.IsChecked   = true; break;
                 }
             }
             catch(Exception ex)
@@ -79,9 +79,9 @@ namespace MELDARIA.DelayCtrl
         {
             try { 
                 // Meter is the fallback when neither inch nor feet is checked.
-                if (m_rdbInch.IsChecked == true) DelayUnit  = DELAYUNIT.INCH;
-                else if (m_rdbFeet.IsChecked == true) DelayUnit = DELAYUNIT.FEET;
-                else DelayUnit                              = DELAYUNIT.METER;
+                if (m_rdbInch.IsChecked == true) DelayUnit  = DELAYUNIT.inches;
+                else if (m_rdbFeet.IsChecked == true) DelayUnit = DELAYUNIT.feet;
+                else DelayUnit                              = DELAYUNIT.meters;
 
                 DialogResult                                = true;
 
@@ -99,7 +99,7 @@ namespace MELDARIA.DelayCtrl
         {
             try
             {
-                TemperatureScale                = TEMPERATURESCALE.CENTIGRADE;
+                TemperatureScale                = TEMPERATURESCALE.Centigrade;
 
                 // Temperature is always stored in Celsius; only the text shown depends on the
                 // chosen scale.
@@ -116,7 +116,7 @@ namespace MELDARIA.DelayCtrl
         {
             try
             {
-                TemperatureScale                = TEMPERATURESCALE.FAHRENHEIT;
+                TemperatureScale                = TEMPERATURESCALE.Fahrenheit;
                 // Celsius to Fahrenheit conversion: 20 °C becomes 20 × 1.8 + 32 = 68.000.
                 m_tbValue.Text                  = string.Format("{0:F3}", Temperature * 1.8 + 32);
             }

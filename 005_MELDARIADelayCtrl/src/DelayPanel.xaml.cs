@@ -130,7 +130,7 @@ namespace MELDARIA.DelayCtrl
         private void m_btnTime_Click(object sender, RoutedEventArgs e)
         {
             try { 
-                ModifyDelay(DELAYUNIT.TIME, "Time (ms)");
+                ModifyDelay(DELAYUNIT.ms, "Time (ms)");
             }
             catch(Exception ex)
             {

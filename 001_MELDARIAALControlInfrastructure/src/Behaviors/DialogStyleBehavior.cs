@@ -44,7 +44,7 @@ namespace MELDARIA.ALControl.Infrastructure.Behaviors
             DependencyProperty.Register(
                 "IsSystemMenuVisible",
                 typeof(bool),
-                typeof(DialogBehavior),
+                typeof(DialogStyleBehavior),
                 new UIPropertyMetadata(true, null));
 
         /// <summary>

@@ -60,20 +60,19 @@ namespace MELDARIA.ALControl.Infrastructure.Common
 			});
 
 		/// <summary>
-		/// Only the first group of each multi-group category (CompG1, LpfHpfG1, EqG1) is listed, so
-		/// the list shows one entry per kind of setting.
+		/// The list shows one entry per kind of setting.
 		/// </summary>
 		private static readonly ReadOnlyCollection<KeyValuePair<SecurityCategory, string>> _categoryNames =
 			new ReadOnlyCollection<KeyValuePair<SecurityCategory, string>>(new[]
 			{
 				new KeyValuePair<SecurityCategory, string>(SecurityCategory.Mute,    UIResources.TextMute),
 				new KeyValuePair<SecurityCategory, string>(SecurityCategory.Gain,    UIResources.TextGain),
-				new KeyValuePair<SecurityCategory, string>(SecurityCategory.CompG1,  UIResources.TextComp),
-				new KeyValuePair<SecurityCategory, string>(SecurityCategory.LpfHpfG1,UIResources.TextLpfHpf),
-				new KeyValuePair<SecurityCategory, string>(SecurityCategory.EqG1,    UIResources.TextEQ),
-				new KeyValuePair<SecurityCategory, string>(SecurityCategory.Eqs,     UIResources.DialogProhibitionTextBandCOMP),
-				new KeyValuePair<SecurityCategory, string>(SecurityCategory.DelayT,  UIResources.TextDelay),
-				new KeyValuePair<SecurityCategory, string>(SecurityCategory.Element, UIResources.DialogProhibitionTextBeamSteering)
+				new KeyValuePair<SecurityCategory, string>(SecurityCategory.Comp,    UIResources.TextComp),
+				new KeyValuePair<SecurityCategory, string>(SecurityCategory.LpfHpf,  UIResources.TextLpfHpf),
+				new KeyValuePair<SecurityCategory, string>(SecurityCategory.EQ,      UIResources.TextEQ),
+				new KeyValuePair<SecurityCategory, string>(SecurityCategory.BandComp,UIResources.DialogProhibitionTextBandCOMP),
+				new KeyValuePair<SecurityCategory, string>(SecurityCategory.Delay,   UIResources.TextDelay),
+				new KeyValuePair<SecurityCategory, string>(SecurityCategory.BeamSteering, UIResources.DialogProhibitionTextBeamSteering)
 			});
 
 		/// <summary>
@@ -214,19 +213,18 @@ namespace MELDARIA.ALControl.Infrastructure.Common
 			});
 
 		/// <summary>
-		/// The Normal type is labelled with the Mute text, so choosing Normal is shown to the user
-		/// as mute.
+		/// The Mute type (no output) is labelled with the Mute text.
 		/// </summary>
 		private static readonly ReadOnlyCollection<KeyValuePair<CobraNetOutputType, string>> _cobraNetOutputTypes =
 			new ReadOnlyCollection<KeyValuePair<CobraNetOutputType, string>>(new[]
 			{
-				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.Normal,
+				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.Mute,
 				                                             UIResources.TextMute),
-				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.EndMixOut,
+				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.MixOut,
 				                                             UIResources.TextCobraNetOutputMixOut),
 				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.AnalogIn,
 				                                             UIResources.TextCobraNetOutputAnalogIn),
-				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.EndMixOutDelay,
+				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.MixOutDelay,
 				                                             UIResources.TextCobraNetOutputMixOutDelay),
 				new KeyValuePair<CobraNetOutputType, string>(CobraNetOutputType.AnalogInDelay,
 				                                             UIResources.TextCobraNetOutputAnalogInDelay)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControl.Infrastructure.Models;
 
 namespace MELDARIA.ALControl.Infrastructure.Common
@@ -14,8 +14,8 @@ namespace MELDARIA.ALControl.Infrastructure.Common
     {
         /// <summary>
         /// Lower numbers rank first in TopPriorityTransactionType, so EQ, fader and power settings
-        /// (1) win over the simulation requests (255, 256). A type missing from this table never
-        /// takes part in the ranking.
+        /// (1) win over the simulation requests (255, 256). A type missing from this table (the
+        /// library raises only such types) ranks after every listed type.
         /// </summary>
         static readonly Dictionary<TransactionTypeENUM, uint> _transactionPriorities = new Dictionary<TransactionTypeENUM, uint>()
         {
@@ -57,8 +57,7 @@ namespace MELDARIA.ALControl.Infrastructure.Common
         #region PublicField
         /// <summary>
         /// Returns the pending type with the smallest priority number. It yields
-        /// (TransactionTypeENUM)int.MaxValue when nothing is pending or no pending type is in the
-        /// priority table.
+        /// (TransactionTypeENUM)int.MaxValue when nothing is pending.
         /// </summary>
         public TransactionTypeENUM TopPriorityTransactionType
         {
@@ -73,17 +72,16 @@ namespace MELDARIA.ALControl.Infrastructure.Common
                     {
                         var orderedTypes = from data in _transactions.Values
                                            join pair in _transactionPriorities
-                                               on data.Type equals pair.Key
+                                               on data.Type equals pair.Key into pairs
                                            select new
                                            {
                                                type = data.Type,
-                                               priority = pair.Value
+                                               priority = pairs.Select(pair => pair.Value).DefaultIfEmpty(uint.MaxValue).First()
                                            }
                                                into typePriority
                                                orderby typePriority.priority
                                                select typePriority.type;
-                        // First throws when the join matches nothing, and the catch below turns
-                        // that into the int.MaxValue value.
+                        // OrderBy is stable, so equal priorities keep the pending list's order.
                         return orderedTypes.First();
                     }
                     catch

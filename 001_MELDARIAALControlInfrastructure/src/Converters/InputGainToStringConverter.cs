@@ -38,11 +38,11 @@ namespace MELDARIA.ALControl.Infrastructure.Converters
             {
                 // Each gain step maps to a localized resource string, so the shown text follows
                 // the UI culture rather than the enum name.
-                case MELDARIA.ALControlLib.Entities.InputGain.InputGain_0dB:
+                case MELDARIA.ALControlLib.Entities.InputGain.Gain0:
                     return UIResources.InputGain0dB;
-                case MELDARIA.ALControlLib.Entities.InputGain.InputGain_6dB:
+                case MELDARIA.ALControlLib.Entities.InputGain.Gain6:
                     return UIResources.InputGain6dB;
-                case MELDARIA.ALControlLib.Entities.InputGain.InputGain_12dB:
+                case MELDARIA.ALControlLib.Entities.InputGain.Gain12:
                     return UIResources.InputGain12dB;
             }
 

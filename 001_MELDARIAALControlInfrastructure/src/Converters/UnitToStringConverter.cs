@@ -43,10 +43,10 @@ namespace MELDARIA.ALControl.Infrastructure.Converters
             string unitStr;
             switch ((SteeringDistanceUnit)value)
             {
-                case SteeringDistanceUnit.Metric:
+                case SteeringDistanceUnit.Meter:
                     unitStr = UIResources.TextMeters;
                     break;
-                case SteeringDistanceUnit.English:
+                case SteeringDistanceUnit.Feet:
                     unitStr = UIResources.TextFeet;
                     break;
                 default:

@@ -6,9 +6,10 @@ using System.Net;
 using MELDARIA.ALControlLib;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.Interface;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.ALControlLib.Utility;
+using MELDARIA.ALControl.Infrastructure.Events.Model;
+using MELDARIA.ALControl.Infrastructure.Events.Payloads;
 
 namespace MELDARIA.ALControl.Infrastructure.Models {
 	/// <summary>
@@ -26,6 +27,13 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// <summary>タイムアウト通知のイベントハンドルです</summary>
 		private static event MELDARIA.ALControlLib.MainControlProcessorSection.EngineTransactionCompleteHandler _transactionTimeoutHandler;
 		#endregion trans out
+
+		/// <summary>通知の開始と、通知したトランザクション状態を守るロック</summary>
+		private static readonly object _notificationLock = new object();
+		/// <summary>通知を開始したかどうか</summary>
+		private static bool _isNotificationStarted;
+		/// <summary>最後に通知したトランザクション状態（実行中なしは<see cref="Common.TransactionManager.TopPriorityTransactionType"/>と同じ値）</summary>
+		private static TransactionTypeENUM _currentTransactionType = (TransactionTypeENUM)int.MaxValue;
 
 		#region Propertyの定義
 
@@ -254,6 +262,54 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 			if (_transactionTimeoutHandler != null) {
 				_transactionTimeoutHandler(id, type, -1);
 			}
+		}
+
+		/// <summary>
+		/// ライブラリーの通知をアプリケーションのイベントへつなぐ。
+		/// モデルの準備（Prepare）とBootstrapperの実行の後、プログラムの開始時に一度呼び出す。
+		/// トランザクションの開始・完了（タイムアウトを含む）は<see cref="Common.TransactionManager"/>に登録・解除され
+		/// <see cref="TransactionChangedEvent"/>で、操舵試聴の完了は<see cref="BeamSteeringSimulationCompletedEvent"/>で通知される。
+		/// </summary>
+		public static void StartNotification() {
+			lock (_notificationLock) {
+				if (_isNotificationStarted) {
+					return;
+				}
+				_isNotificationStarted = true;
+			}
+			TransactionStart += OnTransactionStart;
+			TransactionComplete += OnTransactionComplete;
+			SetSteeringSimulationCompleteCallback(OnSteeringSimulationComplete);
+		}
+
+		/// <summary>トランザクション開始時にトランザクションを登録し、状態の変更を通知する</summary>
+		private static void OnTransactionStart(uint transactionId, uint transactionType) {
+			Common.TransactionManager.Instance.Register(transactionId, (TransactionTypeENUM)transactionType);
+			PublishTransactionChanged();
+		}
+
+		/// <summary>トランザクション完了（タイムアウトを含む）時に登録を解除し、状態の変更を通知する</summary>
+		private static void OnTransactionComplete(uint transactionId, uint transactionType, int result) {
+			Common.TransactionManager.Instance.Unregister(transactionId);
+			PublishTransactionChanged();
+		}
+
+		/// <summary>前回通知したトランザクション状態と現在の状態を通知する</summary>
+		private static void PublishTransactionChanged() {
+			// Read outside the lock: a timeout reaches here holding the TransactionManager's lock.
+			TransactionTypeENUM currentType = Common.TransactionManager.Instance.TopPriorityTransactionType;
+			TransactionTypeENUM previousType;
+			lock (_notificationLock) {
+				previousType = _currentTransactionType;
+				_currentTransactionType = currentType;
+			}
+			Common.Service.GetEvent<TransactionChangedEvent>().Publish(new TransactionChangedPayload(previousType, currentType));
+		}
+
+		/// <summary>操舵試聴の計算完了を通知する</summary>
+		private static void OnSteeringSimulationComplete(int result, ushort stackId) {
+			Common.Service.GetEvent<BeamSteeringSimulationCompletedEvent>().Publish(
+				new BeamSteeringSimulationCompletedPayload((SimulationResult)result, stackId));
 		}
 		#endregion イベントハンドラの定義
 
@@ -759,7 +815,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		public static bool BeginUdpBlinkLed(IPAddress pcIp, ulong macAddress, bool isLedOn) {
 			// The bool is mapped to the engine's UDP control identifier: true sends the LED-on
 			// command, false sends the LED-off command.
-			UdpControlId ctrlId = (isLedOn ? UdpControlId.UdpId_BlinkLedOn : UdpControlId.UdpId_BlinkLedOff);
+			UdpControlId ctrlId = (isLedOn ? UdpControlId.LedOn : UdpControlId.LedOff);
 			return MainControlProcessor.GetInstance().Interface.BeginUdpBlinkLed(pcIp, macAddress, ctrlId);
 		}
 

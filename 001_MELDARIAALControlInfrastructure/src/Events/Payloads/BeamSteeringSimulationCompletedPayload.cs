@@ -1,4 +1,4 @@
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 
 namespace MELDARIA.ALControl.Infrastructure.Events.Payloads
 {
