@@ -9,7 +9,6 @@ using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.D2K.Converters;
 using MELDARIA.D2K.Data;
-using MELDARIA.D2KCommand;
 using MELDARIA.DynamicsCtrl.Logic;
 using MELDARIA.WPFHelper;
 

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.D2K.Converters;
-using MELDARIA.D2KCommand;
 using MELDARIA.DynamicsCtrl.Logic;
 using MELDARIA.FaderCtrl.Logic;
 using MELDARIA.WPFHelper;

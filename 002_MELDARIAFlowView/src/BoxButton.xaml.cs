@@ -8,13 +8,9 @@ using System.ComponentModel;
 using MELDARIA.WPFHelper;
 using MELDARIA.ALControlLib;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.Unity.Application;
 using MELDARIA.D2K.Command;
-using MELDARIA.D2K.Logic;
-using MELDARIA.D2K.Base;
 using MELDARIA.D2K.Data;
 using MELDARIA.D2K.Data.Properties;
-using MELDARIA.MELDARIASystem.Data;
 
 namespace MELDARIA.FlowView
 {

@@ -3,16 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using MELDARIA.MELDARIASystem.Data;
 using MELDARIA.ALControlLib;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.D2K.Logic;
 using MELDARIA.D2K.Command;
-using MELDARIA.D2K.Base;
 using MELDARIA.D2K.Data;
 using MELDARIA.D2K.Converters;
 using MELDARIA.WPFHelper;
-using MELDARIA.Unity.Application;
 using MELDARIA.DynamicsCtrl;
 using MELDARIA.DynamicsCtrl.Logic;
 

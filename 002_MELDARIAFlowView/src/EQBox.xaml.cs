@@ -3,15 +3,12 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using MELDARIA.D2K.Command;
-using MELDARIA.D2K.Base;
 using MELDARIA.D2K.Data;
 using MELDARIA.D2K.Converters;
 using MELDARIA.WPFHelper;
 
-using MELDARIA.Unity.Application;
 
 using MELDARIA.ALControlLib;
-using MELDARIA.ALControlLib.Logic.System;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.EQCtrl.Logic;
 

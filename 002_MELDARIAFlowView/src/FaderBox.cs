@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.D2KCommand;
 using MELDARIA.D2KCtrl;
 using MELDARIA.FaderCtrl.Logic;
 using MELDARIA.WPFHelper;

@@ -6,7 +6,6 @@ using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.ALControl.Infrastructure.Converters;
 using MELDARIA.D2K.Converters;
-using MELDARIA.D2KCommand;
 using MELDARIA.D2KCtrl;
 using MELDARIA.FaderCtrl.Logic;
 using MELDARIA.WPFHelper;

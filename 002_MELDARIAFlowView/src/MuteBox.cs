@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.D2KCommand;
 using MELDARIA.FaderCtrl.Logic;
 using MELDARIA.WPFHelper;
 

@@ -4,17 +4,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using MELDARIA.D2K.Command;
-using MELDARIA.D2K.Base;
 using MELDARIA.D2K.Data;
 using MELDARIA.D2K.Converters;
 using MELDARIA.WPFHelper;
 
-using MELDARIA.Unity.Application;
 using MELDARIA.ALControlLib;
-using MELDARIA.ALControlLib.Logic.System;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using MELDARIA.MELDARIASystem.Data;
 using MELDARIA.FaderCtrl.Logic;
 
 namespace MELDARIA.FlowView

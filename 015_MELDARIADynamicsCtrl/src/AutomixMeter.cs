@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using MELDARIA.WPFHelper;
 using MELDARIA.D2K.Data;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Management;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 
 namespace MELDARIA.DynamicsCtrl

@@ -226,16 +226,20 @@ namespace MELDARIA.DynamicsCtrl
                     // the type actually changed.
                     Func<int, bool> setValueFunc = delegate(int nTypeNo)
                     {
-                        // A number matching neither COMP nor LEVELER falls back to the enum's
+                        // A number matching none of the menu's types falls back to the enum's
                         // default value.
                         CompLevelerObj.CompLevelerTypeNo newTypeNo = default(CompLevelerObj.CompLevelerTypeNo);
-                        if (nTypeNo == Convert.ToInt32(CompLevelerObj.CompLevelerTypeNo.COMP))
+                        if (nTypeNo == Convert.ToInt32(CompLevelerObj.CompLevelerTypeNo.Peak))
                         {
-                            newTypeNo = CompLevelerObj.CompLevelerTypeNo.COMP;
+                            newTypeNo = CompLevelerObj.CompLevelerTypeNo.Peak;
                         }
-                        else if (nTypeNo == Convert.ToInt32(CompLevelerObj.CompLevelerTypeNo.LEVELER))
+                        else if (nTypeNo == Convert.ToInt32(CompLevelerObj.CompLevelerTypeNo.RMS))
                         {
-                            newTypeNo = CompLevelerObj.CompLevelerTypeNo.LEVELER;
+                            newTypeNo = CompLevelerObj.CompLevelerTypeNo.RMS;
+                        }
+                        else if (nTypeNo == Convert.ToInt32(CompLevelerObj.CompLevelerTypeNo.PeakRMS))
+                        {
+                            newTypeNo = CompLevelerObj.CompLevelerTypeNo.PeakRMS;
                         }
 
                         if (clObject.TypeNo != newTypeNo)
@@ -1067,7 +1071,7 @@ namespace MELDARIA.DynamicsCtrl
                 {
                     // The stored frequency is rounded before it is shown, so the dialog opens with
                     // the value at display resolution.
-                    double fromFreq = EQFunc.RoundFreq(obj.Freq, EQFunc.FREQRESOLUTION.FLOAT);
+                    double fromFreq = EQFunc.RoundFreq(obj.Freq, EQFunc.FREQRESOLUTION.FR_3CL);
 
                     var freqDlg = new SingleValueDlg("Frequency Setting", "Frequency(Hz) ", fromFreq);
                     freqDlg.Owner = Window.GetWindow(this);

@@ -24,8 +24,8 @@ namespace MELDARIA.DynamicsCtrl
                 this.FontSize = 11d;
 
                 this.AddItem("_Peak", Logic.CompLevelerObj.CompLevelerTypeNo.Peak, false);
-                this.AddItem("_RMS", Logic.CompLevelerObj.CompLevelerTypeNo.Rms, false);
-                this.AddItem("_Peak/RMS", Logic.CompLevelerObj.CompLevelerTypeNo.Hybrid, false);
+                this.AddItem("_RMS", Logic.CompLevelerObj.CompLevelerTypeNo.RMS, false);
+                this.AddItem("_Peak/RMS", Logic.CompLevelerObj.CompLevelerTypeNo.PeakRMS, false);
             }
             catch (Exception ee)
             {
@@ -67,8 +67,8 @@ namespace MELDARIA.DynamicsCtrl
         //	コマンド作成
         private static RoutedCommand[] aryCommand = {
                                                         new RoutedCommand(Logic.CompLevelerObj.CompLevelerTypeNo.Peak.ToString(), typeof(CompLevelerTypeMenu)),
-                                                        new RoutedCommand(Logic.CompLevelerObj.CompLevelerTypeNo.Rms.ToString(), typeof(CompLevelerTypeMenu)),
-                                                        new RoutedCommand(Logic.CompLevelerObj.CompLevelerTypeNo.Hybrid.ToString(), typeof(CompLevelerTypeMenu))
+                                                        new RoutedCommand(Logic.CompLevelerObj.CompLevelerTypeNo.RMS.ToString(), typeof(CompLevelerTypeMenu)),
+                                                        new RoutedCommand(Logic.CompLevelerObj.CompLevelerTypeNo.PeakRMS.ToString(), typeof(CompLevelerTypeMenu))
                                                     };
         /// <summary>
         /// Returns null when no command has the enum name; AddItem then silently leaves out that

@@ -160,7 +160,7 @@ namespace MELDARIA.DynamicsCtrl
                 // Needs ActiveObject; the size handler checks it, but a bound property change
                 // before Attach would throw here.
                 double dThreshold = this.ActiveObject.CompThresh;
-                if (this.InOutMode == IO_MODE.Input)
+                if (this.InOutMode == INOUTMODE.IN)
                 {
                     this.m_line.Visibility = System.Windows.Visibility.Visible;
                 }
@@ -184,7 +184,7 @@ namespace MELDARIA.DynamicsCtrl
             {
                 if (this._meterType == MeterType.Peak)
                 {
-                    if (this.InOutMode == IO_MODE.Input)
+                    if (this.InOutMode == INOUTMODE.IN)
                     {
                         // The input level is shown as the pre level plus the reduction value,
                         // alongside a separate reduction bar; output uses the post level as it
@@ -204,7 +204,7 @@ namespace MELDARIA.DynamicsCtrl
                 }
                 else
                 {
-                    if (this.InOutMode == IO_MODE.Input)
+                    if (this.InOutMode == INOUTMODE.IN)
                     {
                         LevelMeterGYRHeight l = GetLevelMeterHeight(this.ActiveStatusObject.PreRMSLevel + this.ActiveStatusObject.Reduction);
                         double y = GetReductionMeterHeight(this.ActiveStatusObject.Reduction);

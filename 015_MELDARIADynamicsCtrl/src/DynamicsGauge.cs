@@ -91,7 +91,7 @@ namespace MELDARIA.DynamicsCtrl
 		{
             foreach (DynamicsTextInd ti in m_texts)
             {
-                if (this.ArrowMode == ARROWMODE.Horz)
+                if (this.ArrowMode == ARROWMODE.HORIZONTAL)
                 {
                     ti.RecalcHorz(new Range(0d, this.ActualHeight), GetGraphPoint);
                 }

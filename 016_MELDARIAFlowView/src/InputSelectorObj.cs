@@ -63,14 +63,14 @@ namespace MELDARIA.FlowView
             // until after the meters exist.
             var ary = new[]
                           {
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_1,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_2,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_3,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_4,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_5,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_6,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_7,
-                              ControlEntityBase.ControlType.STACK_INPUT_MODULE_CHANNEL_LEVEL_OUTPUT_8
+                              ControlEntityBase.ControlType.InputSelectorAnalog1,
+                              ControlEntityBase.ControlType.InputSelectorAnalog2,
+                              ControlEntityBase.ControlType.InputSelectorCobraNet1,
+                              ControlEntityBase.ControlType.InputSelectorCobraNet2,
+                              ControlEntityBase.ControlType.InputSelectorCobraNet3,
+                              ControlEntityBase.ControlType.InputSelectorCobraNet4,
+                              ControlEntityBase.ControlType.InputSelectorMixOut1,
+                              ControlEntityBase.ControlType.InputSelectorMixOut2
                           }.Select(value => new InputSelectorLevelStatus(stack, value)).ToArray();
             _levels = new ReadOnlyCollection<InputSelectorLevelStatus>(ary);
 

@@ -167,10 +167,10 @@ namespace MELDARIA.FaderCtrl
 
 
             bool bPost = false;
-            // VolumeMetering objects get their meter in the right-hand column as the post meter;
+            // Output faders (FaderOut) get their meter in the right-hand column as the post meter;
             // all other types get a pre meter on the left.
             if (objFader.ControlType ==
-                ALControlLib.Entities.ControlEntityBase.ControlType.VolumeMetering)
+                ALControlLib.Entities.ControlEntityBase.ControlType.FaderOut)
             {
                 bPost = true;
             }

@@ -29,8 +29,8 @@ namespace MELDARIA.FaderCtrl
             {
                 InitializeComponent();
 
-                m_Fader.Maximum = MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.GetApplicationEntity().TrimGainMax;
-                m_Fader.Minimum = MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.GetApplicationEntity().TrimGainMin;
+                m_Fader.Maximum = ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.GetApplicationEntity().TrimGainMax;
+                m_Fader.Minimum = ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().Interface.GetApplicationEntity().TrimGainMin;
 
                 m_Fader.LargeChange = 1;
 
