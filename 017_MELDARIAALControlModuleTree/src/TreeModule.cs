@@ -5,7 +5,6 @@ using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using MELDARIA.ALControl.Infrastructure.Properties;
-using MELDARIA.ALControl.ModuleTree.Implements;
 using MELDARIA.ALControl.ModuleTree.Views;
 
 namespace MELDARIA.ALControl.ModuleTree

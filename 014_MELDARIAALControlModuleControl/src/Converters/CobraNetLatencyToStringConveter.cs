@@ -39,19 +39,19 @@ namespace MELDARIA.ALControl.ModuleControl.Converters
             string ret = string.Empty;
             switch (outValue)
             {
-                // The cases run from Latency3 down; order does not matter because every case ends
+                // The cases run from Ms133 (shortest) up; order does not matter because every case ends
                 // in break.
-                case CobraNetLatencyKind.Latency3:
+                case CobraNetLatencyKind.Ms133:
                     ret = UIResources.DialogCobraNetParameterLength3;
                     break;
-                case CobraNetLatencyKind.Latency2:
+                case CobraNetLatencyKind.Ms267:
                     ret = UIResources.DialogCobraNetParameterLength2;
                     break;
-                case CobraNetLatencyKind.Latency1:
+                case CobraNetLatencyKind.Ms533:
                     ret = UIResources.DialogCobraNetParameterLength1;
                     break;
                 // Any value that parses but is not one of the three listed kinds displays as
-                // Latency1.
+                // Ms533 (the first length).
                 default:
                     ret = UIResources.DialogCobraNetParameterLength1;
                     break;

@@ -36,12 +36,12 @@ namespace MELDARIA.ALControl.ModuleControl.Converters
             var visibility = Visibility.Hidden;
             switch (stackSettingOrigin.Value)
             {
-                case StackSettingOrigin.TopLeft:
-                case StackSettingOrigin.TopRight:
+                case StackSettingOrigin.FrontTop:
+                case StackSettingOrigin.BackTop:
                     visibility = isTop ? Visibility.Visible : Visibility.Hidden;
                     break;
-                case StackSettingOrigin.BottomLeft:
-                case StackSettingOrigin.BottomRight:
+                case StackSettingOrigin.FrontBottom:
+                case StackSettingOrigin.BackBottom:
                     visibility = !isTop ? Visibility.Visible : Visibility.Hidden;
                     break;
             }

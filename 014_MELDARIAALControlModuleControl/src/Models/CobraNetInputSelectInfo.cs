@@ -26,7 +26,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
             get
             {
                 // True only while Input1's source is this row's bundle area and channel.
-                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input1) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
+                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D1) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
                 return (entity != null);
             }
             set
@@ -36,7 +36,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
                 // getter keeps returning the current state.
                 if (value)
                 {
-                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input1));
+                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D1));
                     entity.SetInput(this._bundleArea, this._channelPoint);
                 }
                 // Every row in the shared list is notified, so the row that lost the input
@@ -50,14 +50,14 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         {
             get
             {
-                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input2) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
+                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D2) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
                 return (entity != null);
             }
             set
             {
                 if (value)
                 {
-                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input2));
+                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D2));
                     entity.SetInput(this._bundleArea, this._channelPoint);
                 }
                 this._notificationList.ForEach(item => item.RaisePropertyChanged(() => this.IsInput2Enabled));
@@ -69,14 +69,14 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         {
             get
             {
-                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input3) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
+                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D3) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
                 return (entity != null);
             }
             set
             {
                 if (value)
                 {
-                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input3));
+                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D3));
                     entity.SetInput(this._bundleArea, this._channelPoint);
                 }
                 this._notificationList.ForEach(item => item.RaisePropertyChanged(() => this.IsInput3Enabled));
@@ -88,14 +88,14 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         {
             get
             {
-                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input4) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
+                var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D4) && (item.InputSource.BundleArea == this._bundleArea) && (item.InputSource.ChannelPoint == this._channelPoint));
                 return (entity != null);
             }
             set
             {
                 if (value)
                 {
-                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.Input4));
+                    var entity = this._stack.CobraNetInputEntities.FirstOrDefault(item => (item.Input == InputPoint.D4));
                     entity.SetInput(this._bundleArea, this._channelPoint);
                 }
                 this._notificationList.ForEach(item => item.RaisePropertyChanged(() => this.IsInput4Enabled));

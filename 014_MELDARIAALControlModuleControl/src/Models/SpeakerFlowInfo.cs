@@ -237,8 +237,8 @@ namespace MELDARIA.ALControl.ModuleControl.Models
 
             // The input and output meters are the same type, told apart only by the ControlType
             // passed in.
-            this.LevelStatusInput = new LevelStatus(speakerEntity, ControlEntityBase.ControlType.InputLevelStatus);
-            this.LevelStatusOutput = new LevelStatus(speakerEntity, ControlEntityBase.ControlType.OutputLevelStatus);
+            this.LevelStatusInput = new LevelStatus(speakerEntity, ControlEntityBase.ControlType.SpeakerInputLevel);
+            this.LevelStatusOutput = new LevelStatus(speakerEntity, ControlEntityBase.ControlType.SpeakerOutputLevel);
             this.Mute = new MuteObj(speakerEntity);
             this.Trim = new TrimObj(speakerEntity);
             // Crossover and EQ come from factory methods rather than constructors.
@@ -246,7 +246,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
             this.EQ = EQChnlObj.CreateEQObj(speakerEntity);
             // The full-band limiter is chosen by ControlType. The band limiter is constructed from
             // the entity alone.
-            this.CompLeveler = new CompLevelerObj(speakerEntity, ControlEntityBase.ControlType.CompLeveler);
+            this.CompLeveler = new CompLevelerObj(speakerEntity, ControlEntityBase.ControlType.Comp);
             this.BandCompLeveler = new BandCompLevelerObj(speakerEntity);
             this.Delay = new DelayObj(speakerEntity);
             // Grouping is the entity's own object, taken as is. Changes to it are seen through the

@@ -453,7 +453,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
 
             // There is only one input selector, so the selection index is always 0 and no list of
             // sibling views is passed.
-            var payload = new BoxButtonSelectedPayload<InputSelectorObj>(selectedObject, BoxButtonType.InputSelectorView, new InputSelectorObj[0]);
+            var payload = new BoxButtonSelectedPayload<InputSelectorObj>(selectedObject, BoxButtonType.InputSelector, new InputSelectorObj[0]);
             _contentPayloads[RequestViewType.InputSelector] = payload;
             Current = new CurrentInfo(0, LinqUtility.GetMemberName(() => this.InputSelectorInfo));
             // Only one block is active at a time. Every other active block, including the input
@@ -479,7 +479,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             // The view list holds the input meter of every speaker, in FlowInfos order, so the
             // editor can page across speakers.
             var views = this.FlowInfos.Select(info => info.LevelStatusInput).ToArray();
-            var payload = new BoxButtonSelectedPayload<LevelStatus>(selectedObject, BoxButtonType.InputMeterView, views);
+            var payload = new BoxButtonSelectedPayload<LevelStatus>(selectedObject, BoxButtonType.InputMeter, views);
             _contentPayloads[RequestViewType.InputMeterView] = payload;
 
             // The position of the speaker that owns the selected meter becomes the selection
@@ -506,7 +506,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             var views = this.FlowInfos.Select(info => info.Mute).ToArray();
-            var payload = new BoxButtonSelectedPayload<MuteObj>(selectedObject, BoxButtonType.MuteView, views);
+            var payload = new BoxButtonSelectedPayload<MuteObj>(selectedObject, BoxButtonType.Mute, views);
             _contentPayloads[RequestViewType.MuteView] = payload;
 
             var current = this.FlowInfos.Select((info, index) => new { Index = index, Info = info })
@@ -530,7 +530,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             var views = this.FlowInfos.Select(info => info.Trim).ToArray();
-            var payload = new BoxButtonSelectedPayload<TrimObj>(selectedObject, BoxButtonType.GainView, views);
+            var payload = new BoxButtonSelectedPayload<TrimObj>(selectedObject, BoxButtonType.Gain, views);
             _contentPayloads[RequestViewType.GainView] = payload;
 
             var current = this.FlowInfos.Select((info, index) => new { Index = index, Info = info })
@@ -554,7 +554,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             // Crossover editing gets only the selected channel, not the whole list of speakers.
-            var payload = new BoxButtonSelectedPayload<XoverChnlObj>(selectedObject, BoxButtonType.XoverView, new[] { selectedObject });
+            var payload = new BoxButtonSelectedPayload<XoverChnlObj>(selectedObject, BoxButtonType.Xover, new[] { selectedObject });
             _contentPayloads[RequestViewType.XoverView] = payload;
 
             var current = this.FlowInfos.Select((info, index) => new { Index = index, Info = info })
@@ -578,7 +578,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             // EQ editing gets only the selected channel, as crossover does.
-            var payload = new BoxButtonSelectedPayload<EQChnlObj>(selectedObject, BoxButtonType.EQView, new[] { selectedObject });
+            var payload = new BoxButtonSelectedPayload<EQChnlObj>(selectedObject, BoxButtonType.EQ, new[] { selectedObject });
             _contentPayloads[RequestViewType.EQView] = payload;
 
             var current = this.FlowInfos.Select((info, index) => new { Index = index, Info = info })
@@ -604,7 +604,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             // The views are gathered in FlowInfos order, so a view's position matches the
             // selection index.
             var views = this.FlowInfos.Select(info => info.CompLeveler).ToArray();
-            var payload = new BoxButtonSelectedPayload<CompLevelerObj>(selectedObject, BoxButtonType.CompView, views);
+            var payload = new BoxButtonSelectedPayload<CompLevelerObj>(selectedObject, BoxButtonType.Comp, views);
             // The same payload is stored under both view types, so a request from either
             // compressor view receives it.
             _contentPayloads[RequestViewType.CompleverView] = payload;
@@ -631,7 +631,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             var views = this.FlowInfos.Select(info => info.BandCompLeveler).ToArray();
-            var payload = new BoxButtonSelectedPayload<BandCompLevelerObj>(selectedObject, BoxButtonType.BandCompView, views);
+            var payload = new BoxButtonSelectedPayload<BandCompLevelerObj>(selectedObject, BoxButtonType.BandComp, views);
             // The same payload is stored under all three band views, so each of them receives the
             // same list.
             _contentPayloads[RequestViewType.BandComp1View] = payload;
@@ -659,7 +659,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             var views = this.FlowInfos.Select(info => info.LevelStatusOutput).ToArray();
-            var payload = new BoxButtonSelectedPayload<LevelStatus>(selectedObject, BoxButtonType.OutputMeterView, views);
+            var payload = new BoxButtonSelectedPayload<LevelStatus>(selectedObject, BoxButtonType.OutputMeter, views);
             _contentPayloads[RequestViewType.OutputMeterView] = payload;
 
             var current = this.FlowInfos.Select((info, index) => new { Index = index, Info = info })
@@ -683,7 +683,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
 
             var views = this.FlowInfos.Select(info => info.Delay).ToArray();
-            var payload = new BoxButtonSelectedPayload<DelayObj>(selectedObject, BoxButtonType.DelayView, views);
+            var payload = new BoxButtonSelectedPayload<DelayObj>(selectedObject, BoxButtonType.Delay, views);
             _contentPayloads[RequestViewType.DelayView] = payload;
 
             var current = this.FlowInfos.Select((info, index) => new { Index = index, Info = info })
@@ -991,11 +991,11 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                     // Single throws if a category is missing or repeated.
                     flowInfo.Mute.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.Mute).Level);
                     flowInfo.Trim.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.Gain).Level);
-                    flowInfo.Xover.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.DSP_Xover).Level);
-                    flowInfo.EQ.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.DSP_EQ).Level);
+                    flowInfo.Xover.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.LpfHpf).Level);
+                    flowInfo.EQ.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.EQ).Level);
                     flowInfo.CompLeveler.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.Comp).Level);
-                    flowInfo.BandCompLeveler.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.BndComp).Level);
-                    flowInfo.Delay.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.DSP_Delay).Level);
+                    flowInfo.BandCompLeveler.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.BandComp).Level);
+                    flowInfo.Delay.ProtectionLevel = converter(spkrFilterLevel.Single(item => item.Category == SecurityCategory.Delay).Level);
                 }
             }
         }

@@ -126,7 +126,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
         /// </summary>
         private void RequestData()
         {
-            var payload = new RequestPayload(RequestViewType.Grouping, RequestDataType.General);
+            var payload = new RequestPayload(RequestViewType.GroupingView, RequestDataType.General);
             GetEvent<Infrastructure.Events.Data.RequestEvent>().Publish(payload);
         }
         #endregion

@@ -332,7 +332,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             // what a detail view already received.
             var meters = LevelStatuses.ToArray();
             var payload = new BoxButtonSelectedPayload<LevelStatus>(
-                selectedObject, BoxButtonType.RmsView, meters
+                selectedObject, BoxButtonType.Rms, meters
                 );
             _contentPayloads[RequestViewType.RmsView] = payload;
             Current = LevelStatuses.Select(
@@ -356,7 +356,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
 
             var automixObjects = RoutingInfos.Select(flow => flow.Automix).ToArray();
             var payload = new BoxButtonSelectedPayload<AutomixObj>(
-                selectedObject, BoxButtonType.AutomixView, automixObjects
+                selectedObject, BoxButtonType.Gate, automixObjects
                 );
             // One payload is stored under all three automix request types, so the input, output
             // and matrix automix views all get the same data when they ask.
@@ -389,7 +389,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             if (selectedObject == null) { return; }
             var faderObjects = RoutingInfos.Select(flow => flow.Fader).ToArray();
             var payload = new BoxButtonSelectedPayload<FaderObj>(
-                selectedObject, BoxButtonType.FaderView, faderObjects
+                selectedObject, BoxButtonType.Fader, faderObjects
                 );
             _contentPayloads[RequestViewType.FaderView] = payload;
             Current = RoutingInfos.Select(
@@ -414,7 +414,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             if (selectedObject == null) { return; }
             var faderObjects = OutFaders.Select(flow => flow).ToArray();
             var payload = new BoxButtonSelectedPayload<FaderObj>(
-                selectedObject, BoxButtonType.MixOutFaderView, faderObjects
+                selectedObject, BoxButtonType.MixOutFader, faderObjects
                 );
             _contentPayloads[RequestViewType.MixOutFaderView] = payload;
             Current = OutFaders.Select(
@@ -439,7 +439,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             if (selectedObject == null) { return; }
             var statuses = MixOutMeters.ToArray();
             var payload = new BoxButtonSelectedPayload<LevelStatus>(
-                selectedObject, BoxButtonType.MixOutMeterView, statuses
+                selectedObject, BoxButtonType.MixOutMeter, statuses
                 );
             _contentPayloads[RequestViewType.MixOutMeterView] = payload;
             Current = MixOutMeters.Select(
@@ -465,7 +465,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             // only the whole entity list.
             var matrixEntities = MatrixEntities.ToArray();
             var payload = new BoxButtonSelectedPayload<MixerMatrixEntity>(
-                null, BoxButtonType.Matrix, matrixEntities
+                null, BoxButtonType.MixerMatrix, matrixEntities
                 );
             _contentPayloads[RequestViewType.MatrixMixerViewInput] = payload;
             Current = new CurrentInfo(
@@ -599,7 +599,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             // base.OnUnloaded.
             OnUnloaded();
 
-            var inputChannel = ControlEntityBase.ChannelInput.Input1;
+            var inputChannel = ControlEntityBase.ChannelInput.Analog1;
             // The query is lazy. The lambda, including the inputChannel++ side effect, runs only
             // once, during ToArray below. Enumerating it a second time would keep counting
             // channels up from where the first pass stopped.
@@ -612,7 +612,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                     // InputChannelType value.
                     var automix = new AutomixObj(data, inputChannel) { GateStatus = new GateStatusObj() };
                     var fader = new FaderObj(
-                        data, ControlEntityBase.ControlType.Ext, inputChannel++
+                        data, ControlEntityBase.ControlType.FaderIn, inputChannel++
                         );
                     return new MixerRoutingInfo(input, automix, fader);
                 }
@@ -623,12 +623,12 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                 new[]
                 {
                     new FaderObj(
-                        data, ControlEntityBase.ControlType.MixOut,
-                        ControlEntityBase.ChannelOut.Out1
+                        data, ControlEntityBase.ControlType.FaderOut,
+                        ControlEntityBase.ChannelOut.MixOut1
                         ),
                     new FaderObj(
-                        data, ControlEntityBase.ControlType.MixOut,
-                        ControlEntityBase.ChannelOut.Out2
+                        data, ControlEntityBase.ControlType.FaderOut,
+                        ControlEntityBase.ChannelOut.MixOut2
                         )
                     }
                 );
@@ -637,12 +637,12 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             LevelStatuses = new ReadOnlyCollection<LevelStatus>(
                 new[]
                 {
-                    new LevelStatus(data, ControlEntityBase.ControlType.Input1, true),
-                    new LevelStatus(data, ControlEntityBase.ControlType.Input2, false),
-                    new LevelStatus(data, ControlEntityBase.ControlType.Input3, false),
-                    new LevelStatus(data, ControlEntityBase.ControlType.Input4, false),
-                    new LevelStatus(data, ControlEntityBase.ControlType.Input5, false),
-                    new LevelStatus(data, ControlEntityBase.ControlType.Input6, false)
+                    new LevelStatus(data, ControlEntityBase.ControlType.MixerAnalog1, true),
+                    new LevelStatus(data, ControlEntityBase.ControlType.MixerAnalog2, false),
+                    new LevelStatus(data, ControlEntityBase.ControlType.MixerCobraNet1, false),
+                    new LevelStatus(data, ControlEntityBase.ControlType.MixerCobraNet2, false),
+                    new LevelStatus(data, ControlEntityBase.ControlType.MixerCobraNet3, false),
+                    new LevelStatus(data, ControlEntityBase.ControlType.MixerCobraNet4, false)
                     }
                 );
             // Mix-out meters are built from the stack's per-output level status, not from the
@@ -650,8 +650,8 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             MixOutMeters = new ReadOnlyCollection<LevelStatus>(
                 new[]
                 {
-                    new LevelStatus(data.LevelStatusMixOut1, ControlEntityBase.ControlType.MixOut1),
-                    new LevelStatus(data.LevelStatusMixOut2, ControlEntityBase.ControlType.MixOut2)
+                    new LevelStatus(data.LevelStatusMixOut1, ControlEntityBase.ControlType.MixOut1Level),
+                    new LevelStatus(data.LevelStatusMixOut2, ControlEntityBase.ControlType.MixOut2Level)
                 }
                 );
             // This collection belongs to the stack entity. For that reason OnUnloaded only drops

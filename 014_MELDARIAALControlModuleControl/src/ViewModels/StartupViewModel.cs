@@ -12,7 +12,6 @@ using MELDARIA.ALControl.ModuleControl.Views;
 using MELDARIA.ALControl.ModuleControl.Views.Dialogs;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
-using Livet.EventListeners;
 using System.Windows;
 using Livet.Messaging;
 using Microsoft.Practices.Prism.Events;

@@ -285,7 +285,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
         /// </summary>
         private void RequestData()
         {
-            var payload = new RequestPayload(RequestViewType.Status, RequestDataType.General);
+            var payload = new RequestPayload(RequestViewType.PresetView, RequestDataType.General);
             GetEvent<Infrastructure.Events.Data.RequestEvent>().Publish(payload);
         }
         #endregion

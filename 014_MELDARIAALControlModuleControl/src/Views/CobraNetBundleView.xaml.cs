@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleControl.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleControl.Views
 {
@@ -15,6 +16,7 @@ namespace MELDARIA.ALControl.ModuleControl.Views
         public CobraNetBundleView()
         {
             InitializeComponent();
+            this.DataContext = new CobraNetBundleViewModel();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
+using MELDARIA.ALControl.ModuleControl.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleControl.Views
 {
@@ -17,6 +18,7 @@ namespace MELDARIA.ALControl.ModuleControl.Views
             // The view is exported to MEF under the contract name "CobraNetSelectorView", so
             // lookups must use that exact string.
             InitializeComponent();
+            this.DataContext = new CobraNetSelectorViewModel();
         }
     }
 }

@@ -15,6 +15,7 @@ namespace MELDARIA.ALControl.ModuleControl.Views
         public ControlSelectView()
         {
             this.InitializeComponent();
+            this.DataContext = new ControlSelectViewModel();
         }
     }
 }

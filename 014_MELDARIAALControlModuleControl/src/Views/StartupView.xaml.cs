@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleControl.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleControl.Views
 {
@@ -16,6 +17,7 @@ namespace MELDARIA.ALControl.ModuleControl.Views
         public StartupView()
         {
             InitializeComponent();
+            this.DataContext = new StartupViewModel();
         }        
     }
 }

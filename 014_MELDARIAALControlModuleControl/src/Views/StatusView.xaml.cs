@@ -1,8 +1,8 @@
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Prism.Commands;
 using System.ComponentModel.Composition;
 using System.Windows;
+using MELDARIA.ALControl.ModuleControl.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleControl.Views
 {
@@ -16,6 +16,7 @@ namespace MELDARIA.ALControl.ModuleControl.Views
         public StatusView()
         {
             InitializeComponent();
+            this.DataContext = new StatusViewModel();
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using MELDARIA.CommonLib.Linq;
 using MELDARIA.WpfLib.Common;
-using MELDARIA.WpfLib.Expressions;
 using MELDARIA.WpfLib.Linq;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;

@@ -2,7 +2,6 @@ namespace MELDARIA.ALControl.ModuleTree.ViewModels
 {
 	using Livet;
 	using Livet.Commands;
-	using Livet.EventListeners;
 	using Livet.Messaging;
 	using Livet.Messaging.Windows;
 	using Microsoft.Practices.Prism;

@@ -30,15 +30,9 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
     public sealed class TcpSessionManager : IDisposable {
         #region 定数
         /// <summary>
-        /// Size of the attribute block at the head of each request payload.
+        /// Header offset of the command type (after the 2-byte sequence number).
         /// </summary>
-        private const int ATTRIBUTE_BLOCK_SIZE = 8 + (2 * 2) + (4 * 2) + 8;
-        /// <summary>
-        /// Header offsets of the fields read from a received package.
-        /// </summary>
-        private const int HEADER_OFFSET_SEQUENCE = 4;
-        private const int HEADER_OFFSET_COMMAND_TYPE = 6;
-        private const int HEADER_OFFSET_COMMAND_ID = 8;
+        private const int HEADER_OFFSET_COMMAND_TYPE = TcpCommConstant.TCP_RECEIVE_OFFSET_SEQUENCE_NUMBER + sizeof( UInt16 );
         /// <summary>
         /// Byte size of a preset name text (a 2-byte length and 96 bytes, 98 in all, as the
         /// system parameter download lays out preset names).
@@ -415,9 +409,9 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                 return;
             }
             UInt16 seq_id, command_type, command_id;
-            HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out seq_id, receive_data, HEADER_OFFSET_SEQUENCE );
+            HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out seq_id, receive_data, TcpCommConstant.TCP_RECEIVE_OFFSET_SEQUENCE_NUMBER );
             HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out command_type, receive_data, HEADER_OFFSET_COMMAND_TYPE );
-            HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out command_id, receive_data, HEADER_OFFSET_COMMAND_ID );
+            HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out command_id, receive_data, TcpCommConstant.TCP_RECEIVE_OFFSET_COMMAND_ID );
             if ( command_type != (UInt16)TcpCommConstant.CommandTypeENUM.Answer ) {
                 return;
             }

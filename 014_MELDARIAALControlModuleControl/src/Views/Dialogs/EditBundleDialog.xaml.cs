@@ -1,4 +1,5 @@
 using System.Windows;
+using MELDARIA.ALControl.ModuleControl.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleControl.Views.Dialogs
 {
@@ -8,6 +9,13 @@ namespace MELDARIA.ALControl.ModuleControl.Views.Dialogs
         {
             // InitializeComponent loads the XAML markup; without it the window shows no content.
             this.InitializeComponent();
+        }
+
+        private void ButtonOK_Click(object sender, RoutedEventArgs e)
+        {
+            // The edit is committed when the dialog closes (the view model's unload handler).
+            ((EditBundleDialogViewModel)this.DataContext).OnOk();
+            this.DialogResult = true;
         }
     }
 }

@@ -16,5 +16,12 @@ namespace MELDARIA.ALControl.ModuleControl.Views.Dialogs
             // XAML.
             InitializeComponent();
         }
+
+        private void ButtonOK_Click(object sender, RoutedEventArgs e)
+        {
+            // The unit is written back when the dialog closes (the view model's unload handler).
+            ((ViewModels.SteeringSettingDialogViewModel)this.DataContext).OnOk();
+            this.DialogResult = true;
+        }
     }
 }

@@ -1,0 +1,33 @@
+// Console entry of the loudspeaker unit stand-in (see SpeakerStandIn.cs): starts one unit per
+// address given, e.g. "SpeakerStandIn 127.0.0.2 127.0.0.3", answering UDP scans on port 35286
+// of all local addresses, until Enter is pressed.
+using System;
+using System.Linq;
+using System.Net;
+
+namespace MELDARIA.SpeakerStandIn
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("usage: SpeakerStandIn <unit IP address>...");
+                return 1;
+            }
+            SpeakerUnit[] units = args.Select((arg, i) => new SpeakerUnit(IPAddress.Parse(arg), 0x0000A0B0C0D00001UL + (ulong)i, (uint)(i + 1))).ToArray();
+            using (var standIn = new SpeakerStandIn(IPAddress.Any, 35286, units))
+            {
+                standIn.Start();
+                foreach (var unit in units)
+                {
+                    Console.WriteLine("unit {0} at {1} (MAC {2:X12})", unit.UnitId, unit.Address, unit.MacAddress);
+                }
+                Console.WriteLine("Press Enter to stop.");
+                Console.ReadLine();
+            }
+            return 0;
+        }
+    }
+}
