@@ -164,25 +164,25 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
             // or bottom-right.
             switch (env.SettingOrigin)
             {
-                case StackSettingOrigin.LeftTop:
+                case StackSettingOrigin.BackTop:
                     stackPositonTransform.X = 0;
                     stackPositonTransform.Y = -stackHeight;
                     stackRenderOriginPoint.X = 0;
                     stackRenderOriginPoint.Y = 1;
                     break;
-                case StackSettingOrigin.LeftBottom:
+                case StackSettingOrigin.BackBottom:
                     stackPositonTransform.X = 0;
                     stackPositonTransform.Y = 0;
                     stackRenderOriginPoint.X = 0;
                     stackRenderOriginPoint.Y = 0;
                     break;
-                case StackSettingOrigin.RightTop:
+                case StackSettingOrigin.FrontTop:
                     stackPositonTransform.X = -stackWidth;
                     stackPositonTransform.Y = -stackHeight;
                     stackRenderOriginPoint.X = 1;
                     stackRenderOriginPoint.Y = 1;
                     break;
-                case StackSettingOrigin.RightBottom:
+                case StackSettingOrigin.FrontBottom:
                     stackPositonTransform.X = -stackWidth;
                     stackPositonTransform.Y = 0;
                     stackRenderOriginPoint.X = 1;
@@ -202,8 +202,8 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
 
                 switch (env.SettingOrigin)
                 {
-                    case StackSettingOrigin.LeftTop:
-                    case StackSettingOrigin.RightTop:
+                    case StackSettingOrigin.BackTop:
+                    case StackSettingOrigin.FrontTop:
                         var transform = new TranslateTransform();
 
                         transform.X = 0;
@@ -270,21 +270,21 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
 
                 switch (settingOrigin)
                 {
-                    case StackSettingOrigin.LeftTop:
+                    case StackSettingOrigin.BackTop:
                         // Sets the stack rotation pivot relative to the arrow's own position, so
                         // the beams turn with the stack about its set corner.
                         left = stackRect.Left - beamLeft;
                         top = stackRect.Bottom - beamTop;
                         break;
-                    case StackSettingOrigin.LeftBottom:
+                    case StackSettingOrigin.BackBottom:
                         left = stackRect.Left - beamLeft;
                         top = stackRect.Top - beamTop;
                         break;
-                    case StackSettingOrigin.RightTop:
+                    case StackSettingOrigin.FrontTop:
                         left = 0;
                         top = stackRect.Bottom - beamTop;
                         break;
-                    case StackSettingOrigin.RightBottom:
+                    case StackSettingOrigin.FrontBottom:
                         left = 0;
                         top = stackRect.Top - beamTop;
                         break;

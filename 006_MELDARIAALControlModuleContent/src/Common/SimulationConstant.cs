@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
-using MELDARIA.CommonLib.Guard;
 using MELDARIA.WpfLib.Media;
 
 namespace MELDARIA.ALControl.ModuleContent.Common

@@ -3,7 +3,6 @@ using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.ModuleContent.Common;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.CommonLib.Guard;
 using MELDARIA.CommonLib.Linq;
 
 namespace MELDARIA.ALControl.ModuleContent.Models

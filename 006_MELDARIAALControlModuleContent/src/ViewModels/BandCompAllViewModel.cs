@@ -75,7 +75,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 
             // The response arrives later through BandCompViewResponseEvent, so the subscription
             // must be in place before this publish.
-            var payload = new RequestPayload(RequestViewType.BandCompAll, RequestDataType.ViewData);
+            var payload = new RequestPayload(RequestViewType.BandComp3View, RequestDataType.ViewData);
             GetEvent<RequestEvent>().Publish(payload);
         }
 

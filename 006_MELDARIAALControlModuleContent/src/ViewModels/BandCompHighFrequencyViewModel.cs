@@ -106,7 +106,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             // BandCompViewResponseEvent.
             base.OnLoaded();
             this.GetEvent<RequestEvent>().Publish(
-                new RequestPayload(RequestViewType.BandCompHigh, RequestDataType.None, null));
+                new RequestPayload(RequestViewType.BandComp2View, RequestDataType.None, null));
         }
 
         /// <summary>

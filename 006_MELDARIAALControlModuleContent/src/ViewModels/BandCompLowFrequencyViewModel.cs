@@ -106,7 +106,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             // BandCompViewResponseEvent.
             base.OnLoaded();
             this.GetEvent<RequestEvent>().Publish(
-                new RequestPayload(RequestViewType.BandCompLow, RequestDataType.None, null));
+                new RequestPayload(RequestViewType.BandComp1View, RequestDataType.None, null));
         }
 
         /// <summary>

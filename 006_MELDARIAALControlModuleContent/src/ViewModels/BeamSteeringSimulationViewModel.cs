@@ -849,7 +849,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// </summary>
         private void CopyBeamSteeringParameters()
         {
-            this.GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.StackBeamSteeringCopy);
+            this.GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.CopySelectedStack);
         }
 
         /// <summary>
@@ -872,7 +872,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// </summary>
         private void PasteBeamSteeringParameters()
         {
-            this.GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.StackBeamSteeringPaste);
+            this.GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.PasteSelectedStack);
         }
 
         /// <summary>

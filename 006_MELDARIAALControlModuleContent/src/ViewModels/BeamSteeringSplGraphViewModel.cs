@@ -17,7 +17,6 @@ using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
 using MELDARIA.ALControl.ModuleContent.Models;
-using MELDARIA.CommonLib.Geometries;
 using MELDARIA.CommonLib.Linq;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.WpfLib.Linq;
@@ -562,7 +561,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// </summary>
         private void CopyBeamSteeringParameters()
         {
-            GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.CopyBeamSteeringParameter);
+            GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.CopySelectedStack);
         }
 
         /// <summary>
@@ -586,7 +585,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// </summary>
         private void PasteBeamSteeringParameters()
         {
-            GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.PasteBeamSteeringParameter);
+            GetEvent<SystemTreeMenuNotifiedEvent>().Publish(SystemTreeMenu.PasteSelectedStack);
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 
 			// Asks for CompAllView data; the reply comes back on CompViewResponseEvent, so the
 			// subscription has to be in place first.
-			RequestPayload payLoad = new RequestPayload( Infrastructure.Common.RequestViewType.CompAllView, Infrastructure.Common.RequestDataType.Request );
+			RequestPayload payLoad = new RequestPayload( Infrastructure.Common.RequestViewType.DynCompView, Infrastructure.Common.RequestDataType.Request );
 			GetEvent<RequestEvent>().Publish( payLoad );
         }
 

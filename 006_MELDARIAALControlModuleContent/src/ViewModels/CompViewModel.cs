@@ -68,7 +68,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // Asks for CompView data; CompAllView listens on the same response event.
-            var payload = new RequestPayload(Infrastructure.Common.RequestViewType.CompView, Infrastructure.Common.RequestDataType.Request);
+            var payload = new RequestPayload(Infrastructure.Common.RequestViewType.CompleverView, Infrastructure.Common.RequestDataType.Request);
             GetEvent<RequestEvent>().Publish(payload);
         }
 

@@ -1,30 +1,18 @@
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Threading;
-using Microsoft.Expression.Drawing.Core;
-using Microsoft.Practices.Prism.Common;
-using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Regions;
 using MELDARIA.ALControl.Infrastructure;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Configuration;
 using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
-using MELDARIA.ALControl.Infrastructure.Factories;
-using MELDARIA.ALControl.Infrastructure.Frameworks;
-using MELDARIA.ALControl.Infrastructure.Keys;
 using MELDARIA.ALControl.Infrastructure.Livet;
-using MELDARIA.ALControl.Infrastructure.Model.Options.Project;
 using MELDARIA.ALControl.Infrastructure.Properties;
-using MELDARIA.ALControl.Infrastructure.Utilities;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
-using MELDARIA.ALControl.ModuleContent.Contexts;
-using MELDARIA.ALControl.ModuleContent.Factories;
-using MELDARIA.ALControl.ModuleContent.Interfaces;
 using MELDARIA.ALControl.ModuleContent.Views;
 using MELDARIA.ALControl.ModuleContent.Views.Controls;
 using MELDARIA.DynamicsCtrl.Logic;
-using MELDARIA.WpfLib.Extensions;
 using MELDARIA.WpfLib.Linq;
 using Extensions = MELDARIA.WpfLib.Linq.Extensions;
 
@@ -72,7 +60,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 				_height = value;
 				// Only docked heights are written back to the config, so resizing while floating
 				// leaves the stored docking height as it was.
-				if (Config.ContentViewLayout != ContentViewLayout.Float)
+				if (Config.ContentViewLayout != ContentViewLayout.Floating)
 				{
 					Config.DockingHeight = value;
 				}

@@ -68,7 +68,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // The answer comes later through DelayViewResponseEvent.
-            var payload = new RequestPayload(RequestViewType.Delay, RequestDataType.ViewData);
+            var payload = new RequestPayload(RequestViewType.DelayView, RequestDataType.ViewData);
             GetEvent<RequestEvent>().Publish(payload);
         }
 

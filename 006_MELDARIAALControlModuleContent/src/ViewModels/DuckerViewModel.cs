@@ -109,7 +109,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
             // No extra data type or argument is sent with this request.
             this.GetEvent<RequestEvent>().Publish(
-                new RequestPayload(RequestViewType.Automix, RequestDataType.None, null));
+                new RequestPayload(RequestViewType.AutomixViewMatrix, RequestDataType.None, null));
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
             // No extra data type or argument is sent with this request.
             this.GetEvent<RequestEvent>().Publish(
-                new RequestPayload(RequestViewType.EQ, RequestDataType.None, null));
+                new RequestPayload(RequestViewType.EQView, RequestDataType.None, null));
         }
 
         /// <summary>

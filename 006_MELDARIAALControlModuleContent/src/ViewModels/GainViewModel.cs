@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 
-using Livet.EventListeners;
 
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
@@ -98,7 +97,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 
             // Asks for the multi-frequency unit configuration; the answer comes back through
             // GainViewResponseEvent.
-            var requestPayload = new RequestPayload(RequestViewType.UnitConfigMultiFrequency,
+            var requestPayload = new RequestPayload(RequestViewType.GainView,
                                                       RequestDataType.View, null);
             this.GetEvent<RequestEvent>().Publish(requestPayload);
         }

@@ -7,7 +7,6 @@ using MELDARIA.ALControl.Infrastructure.Events.Data.Content;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
 using MELDARIA.ALControl.Infrastructure.Livet;
-using MELDARIA.CommonLib.Guard;
 using MELDARIA.DynamicsCtrl.Logic;
 
 namespace MELDARIA.ALControl.ModuleContent.ViewModels
@@ -106,7 +105,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             // Requests the automix data for this overview; the reply arrives as
             // AutomixViewResponseEvent.
             var payload = new RequestPayload(
-                RequestViewType.Automix, RequestDataType.Default, null);
+                RequestViewType.AutomixViewOutput, RequestDataType.Default, null);
             GetEvent<RequestEvent>().Publish(payload);
         }
 

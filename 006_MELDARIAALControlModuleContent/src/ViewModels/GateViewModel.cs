@@ -69,7 +69,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // The answer comes later through AutomixViewResponseEvent.
-            var payload = new RequestPayload(RequestViewType.Automix, RequestDataType.ViewData);
+            var payload = new RequestPayload(RequestViewType.AutomixViewInput, RequestDataType.ViewData);
             GetEvent<RequestEvent>().Publish(payload);
         }
 

@@ -111,7 +111,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // 初期化時の電文送出
-            RequestPayload payload = new RequestPayload(RequestViewType.RecInputMeter, RequestDataType.None, null);
+            RequestPayload payload = new RequestPayload(RequestViewType.InputMeterView, RequestDataType.None, null);
             // Asks for RecInputMeter data, not the InputMeter data the RMS screen requests. The
             // reply comes as InputMeterViewResponseEvent.
             this.GetEvent<RequestEvent>().Publish(payload);

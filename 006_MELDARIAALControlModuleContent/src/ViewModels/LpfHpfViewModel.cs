@@ -1,17 +1,14 @@
 using System.ComponentModel.Composition;
 using System.Diagnostics.Contracts;
 using MELDARIA.ALControl.Infrastructure.Common;
-using MELDARIA.ALControl.Infrastructure.DataManagers;
 using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Data;
 using MELDARIA.ALControl.Infrastructure.Events.Data.Content;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
-using MELDARIA.ALControl.Infrastructure.Factories;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
 using MELDARIA.EQCtrl.Logic;
-using MELDARIA.ALControl.ModuleContent.Factories;
 using MELDARIA.ALControl.ModuleContent.Models;
 
 namespace MELDARIA.ALControl.ModuleContent.ViewModels

@@ -7,15 +7,10 @@ using MELDARIA.ALControl.Infrastructure.Events.Data.Content;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
 using MELDARIA.ALControl.Infrastructure.Livet;
-using MELDARIA.ALControl.Infrastructure.Model.Presets;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
-using MELDARIA.ALControl.ModuleContent.Contexts;
-using MELDARIA.ALControl.ModuleContent.EventPayloads;
 using MELDARIA.ALControl.ModuleContent.Views.Controls;
-using MELDARIA.Common;
 using MELDARIA.MeterPanel;
-using MELDARIA.WpfLib.Framework;
 
 namespace MELDARIA.ALControl.ModuleContent.ViewModels
 {
@@ -69,7 +64,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 
 			// Level data comes back through MixOutMeterViewResponseEvent rather than a direct
 			// return, so that subscription must be live before this request is published.
-			var param = new RequestPayload(RequestViewType.MixerOutMeter);
+			var param = new RequestPayload(RequestViewType.MixOutMeterView);
 			GetEvent<RequestEvent>().Publish(param);
 		}
 

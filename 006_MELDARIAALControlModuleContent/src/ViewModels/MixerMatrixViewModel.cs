@@ -90,7 +90,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // The reply arrives through MixerMatrixViewResponseEvent.
-            var requestPayload = new RequestPayload(RequestViewType.MixerRouting, RequestDataType.View, null);
+            var requestPayload = new RequestPayload(RequestViewType.MatrixMixerViewInput, RequestDataType.View, null);
             this.GetEvent<RequestEvent>().Publish(requestPayload);
         }
 

@@ -102,7 +102,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             // Asks for the current output levels; the reply arrives through
             // OutputMeterViewResponseEvent, which must already be subscribed.
             var payload = new RequestPayload(
-                RequestViewType.OutputMeter, RequestDataType.Default, null);
+                RequestViewType.OutputMeterView, RequestDataType.Default, null);
             GetEvent<RequestEvent>().Publish(payload);
         }
 

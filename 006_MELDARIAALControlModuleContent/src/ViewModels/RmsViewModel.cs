@@ -113,7 +113,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // 初期化時の電文送出
-            RequestPayload payload = new RequestPayload(RequestViewType.InputMeter, RequestDataType.None, null);
+            RequestPayload payload = new RequestPayload(RequestViewType.RmsView, RequestDataType.None, null);
             // Asks for InputMeter data with no extra data type or argument. The reply comes back
             // as RmsViewResponseEvent, not as a return value.
             this.GetEvent<RequestEvent>().Publish(payload);

@@ -93,7 +93,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             base.OnLoaded();
 
             // RequestEventを通知
-            RequestPayload viewpayload = new RequestPayload(RequestViewType.SystemXover, RequestDataType.None, null);
+            RequestPayload viewpayload = new RequestPayload(RequestViewType.XoverView, RequestDataType.None, null);
             // Publishing the request asks for the crossover data; the answer comes back through
             // XoverViewResponseEvent, so the subscription must already exist.
             this.GetEvent<RequestEvent>().Publish(viewpayload);

@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -15,6 +16,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
 		public BandCompAllView()
 		{
 			InitializeComponent();
+			this.DataContext = new BandCompAllViewModel();
 		}
 	}
 }

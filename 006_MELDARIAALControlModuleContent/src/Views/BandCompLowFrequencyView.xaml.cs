@@ -20,6 +20,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public BandCompLowFrequencyView()
         {
             this.InitializeComponent();
+            this.DataContext = new BandCompLowFrequencyViewModel();
         }
     }
 }

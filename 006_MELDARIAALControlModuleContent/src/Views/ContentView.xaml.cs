@@ -4,6 +4,7 @@ using System.Windows.Input;
 using System.ComponentModel.Composition;
 
 using MELDARIA.ALControl.Infrastructure.Configuration;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 
 namespace MELDARIA.ALControl.ModuleContent.Views
@@ -22,6 +23,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public ContentView()
         {
             InitializeComponent();
+            this.DataContext = new ContentViewModel();
         }
 
         #endregion //Constructors

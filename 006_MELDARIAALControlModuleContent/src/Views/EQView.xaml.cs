@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -9,6 +10,6 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         /// <summary>
         /// Exported under the contract name "EQView" for lookup by name.
         /// </summary>
-        public EQView() { InitializeComponent(); }
+        public EQView() { InitializeComponent(); this.DataContext = new EQViewModel(); }
     }
 }

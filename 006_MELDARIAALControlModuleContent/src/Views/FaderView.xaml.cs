@@ -5,6 +5,7 @@ using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -21,6 +22,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public FaderView()
         {
             this.InitializeComponent();
+            this.DataContext = new FaderViewModel();
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using MELDARIA.ALControl.Infrastructure;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.ModuleContent;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -20,6 +21,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
 		public GainView()
 		{
 			InitializeComponent();
+			this.DataContext = new GainViewModel();
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -14,6 +15,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
 		public GateAllView()
 		{
 			InitializeComponent();
+			this.DataContext = new GateAllViewModel();
 		}
 	}
 }

@@ -2,6 +2,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
 {
     using System.ComponentModel.Composition;
     using System.Windows.Controls;
+    using MELDARIA.ALControl.ModuleContent.ViewModels;
 
     /// <summary>
     /// ゲートビュー
@@ -19,6 +20,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
             // The view is exported under the contract name "GateView", so region lookups use that
             // string and renaming the class does not change it.
             this.InitializeComponent();
+            this.DataContext = new GateViewModel();
         }
 
         #endregion

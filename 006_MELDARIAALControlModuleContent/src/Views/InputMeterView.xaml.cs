@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -17,6 +18,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public InputMeterView()
         {
             InitializeComponent();
+            this.DataContext = new InputMeterViewModel();
         }
 
         #endregion //Constructors

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -15,6 +16,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public LpfHpfView()
         {
             this.InitializeComponent();
+            this.DataContext = new LpfHpfViewModel();
         }
     }
 }

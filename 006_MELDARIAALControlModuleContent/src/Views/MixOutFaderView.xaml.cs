@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -15,6 +16,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public MixOutFaderView()
         {
             this.InitializeComponent();
+            this.DataContext = new MixOutFaderViewModel();
         }
     }
 }

@@ -6,7 +6,6 @@ using MELDARIA.ALControl.Infrastructure.Configuration;
 using MELDARIA.ALControl.Infrastructure.Events.Data.Content;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
 using MELDARIA.ALControl.ModuleContent.ViewModels;
-using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Practices.Prism.Regions;
 

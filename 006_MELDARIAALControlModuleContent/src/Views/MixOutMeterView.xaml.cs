@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using MELDARIA.ALControl.Infrastructure;
 using MELDARIA.ALControl.ModuleContent;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -19,6 +20,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
 		public MixOutMeterView()
 		{
 			InitializeComponent();
+			this.DataContext = new MixOutMeterViewModel();
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -9,7 +10,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         /// <summary>
         /// Exported under the contract name "MuteView" for lookup by name.
         /// </summary>
-        public MuteView() { InitializeComponent(); }
+        public MuteView() { InitializeComponent(); this.DataContext = new MuteViewModel(); }
     }
 
 }

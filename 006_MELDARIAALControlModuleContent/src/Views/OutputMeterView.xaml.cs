@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -17,6 +18,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
             // This view is exported under the contract name "OutputMeterView", so it is resolved
             // by that string rather than by its type.
             this.InitializeComponent();
+            this.DataContext = new OutputMeterViewModel();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using MELDARIA.ALControl.ModuleContent.ViewModels;
 
 namespace MELDARIA.ALControl.ModuleContent.Views
 {
@@ -12,6 +13,7 @@ namespace MELDARIA.ALControl.ModuleContent.Views
         public XoverView()
         {
             this.InitializeComponent();
+            this.DataContext = new XoverViewModel();
         }
     }
 }
