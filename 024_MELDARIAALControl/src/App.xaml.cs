@@ -2,13 +2,17 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using MELDARIA.ALControl.Common;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Configuration;
+using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
+using MELDARIA.ALControl.Infrastructure.Services;
+using MELDARIA.ALControl.Services;
 using MELDARIA.CommonLib.Diagnostics.Tracing;
 using MELDARIA.CommonLib.Linq;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
@@ -87,6 +91,10 @@ namespace MELDARIA.ALControl
             Common.Bootstrapper bootstrapper = new Common.Bootstrapper();
             bootstrapper.Run();
 
+            // The library's transaction and steering notifications reach the screens' events from here on.
+            ModelFacade.StartNotification();
+            this.StartServices();
+
             // The error box is shown after the bootstrapper runs, so the main window exists behind
             // it even when preparation failed.
             if (!isOk)
@@ -98,6 +106,8 @@ namespace MELDARIA.ALControl
         // APP 終了時に呼ばれるメソッド
         private void Release()
         {
+            this.StopServices();
+
             // 排他している場合は解除する
             MainControlProcessor.GetInstance().Interface.Terminate();
 
@@ -171,6 +181,48 @@ namespace MELDARIA.ALControl
             {
             }
         }
+
+        #region サービス
+        private ServiceHost _mainServiceHost;
+        private ServiceHost _muteAllServiceHost;
+        private MuteAllServiceProxy _muteAllServiceProxy;
+
+        /// <summary>
+        /// Hosts MainService (mute-all of the project from outside) and joins the mute-all service: when no
+        /// other program serves it, the proxy's in-process MuteAllService is hosted here and its shutdown
+        /// request closes this program.
+        /// </summary>
+        private void StartServices()
+        {
+            this._mainServiceHost = new ServiceHost(typeof(MainService));
+            this._mainServiceHost.Open();
+
+            this._muteAllServiceProxy = new MuteAllServiceProxy();
+            var localService = this._muteAllServiceProxy.Service as MuteAllService;
+            if (localService != null)
+            {
+                localService.ApplicationShutdown += () => this.Dispatcher.BeginInvoke(new Action(this.Shutdown));
+                this._muteAllServiceHost = new ServiceHost(localService);
+                this._muteAllServiceHost.Open();
+            }
+        }
+
+        private void StopServices()
+        {
+            if (this._muteAllServiceHost != null)
+            {
+                this._muteAllServiceHost.Close();
+            }
+            if (this._muteAllServiceProxy != null)
+            {
+                this._muteAllServiceProxy.Dispose();
+            }
+            if (this._mainServiceHost != null)
+            {
+                this._mainServiceHost.Close();
+            }
+        }
+        #endregion
 
         #region ログ制御
         private void ReviseLogFilePath()

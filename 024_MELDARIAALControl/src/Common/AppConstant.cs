@@ -50,6 +50,21 @@ namespace MELDARIA.ALControl.Common
         /// </summary>
         public const string MESSAGE_KEY_TRANSITION_SELECT_CIRCLE_DIALOG = "TransitionSelectCircleDialog";
 
+        // Keys of the dialogs the shell's menu opens that no view model names.
+        public const string MESSAGE_KEY_TRANSITION_EDIT_PRESET_NAME_DIALOG = "TransitionEditPresetNameDialog";
+        public const string MESSAGE_KEY_TRANSITION_BOX_PROTECTION_DIALOG = "TransitionBoxProtectionDialog";
+        public const string MESSAGE_KEY_TRANSITION_OPERATION_LOG_SETTING_DIALOG = "TransitionOperationLogSettingDialog";
+        public const string MESSAGE_KEY_TRANSITION_OPERATION_LOG_DIALOG = "TransitionOperationLogDialog";
+        public const string MESSAGE_KEY_TRANSITION_ERROR_LOG_SETTING_DIALOG = "TransitionErrorLogSettingDialog";
+        public const string MESSAGE_KEY_TRANSITION_ERROR_LOG_DIALOG = "TransitionErrorLogDialog";
+        public const string MESSAGE_KEY_TRANSITION_COBRANET_PARAMETER_DIALOG = "TransitionCobraNetParameterDialog";
+        public const string MESSAGE_KEY_TRANSITION_VERSION_DIALOG = "TransitionVersionInfomationDialog";
+        public const string MESSAGE_KEY_TRANSITION_STEERING_SETTING_DIALOG = "TransitionSteeringSettingDialog";
+        public const string MESSAGE_KEY_TRANSITION_EDIT_BUNDLE_DIALOG = "TransitionEditBundleDialog";
+        public const string MESSAGE_KEY_TRANSITION_IP_SETTING_DIALOG = "TransitionIPSettingDialog";
+        public const string MESSAGE_KEY_TRANSITION_ADD_UNIT_DIALOG = "TransitionAddUnitDialog";
+        public const string MESSAGE_KEY_TRANSITION_UNIT_ID_SETTING_DIALOG = "TransitionUnitIDSettingDialog";
+
         //
         // General
         //

@@ -40,9 +40,9 @@ namespace MELDARIA.ALControl.Converters
 
       var result = string.Empty;
       // This range check relies on the preset members being declared contiguously from
-      // PresetData01 through PresetLast.
-      if (detailKind >= CommunicationDetailEntity.DetailKind.PresetData01 &&
-          detailKind <= CommunicationDetailEntity.DetailKind.PresetLast)
+      // Preset1 through Preset32.
+      if (detailKind >= CommunicationDetailEntity.DetailKind.Preset1 &&
+          detailKind <= CommunicationDetailEntity.DetailKind.Preset32)
       {
         // プリセットデータ
         var numberText = (((int) detailKind) + 1).ToString();
@@ -50,7 +50,7 @@ namespace MELDARIA.ALControl.Converters
         // preset "1".
         result = string.Format(UIResources.DialogCommunicationDetailPreset, numberText);
       }
-      else if (detailKind == CommunicationDetailEntity.DetailKind.CurrentData)
+      else if (detailKind == CommunicationDetailEntity.DetailKind.Current)
       {
         // 現在値
         result = UIResources.DialogCommunicationDetailCurrent;

@@ -34,13 +34,13 @@ namespace MELDARIA.ALControl.Converters
             string text = string.Empty;
             switch (directionKind)
             {
-                case CommunicationEntityBase.DirectionKind.NoDirection:
+                case CommunicationEntityBase.DirectionKind.None:
                     text = UIResources.DialogCommunicationNoDirection;
                     break;
-                case CommunicationEntityBase.DirectionKind.SendUnit:
+                case CommunicationEntityBase.DirectionKind.PcToUnit:
                     text = UIResources.DialogCommunicationPcToUnit;
                     break;
-                case CommunicationEntityBase.DirectionKind.ReceiveUnit:
+                case CommunicationEntityBase.DirectionKind.UnitToPc:
                     text = UIResources.DialogCommunicationUnitToPc;
                     break;
             }

@@ -45,7 +45,7 @@ namespace MELDARIA.ALControl.Converters
         case Entity.StatusKind.NowConfirming:
           result = UIResources.DialogConnectionEntityNowConfirming;
           break;
-        case Entity.StatusKind.Updating:
+        case Entity.StatusKind.FwUpdating:
           result = UIResources.DialogConnectionEntityUpdating;
           break;
         case Entity.StatusKind.Rebooting:

@@ -44,11 +44,11 @@ namespace MELDARIA.ALControl.Converters
 
             switch (status)
             {
-                case CommunicationEntityBase.StatusKind.AddCompleted:
+                case CommunicationEntityBase.StatusKind.Completed:
                     return UIResources.DialogCommunicationCompleted;
                 case CommunicationEntityBase.StatusKind.Match:
                     return UIResources.DialogCommunicationMatch;
-                case CommunicationEntityBase.StatusKind.NoMatch: 
+                case CommunicationEntityBase.StatusKind.Unmatch: 
                     return UIResources.DialogCommunicationUnmatch;
                 case CommunicationEntityBase.StatusKind.Updating:
                     return UIResources.DialogCommunicationUpdating;

@@ -140,28 +140,28 @@ namespace MELDARIA.ALControl.ViewModels
             CobraNetLatencyKind latency = ModelFacade.CobraNetLatency;
             switch( ModelFacade.CobraNetBitLength )
             {
-                case CobraNetBitLengthKind.Length16Bit:
+                case CobraNetBitLengthKind.Bit20:
                     // 20-bit has no 1ms entry, so 16-bit is the only case with three latencies.
                     switch( latency )
                     {
-                        case CobraNetLatencyKind.Latency1mS:
+                        case CobraNetLatencyKind.Ms133:
                             SelectedIndex = 0;
                             break;
-                        case CobraNetLatencyKind.Latency2mS:
+                        case CobraNetLatencyKind.Ms267:
                             SelectedIndex = 1;
                             break;
-                        case CobraNetLatencyKind.Latency5mS:
+                        case CobraNetLatencyKind.Ms533:
                             SelectedIndex = 2;
                             break;
                     }
                     break;
-                case CobraNetBitLengthKind.Length20Bit:
+                case CobraNetBitLengthKind.Bit24:
                     switch( latency )
                     {
-                        case CobraNetLatencyKind.Latency2mS:
+                        case CobraNetLatencyKind.Ms267:
                             SelectedIndex = 3;
                             break;
-                        case CobraNetLatencyKind.Latency5mS:
+                        case CobraNetLatencyKind.Ms533:
                             SelectedIndex = 4;
                             break;
                     }
@@ -209,24 +209,24 @@ namespace MELDARIA.ALControl.ViewModels
             switch( SelectedIndex )
             {
                 case 0:
-                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Latency1mS;
-                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Length16Bit;
+                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Ms133;
+                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Bit20;
                     break;
                 case 1:
-                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Latency2mS;
-                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Length16Bit;
+                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Ms267;
+                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Bit20;
                     break;
                 case 2:
-                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Latency5mS;
-                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Length16Bit;
+                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Ms533;
+                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Bit20;
                     break;
                 case 3:
-                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Latency2mS;
-                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Length20Bit;
+                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Ms267;
+                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Bit24;
                     break;
                 case 4:
-                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Latency5mS;
-                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Length20Bit;
+                    ModelFacade.CobraNetLatency = CobraNetLatencyKind.Ms533;
+                    ModelFacade.CobraNetBitLength = CobraNetBitLengthKind.Bit24;
                     break;
             }
 

@@ -12,22 +12,17 @@ using Livet.Messaging.Windows;
 using Microsoft.Practices.Prism.Events;
 
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Entities.Parameter;
-using MELDARIA.ALControlLib.Entities.Status;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 
-using MELDARIA.CommonLib.Common;
 
 using MELDARIA.WpfLib.Common;
 
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
-using MELDARIA.ALControl.Infrastructure.Events.UI;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
-using MELDARIA.ALControl.Infrastructure.Models.Serializer;
 using MELDARIA.ALControl.Infrastructure.Properties;
 
 namespace MELDARIA.ALControl.ViewModels
@@ -41,11 +36,11 @@ namespace MELDARIA.ALControl.ViewModels
     {
         private int _selectedUnitIndex = -1;
         private int _selectedDetailIndex = -1;
-        private CommunicationEntityBase.DirectionKind _directionSelection = CommunicationEntityBase.DirectionKind.Receive;
+        private CommunicationEntityBase.DirectionKind _directionSelection = CommunicationEntityBase.DirectionKind.None;
         private Visibility _cancelButtonVisibility = Visibility.Visible;
         private Visibility _finishButtonVisibility = Visibility.Hidden;
         private Visibility _refreshButtonVisibility = Visibility.Collapsed;
-        private CommunicationEntityBase.DirectionKind _direction = CommunicationEntityBase.DirectionKind.Receive;
+        private CommunicationEntityBase.DirectionKind _direction = CommunicationEntityBase.DirectionKind.None;
         private bool _isFinished;
         private bool _isDirectionSelectionEnabled = true;
         private bool _bulkCanncel;
@@ -133,7 +128,7 @@ namespace MELDARIA.ALControl.ViewModels
         {
             // Direction can be chosen only in a dialog opened with Receive. Transmit and Upload
             // dialogs keep it disabled whatever the flag says.
-            get { return _direction == CommunicationEntityBase.DirectionKind.Receive && _isDirectionSelectionEnabled; }
+            get { return _direction == CommunicationEntityBase.DirectionKind.None && _isDirectionSelectionEnabled; }
             set
             {
                 if (_isDirectionSelectionEnabled == value) return;
@@ -169,7 +164,7 @@ namespace MELDARIA.ALControl.ViewModels
                 switch (detail)
                 {
                     // 現在データ
-                    case CommunicationDetailEntity.DetailKind.CurrentData:
+                    case CommunicationDetailEntity.DetailKind.Current:
                         detailName = UIResources.DialogCommunicationDetailCurrent;
                         break;
 
@@ -206,7 +201,7 @@ namespace MELDARIA.ALControl.ViewModels
 
                 // Switching to Upload is refused while the system configuration mismatches. The
                 // previous value is kept, and no unit is changed.
-                if(value == CommunicationEntityBase.DirectionKind.Upload && 
+                if(value == CommunicationEntityBase.DirectionKind.UnitToPc && 
                     ModelFacade.HasSystemConfigurationMismatch()) {
                     var m = new ConfirmationMessage(MessageResources.ErrorSystemConfigurationMismatch,
                         UIResources.AppTitle, MessageBoxImage.Exclamation, System.Windows.MessageBoxButton.OK, "ConfirmationDialog");
@@ -304,13 +299,13 @@ namespace MELDARIA.ALControl.ViewModels
 
         private void OnTransactionChanged(TransactionChangedPayload payload)
         {
-            var transaction = TransactionManager.Instance.TransactionList;
+            var transaction = Infrastructure.Common.TransactionManager.Instance.TransactionList;
             // While any of these long transactions is pending, the direction must not change under
             // it.
             bool isEnable =
-                transaction.Contains(TransactionTypeENUM.FullMapRead) ||
-                transaction.Contains(TransactionTypeENUM.ClearSpeakerData) ||
-                transaction.Contains(TransactionTypeENUM.BulkDownload);
+                transaction.Contains(TransactionTypeENUM.Synchronization) ||
+                transaction.Contains(TransactionTypeENUM.BulkUploading) ||
+                transaction.Contains(TransactionTypeENUM.BulkDownloading);
 
             IsDirectionSelectionEnabled = !isEnable;
         }
@@ -334,7 +329,7 @@ namespace MELDARIA.ALControl.ViewModels
             IsDirectionSelectionEnabled = true;
 
             // This goes through the setter so that every unit's direction is reset as well.
-            DirectionSelection = CommunicationEntityBase.DirectionKind.Receive;
+            DirectionSelection = CommunicationEntityBase.DirectionKind.None;
             FinishButtonVisibility = Visibility.Hidden;
             RefreshButtonVisibility = Visibility.Collapsed;
             CancelButtonVisibility = Visibility.Visible;
@@ -357,8 +352,8 @@ namespace MELDARIA.ALControl.ViewModels
             switch (_direction)
             {
                 // 同期確認
-                case CommunicationEntityBase.DirectionKind.Receive:
-                    DirectionSelection = CommunicationEntityBase.DirectionKind.Transmit;
+                case CommunicationEntityBase.DirectionKind.None:
+                    DirectionSelection = CommunicationEntityBase.DirectionKind.PcToUnit;
                     // A true result means the check finished synchronously, so the completion
                     // handler is called here. Otherwise it arrives later through
                     // OnTransactionComplete.
@@ -366,14 +361,14 @@ namespace MELDARIA.ALControl.ViewModels
                         OnEndSyncCheck();
                     break;
 
-                case CommunicationEntityBase.DirectionKind.Transmit:
-                    DirectionSelection = CommunicationEntityBase.DirectionKind.Transmit;
+                case CommunicationEntityBase.DirectionKind.PcToUnit:
+                    DirectionSelection = CommunicationEntityBase.DirectionKind.PcToUnit;
                     if(ModelFacade.BeginBulkUpload())
                         OnEndSync();
                     break;
 
-                case CommunicationEntityBase.DirectionKind.Upload:
-                    DirectionSelection = CommunicationEntityBase.DirectionKind.Upload;
+                case CommunicationEntityBase.DirectionKind.UnitToPc:
+                    DirectionSelection = CommunicationEntityBase.DirectionKind.UnitToPc;
                     if (ModelFacade.BeginSynchronizeCheck())
                         OnEndSyncCheck();
                     break;
@@ -390,7 +385,7 @@ namespace MELDARIA.ALControl.ViewModels
             if (!_isFinished)
             {
                 ModelFacade.BeginCloseConnection();
-                if (_direction == CommunicationEntityBase.DirectionKind.Upload)
+                if (_direction == CommunicationEntityBase.DirectionKind.UnitToPc)
                 {
                     if (_bulkCanncel == false)
                     {
@@ -419,7 +414,7 @@ namespace MELDARIA.ALControl.ViewModels
                 switch (transactionType)
                 {
                     // 内部状態同期
-                    case (int)TransactionTypeENUM.StatusMapRead:
+                    case (int)TransactionTypeENUM.SynchronizeChecking:
                         if (isTransactionSuccess)
                             OnEndSyncCheck();
                         else
@@ -427,8 +422,8 @@ namespace MELDARIA.ALControl.ViewModels
                         break;
 
                     // データアップロード
-                    case (int)TransactionTypeENUM.FullMapRead:
-                    case (int)TransactionTypeENUM.ClearSpeakerData:
+                    case (int)TransactionTypeENUM.Synchronization:
+                    case (int)TransactionTypeENUM.BulkUploading:
                         if (isTransactionSuccess)
                             OnEndSync();
                         else
@@ -436,7 +431,7 @@ namespace MELDARIA.ALControl.ViewModels
                         break;
 
                     // データダウンロード
-                    case (int)TransactionTypeENUM.BulkDownload:
+                    case (int)TransactionTypeENUM.BulkDownloading:
                         if (isTransactionSuccess)
                         {
                             OnEndSync();
@@ -469,7 +464,7 @@ namespace MELDARIA.ALControl.ViewModels
             switch (_direction)
             {
                 // 同期確認
-                case CommunicationEntityBase.DirectionKind.Receive:
+                case CommunicationEntityBase.DirectionKind.None:
                     // In a receive check with nothing to sync, the sync starts at once. Otherwise
                     // the user must press refresh.
                     var noMismatch = !ModelFacade.IsNeedSync();
@@ -479,10 +474,10 @@ namespace MELDARIA.ALControl.ViewModels
                         RefreshButtonVisibility = Visibility.Visible;
                     break;
 
-                case CommunicationEntityBase.DirectionKind.Transmit:
+                case CommunicationEntityBase.DirectionKind.PcToUnit:
                     break;
 
-                case CommunicationEntityBase.DirectionKind.Upload:
+                case CommunicationEntityBase.DirectionKind.UnitToPc:
                     {
                         // If the user declines the mismatch warning, a new project is created and
                         // nothing is downloaded.
@@ -541,7 +536,7 @@ namespace MELDARIA.ALControl.ViewModels
         private void OnRefresh()
         {
             // Upload asks for confirmation first. A refusal has already closed the dialog.
-            if (DirectionSelection == CommunicationEntityBase.DirectionKind.Upload && !ConfirmDownlad(false))
+            if (DirectionSelection == CommunicationEntityBase.DirectionKind.UnitToPc && !ConfirmDownlad(false))
                 return;
 
             var success = ModelFacade.BeginSynchronize();
@@ -553,7 +548,7 @@ namespace MELDARIA.ALControl.ViewModels
         {
             // Refresh is never offered in receive mode, because there it runs automatically when
             // nothing mismatches.
-            return DirectionSelection != CommunicationEntityBase.DirectionKind.Receive && IsDirectionSelectionEnabled;
+            return DirectionSelection != CommunicationEntityBase.DirectionKind.None && IsDirectionSelectionEnabled;
         }
 
         /// <summary>

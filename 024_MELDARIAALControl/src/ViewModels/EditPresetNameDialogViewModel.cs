@@ -248,11 +248,11 @@ namespace MELDARIA.ALControl.ViewModels
                 {
                     if (string.IsNullOrEmpty(this.PresetName))
                     {
-                        result = Properties.MessageResources.ErrorPresetNameNeeded;
+                        result = Infrastructure.Properties.MessageResources.ErrorPresetNameNeeded;
                     }
                     else if (this._infos.Any(item => item != null && item != this&&item.PresetName == this.PresetName))
                     {
-                        result = Properties.MessageResources.ErrorPresetNameDuplicated;
+                        result = Infrastructure.Properties.MessageResources.ErrorPresetNameDuplicated;
                     }
                 }
                 // Every validation reports to the dialog, including passes with no error, so a

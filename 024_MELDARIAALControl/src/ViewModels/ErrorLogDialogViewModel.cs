@@ -11,7 +11,6 @@ using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
 
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.ViewModel;
 
 using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
@@ -22,8 +21,6 @@ using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.Interface;
-using MELDARIA.ALControlLib.Interface.Model;
-using MELDARIA.CommonLib.Diagnosis;
 
 namespace MELDARIA.ALControl.ViewModels
 {
@@ -496,28 +493,28 @@ namespace MELDARIA.ALControl.ViewModels
             // mapping must be kept in step with what the model expects.
             switch (searchId)
             {
-                case ImpedimentLogSearchID.YESRHM: 
+                case ImpedimentLogSearchID.All: 
                     searchFactor.KeyKind = 8;
                     break;
-                case ImpedimentLogSearchID.YESRH:
+                case ImpedimentLogSearchID.SpeakerName:
                     searchFactor.KeyKind = 7;
                     break;
-                case ImpedimentLogSearchID.YESR:
+                case ImpedimentLogSearchID.StackName:
                     searchFactor.KeyKind = 6;
                     break;
-                case ImpedimentLogSearchID.YESM:
+                case ImpedimentLogSearchID.ImpedimentID:
                     searchFactor.KeyKind = 4;
                     break;
-                case ImpedimentLogSearchID.YS:
+                case ImpedimentLogSearchID.Mode:
                     searchFactor.KeyKind = 5;
                     break;
-                case ImpedimentLogSearchID.YMRHM:
+                case ImpedimentLogSearchID.Year:
                     searchFactor.KeyKind = 1;
                     break;
-                case ImpedimentLogSearchID.YMRH:
+                case ImpedimentLogSearchID.YearMonth:
                     searchFactor.KeyKind = 2;
                     break;
-                case ImpedimentLogSearchID.YMR:
+                case ImpedimentLogSearchID.YearMonthDay:
                     searchFactor.KeyKind = 3;
                     break;
             }
@@ -639,12 +636,12 @@ namespace MELDARIA.ALControl.ViewModels
         {
             // The previous transaction is checked before the current one, so an old progress view
             // is cleared before a new one for another export replaces it.
-            if (payload.PreviousType == ALControlLibIF.TransactionTypeENUM.EXPORT_LOG)
+            if (payload.PreviousType == ALControlLibIF.TransactionTypeENUM.LogExporting)
             {
                 CloseProgressDialog();
             }
 
-            if (payload.CurrentType == ALControlLibIF.TransactionTypeENUM.EXPORT_LOG)
+            if (payload.CurrentType == ALControlLibIF.TransactionTypeENUM.LogExporting)
             {
                 ShowProgressDialog(MessageResources.InfoProgressLogExporting);
             }

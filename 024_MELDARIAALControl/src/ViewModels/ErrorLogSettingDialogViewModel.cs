@@ -25,6 +25,15 @@ namespace MELDARIA.ALControl.ViewModels
 			/// フィルター識別子を取得します。
 			/// </summary>
 			public IMOUT FilterID { get; private set; }
+
+			/// <summary>
+			/// 表示順の添字に当たる<see cref="InfraConstant.ImpedimentFilterIDs"/>のラベルで初期化します。
+			/// </summary>
+			public LogSettingInfo(IMOUT filterID, int index, Boolean isChecked)
+				: base(InfraConstant.ImpedimentFilterIDs[index].Value, isChecked)
+			{
+				this.FilterID = filterID;
+			}
 		}
 
 		/// <summary>

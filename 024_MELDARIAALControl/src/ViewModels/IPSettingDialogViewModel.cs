@@ -10,13 +10,9 @@ using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Views.Dialogs;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Wcf;
-using MELDARIA.CommonLib.Exceptions;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using System.Linq.Expressions;
-using MELDARIA.CommonLib.Common;
 using MELDARIA.WpfLib.Common;
-using MELDARIA.WpfLib.View;
 using MELDARIA.WpfLib.Linq;
 using MELDARIA.CommonLib.Linq;
 

@@ -18,7 +18,6 @@ using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Livet;
-using MELDARIA.ALControl.Infrastructure.Messages;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
@@ -279,25 +278,25 @@ namespace MELDARIA.ALControl.ViewModels
             case OperationLogSearchID.All:
                factor.KeyKind = (ushort)SearchKind.All;
                break;
-            case OperationLogSearchID.Result:
+            case OperationLogSearchID.Year:
                factor.KeyKind = (ushort)SearchKind.UserID;
                break;
-            case OperationLogSearchID.CanShot:
+            case OperationLogSearchID.YearMonth:
                factor.KeyKind = (ushort)SearchKind.UserLevel;
                break;
-            case OperationLogSearchID.LimitedAreaSetting:
+            case OperationLogSearchID.YearMonthDay:
                factor.KeyKind = (ushort)SearchKind.StopDate;
                break;
-            case OperationLogSearchID.LimitedTimeSetting:
+            case OperationLogSearchID.LogID:
                factor.KeyKind = (ushort)SearchKind.StopYearMonthDay;
                break;
-            case OperationLogSearchID.MMASetting:
+            case OperationLogSearchID.StackName:
                factor.KeyKind = (ushort)SearchKind.Step;
                break;
-            case OperationLogSearchID.Link:
+            case OperationLogSearchID.SpeakerName:
                factor.KeyKind = (ushort)SearchKind.Timeout;
                break;
-            case OperationLogSearchID.Control:
+            case OperationLogSearchID.UserLevel:
                factor.KeyKind = (ushort)SearchKind.Alive;
                break;
          }
@@ -403,13 +402,13 @@ namespace MELDARIA.ALControl.ViewModels
       {
          switch (payload.PreviousType)
          {
-            case ALControlLibIF.TransactionTypeENUM.OperationLogExport:
+            case ALControlLibIF.TransactionTypeENUM.LogExporting:
                CloseProgressDialog();
                break;
          }
          switch (payload.CurrentType)
          {
-            case ALControlLibIF.TransactionTypeENUM.OperationLogExport:
+            case ALControlLibIF.TransactionTypeENUM.LogExporting:
                ShowProgressDialog(MessageResources.InfoProgressLogExporting);
                break;
          }

@@ -111,6 +111,15 @@ namespace MELDARIA.ALControl.ViewModels
             /// 取得・設定します。
             /// </summary>
             public LogFilterID FilterID { get; private set; }
+
+            /// <summary>
+            /// <see cref="InfraConstant.LogKinds"/>のラベルで初期化します。
+            /// </summary>
+            public LogSettingInfo(LogFilterID filterID, bool isChecked)
+                : base(InfraConstant.LogKinds.First(kind => kind.Key == filterID).Value, isChecked)
+            {
+                FilterID = filterID;
+            }
         }
     }
 }

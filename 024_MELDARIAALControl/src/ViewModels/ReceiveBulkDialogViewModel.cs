@@ -10,16 +10,16 @@ using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
-using Microsoft.Practices.Prism.Commands;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
+using MELDARIA.ALControl.Common;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControl.Infrastructure.ViewModels;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Interface.ALControlLibIF;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.WpfLib.Common;
 using MELDARIA.WpfLib.Linq;
@@ -115,16 +115,16 @@ namespace MELDARIA.ALControl.ViewModels
                     case SpeakerInformationState.Normal:
                         msg = MessageResources.InfoBulkRxNormal;
                         break;
-                    case SpeakerInformationState.HaveIDProblem:
+                    case SpeakerInformationState.Abnormal:
                         msg = MessageResources.InfoConnectionSettingHaveIdProblem;
                         break;
-                    case SpeakerInformationState.UnitsNotFound:
+                    case SpeakerInformationState.NoUnit:
                         msg = MessageResources.InfoUnitsNotFound;
                         break;
                     case SpeakerInformationState.MultiCircle:
                         msg = MessageResources.InfoMultiCircle;
                         break;
-                    case SpeakerInformationState.Lack:
+                    case SpeakerInformationState.LackOfUnit:
                         msg = MessageResources.InfoLackOfUnit;
                         break;
                     default:
@@ -212,8 +212,8 @@ namespace MELDARIA.ALControl.ViewModels
             AddUnitDialogViewModel = new AddUnitDialogViewModel();
             Result = ResultKind.Cancel;
             SelectedBulk = null;
-            // UnitsNotFound leaves both Start and Skip disabled until a status check runs.
-            _structState = SpeakerInformationState.UnitsNotFound;
+            // NoUnit leaves both Start and Skip disabled until a status check runs.
+            _structState = SpeakerInformationState.NoUnit;
 
             StartCommand.RaiseCanExecuteChanged();
             SkipCommand.RaiseCanExecuteChanged();
@@ -360,10 +360,18 @@ namespace MELDARIA.ALControl.ViewModels
 		/// <summary>無視して閉じるが実行可能かどうかを返します。</summary>
 		private bool CanSkip()
 		{
-			// Skip is offered only for the Lack state, while Start needs Normal; the two never
+			// Skip is offered only for the LackOfUnit state, while Start needs Normal; the two never
 			// overlap.
-			return _structState == SpeakerInformationState.Lack;
+			return _structState == SpeakerInformationState.LackOfUnit;
 		}
+
+        /// <summary>IPアドレス指定ユニット確定予備画面を表示し、閉じたら<see cref="OnAddUnitClosed"/>を実行します。</summary>
+        public void ShowAddUnit()
+        {
+            AddUnitDialogViewModel.Reset();
+            Messenger.Raise( new TransitionMessage( AddUnitDialogViewModel, AppConstant.MESSAGE_KEY_TRANSITION_ADD_UNIT_DIALOG ) );
+            OnAddUnitClosed();
+        }
 
         /// <summary>IPアドレス指定ユニット確定予備画面が閉じた時の処理。</summary>
         public void OnAddUnitClosed()
@@ -400,20 +408,20 @@ namespace MELDARIA.ALControl.ViewModels
             // Progress value is enough.
             switch( payload.PreviousType )
             {
-                case TransactionTypeENUM.AutoSetAllConnection:
-                case TransactionTypeENUM.AutoSetOneConnection:
+                case TransactionTypeENUM.UdpFindSpeaker:
+                case TransactionTypeENUM.TcpFindSpeaker:
                     CloseProgressDialog();
                     break;
             }
 
             switch( payload.CurrentType )
             {
-                case TransactionTypeENUM.AutoSetAllConnection:
+                case TransactionTypeENUM.UdpFindSpeaker:
                     ShowProgressDialog(
                         MessageResources.InfoGettingData,
                         CancelUdpScanning );
                     break;
-                case TransactionTypeENUM.AutoSetOneConnection:
+                case TransactionTypeENUM.TcpFindSpeaker:
                     ShowProgressDialog( MessageResources.InfoProgressAddUnit );
                     break;
             }
@@ -429,10 +437,10 @@ namespace MELDARIA.ALControl.ViewModels
             // The raw uint is cast to the enum; values not listed are ignored.
             switch( (TransactionTypeENUM)transactionType )
             {
-                case TransactionTypeENUM.AutoSetAllConnection:
+                case TransactionTypeENUM.UdpFindSpeaker:
                     OnFindSpeakerComplete();
                     break;
-                case TransactionTypeENUM.AutoSetOneConnection:
+                case TransactionTypeENUM.TcpFindSpeaker:
                     // エラー表示はアプリケーションメインスレッドから呼ばなければならない為、別スレッドから呼ぶ
                     if( result == 0 ) {
                         OnFindSpeakerComplete();

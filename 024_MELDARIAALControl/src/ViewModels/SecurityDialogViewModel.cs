@@ -8,9 +8,7 @@ using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.ALControlLib.Logics;
 using MELDARIA.CommonLib.Linq;
-using MELDARIA.CommonLib.Utils;
 using MELDARIA.WpfLib.Linq;
 using Livet.Commands;
 using System.Collections.Generic;
@@ -43,17 +41,17 @@ namespace MELDARIA.ALControl.ViewModels
             get
             {
                 // ユーザレベルがメンテナンスレベルなら禁止レベルすべてを有効化する
-                if (ModelFacade.CurrentUserLevel == SecurityLevel.Maintenance_Level)
+                if (ModelFacade.CurrentUserLevel == UserLevelType.Administrator)
                 {
                     return InfraConstant.Protects;
                 }
                 // メンテナンスレベル以外は禁止レベルの上限を「設定禁止レベル」にしないとだめ
                 else
                 {
-                    // For non-maintenance users, only levels strictly below UnableSet_Level are
+                    // For non-maintenance users, only levels strictly below High are
                     // offered.
                     var temp = new ReadOnlyCollection<ProtectInfo>
-                        (InfraConstant.Protects.Where(item => item.Security < SecurityLevel.UnableSet_Level).ToArray());
+                        (InfraConstant.Protects.Where(item => item.Security < SecurityLevel.High).ToArray());
                     return temp;
                 }
             }
@@ -154,7 +152,7 @@ namespace MELDARIA.ALControl.ViewModels
         {
             get
             {
-                bool result = ModelFacade.CurrentUserLevel == SecurityLevel.Maintenance_Level;
+                bool result = ModelFacade.CurrentUserLevel == UserLevelType.Administrator;
                 return result;
             }
         }
@@ -281,7 +279,7 @@ namespace MELDARIA.ALControl.ViewModels
         {
             // Closing the password dialog with OK raises the user level to Administer. Any other
             // close drops it to Operator.
-            SecurityEntity.UserLevel = _isPasswordOKClicked ? SecurityLevel.Administer_Level : SecurityLevel.Operator_Level;
+            SecurityEntity.UserLevel = _isPasswordOKClicked ? (SecurityLevel)(short)UserLevelType.Authorized : (SecurityLevel)(short)UserLevelType.UnAuthorized;
             RaisePropertyChanged(() => SecurityEntity);
 
             // The password is kept for commit on unload, then the input fields are cleared for the
@@ -324,7 +322,7 @@ namespace MELDARIA.ALControl.ViewModels
             if (_isOk)
             {
                 // ダイアログでパスワードを未入力状態でOKを押された場合は認証用Passwordを設定しない。
-                if (SecurityEntity.UserLevel == SecurityLevel.Operator_Level)
+                if (SecurityEntity.UserLevel == (SecurityLevel)(short)UserLevelType.UnAuthorized)
                 {
                     ModelFacade.SetAuthorityPassword(String.Empty);
                 }
@@ -368,7 +366,7 @@ namespace MELDARIA.ALControl.ViewModels
                 var result = SecurityEntity.SpeakerLevel
                     .SingleOrDefault(item => item != null && item.Name == speakerName)
                     .SpeakerFilterLevel
-                    .Where(filter => filter.Category != SecurityCategory.StackSpeakerName_Category);
+                    .Where(filter => filter.Category != SecurityCategory.Unknown);
 
                 return result;
             }

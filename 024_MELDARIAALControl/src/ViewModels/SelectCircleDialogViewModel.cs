@@ -9,9 +9,7 @@ using MELDARIA.ALControlLib.Entities;
 using Livet.Commands;
 using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
-using MELDARIA.ALControl.Events;
 using MELDARIA.ALControl.Infrastructure.Common;
-using MELDARIA.ALControl.Views.DataTemplates;
 
 namespace MELDARIA.ALControl.ViewModels
 {

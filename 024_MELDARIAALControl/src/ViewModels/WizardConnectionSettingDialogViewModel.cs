@@ -11,6 +11,7 @@ using Livet.Messaging.Windows;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
+using MELDARIA.ALControl.Common;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
@@ -247,7 +248,7 @@ namespace MELDARIA.ALControl.ViewModels
 			{
                 // An entry whose update already failed cannot be updated again; good-list rows
                 // never enable the button.
-                if ((SelectedBadFirmwareIndex != -1) && (ModelFacade.ProjectEntity.BadFirmwares[SelectedBadFirmwareIndex].Status == MachineEntity.StatusKind.UpdateError))
+                if ((SelectedBadFirmwareIndex != -1) && (ModelFacade.ProjectEntity.BadFirmwares[SelectedBadFirmwareIndex].Status == MachineEntity.StatusKind.CommError))
                     return false;
 				else
 					return (SelectedBadFirmwareIndex != -1);
@@ -682,7 +683,7 @@ namespace MELDARIA.ALControl.ViewModels
 				// thread and the code below touches bound properties and collections.
 				switch ((ALControlLibIF.TransactionTypeENUM)transType)
 				{
-					case ALControlLibIF.TransactionTypeENUM.SendBlinkLedMsg:
+					case ALControlLibIF.TransactionTypeENUM.ControlLed:
 						// The stored continuation runs once and is cleared, so a later, unrelated
 						// LED transaction cannot repeat a delete or a rescan.
 						if (_afterLedCtrl != null)
@@ -696,7 +697,7 @@ namespace MELDARIA.ALControl.ViewModels
 						AcquireUnitList();
 						break;
 
-					case ALControlLibIF.TransactionTypeENUM.GetFWVersion:
+					case ALControlLibIF.TransactionTypeENUM.CheckSpeaker:
 						// Only a successful version read advances the wizard; a nonzero result
 						// leaves the user on the current page.
 						if (result == 0)
@@ -824,7 +825,7 @@ namespace MELDARIA.ALControl.ViewModels
 					// On the firmware and ID pages the LED is turned off by host address and the
 					// unit is deleted only after the blink transaction completes.
 					_afterLedCtrl = afterLedCtrl;
-					ModelFacade.BeginBlinkLed(entity.HostAddress, ALControlLibIF.ControlLed.LedOff);
+					ModelFacade.BeginBlinkLed(entity.HostAddress, ALControlLibIF.ControlLed.Off);
 					break;
 				default:
 					afterLedCtrl();
@@ -870,46 +871,46 @@ namespace MELDARIA.ALControl.ViewModels
 			// new one is opened, so at most one is shown.
 			switch (payload.PreviousType)
 			{
-				case ALControlLibIF.TransactionTypeENUM.SendBlinkLedMsg:
-				case ALControlLibIF.TransactionTypeENUM.SendIPSetting:
-				case ALControlLibIF.TransactionTypeENUM.GetUnitIPList:
-				case ALControlLibIF.TransactionTypeENUM.UpdateFirmware:
-				case ALControlLibIF.TransactionTypeENUM.GetFWVersion:
+				case ALControlLibIF.TransactionTypeENUM.ControlLed:
+				case ALControlLibIF.TransactionTypeENUM.IPChanging:
+				case ALControlLibIF.TransactionTypeENUM.UdpNetworkScanning:
+				case ALControlLibIF.TransactionTypeENUM.FwUploading:
+				case ALControlLibIF.TransactionTypeENUM.CheckSpeaker:
 				case ALControlLibIF.TransactionTypeENUM.GetUnknowUnitList:
-				case ALControlLibIF.TransactionTypeENUM.AddUnit:
-				case ALControlLibIF.TransactionTypeENUM.SetUnitID:
+				case ALControlLibIF.TransactionTypeENUM.TcpNetworkScanning:
+				case ALControlLibIF.TransactionTypeENUM.UnitIdUpdating:
 					CloseProgressDialog();
 					break;
 			}
 
 			switch (payload.CurrentType)
 			{
-				case ALControlLibIF.TransactionTypeENUM.SetUnitID:
+				case ALControlLibIF.TransactionTypeENUM.UnitIdUpdating:
 					MessageOfUnitId = MessageResources.InfoSendingUnitId;
 					ShowProgressDialog(MessageResources.InfoProgressSendUnitId);
 					break;
-				case ALControlLibIF.TransactionTypeENUM.GetUnitIPList:
+				case ALControlLibIF.TransactionTypeENUM.UdpNetworkScanning:
 					MessageOfIp = MessageResources.InfoGettingData;
 					// Only the UDP IP scan gets a Stop button, wired to
 					// TerminateGettingUnitIPList.
 					ShowProgressDialog(MessageResources.InfoGettingData, CancelUdpScanning);
 					break;
-				case ALControlLibIF.TransactionTypeENUM.SendBlinkLedMsg:
+				case ALControlLibIF.TransactionTypeENUM.ControlLed:
 					ShowProgressDialog(MessageResources.InfoProgressBlinkLed);
 					break;
-				case ALControlLibIF.TransactionTypeENUM.SendIPSetting:
+				case ALControlLibIF.TransactionTypeENUM.IPChanging:
 					MessageOfIp = MessageResources.InfoSendingIpSetting;
 					ShowProgressDialog(MessageResources.InfoProgressSendIpConfigure);
 					break;
-				case ALControlLibIF.TransactionTypeENUM.AddUnit:
+				case ALControlLibIF.TransactionTypeENUM.TcpNetworkScanning:
 					MessageOfIp = MessageResources.InfoAddingUnit;
 					ShowProgressDialog(MessageResources.InfoProgressAddUnit);
 					break;
-				case ALControlLibIF.TransactionTypeENUM.UpdateFirmware:
+				case ALControlLibIF.TransactionTypeENUM.FwUploading:
 					MessageOfFirmware = MessageResources.InfoUpdatingFirmware;
 					ShowProgressDialog(MessageResources.InfoProgressUpdateFirmware);
 					break;
-				case ALControlLibIF.TransactionTypeENUM.GetFWVersion:
+				case ALControlLibIF.TransactionTypeENUM.CheckSpeaker:
 				case ALControlLibIF.TransactionTypeENUM.GetUnknowUnitList:
 					MessageOfFirmware = MessageResources.InfoGettingData;
 					MessageOfUnitId = MessageResources.InfoGettingData;
@@ -950,7 +951,7 @@ namespace MELDARIA.ALControl.ViewModels
             {
                 // A unit whose update failed shows a connection error instead of the generic
                 // firmware message.
-                if (ModelFacade.ProjectEntity.BadFirmwares.Any(BadFirmwares => BadFirmwares.Status == MachineEntity.StatusKind.UpdateError))
+                if (ModelFacade.ProjectEntity.BadFirmwares.Any(BadFirmwares => BadFirmwares.Status == MachineEntity.StatusKind.CommError))
                     MessageOfFirmware = MessageResources.InfoConnectionError;
                 else
                     MessageOfFirmware = MessageResources.InfoHaveFwProblem;
@@ -1031,13 +1032,17 @@ namespace MELDARIA.ALControl.ViewModels
 		/// </summary>
 		public void WizardUnitIdSettingControlLoaded()
 		{
-
+			UpdateMessages();
 		}
 		/// <summary>
 		/// ウィザードのユニットID画面が表示された場合このメソッドが実行されます
 		/// </summary>
 		public void WizardUnitIdSettingControlShown()
 		{
+			// As on the IP page, the selection is cleared because the unit list was just checked again.
+			SelectedGoodUnitIdIndex = -1;
+			SelectedBadUnitIdIndex = -1;
+			UpdateMessages();
 		}
 
 		/// <summary>
@@ -1045,7 +1050,7 @@ namespace MELDARIA.ALControl.ViewModels
 		/// </summary>
 		public void WizardFirmwareVersionCheckControlLoaded()
 		{
-
+			UpdateMessages();
 		}
 		/// <summary>
 		/// ウィザードのファームウェア画面が表示された場合このメソッドが実行されます
@@ -1216,6 +1221,25 @@ namespace MELDARIA.ALControl.ViewModels
 				return;
 
 			this.IPSettingDialogViewModel.Reset(entity.MacAddress, entity.HostAddress, entity.SubnetMask, entity.DefaultGateway);
+			this.Messenger.Raise(new TransitionMessage(this.IPSettingDialogViewModel, AppConstant.MESSAGE_KEY_TRANSITION_IP_SETTING_DIALOG));
+		}
+
+		/// <summary>
+		/// ユニット追加用ダイアログを表示し、閉じたら<see cref="OnAddUnitClosed"/>を実行します
+		/// </summary>
+		public void ShowAddUnit()
+		{
+			this.AddUnitDialogViewModel.Reset();
+			this.Messenger.Raise(new TransitionMessage(this.AddUnitDialogViewModel, AppConstant.MESSAGE_KEY_TRANSITION_ADD_UNIT_DIALOG));
+			OnAddUnitClosed();
+		}
+
+		/// <summary>
+		/// ユニットID設定ダイアログを表示します（このビューモデルのユニット名と[OK]の処理を使います）
+		/// </summary>
+		public void ShowUnitIdSetting()
+		{
+			this.Messenger.Raise(new TransitionMessage(this, AppConstant.MESSAGE_KEY_TRANSITION_UNIT_ID_SETTING_DIALOG));
 		}
 
 		/// <summary>
@@ -1263,7 +1287,7 @@ namespace MELDARIA.ALControl.ViewModels
 			{
 				// The command toggles: a blinking LED is switched off, otherwise it starts
 				// blinking.
-				var ctrl = entity.IsLedBlinking ? ALControlLibIF.ControlLed.LedOff : ALControlLibIF.ControlLed.LedBlink;
+				var ctrl = entity.IsLedBlinking ? ALControlLibIF.ControlLed.Off : ALControlLibIF.ControlLed.On;
 				ModelFacade.BeginBlinkLed(entity.HostAddress, ctrl);
 			}
 		}

@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using MELDARIA.ALControlLib.Entities;
-using MELDARIA.WpfLib.Validation;
-using MELDARIA.CommonLib.Data;
-using MELDARIA.CommonLib.Diagnostics.ExceptionManager;
 
 namespace MELDARIA.ALControl.Views.Controls
 {

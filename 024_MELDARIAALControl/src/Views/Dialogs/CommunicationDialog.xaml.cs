@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MELDARIA.ALControl.Common;
 using MELDARIA.ALControl.Infrastructure.Properties;
-using MELDARIA.ALControl.Infrastructure.View;
-using MELDARIA.CommonLib.Common;
 
 namespace MELDARIA.ALControl.Views.Dialogs
 {

@@ -1,7 +1,5 @@
 using System.CodeDom.Compiler;
 using System.Windows;
-using MELDARIA.WpfLib.Converters;
-using MELDARIA.WpfLib.RoutedCommands;
 
 namespace MELDARIA.ALControl.Views.Dialogs
 {
@@ -17,6 +15,17 @@ namespace MELDARIA.ALControl.Views.Dialogs
 		public OperationAuthoritySettingDialog()
 		{
 			InitializeComponent();
+		}
+
+		/// <summary>入力されたパスワードをビューモデル（<see cref="ViewModels.SecurityDialogViewModel"/>）へ渡します。</summary>
+		private void OnPasswordChanged(object sender, RoutedEventArgs e)
+		{
+			var viewModel = this.DataContext as ViewModels.SecurityDialogViewModel;
+			if (viewModel != null)
+			{
+				viewModel.Password = PasswordBox.Password;
+				viewModel.ConfirmPassword = ConfirmPasswordBox.Password;
+			}
 		}
 	}
 }

@@ -12,6 +12,10 @@ namespace Livet.Messaging.Windows
     /// <summary>Asks the view to act on its window (close it).</summary>
     public class WindowActionMessage : InteractionMessage
     {
+        public WindowActionMessage()
+        {
+        }
+
         public WindowActionMessage(string messageKey, WindowAction action)
             : base(messageKey)
         {
