@@ -160,7 +160,7 @@ namespace MELDARIA.ALControlLib.AppParameterSection
 
 		/// <summary>
 		/// UDP通信(ユニット検索・IP変更・制御)の送信先アドレスを取得、設定をします。
-		/// 既定値はブロードキャスト(255.255.255.255)。機器の代替をこのPCで動かす場合はその機器のアドレス(例:127.0.0.1)を設定します。
+		/// 既定値はブロードキャスト(255.255.255.255)。設定ファイルの appSettings "UdpCommRemoteAddress" で変更できます(機器の代替をこのPCで動かす場合は 127.0.0.1 など)。
 		/// </summary>
 		public String UdpCommRemoteAddress { get; set; }
 
@@ -266,7 +266,7 @@ namespace MELDARIA.ALControlLib.AppParameterSection
 			StatusCommRemotePort = STATUS_COMM_REMOTE_PORT_DEFAULT;
 			UdpCommLocalPort = UDP_COMM_LOCAL_PORT;
 			UdpCommRemotePort = UDP_COMM_REMOTE_PORT;
-			UdpCommRemoteAddress = UDP_COMM_REMOTE_ADDRESS;
+			UdpCommRemoteAddress = MELDARIA.CommonLib.Configuration.ConfigUtility.GetStringOrDefault("UdpCommRemoteAddress", UDP_COMM_REMOTE_ADDRESS);
 			// Units are not set here. The sync and status timeouts look like seconds, while the
 			// UDP and scan values look like milliseconds, for example 5000 for 5 s. Each value
 			// must fit in a ushort, so it must be at most 65535.
