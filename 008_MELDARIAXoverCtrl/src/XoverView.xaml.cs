@@ -43,6 +43,7 @@ namespace MELDARIA.XoverCtrl
 			// goes from graph to table.
 			m_table = new XoverTableCtrl();
 			m_table.Visibility = Visibility.Collapsed;
+			m_panel.DispTable += m_panel_DispTable;
 
 		}
 		#endregion

@@ -44,6 +44,7 @@ namespace MELDARIA.EQCtrl {
 			EQSettings.GetInstance().BindDispOctaveModeChanged(this);
 
 			this.TargetUpdated += EQView_TargetUpdated;
+			m_panel.DispTable += m_panel_DispTable;
 		}
 
 		public EQChnlObj EQChnlCtrl {

@@ -16,7 +16,7 @@ namespace MELDARIA.D2K.Data
         Active = ActiveBackground,
         BboardNormal = NormalBorder,
         BboardActive = ActiveBorder,
-        Border = ActiveBorder,
+        Border = ActiveBackground,      // a panel's active frame: red, as AutomixPanel and CompLevelerPanel draw theirs
         Meter = ActiveMeterBackground,
         SoloButtonOn = ActiveBackground
     }

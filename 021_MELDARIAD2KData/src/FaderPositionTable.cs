@@ -1,4 +1,5 @@
 using System;
+using MELDARIA.ALControlLib.AppParameterSection;
 
 namespace MELDARIA.D2K.Data
 {
@@ -11,8 +12,8 @@ namespace MELDARIA.D2K.Data
         /// Gains are in 0.1 dB. GAIN_MIN is one step below the application's fader minimum
         /// (-69.9 dB), the fader's bottom (-inf) position; GAIN_MAX is +10.0 dB.
         /// </summary>
-        private const int GAIN_MIN = -700;
-        private const int GAIN_MAX = 100;
+        private const int GAIN_MIN = AppControlConfig.Constant.FADER_GAIN_MIN - 1;
+        private const int GAIN_MAX = AppControlConfig.Constant.FADER_GAIN_MAX;
 
         /// <summary>
         /// Slider positions run from 0 to POS_MAX (the fader slider's Maximum).
@@ -66,13 +67,13 @@ namespace MELDARIA.D2K.Data
         private static void CreateTable()
         {
             int[,] tbCurve = {
-                { -700,    0 },
+                { GAIN_MIN,    0 },
                 { -600,  256 },
                 { -400, 1024 },
                 { -200, 2048 },
                 { -100, 2816 },
                 {    0, 3584 },
-                {  100, POS_MAX },
+                { GAIN_MAX, POS_MAX },
             };
 
             m_gain_to_position = new int[GAIN_MAX - GAIN_MIN + 1];

@@ -26,14 +26,6 @@ namespace MELDARIA.DelayCtrl.Logic
         }
 
         /// <summary>
-        /// スピーカエンティティ
-        /// </summary>
-        public SpeakerEntity SpeakerEntity
-        {
-            get { return _speaker; }
-        }
-
-        /// <summary>
         /// 名称
         /// </summary>
         public sealed override string Name
