@@ -516,6 +516,9 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
             {
                 return;
             }
+            // Discarding the edits withdraws a running simulation first.
+            this.GetEvent<BeamSteeringSimulationCancelingEvent>().Publish(null);
+
             // The steering data of the stack last received in a view response is trashed, even if
             // another stack has been selected since.
             ModelFacade.TrashSteering(StackID);

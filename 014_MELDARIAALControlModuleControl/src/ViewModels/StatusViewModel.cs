@@ -36,6 +36,8 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                 if (this._speaker == value) return;
                 this._speaker = value;
                 RaisePropertyChanged(() => Speaker);
+                // IsOnline is read from the speaker, so it changes with it.
+                RaisePropertyChanged(() => IsOnline);
             }
         }
 

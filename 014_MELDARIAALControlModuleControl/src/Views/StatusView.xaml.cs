@@ -16,7 +16,15 @@ namespace MELDARIA.ALControl.ModuleControl.Views
         public StatusView()
         {
             InitializeComponent();
-            this.DataContext = new StatusViewModel();
+            var viewModel = new StatusViewModel();
+            this.DataContext = viewModel;
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "IsOnline")
+                {
+                    VisualStateManager.GoToElementState(LayoutRoot, viewModel.IsOnline ? "Online" : "Offline", true);
+                }
+            };
         }
     }
 }
