@@ -10,6 +10,7 @@ using Microsoft.Practices.Prism.Events;
 using MELDARIA.ALControl.Common;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events;
+using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
@@ -46,7 +47,7 @@ namespace MELDARIA.ALControl.ViewModels
 			StorePresetCommand = new ListenerCommand<int>(no => ModelFacade.StorePreset(no));
 			BootPresetCommand = new ListenerCommand<int>(no => ModelFacade.SeupBootPresetNumber(no));
 			ConnectCommand = new ViewModelCommand(OnConnect);
-			DisconnectCommand = new ViewModelCommand(() => ModelFacade.BeginCloseConnection());
+			DisconnectCommand = new ViewModelCommand(OnDisconnect);
 			BulkTxCommand = new ViewModelCommand(() => OpenCommunication(CommunicationEntityBase.DirectionKind.PcToUnit));
 			BulkRxCommand = new ViewModelCommand(OnBulkRx);
 			ComSettingCommand = new ViewModelCommand(() => OpenConnectionSetting(false));
@@ -241,6 +242,13 @@ namespace MELDARIA.ALControl.ViewModels
 					OpenCommunication(CommunicationEntityBase.DirectionKind.None);
 					break;
 			}
+		}
+
+		/// <summary>切断し、ビューにオフラインになったことを通知します（オンラインは通信ダイアログが通知します）。</summary>
+		private void OnDisconnect()
+		{
+			ModelFacade.BeginCloseConnection();
+			GetEvent<ConnectionChangedEvent>().Publish(false);
 		}
 
 		/// <summary>接続設定ウィザードを開き、[完了]で閉じたかどうかを返します。</summary>
