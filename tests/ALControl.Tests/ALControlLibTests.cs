@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using MELDARIA.ALControlLib.Common;
 using MELDARIA.ALControlLib.Entities;
+using MELDARIA.ALControlLib.Interface;
+using MELDARIA.ALControlLib.LogProcessorSection;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using Xunit;
@@ -13,11 +16,11 @@ namespace ALControl.Tests
     // (WpfUtility.BeginInvoke/Invoke -> Application.Current, PresentationFramework):
     // Prepare and CreateProject (entity clear), AddNewStack, BeginSaveProject(As)/BeginOpenProject
     // (operation log, ProjectCompleteCallback), saving speakers (PresetManager.Copy raises the
-    // preset entities), copy/paste/clone and renaming (stack entities), every new operation log
-    // entry (so log search and CSV export have nothing to find), and the steering simulation's
-    // completion (stack entity; its calculation also needs appsimulation.cfg, not in the repo).
-    // The tests below start the project as CreateProject does (defaults plus the default circle)
-    // and add stacks to the project parameters as AddNewStack does, without speakers.
+    // preset entities), copy/paste/clone and renaming (stack entities), LogProcessor.AddLog (its
+    // search refresh) and the steering simulation's completion (stack entity).
+    // The tests below start the project as CreateProject does (defaults plus the default circle),
+    // add stacks (and speakers) to the project parameters as AddNewStack does and log entries to the
+    // log manager as AddLog does.
     [Collection("MainControlProcessor")]
     public class ALControlLibTests : IDisposable
     {
@@ -148,6 +151,56 @@ namespace ALControl.Tests
 
             // Speaker names of one stack: bits of the duplicated positions.
             Assert.Equal(0b101, Lib.CheckDuplicateName("L1", "L2", "L1"));
+        }
+
+        [Fact]
+        public void Operation_log_search_finds_a_stack_entries_and_exports_them_as_csv()
+        {
+            NewProject();
+            ILogProcessor log = MainControlProcessor.GetInstance().LogProcessorInterface;
+            log.DeleteAllLog();
+            // Entries as LogProcessor.AddLog stores them (its search refresh goes through WPF's dispatcher).
+            foreach (ushort stack in new ushort[] { 1, 2, 1 })
+            {
+                log.Logs.AddLog(new LogInformation { _id = log.Logs.GetIdCounter(), _date = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now), _operation = 7, _stack = stack });
+            }
+
+            Assert.True(Lib.SearchOperationLog(new SearchLogFactor { KeyKind = 6, StackKey = 1 }));
+            Assert.Equal(2, Lib.GetProjectEntity().OperationLog.Count);
+
+            string file = TempFile("log.csv");
+            Lib.BeginExportOperationLog(file);
+            Lib.EndOperationLog();
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal(LogInformation.HeaderString, lines[0]);
+            Assert.Equal(3, lines.Length);
+            Assert.All(lines.Skip(1), line => Assert.Equal("1", line.Split(',')[2]));
+        }
+
+        [Fact]
+        public void Steering_simulation_computes_the_sound_pressure_map_of_a_stack()
+        {
+            // application.cfg and appsimulation.cfg (the speaker's directivity) beside ALControlLib.dll.
+            Assert.True(MainControlProcessor.GetInstance().AppParameterInterface.Import());
+            NewProject();
+            StackInformation stack = AddStack("Main");
+            ProjectParameter project = Project.Parameter;
+            var speaker = new SpkInformation { _idx = project.SpkManager.GetSpeakerId(), _stack = stack._id, _circle = stack._circle, _name = "S1" };
+            project.SpkManager.ListAdd(speaker);
+            stack.AddSpeaker(speaker);
+
+            Assert.True(Lib.BeginSteeringSimulation(stack._id));
+
+            // The completion callback reaches the stack entity (WPF), so the result is read below it.
+            var steering = MainControlProcessor.GetInstance().SteeringProcessorInterface;
+            for (int i = 0; i < 600 && steering.CanSimulate(stack._id); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.True(steering.CanApply(stack._id));
+            ushort[,] map = steering.GetSplMap(stack._id, stack.SteeringSimulationManager.WorkParameter.Frequency);
+            Assert.Equal(800 * 305, map.Length);   // the map canvas of the simulation settings
+            Assert.Contains(map.Cast<ushort>(), spl => spl > 0);
         }
     }
 }

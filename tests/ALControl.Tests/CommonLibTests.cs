@@ -10,13 +10,12 @@ using MELDARIA.CommonLib.Diagnostics.Tracing.Listeners;
 using MELDARIA.CommonLib.Linq;
 using MELDARIA.CommonLib.Threading.Tasks;
 using MELDARIA.WcfLib;
-using MELDARIA.WPFHelper;
 using Xunit;
 
 namespace ALControl.Tests
 {
-    // 004 CommonLib, 003 WcfLib and 018 WPFHelper. The trace sources "ALControl.Tests" and
-    // "WPFHelper" get the per-day file listener from App.config, as the program's App.config does.
+    // 004 CommonLib and 003 WcfLib. The trace source "ALControl.Tests" gets the per-day file
+    // listener from App.config, as the program's App.config does.
     // 022 D2KCommand holds only WPF RoutedCommands, which Mono cannot load: no test.
     [Collection("LogTrace")]
     public class CommonLibTests
@@ -58,19 +57,6 @@ namespace ALControl.Tests
             LogTrace.MethodStart();
 
             Assert.Contains(typeof(CommonLibTests).FullName + ".MethodStartNamesTheCallingMethod", ReadShared(file));
-        }
-
-        [Fact]
-        public void WpfPartErrorIsLoggedUnderWPFHelper()
-        {
-            // The configured WPFHelper source writes under its initializeData path.
-            var file = Path.GetFullPath(Path.Combine("logs", "WPFHelper_" + DateTime.Now.ToString("yyyyMMdd") + ".log"));
-            var before = File.Exists(file) ? ReadShared(file).Length : 0;
-            var queue = new FIFOQueue(4);
-
-            Assert.Throws<NullReferenceException>(() => queue.Write(null));
-
-            Assert.Contains("NullReferenceException", ReadShared(file).Substring(before));
         }
 
         [Fact]

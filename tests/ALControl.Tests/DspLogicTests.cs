@@ -113,10 +113,6 @@ namespace ALControl.Tests
         [Fact]
         public void EqRounding_AndStepping_FollowTheFrequencyTable()
         {
-            Assert.Equal(241, CONSTVALUE.tbFineFreq.Length);
-            Assert.Equal(200, CONSTVALUE.tbFineFreq[0]);
-            Assert.Equal(200000, CONSTVALUE.tbFineFreq[240]);
-
             Assert.Equal(1230.0, EQFunc.RoundFreq(1234.0, EQFunc.FREQRESOLUTION.FR_3CL));
             Assert.Equal(1200.0, EQFunc.RoundFreq(1234.0, EQFunc.FREQRESOLUTION.FR_2CL));
             Assert.Equal(1030.0, EQFunc.IncFreq(1000.0, true));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using CommonServiceLocator;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
@@ -25,29 +24,9 @@ namespace ALControl.Tests
     [Collection("MainControlProcessor")]
     public class InfrastructureTests
     {
-        /// <summary>Stands in for the bootstrapper's MEF container: answers the event aggregator.</summary>
-        sealed class EventAggregatorLocator : ServiceLocatorImplBase
-        {
-            readonly IEventAggregator _eventAggregator = new EventAggregator();
-
-            protected override object DoGetInstance(Type serviceType, string key)
-            {
-                return _eventAggregator;
-            }
-
-            protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-            {
-                return new object[] { _eventAggregator };
-            }
-        }
-
         public InfrastructureTests()
         {
-            if (!ServiceLocator.IsLocationProviderSet)
-            {
-                var locator = new EventAggregatorLocator();
-                ServiceLocator.SetLocatorProvider(() => locator);
-            }
+            EventAggregatorLocator.Use();
             ModelFacade.StartNotification();
         }
 

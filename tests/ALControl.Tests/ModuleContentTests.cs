@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using CommonServiceLocator;
 using Livet.Commands;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Configuration;
@@ -26,29 +25,9 @@ namespace ALControl.Tests
     [Collection("MainControlProcessor")]
     public class ModuleContentTests
     {
-        /// <summary>Stands in for the bootstrapper's MEF container: answers the event aggregator.</summary>
-        sealed class EventAggregatorLocator : ServiceLocatorImplBase
-        {
-            readonly IEventAggregator _eventAggregator = new EventAggregator();
-
-            protected override object DoGetInstance(Type serviceType, string key)
-            {
-                return _eventAggregator;
-            }
-
-            protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-            {
-                return new object[] { _eventAggregator };
-            }
-        }
-
         public ModuleContentTests()
         {
-            if (!ServiceLocator.IsLocationProviderSet)
-            {
-                var locator = new EventAggregatorLocator();
-                ServiceLocator.SetLocatorProvider(() => locator);
-            }
+            EventAggregatorLocator.Use();
         }
 
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;

@@ -7,10 +7,10 @@ namespace MELDARIA.ALControlLib.Common {
         public const int PRESET_FUNC_LEN = Constant.SYS_SPK_PRESET_NUM;
 
         /// <summary>
-        /// 同期状態(SpeakerSyncStatus.SyncStatus)。1 が同期中、2 が完了。
+        /// 同期状態(SpeakerSyncStatus.SyncStatus)。値は SpeakerStatusConstant.SyncStatusENUM。
         /// </summary>
         internal static class SYNC_STATUS {
-            public const ushort COMPLETE = 2;
+            public const ushort COMPLETE = (ushort)SpeakerStatusConstant.SyncStatusENUM.SyncComplete;
         }
 
         /// <summary>

@@ -355,8 +355,8 @@ namespace MELDARIA.ALControlLib.Entities
                 this.ParentEntity = parent;
                 this.Parent = stack;
                 _bundleAreaImp = BundleArea.D1;
-                // The default channel is offset from A by the channel number, e.g. Index 2 gives
-                // ChannelPoint.A + 2.
+                // The default channel is offset from D1 by the channel number, e.g. Index 2 gives
+                // ChannelPoint.D1 + 2.
                 _channelPointImp = ChannelPoint.D1 + this.Index;
             }
 

@@ -395,7 +395,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // ユニットIDから、SPKリンク情報を検索する。SpkIDは、デバイスIDへ変更する。
                     var linkSpkInfo =
                         spkInformationList
-                        .First(spk => (spk.LinkSpkInformation._spkID == unitInfo.LinkSpeakerId))
+                        .First(spk => (spk._idx == unitInfo.LinkSpeakerId))
                         .LinkSpkInformation;
 
                     // The lookup above must run before this line, because it matches on the old

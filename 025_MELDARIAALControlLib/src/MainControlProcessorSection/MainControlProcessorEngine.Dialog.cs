@@ -315,10 +315,6 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		/// </summary>
 		public void StartGroupingEdit()
 		{
-			// Keeps each speaker's grouping so that a cancelled edit can put it back.
-			_groupingEditBackup = GetCurrentProjectParameter().SpkManager.ListSpkInformation
-				.Where(spk => spk != null)
-				.ToDictionary(spk => spk, spk => (byte[])spk.SpkConfigure.SpkGroupSyncConfigure._sync.Clone());
 		}
 		/// <summary>
 		/// スタック編集を終了する
@@ -326,19 +322,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		/// <param name="bOk"></param>
 		public void EndGroupingEdit(bool bOk)
 		{
-			var backup = _groupingEditBackup;
-			_groupingEditBackup = null;
-			if (bOk || backup == null) return;
-			foreach (var item in backup)
-			{
-				Array.Copy(item.Value, item.Key.SpkConfigure.SpkGroupSyncConfigure._sync, item.Value.Length);
-			}
-			OnNotifyInvalidate();
 		}
-		/// <summary>
-		/// StartGroupingEditで保存したスピーカ毎のグルーピング
-		/// </summary>
-		private Dictionary<SpkInformation, byte[]> _groupingEditBackup;
 		#endregion
 
 		#region SteeringSimulation

@@ -42,7 +42,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		}
 
 		#region イベント通知実装：Engine用コールバック：Transaction
-		// Raised unguarded at every transaction start; no screen subscribes to it.
+		// Raised unguarded at every transaction start, also before ModelFacade subscribes to it.
 		public event EngineTransactionStartHandler TransactionStart = delegate { };
 		#endregion
 

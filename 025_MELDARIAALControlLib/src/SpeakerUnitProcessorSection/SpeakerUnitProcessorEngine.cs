@@ -339,8 +339,8 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 device.UpdateLanInfo.Set(ref info);
                 device.UpdateLanInfo.IsEdit = false;
 
-                // TCP detail detection moves the unit to OnlineDetail, which is beyond the plain
-                // Online state that UDP discovery sets.
+                // TCP detail detection moves the unit to Tcp_Detect, which is beyond the plain
+                // Udp_Detect state that UDP discovery sets.
                 device.DeviceStatus = (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Tcp_Detect;
 
                 return device.SpeakerDeviceId;
@@ -387,7 +387,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                     return false;
                 }
 
-                // A unit type of 0 means Basic; any other value is treated as Multi.
+                // A unit type of 0 means Sub; any other value is treated as Main.
                 device.SpeakerType = (unit_type == 0) ? ((ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Sub) : ((ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main);
                 device.FwVersionInfo.FwVersion = unit_fw_version;
                 device.UnitIdInfo.UnitId = unit_id;

@@ -387,7 +387,13 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
             }
         }
 
+        /// <summary>
+        /// 送信完了：送信できなかったパッケージには応答が来ないので、送信中の要求を失敗として完了させます。
+        /// </summary>
         private void OnSendComplete( int result ) {
+            if ( result != 0 ) {
+                this.CompleteCurrent( (UInt16)EngineProcResultENUM.ERROR_RES_NETWORKING_DISCONNECT, this._currentCommand, null );
+            }
         }
 
         /// <summary>
