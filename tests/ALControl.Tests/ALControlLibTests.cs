@@ -58,7 +58,7 @@ namespace ALControl.Tests
 
         static string TempFile(string name)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ALControlLibTests");
+            string dir = Path.Combine(Path.GetTempPath(), "ALControlLibTests" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return Path.Combine(dir, name);
         }
