@@ -24,6 +24,7 @@ namespace MELDARIA.ALControl.Behaviors
 
       // The saved placement is applied on Loaded, not on attach.
       AssociatedObject.Loaded += AssociatedObject_Loaded;
+      AssociatedObject.Closing += AssociatedObject_Closing;
     }
 
     /// <summary>
@@ -37,6 +38,7 @@ namespace MELDARIA.ALControl.Behaviors
 
       // Unhooking Loaded keeps the window from holding a handler after the behavior is removed.
       AssociatedObject.Loaded -= AssociatedObject_Loaded;
+      AssociatedObject.Closing -= AssociatedObject_Closing;
     }
     #endregion
 
@@ -122,6 +124,22 @@ namespace MELDARIA.ALControl.Behaviors
         AssociatedObject.WindowState = WindowState.Maximized;
       else if (wndstate == 1)
         AssociatedObject.WindowState = WindowState.Minimized;
+    }
+
+    /// <summary>
+    /// Window が閉じられる前に発生するイベントです。
+    /// 次回起動時に Loaded で取り出す位置、幅と高さ、及びウィンドウの状態を保存します。
+    /// </summary>
+    /// <param name="sender">イベントの発生源です。</param>
+    /// <param name="e">イベントデータです。</param>
+    private void AssociatedObject_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+    {
+      var bounds = AssociatedObject.RestoreBounds;
+      RegistryManager.WindowTop = bounds.Top;
+      RegistryManager.WindowLeft = bounds.Left;
+      RegistryManager.WindowWidth = bounds.Width;
+      RegistryManager.WindowHeight = bounds.Height;
+      RegistryManager.WindowState = (int) AssociatedObject.WindowState;
     }
     #endregion
 
