@@ -51,6 +51,12 @@ namespace Livet.Messaging
                 handlers = this._handlers.Select(h => h.GetHandler()).Where(h => h != null).ToList();
             }
 
+            // Frozen on the thread that made it, so the receivers can read it on the view's thread.
+            if (handlers.Count > 0 && !message.IsFrozen)
+            {
+                message.Freeze();
+            }
+
             var args = new InteractionMessageRaisedEventArgs(message);
             foreach (var handler in handlers)
             {
@@ -69,6 +75,12 @@ namespace Livet.Messaging
         /// <summary>Sends <paramref name="message"/> without waiting for the view.</summary>
         public Task RaiseAsync(InteractionMessage message)
         {
+            // Frozen here, on the calling thread, as Raise runs on another.
+            if (message != null && !message.IsFrozen)
+            {
+                message.Freeze();
+            }
+
             return Task.Factory.StartNew(() => this.Raise(message));
         }
 

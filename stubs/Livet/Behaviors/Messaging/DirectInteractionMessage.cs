@@ -18,8 +18,16 @@ namespace Livet.Behaviors.Messaging
         public static readonly DependencyProperty CallbackCommandProperty = DependencyProperty.Register(
             "CallbackCommand", typeof(ICommand), typeof(DirectInteractionMessage), new PropertyMetadata(null));
 
+        /// <summary>The message to answer; held as a dependency property, so its bindings reach the view's DataContext.</summary>
+        public static readonly DependencyProperty MessageProperty = DependencyProperty.Register(
+            "Message", typeof(InteractionMessage), typeof(DirectInteractionMessage), new PropertyMetadata(null));
+
         /// <summary>The message to answer.</summary>
-        public InteractionMessage Message { get; set; }
+        public InteractionMessage Message
+        {
+            get { return (InteractionMessage)this.GetValue(MessageProperty); }
+            set { this.SetValue(MessageProperty, value); }
+        }
 
         /// <summary>The command that receives the answered message.</summary>
         public ICommand CallbackCommand
