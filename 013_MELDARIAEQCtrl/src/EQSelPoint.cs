@@ -63,7 +63,7 @@ namespace MELDARIA.EQCtrl
 
                 this.DataContext = eqObject;
 
-                // Hint shown while a free-EQ point is held down. It is closed once the drag
+                // Hint shown while a Thru point is held down. It is closed once the drag
                 // finishes.
                 m_ppMessage = new Popup();
                 m_ppMessage.PlacementTarget = this;
@@ -131,7 +131,7 @@ namespace MELDARIA.EQCtrl
         }
 
         /// <summary>
-        /// Runs once, about 50 ms after a free-EQ point is pressed. The timer is stopped so the
+        /// Runs once, about 50 ms after a Thru point is pressed. The timer is stopped so the
         /// drag starts only once.
         /// </summary>
         protected void OnStartDragTimeout(object sender, EventArgs e)
@@ -183,7 +183,7 @@ namespace MELDARIA.EQCtrl
                     CaptureMouse();
                 }
 
-                // Only free-EQ points can be dragged out to add a point elsewhere.
+                // Only Thru points can be dragged out to add a point elsewhere.
                 if (m_eqObject.FilterKind == FILTERKIND.Thru)
                 {
                     m_ppMessage.IsOpen = true;

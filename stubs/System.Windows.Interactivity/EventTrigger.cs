@@ -17,15 +17,6 @@ namespace System.Windows.Interactivity
         private EventInfo _event;
         private Delegate _handler;
 
-        public EventTrigger()
-        {
-        }
-
-        public EventTrigger(string eventName)
-        {
-            this.EventName = eventName;
-        }
-
         /// <summary>The name of the element's event (Loaded when not set).</summary>
         public string EventName
         {

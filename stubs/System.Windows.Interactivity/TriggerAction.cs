@@ -5,22 +5,11 @@ namespace System.Windows.Interactivity
     /// <summary>An action a trigger runs.</summary>
     public abstract class TriggerAction : Freezable, IAttachedObject
     {
-        /// <summary>Whether the action runs when its trigger fires.</summary>
-        public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register(
-            "IsEnabled", typeof(bool), typeof(TriggerAction), new PropertyMetadata(true));
-
         private readonly Type _associatedType;
 
         internal TriggerAction(Type associatedType)
         {
             this._associatedType = associatedType;
-        }
-
-        /// <summary>Whether the action runs when its trigger fires.</summary>
-        public bool IsEnabled
-        {
-            get { return (bool)this.GetValue(IsEnabledProperty); }
-            set { this.SetValue(IsEnabledProperty, value); }
         }
 
         /// <summary>The element the action's trigger is attached to.</summary>
@@ -56,13 +45,10 @@ namespace System.Windows.Interactivity
             this.AssociatedObject = null;
         }
 
-        /// <summary>Runs the action when enabled.</summary>
+        /// <summary>Runs the action.</summary>
         internal void CallInvoke(object parameter)
         {
-            if (this.IsEnabled)
-            {
-                this.Invoke(parameter);
-            }
+            this.Invoke(parameter);
         }
 
         /// <summary>Does the action's work; <paramref name="parameter"/> is what the trigger passes.</summary>

@@ -10,7 +10,6 @@ namespace Xceed.Wpf.Toolkit
     {
         static IntegerUpDown()
         {
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(IntegerUpDown), new FrameworkPropertyMetadata(typeof(IntegerUpDown)));
             IncrementProperty.OverrideMetadata(typeof(IntegerUpDown), new PropertyMetadata((int?)1));
         }
 

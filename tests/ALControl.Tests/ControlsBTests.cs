@@ -19,18 +19,30 @@ namespace ALControl.Tests
         public void DelayTaps_ConvertToTimeAndDistance_AndEnteredValuesComeBackAsTaps()
         {
             var app = MainControlProcessor.GetInstance().Interface.GetApplicationEntity();
-            double fSoundVelocity = 331.5 + 0.61 * app.DelayCentigradeTemperature;
+            AppDelayConfig delayConfig = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.DelayConfig;
+            int originalTemperature = delayConfig.DelayTemperature;
+            try
+            {
+                // At 20 °C sound travels 331.5 + 0.61 × 20 = 343.7 m/s.
+                delayConfig.DelayTemperature = 20000;
 
-            // 48 taps are 1 ms at the device's 48 kHz; distance is what sound covers in that time.
-            Assert.Equal(1.0, DelayHelper.GetDelayValue(48, DELAYUNIT.ms), 9);
-            Assert.Equal(fSoundVelocity / 1000.0, DelayHelper.GetDelayValue(48, DELAYUNIT.meters), 9);
-            Assert.Equal(fSoundVelocity / 1000.0 / 0.3048, DelayHelper.GetDelayValue(48, DELAYUNIT.feet), 9);
+                // 48 taps are 1 ms at the device's 48 kHz: 0.3437 m, and 0.3437 / 0.3048 = 1.127625 ft.
+                Assert.Equal(1.0, DelayHelper.GetDelayValue(48, DELAYUNIT.ms), 9);
+                Assert.Equal(0.3437, DelayHelper.GetDelayValue(48, DELAYUNIT.meters), 9);
+                Assert.Equal(1.127625, DelayHelper.GetDelayValue(48, DELAYUNIT.feet), 6);
 
-            // A value entered in the panel's dialog goes back to the nearest tap, held in 0..max.
-            double fInches = DelayHelper.GetDelayValue(4801, DELAYUNIT.inches);
-            Assert.Equal(4801, DelayHelper.GetDelayPos(fInches, DELAYUNIT.inches, app.DelayMax));
-            Assert.Equal(app.DelayMax, DelayHelper.GetDelayPos(1e6, DELAYUNIT.ms, app.DelayMax));
-            Assert.Equal(0, DelayHelper.GetDelayPos(-1.0, DELAYUNIT.meters, app.DelayMax));
+                // A value entered in the panel's dialog goes back to the nearest tap, held in 0..max:
+                // 34.37 m is 0.1 s, 4800 taps.
+                Assert.Equal(4800, DelayHelper.GetDelayPos(34.37, DELAYUNIT.meters, app.DelayMax));
+                double fInches = DelayHelper.GetDelayValue(4801, DELAYUNIT.inches);
+                Assert.Equal(4801, DelayHelper.GetDelayPos(fInches, DELAYUNIT.inches, app.DelayMax));
+                Assert.Equal(app.DelayMax, DelayHelper.GetDelayPos(1e6, DELAYUNIT.ms, app.DelayMax));
+                Assert.Equal(0, DelayHelper.GetDelayPos(-1.0, DELAYUNIT.meters, app.DelayMax));
+            }
+            finally
+            {
+                delayConfig.DelayTemperature = originalTemperature;
+            }
         }
     }
 }

@@ -126,8 +126,8 @@ namespace MELDARIA.ALControl.ViewModels
 
         public bool IsDirectionSelectionEnabled
         {
-            // Direction can be chosen only in a dialog opened with Receive. Transmit and Upload
-            // dialogs keep it disabled whatever the flag says.
+            // Direction can be chosen only in a dialog opened with None (the sync check). PcToUnit
+            // and UnitToPc dialogs keep it disabled whatever the flag says.
             get { return _direction == CommunicationEntityBase.DirectionKind.None && _isDirectionSelectionEnabled; }
             set
             {
@@ -199,7 +199,7 @@ namespace MELDARIA.ALControl.ViewModels
                 if (_directionSelection == value)
                     return;
 
-                // Switching to Upload is refused while the system configuration mismatches. The
+                // Switching to UnitToPc is refused while the system configuration mismatches. The
                 // previous value is kept, and no unit is changed.
                 if(value == CommunicationEntityBase.DirectionKind.UnitToPc && 
                     ModelFacade.HasSystemConfigurationMismatch()) {
@@ -546,8 +546,8 @@ namespace MELDARIA.ALControl.ViewModels
 
         private bool CanRefresh()
         {
-            // Refresh is never offered in receive mode, because there it runs automatically when
-            // nothing mismatches.
+            // Refresh is never offered while the direction is None; a sync check (opened with None)
+            // refreshes by itself when nothing mismatches.
             return DirectionSelection != CommunicationEntityBase.DirectionKind.None && IsDirectionSelectionEnabled;
         }
 

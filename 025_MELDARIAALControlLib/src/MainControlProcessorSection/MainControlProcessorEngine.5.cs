@@ -137,15 +137,15 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
         public Boolean GetHasStaticFilterMismatch(ushort deviceId)
         {
             SpeakerUnitInformation targetSpeakerUnit = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(deviceId);
-            // Only power amps take part in the static filter check; other unit types never report
+            // Only Main units take part in the static filter check; other unit types never report
             // a mismatch.
             if (targetSpeakerUnit.SpeakerType != (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                 return false;
 
             IEnumerable<SpeakerUnitInformation> onlinizeUnitList = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.GetOnlinizeUnitList().Where(unit => unit.SpeakerType == (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main);
 
-            // With one power amp or none there is nothing to compare. Otherwise the first power
-            // amp online is the reference for latency and resolution.
+            // With one Main unit or none there is nothing to compare. Otherwise the first Main
+            // unit online is the reference for latency and resolution.
             if (onlinizeUnitList.Count() > 1)
             {
                 StaticCobraConfigureTAG checkData = onlinizeUnitList.First().StaticCobraConfigure;
@@ -290,7 +290,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             IEnumerable<SpeakerUnitInformation> onlineUnits = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.GetOnlinizeUnitList();
             foreach (SpeakerUnitInformation unitInfo in onlineUnits)
             {
-                // Only power amps carry preset sync status to be checked.
+                // Only Main units carry preset sync status to be checked.
                 if (unitInfo.SpeakerType != (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                     continue;
 

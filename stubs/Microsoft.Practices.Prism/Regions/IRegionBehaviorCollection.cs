@@ -13,8 +13,6 @@ namespace Microsoft.Practices.Prism.Regions
         /// Adds the behaviour under <paramref name="key"/> and attaches it to the region.
         /// </summary>
         void Add(string key, IRegionBehavior regionBehavior);
-
-        bool ContainsKey(string key);
     }
 
     internal sealed class RegionBehaviorCollection : IRegionBehaviorCollection
@@ -32,11 +30,6 @@ namespace Microsoft.Practices.Prism.Regions
             _behaviors.Add(key, regionBehavior);
             regionBehavior.Region = _region;
             regionBehavior.Attach();
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return _behaviors.ContainsKey(key);
         }
     }
 }

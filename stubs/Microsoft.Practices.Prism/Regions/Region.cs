@@ -94,7 +94,7 @@ namespace Microsoft.Practices.Prism.Regions
                 throw new ArgumentNullException(nameof(target));
             }
             string viewName = target.OriginalString;
-            var context = new NavigationContext(target);
+            var context = new NavigationContext();
 
             foreach (object activeView in _activeViews.ToArray())
             {

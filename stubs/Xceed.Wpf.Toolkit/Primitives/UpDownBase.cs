@@ -2,24 +2,15 @@
 // here): this project's own replacement, holding only what the repo's subclasses use.
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Input;
 
 namespace Xceed.Wpf.Toolkit.Primitives
 {
     /// <summary>
-    /// A text box with up and down buttons editing a <see cref="Value"/>. The typed text sets the value as
-    /// it is typed; on leaving the box or pressing Enter the text shows the value again.
+    /// Edits a <see cref="Value"/> that is also shown as <see cref="Text"/>: a new text sets the value, a
+    /// new value rewrites the text. It has no template.
     /// </summary>
-    [TemplatePart(Name = PartTextBox, Type = typeof(TextBox))]
-    [TemplatePart(Name = PartIncreaseButton, Type = typeof(ButtonBase))]
-    [TemplatePart(Name = PartDecreaseButton, Type = typeof(ButtonBase))]
     public abstract class UpDownBase<T> : Control
     {
-        private const string PartTextBox = "PART_TextBox";
-        private const string PartIncreaseButton = "PART_IncreaseButton";
-        private const string PartDecreaseButton = "PART_DecreaseButton";
-
         /// <summary>The edited value.</summary>
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
             "Value", typeof(T), typeof(UpDownBase<T>),
@@ -34,8 +25,6 @@ namespace Xceed.Wpf.Toolkit.Primitives
         public static readonly DependencyProperty DefaultValueProperty = DependencyProperty.Register(
             "DefaultValue", typeof(T), typeof(UpDownBase<T>), new PropertyMetadata(default(T)));
 
-        private ButtonBase _increaseButton;
-        private ButtonBase _decreaseButton;
         private bool _isValueFromText;
 
         /// <summary>The edited value.</summary>
@@ -59,51 +48,8 @@ namespace Xceed.Wpf.Toolkit.Primitives
             set { this.SetValue(DefaultValueProperty, value); }
         }
 
-        /// <summary>The template's text box (null before the template is applied).</summary>
-        protected TextBox TextBox { get; private set; }
-
-        public override void OnApplyTemplate()
-        {
-            base.OnApplyTemplate();
-
-            if (this.TextBox != null)
-            {
-                this.TextBox.LostKeyboardFocus -= this.OnTextBoxLostKeyboardFocus;
-                this.TextBox.KeyDown -= this.OnTextBoxKeyDown;
-            }
-
-            if (this._increaseButton != null)
-            {
-                this._increaseButton.Click -= this.OnIncreaseClick;
-            }
-
-            if (this._decreaseButton != null)
-            {
-                this._decreaseButton.Click -= this.OnDecreaseClick;
-            }
-
-            this.TextBox = this.GetTemplateChild(PartTextBox) as TextBox;
-            this._increaseButton = this.GetTemplateChild(PartIncreaseButton) as ButtonBase;
-            this._decreaseButton = this.GetTemplateChild(PartDecreaseButton) as ButtonBase;
-
-            if (this.TextBox != null)
-            {
-                this.TextBox.LostKeyboardFocus += this.OnTextBoxLostKeyboardFocus;
-                this.TextBox.KeyDown += this.OnTextBoxKeyDown;
-            }
-
-            if (this._increaseButton != null)
-            {
-                this._increaseButton.Click += this.OnIncreaseClick;
-            }
-
-            if (this._decreaseButton != null)
-            {
-                this._decreaseButton.Click += this.OnDecreaseClick;
-            }
-
-            this.Text = this.ConvertValueToText();
-        }
+        /// <summary>The template's text box (null: this stand-in has no template).</summary>
+        protected TextBox TextBox { get; }
 
         /// <summary>Raises the value by one step.</summary>
         protected abstract void OnIncrement();
@@ -144,29 +90,6 @@ namespace Xceed.Wpf.Toolkit.Primitives
             {
                 upDown._isValueFromText = false;
             }
-        }
-
-        private void OnTextBoxLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
-        {
-            this.Text = this.ConvertValueToText();
-        }
-
-        private void OnTextBoxKeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.Key == Key.Enter)
-            {
-                this.Text = this.ConvertValueToText();
-            }
-        }
-
-        private void OnIncreaseClick(object sender, RoutedEventArgs e)
-        {
-            this.OnIncrement();
-        }
-
-        private void OnDecreaseClick(object sender, RoutedEventArgs e)
-        {
-            this.OnDecrement();
         }
     }
 }

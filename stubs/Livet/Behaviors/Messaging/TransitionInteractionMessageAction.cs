@@ -8,7 +8,7 @@ namespace Livet.Behaviors.Messaging
 {
     /// <summary>
     /// Opens a window of <see cref="WindowType"/> for a TransitionMessage, owned by the view's window, with
-    /// the message's view model as DataContext. Shown modally, the dialog result becomes the Response.
+    /// the message's view model as DataContext. It is shown modally; the dialog result becomes the Response.
     /// </summary>
     public class TransitionInteractionMessageAction : InteractionMessageAction<FrameworkElement>
     {
@@ -16,22 +16,11 @@ namespace Livet.Behaviors.Messaging
         public static readonly DependencyProperty WindowTypeProperty = DependencyProperty.Register(
             "WindowType", typeof(Type), typeof(TransitionInteractionMessageAction), new PropertyMetadata(null));
 
-        /// <summary>Modal (default) or Normal.</summary>
-        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register(
-            "Mode", typeof(TransitionMode), typeof(TransitionInteractionMessageAction), new PropertyMetadata(TransitionMode.Modal));
-
         /// <summary>The window type to open.</summary>
         public Type WindowType
         {
             get { return (Type)this.GetValue(WindowTypeProperty); }
             set { this.SetValue(WindowTypeProperty, value); }
-        }
-
-        /// <summary>Modal (default) or Normal.</summary>
-        public TransitionMode Mode
-        {
-            get { return (TransitionMode)this.GetValue(ModeProperty); }
-            set { this.SetValue(ModeProperty, value); }
         }
 
         protected override void InvokeAction(InteractionMessage message)
@@ -59,14 +48,7 @@ namespace Livet.Behaviors.Messaging
                 window.Owner = owner;
             }
 
-            if (this.Mode == TransitionMode.Modal)
-            {
-                transition.Response = window.ShowDialog();
-            }
-            else
-            {
-                window.Show();
-            }
+            transition.Response = window.ShowDialog();
         }
     }
 }

@@ -15,10 +15,6 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
         public ModuleExportAttribute(Type moduleType)
             : base(typeof(IModule))
         {
-            ModuleType = moduleType;
         }
-
-        /// <summary>The class of the module.</summary>
-        public Type ModuleType { get; }
     }
 }
