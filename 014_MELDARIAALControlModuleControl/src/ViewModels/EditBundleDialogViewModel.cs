@@ -2,6 +2,7 @@ using System.Collections;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
+using MELDARIA.ALControlLib.Entities;
 
 namespace MELDARIA.ALControl.ModuleControl.ViewModels
 {
@@ -23,6 +24,38 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
         public string Title
         {
             get { return _isReceive ? UIResources.ViewEditCobraNetRxBundle : UIResources.ViewEditCobraNetTxBundle; }
+        }
+
+        /// <summary>
+        /// 受信バンドルを編集するかどうかを取得します（受信用の列を表示します）。
+        /// </summary>
+        public bool IsReceive
+        {
+            get { return _isReceive; }
+        }
+
+        /// <summary>
+        /// 送信バンドルを編集するかどうかを取得します（送信用の列を表示します）。
+        /// </summary>
+        public bool IsTransmit
+        {
+            get { return !_isReceive; }
+        }
+
+        /// <summary>
+        /// CobraNet のレイテンシを取得します。
+        /// </summary>
+        public CobraNetLatencyKind Latency
+        {
+            get { return ModelFacade.CobraNetLatency; }
+        }
+
+        /// <summary>
+        /// CobraNet のビット長を取得します。
+        /// </summary>
+        public CobraNetBitLengthKind BitLength
+        {
+            get { return ModelFacade.CobraNetBitLength; }
         }
 
         /// <summary>

@@ -131,8 +131,8 @@ namespace MELDARIA.ALControl.ViewModels
         #region Constructor
 
         /// <summary>
-        /// The list index encodes latency and bit length as a pair: 0=1ms/16bit, 1=2ms/16bit,
-        /// 2=5ms/16bit, 3=2ms/20bit, 4=5ms/20bit. OnOk must map back with the same table.
+        /// The list index encodes latency and bit length as a pair: 0=1.33ms/20bit, 1=2.67ms/20bit,
+        /// 2=5.33ms/20bit, 3=2.67ms/24bit, 4=5.33ms/24bit. OnOk must map back with the same table.
         /// </summary>
         internal CobraNetParameterDialogViewModel()
         {
@@ -141,7 +141,7 @@ namespace MELDARIA.ALControl.ViewModels
             switch( ModelFacade.CobraNetBitLength )
             {
                 case CobraNetBitLengthKind.Bit20:
-                    // 20-bit has no 1ms entry, so 16-bit is the only case with three latencies.
+                    // 24-bit has no 1.33ms entry, so 20-bit is the only case with three latencies.
                     switch( latency )
                     {
                         case CobraNetLatencyKind.Ms133:
@@ -166,7 +166,7 @@ namespace MELDARIA.ALControl.ViewModels
                             break;
                     }
                     // Any pair not in the table leaves SelectedIndex at its default 0, which OnOk
-                    // would write back as 1ms/16bit.
+                    // would write back as 1.33ms/20bit.
                     break;
             }
 

@@ -19,5 +19,15 @@ namespace MELDARIA.ALControl.Views.Dialogs
 			// setup has to come after it.
 			InitializeComponent();
 		}
+
+		/// <summary>入力されたパスワードをビューモデル（<see cref="ViewModels.UserChangeDialogViewModel"/>）へ渡します。</summary>
+		private void OnPasswordChanged(object sender, RoutedEventArgs e)
+		{
+			var viewModel = this.DataContext as ViewModels.UserChangeDialogViewModel;
+			if (viewModel != null)
+			{
+				viewModel.Password = PasswordBox.Password;
+			}
+		}
 	}
 }
