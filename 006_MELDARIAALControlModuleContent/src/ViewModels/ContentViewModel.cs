@@ -27,7 +27,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 		private double _height = 350;
 		private IRegion _contentInnerRegion;
 
-		private ContentViewLayout _layout;
+		private ContentViewLayout _layout = Config.ContentViewLayout;
 		private bool _canContentViewStretch;
 
 

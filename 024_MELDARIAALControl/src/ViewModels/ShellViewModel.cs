@@ -11,6 +11,7 @@ using MELDARIA.ALControl.Common;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Model;
+using MELDARIA.ALControl.Infrastructure.Events.Payloads;
 using MELDARIA.ALControl.Infrastructure.Livet;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.Infrastructure.Properties;
@@ -29,6 +30,9 @@ namespace MELDARIA.ALControl.ViewModels
 	internal sealed class ShellViewModel : ViewModelBase
 	{
 		private bool _isMuteAllVisible;
+		private ViewModelBase _progress;
+		/// <summary>保存の確認で[はい]を選んだとき、保存が済んでから行う操作です。</summary>
+		private Action _afterSave;
 
 		/// <summary><see cref="ShellViewModel"/>クラスの新しいインスタンスを初期化します。</summary>
 		public ShellViewModel()
@@ -40,11 +44,11 @@ namespace MELDARIA.ALControl.ViewModels
 			SaveCommand = new ViewModelCommand(OnSave);
 			SaveAsCommand = new ViewModelCommand(OnSaveAs);
 			ExitCommand = new ViewModelCommand(() => Messenger.Raise(new WindowActionMessage(AppConstant.MESSAGE_KEY_WINDOW_ACTION, WindowAction.Close)));
-			AddStackCommand = new ViewModelCommand(OnAddStack);
+			AddStackCommand = new ViewModelCommand(OnAddStack, CanAddStack);
 			TreeMenuCommand = new ListenerCommand<SystemTreeMenu>(menu => GetEvent<SystemTreeMenuNotifiedEvent>().Publish(menu));
 			EditPresetNameCommand = new ViewModelCommand(() => Transition(new EditPresetNameDialogViewModel(), AppConstant.MESSAGE_KEY_TRANSITION_EDIT_PRESET_NAME_DIALOG));
 			LoadPresetCommand = new ListenerCommand<int>(no => ModelFacade.LoadPreset(no));
-			StorePresetCommand = new ListenerCommand<int>(no => ModelFacade.StorePreset(no));
+			StorePresetCommand = new ListenerCommand<int>(OnStorePreset);
 			BootPresetCommand = new ListenerCommand<int>(no => ModelFacade.SeupBootPresetNumber(no));
 			ConnectCommand = new ViewModelCommand(OnConnect);
 			DisconnectCommand = new ViewModelCommand(OnDisconnect);
@@ -126,6 +130,18 @@ namespace MELDARIA.ALControl.ViewModels
 			}
 		}
 
+		/// <summary>プロジェクトの読み込み・保存中の進捗表示のビューモデルです。</summary>
+		public ViewModelBase Progress
+		{
+			get { return _progress; }
+			private set
+			{
+				if (_progress == value) return;
+				_progress = value;
+				RaisePropertyChanged(() => Progress);
+			}
+		}
+
 		/// <summary>開いているプロジェクトです（タイトルのファイル名）。</summary>
 		public ProjectEntity ProjectEntity
 		{
@@ -135,7 +151,8 @@ namespace MELDARIA.ALControl.ViewModels
 		protected override void SubscribeEvents()
 		{
 			base.SubscribeEvents();
-			GetEvent<ProjectOpenEvent>().Subscribe(OpenProject);
+			GetEvent<ProjectOpenEvent>().Subscribe(OnProjectOpen);
+			GetEvent<TransactionChangedEvent>().Subscribe(OnTransactionChanged);
 			GetEvent<StartupNotifiedEvent>().Subscribe(OnStartupNotified);
 			// The tree publishes AddStack for its own menu and leaves opening the wizard to the shell.
 			GetEvent<SystemTreeMenuNotifiedEvent>().Subscribe(OnSystemTreeMenuNotified, ThreadOption.PublisherThread, false, menu => menu == SystemTreeMenu.AddStack);
@@ -145,7 +162,8 @@ namespace MELDARIA.ALControl.ViewModels
 		protected override void UnsubscribeEvents()
 		{
 			base.UnsubscribeEvents();
-			GetEvent<ProjectOpenEvent>().Unsubscribe(OpenProject);
+			GetEvent<ProjectOpenEvent>().Unsubscribe(OnProjectOpen);
+			GetEvent<TransactionChangedEvent>().Unsubscribe(OnTransactionChanged);
 			GetEvent<StartupNotifiedEvent>().Unsubscribe(OnStartupNotified);
 			GetEvent<SystemTreeMenuNotifiedEvent>().Unsubscribe(OnSystemTreeMenuNotified);
 			ModelFacade.TransactionComplete -= OnTransactionComplete;
@@ -154,18 +172,30 @@ namespace MELDARIA.ALControl.ViewModels
 		#region ファイル
 		private void OnNew()
 		{
-			GetEvent<ProjectUnloadEvent>().Publish(null);
-			ModelFacade.CreateProject();
-			GetEvent<RefreshViewEvent>().Publish(null);
+			ReplaceProject(() =>
+			{
+				GetEvent<ProjectUnloadEvent>().Publish(null);
+				ModelFacade.CreateProject();
+				GetEvent<RefreshViewEvent>().Publish(null);
+			});
 		}
 
 		private void OnOpen()
 		{
-			var message = Messenger.GetResponse(new OpeningFileSelectionMessage(AppConstant.MESSAGE_KEY_FILE_OPEN_DIALOG) { Title = UIResources.MenuOpen });
-			if (message.Response != null)
+			ReplaceProject(() =>
 			{
-				OpenProject(message.Response);
-			}
+				var message = Messenger.GetResponse(new OpeningFileSelectionMessage(AppConstant.MESSAGE_KEY_FILE_OPEN_DIALOG) { Title = UIResources.MenuOpen });
+				if (message.Response != null)
+				{
+					OpenProject(message.Response);
+				}
+			});
+		}
+
+		/// <summary>ウィンドウに落とされたファイルを開きます。</summary>
+		private void OnProjectOpen(string filePath)
+		{
+			ReplaceProject(() => OpenProject(filePath));
 		}
 
 		private void OpenProject(string filePath)
@@ -174,32 +204,136 @@ namespace MELDARIA.ALControl.ViewModels
 			ModelFacade.BeginOpenProject(filePath);
 		}
 
+		/// <summary>
+		/// プロジェクトを置き換えます。オンライン中はライブラリーが新規作成も読み込みも断るので、何もしません
+		/// （ビューにアンロードを通知する前に確かめます）。
+		/// </summary>
+		private void ReplaceProject(Action replace)
+		{
+			if (ModelFacade.IsOnline)
+			{
+				return;
+			}
+			ConfirmSave(replace);
+		}
+
+		/// <summary>
+		/// 編集されたプロジェクトを保存するか確かめてから<paramref name="next"/>を行います。
+		/// [はい]は保存が済んでから、[いいえ]はすぐに行い、[キャンセル]は行いません。
+		/// </summary>
+		private void ConfirmSave(Action next)
+		{
+			if (ModelFacade.ProjectEntity.IsEditedForProject)
+			{
+				var message = Messenger.GetResponse(new ConfirmationMessage(MessageResources.InfoConfirmSaveFile, UIResources.AppTitle, MessageBoxImage.Question, MessageBoxButton.YesNoCancel, InfraConstant.MESSAGE_KEY_CONFIRM_DIALOG));
+				if (message.Response == null)
+				{
+					return;
+				}
+				if (message.Response == true)
+				{
+					_afterSave = next;
+					if (!Save())
+					{
+						_afterSave = null;
+					}
+					return;
+				}
+			}
+			next();
+		}
+
+		/// <summary>シェルを閉じてよいかを返します。保存してから閉じるときは、保存が済んでから閉じ直します。</summary>
+		internal bool CanClose()
+		{
+			var canClose = false;
+			ConfirmSave(() => canClose = true);
+			if (_afterSave != null)
+			{
+				_afterSave = () => Messenger.Raise(new WindowActionMessage(AppConstant.MESSAGE_KEY_WINDOW_ACTION, WindowAction.Close));
+			}
+			return canClose;
+		}
+
 		private void OnSave()
+		{
+			Save();
+		}
+
+		/// <summary>保存を始め、始められたかどうかを返します。</summary>
+		private bool Save()
 		{
 			// A project never saved has no file yet, so it is saved under a name.
 			if (string.IsNullOrEmpty(ModelFacade.ProjectEntity.ProjectFileName))
 			{
-				OnSaveAs();
-				return;
+				return SaveAs();
 			}
-			ModelFacade.BeginSaveProject();
+			return ModelFacade.BeginSaveProject();
 		}
 
 		private void OnSaveAs()
 		{
+			SaveAs();
+		}
+
+		private bool SaveAs()
+		{
 			var message = Messenger.GetResponse(new SavingFileSelectionMessage(AppConstant.MESSAGE_KEY_FILE_SAVE_DIALOG) { Title = UIResources.MenuSaveAs, FileName = ModelFacade.ProjectEntity.ProjectFileName });
-			if (message.Response != null)
-			{
-				ModelFacade.BeginSaveProjectAs(message.Response);
-			}
+			return message.Response != null && ModelFacade.BeginSaveProjectAs(message.Response);
 		}
 
 		private void OnTransactionComplete(uint transactionId, uint transactionType, int result)
 		{
+			var succeeded = result == (int)ALControlLibIF.TransactionResultENUM.Success;
 			// A project read from a file replaces what the views show.
 			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.ProjectImporting)
 			{
-				WpfUtility.BeginInvoke(() => GetEvent<RefreshViewEvent>().Publish(null));
+				WpfUtility.BeginInvoke(() =>
+				{
+					GetEvent<RefreshViewEvent>().Publish(null);
+					if (!succeeded)
+					{
+						Messenger.Raise(new InformationMessage(MessageResources.ErrorProjectImport, UIResources.AppTitle, MessageBoxImage.Error, InfraConstant.MESSAGE_KEY_INFORMATION_DIALOG));
+					}
+				});
+			}
+			// A saved project is no longer edited; what waited for the save runs now.
+			else if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.ProjectExporting)
+			{
+				WpfUtility.BeginInvoke(() =>
+				{
+					var next = _afterSave;
+					_afterSave = null;
+					if (!succeeded)
+					{
+						Messenger.Raise(new InformationMessage(MessageResources.ErrorProjectExport, UIResources.AppTitle, MessageBoxImage.Error, InfraConstant.MESSAGE_KEY_INFORMATION_DIALOG));
+						return;
+					}
+					ModelFacade.ProjectEntity.IsEditedForProject = false;
+					if (next != null)
+					{
+						next();
+					}
+				});
+			}
+		}
+
+		/// <summary>プロジェクトの読み込み・保存の間、進捗を表示します。</summary>
+		private void OnTransactionChanged(TransactionChangedPayload payload)
+		{
+			if (payload.PreviousType == ALControlLibIF.TransactionTypeENUM.ProjectImporting
+				|| payload.PreviousType == ALControlLibIF.TransactionTypeENUM.ProjectExporting)
+			{
+				Progress = null;
+			}
+
+			if (payload.CurrentType == ALControlLibIF.TransactionTypeENUM.ProjectImporting)
+			{
+				Progress = new ProgressControlViewModel { Message = MessageResources.InfoProgressProjectImporting };
+			}
+			else if (payload.CurrentType == ALControlLibIF.TransactionTypeENUM.ProjectExporting)
+			{
+				Progress = new ProgressControlViewModel { Message = MessageResources.InfoProgressProjectExporting };
 			}
 		}
 		#endregion
@@ -212,7 +346,29 @@ namespace MELDARIA.ALControl.ViewModels
 
 		private void OnAddStack()
 		{
+			// The same guard as the tree's command: offline, not locked, fewer than four stacks.
+			if (!CanAddStack())
+			{
+				return;
+			}
 			Transition(new WizardAddStackDialogViewModel(), AppConstant.MESSAGE_KEY_TRANSITION_ADD_STACK_DIALOG);
+		}
+
+		private bool CanAddStack()
+		{
+			return ModelFacade.ProjectEntity.DefaultStackLink.CanAddStack;
+		}
+		#endregion
+
+		#region メモリー
+		/// <summary>確認してから、現在の設定をプリセットに保存します。</summary>
+		private void OnStorePreset(int no)
+		{
+			var message = Messenger.GetResponse(new ConfirmationMessage(MessageResources.InfoConfirmStorePreset, UIResources.AppTitle, MessageBoxImage.Question, MessageBoxButton.YesNo, InfraConstant.MESSAGE_KEY_CONFIRM_DIALOG));
+			if (message.Response == true)
+			{
+				ModelFacade.StorePreset(no);
+			}
 		}
 		#endregion
 
