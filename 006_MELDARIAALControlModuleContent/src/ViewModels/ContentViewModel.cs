@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Windows;
 using System.Windows.Threading;
 using Microsoft.Practices.Prism.Regions;
 using MELDARIA.ALControl.Infrastructure;
@@ -149,6 +150,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 			// region.
 			if (_contentInnerRegion != null)
 			{
+				ExecuteViewCommands(_contentInnerRegion, false);
 				Extensions.Clear(_contentInnerRegion);
 			}
 		}
@@ -278,17 +280,36 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
 			var clear = target_views_exist(region, targets) == false;
 			object activeView = null;
 
+			// Kept or dropped, the views are unloaded first and loaded after navigating, so the same
+			// instance MEF hands back asks again for the block or stack picked now.
+			ExecuteViewCommands(region, false);
+
 			// The active view is recorded before navigating, because navigating would change it.
 			if (clear)	{ region.Clear(); }
 			else		{ activeView = region.ActiveViews.FirstOrDefault(); }
 
 
 			region.RequestNavigate(targets);
+			ExecuteViewCommands(region, true);
 
 			// Restoring the recorded view afterwards means picking the same box again does not
 			// jump back to the first tab.
 			if (clear)					{ region.ActivateFirst(); }
 			else if (activeView != null){ region.Activate(activeView); }
+		}
+
+		/// <summary>
+		/// Runs on each view's view model the command its Unloaded or Loaded runs
+		/// (ViewUnloadedCommand / ViewLoadedCommand), which a region's Clear and Remove never call.
+		/// </summary>
+		private static void ExecuteViewCommands(IRegion region, bool loaded)
+		{
+			var viewModels = region.Views.OfType<FrameworkElement>().Select(v => v.DataContext).OfType<ViewModelBase>().ToList();
+			foreach (var viewModel in viewModels)
+			{
+				if (loaded)	{ viewModel.ViewLoadedCommand.Execute(); }
+				else		{ viewModel.ViewUnloadedCommand.Execute(); }
+			}
 		}
 
 		private static bool target_views_exist(IRegion region, params string[] targets)
