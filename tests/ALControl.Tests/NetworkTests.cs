@@ -22,7 +22,7 @@ namespace ALControl.Tests
     // MainControlProcessor.GetInstance().SpeakerControlProcessorInterface, with completion callbacks
     // in place of the engine's, as MainControlProcessorEngine.Prepare wires them.
     [Collection("MainControlProcessor")]
-    public class NetworkTests : IDisposable
+    public partial class NetworkTests : IDisposable
     {
         const string Model = "STANDIN";
         // A loopback subnet of this test process, so that runs side by side do not share ports.

@@ -1,11 +1,16 @@
+using System.Linq;
+using Livet.Commands;
 using MELDARIA.ALControl.Infrastructure.Common;
 using MELDARIA.ALControl.Infrastructure.Events;
 using MELDARIA.ALControl.Infrastructure.Events.Data;
 using MELDARIA.ALControl.Infrastructure.Events.Data.Content;
 using MELDARIA.ALControl.Infrastructure.Events.Data.Control;
+using MELDARIA.ALControl.Infrastructure.Events.Model;
 using MELDARIA.ALControl.Infrastructure.Events.Payloads;
 using MELDARIA.ALControl.Infrastructure.Livet;
+using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControlLib.Entities;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 
 namespace MELDARIA.ALControl.ModuleControl.ViewModels
 {
@@ -35,6 +40,33 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             }
         }
 
+        /// <summary>
+        /// ビームステアリングのシミュレーション中かどうかを取得します。設定は計算中は変更できません。
+        /// </summary>
+        public bool IsSimulating
+        {
+            get { return TransactionManager.Instance.TransactionList.Contains(TransactionTypeENUM.BeamSteeringSimurating); }
+        }
+
+        private ViewModelCommand _adjustBeamCommand;
+
+        /// <summary>
+        /// ビームを観客エリアに合わせるコマンドを取得します。
+        /// </summary>
+        public ViewModelCommand AdjustBeamCommand
+        {
+            get { return _adjustBeamCommand ?? (_adjustBeamCommand = new ViewModelCommand(AdjustBeam)); }
+        }
+
+        private void AdjustBeam()
+        {
+            if (Stack == null)
+            {
+                return;
+            }
+            ModelFacade.AdjustBeamToAudience(Stack.ID);
+        }
+
         protected sealed override void OnLoaded()
         {
             base.OnLoaded();
@@ -55,6 +87,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             GetEvent<BeamSteeringViewResponseEvent>().Subscribe(OnBeamSteeringViewResponse);
             GetEvent<StackSelectedEvent>().Subscribe(OnStackSelected);
             GetEvent<RequestEvent>().Subscribe(OnRequest);
+            GetEvent<TransactionChangedEvent>().Subscribe(OnTransactionChanged);
         }
 
         protected sealed override void UnsubscribeEvents()
@@ -63,6 +96,12 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             GetEvent<BeamSteeringViewResponseEvent>().Unsubscribe(OnBeamSteeringViewResponse);
             GetEvent<StackSelectedEvent>().Unsubscribe(OnStackSelected);
             GetEvent<RequestEvent>().Unsubscribe(OnRequest);
+            GetEvent<TransactionChangedEvent>().Unsubscribe(OnTransactionChanged);
+        }
+
+        private void OnTransactionChanged(TransactionChangedPayload payload)
+        {
+            RaisePropertyChanged(() => IsSimulating);
         }
 
         private void OnBeamSteeringViewResponse(StackEntity stack)

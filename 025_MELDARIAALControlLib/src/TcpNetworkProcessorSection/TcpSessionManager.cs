@@ -606,6 +606,17 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                         return ControlParameterFormatProcessor.ControlParameterFormatBandComp( spk, attr1, buffer, offset, max );
                     case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_DELAY:
                         return ControlParameterFormatProcessor.ControlParameterFormatDelay( spk, buffer, offset, max );
+                    case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_STEERING_DELAY:
+                    case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_STEERING_FILTER:
+                        // attr1 is the unit (1..8); 0, as the steering apply sends it, stands for every unit.
+                        byte first = ( attr1 == 0 ) ? (byte)1 : attr1;
+                        byte last = ( attr1 == 0 ) ? (byte)SteeringProcessorSection.SteeringCommonConstant.UNIT_PER_SPK : attr1;
+                        for ( byte ch = first; ch <= last && offset >= 0; ch++ ) {
+                            offset = ( function_id == (UInt16)DeviceFunctionIndex.FUNC_SRD_08_STEERING_DELAY )
+                                ? ControlParameterFormatProcessor.ControlParameterFormatSteeringDelay( spk, ch, buffer, offset, max )
+                                : ControlParameterFormatProcessor.ControlParameterFormatSteeringFilter( spk, ch, buffer, offset, max );
+                        }
+                        return offset;
                     case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_POWER_ON_MEMORY_SET:
                         return ControlParameterFormatProcessor.ControlParameterFormatStaticPowerOnMemory(
                             MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.StaticParameterManager.PowerOnMemoryConfigure,
