@@ -87,6 +87,8 @@ namespace MELDARIA.ALControl
             this.ReviseLogFilePath();
 
             bool isOk = MainControlProcessor.GetInstance().Interface.Prepare();
+            // The TCP layer goes online for the scan's unit check, add by IP and LED before the first connection.
+            ModelFacade.PrepareOnline();
 
             Common.Bootstrapper bootstrapper = new Common.Bootstrapper();
             bootstrapper.Run();

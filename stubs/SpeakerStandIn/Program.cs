@@ -1,6 +1,7 @@
 // Console entry of the loudspeaker unit stand-in (see SpeakerStandIn.cs): starts one unit per
 // address given, e.g. "SpeakerStandIn 127.0.0.2 127.0.0.3", answering UDP scans on port 35286
-// of all local addresses, until Enter is pressed.
+// of all local addresses, until Enter is pressed. A first argument "fw=0x0000" makes the units
+// report an older firmware version than the program's (0x0100), for the firmware update.
 using System;
 using System.Linq;
 using System.Net;
@@ -13,10 +14,16 @@ namespace MELDARIA.SpeakerStandIn
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: SpeakerStandIn <unit IP address>...");
+                Console.WriteLine("usage: SpeakerStandIn [fw=<firmware version>] <unit IP address>...");
                 return 1;
             }
-            SpeakerUnit[] units = args.Select((arg, i) => new SpeakerUnit(IPAddress.Parse(arg), 0x0000A0B0C0D00001UL + (ulong)i, (uint)(i + 1))).ToArray();
+            ushort firmware = 0x0100;
+            if (args[0].StartsWith("fw="))
+            {
+                firmware = Convert.ToUInt16(args[0].Substring(3), 16);
+                args = args.Skip(1).ToArray();
+            }
+            SpeakerUnit[] units = args.Select((arg, i) => new SpeakerUnit(IPAddress.Parse(arg), 0x0000A0B0C0D00001UL + (ulong)i, (uint)(i + 1)) { FirmwareVersion = firmware }).ToArray();
             using (var standIn = new SpeakerStandIn(IPAddress.Any, 35286, units))
             {
                 standIn.Start();

@@ -54,7 +54,8 @@ namespace MELDARIA.SpeakerStandIn
             Address = address;
             MacAddress = macAddress;
             UnitId = unitId;
-            ModelName = "STANDIN";
+            // A model of the product list that the program ships (application.cfg).
+            ModelName = "ALSPEAKER";
             Name = "Unit" + unitId;
             SystemName = "StandIn";
             SubnetMask = IPAddress.Parse("255.0.0.0");

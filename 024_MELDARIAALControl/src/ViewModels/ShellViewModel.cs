@@ -46,10 +46,11 @@ namespace MELDARIA.ALControl.ViewModels
 			LoadPresetCommand = new ListenerCommand<int>(no => ModelFacade.LoadPreset(no));
 			StorePresetCommand = new ListenerCommand<int>(no => ModelFacade.StorePreset(no));
 			BootPresetCommand = new ListenerCommand<int>(no => ModelFacade.SeupBootPresetNumber(no));
-			ConnectCommand = new ViewModelCommand(OnConnect);
-			DisconnectCommand = new ViewModelCommand(OnDisconnect);
-			BulkTxCommand = new ViewModelCommand(() => OpenCommunication(CommunicationEntityBase.DirectionKind.PcToUnit));
-			BulkRxCommand = new ViewModelCommand(OnBulkRx);
+			// Connect and bulk receive start from offline, disconnect and bulk send need the units online.
+			ConnectCommand = new ViewModelCommand(OnConnect, () => ModelFacade.IsOffline);
+			DisconnectCommand = new ViewModelCommand(OnDisconnect, () => ModelFacade.IsOnline);
+			BulkTxCommand = new ViewModelCommand(() => OpenCommunication(CommunicationEntityBase.DirectionKind.PcToUnit), () => ModelFacade.IsOnline);
+			BulkRxCommand = new ViewModelCommand(OnBulkRx, () => ModelFacade.IsOffline);
 			ComSettingCommand = new ViewModelCommand(() => OpenConnectionSetting(false));
 			ProtectSettingCommand = new ViewModelCommand(() => Transition(new BoxProtectionDialogViewModel(), AppConstant.MESSAGE_KEY_TRANSITION_BOX_PROTECTION_DIALOG));
 			AuthAdminCommand = new ViewModelCommand(() => Transition(new UserChangeDialogViewModel(), AppConstant.MESSAGE_KEY_TRANSITION_USER_CHANGE_DIALOG));
@@ -137,6 +138,7 @@ namespace MELDARIA.ALControl.ViewModels
 			base.SubscribeEvents();
 			GetEvent<ProjectOpenEvent>().Subscribe(OpenProject);
 			GetEvent<StartupNotifiedEvent>().Subscribe(OnStartupNotified);
+			GetEvent<ConnectionChangedEvent>().Subscribe(OnConnectionChanged);
 			// The tree publishes AddStack for its own menu and leaves opening the wizard to the shell.
 			GetEvent<SystemTreeMenuNotifiedEvent>().Subscribe(OnSystemTreeMenuNotified, ThreadOption.PublisherThread, false, menu => menu == SystemTreeMenu.AddStack);
 			ModelFacade.TransactionComplete += OnTransactionComplete;
@@ -147,6 +149,7 @@ namespace MELDARIA.ALControl.ViewModels
 			base.UnsubscribeEvents();
 			GetEvent<ProjectOpenEvent>().Unsubscribe(OpenProject);
 			GetEvent<StartupNotifiedEvent>().Unsubscribe(OnStartupNotified);
+			GetEvent<ConnectionChangedEvent>().Unsubscribe(OnConnectionChanged);
 			GetEvent<SystemTreeMenuNotifiedEvent>().Unsubscribe(OnSystemTreeMenuNotified);
 			ModelFacade.TransactionComplete -= OnTransactionComplete;
 		}
@@ -201,6 +204,21 @@ namespace MELDARIA.ALControl.ViewModels
 			{
 				WpfUtility.BeginInvoke(() => GetEvent<RefreshViewEvent>().Publish(null));
 			}
+			// The units are online now: their check follows.
+			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Online)
+			{
+				WpfUtility.BeginInvoke(CheckConnection);
+			}
+			// The speakers read offline only once the Offline transaction has cleared the units. It leaves
+			// the TCP layer offline too, which goes online again for the next scan and connection.
+			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Offline)
+			{
+				WpfUtility.BeginInvoke(() =>
+				{
+					ModelFacade.PrepareOnline();
+					GetEvent<ConnectionChangedEvent>().Publish(false);
+				});
+			}
 		}
 		#endregion
 
@@ -220,11 +238,12 @@ namespace MELDARIA.ALControl.ViewModels
 		/// <summary>接続してユニットを確認し、必要なら接続設定を行ってから同期確認します。</summary>
 		private void OnConnect()
 		{
-			if (!ModelFacade.BeginOpenConnection())
-			{
-				return;
-			}
+			// False: the Online requests are queued, and the check follows their completion (OnTransactionComplete).
+			ModelFacade.BeginOpenConnection();
+		}
 
+		private void CheckConnection()
+		{
 			var check = new CheckConnectionDialogViewModel();
 			check.Reset();
 			Transition(check, AppConstant.MESSAGE_KEY_TRANSITION_CHECK_CONNECTION_DIALOG);
@@ -244,11 +263,10 @@ namespace MELDARIA.ALControl.ViewModels
 			}
 		}
 
-		/// <summary>切断し、ビューにオフラインになったことを通知します（オンラインは通信ダイアログが通知します）。</summary>
+		/// <summary>切断します。オフラインは Offline トランザクションの完了で、オンラインは通信ダイアログが通知します。</summary>
 		private void OnDisconnect()
 		{
 			ModelFacade.BeginCloseConnection();
-			GetEvent<ConnectionChangedEvent>().Publish(false);
 		}
 
 		/// <summary>接続設定ウィザードを開き、[完了]で閉じたかどうかを返します。</summary>
@@ -278,6 +296,14 @@ namespace MELDARIA.ALControl.ViewModels
 			{
 				OpenCommunication(CommunicationEntityBase.DirectionKind.UnitToPc);
 			}
+		}
+
+		private void OnConnectionChanged(bool isOnline)
+		{
+			ConnectCommand.RaiseCanExecuteChanged();
+			DisconnectCommand.RaiseCanExecuteChanged();
+			BulkTxCommand.RaiseCanExecuteChanged();
+			BulkRxCommand.RaiseCanExecuteChanged();
 		}
 		#endregion
 

@@ -739,6 +739,9 @@ namespace MELDARIA.ALControl.ViewModels
 			// finds two visible pages.
 			ControlVisibilities[before] = Visibility.Collapsed;
 			ControlVisibilities[next] = Visibility.Visible;
+			// Leaving the IP setting page ends the IP setting.
+			if (before == 0)
+				WizardMachineIpSettingControlHided();
 			RaisePropertyChanged(() => ControlVisibilities);
 
 			// OK appears only on the last page and [Next] on every other page, so exactly one of
@@ -750,6 +753,7 @@ namespace MELDARIA.ALControl.ViewModels
 			{
 				case 0:
 					Title = UIResources.DialogConnectionSetting100Title;
+					this.WizardMachineIpSettingControlShown();
 					break;
 				case 1:
 					//各ページへ表示する時処理させる

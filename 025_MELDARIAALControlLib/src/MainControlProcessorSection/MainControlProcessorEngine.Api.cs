@@ -261,7 +261,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 onlineUnits = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.GetAllSpeakerUnitList();
 
                 //オフラインのものをピックアップ
-                var offlineEnum = onlineUnits.Where(unit => unit.DeviceStatus != (Int32)SpeakerStatusConstant.SpeakerUnitStatusENUM.Udp_Detect);
+                var offlineEnum = onlineUnits.Where(unit => unit.DeviceStatus != (Int32)SpeakerStatusConstant.SpeakerUnitStatusENUM.Udp_Detect && unit.DeviceStatus != (Int32)SpeakerStatusConstant.SpeakerUnitStatusENUM.Tcp_Detect);
 
                 // Offline units are dropped, closing their TCP sessions first, so the search
                 // starts from the online units only.
