@@ -319,6 +319,21 @@ namespace MELDARIA.ALControl.ViewModels
 					}
 				});
 			}
+			// The units are online now: their check follows.
+			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Online)
+			{
+				WpfUtility.BeginInvoke(CheckConnection);
+			}
+			// The speakers read offline only once the Offline transaction has cleared the units. It leaves
+			// the TCP layer offline too, which goes online again for the next scan and connection.
+			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Offline)
+			{
+				WpfUtility.BeginInvoke(() =>
+				{
+					ModelFacade.PrepareOnline();
+					GetEvent<ConnectionChangedEvent>().Publish(false);
+				});
+			}
 		}
 
 		/// <summary>プロジェクトの読み込み・保存の間、進捗を表示します。</summary>
@@ -337,21 +352,6 @@ namespace MELDARIA.ALControl.ViewModels
 			else if (payload.CurrentType == ALControlLibIF.TransactionTypeENUM.ProjectExporting)
 			{
 				Progress = new ProgressControlViewModel { Message = MessageResources.InfoProgressProjectExporting };
-			}
-			// The units are online now: their check follows.
-			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Online)
-			{
-				WpfUtility.BeginInvoke(CheckConnection);
-			}
-			// The speakers read offline only once the Offline transaction has cleared the units. It leaves
-			// the TCP layer offline too, which goes online again for the next scan and connection.
-			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Offline)
-			{
-				WpfUtility.BeginInvoke(() =>
-				{
-					ModelFacade.PrepareOnline();
-					GetEvent<ConnectionChangedEvent>().Publish(false);
-				});
 			}
 		}
 		#endregion
