@@ -10,6 +10,7 @@ namespace Xceed.Wpf.Toolkit
     {
         static DoubleUpDown()
         {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(DoubleUpDown), new FrameworkPropertyMetadata(typeof(DoubleUpDown)));
             IncrementProperty.OverrideMetadata(typeof(DoubleUpDown), new PropertyMetadata((double?)1d));
         }
 

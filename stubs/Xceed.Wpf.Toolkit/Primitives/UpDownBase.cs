@@ -2,15 +2,23 @@
 // here): this project's own replacement, holding only what the repo's subclasses use.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace Xceed.Wpf.Toolkit.Primitives
 {
     /// <summary>
-    /// Edits a <see cref="Value"/> that is also shown as <see cref="Text"/>: a new text sets the value, a
-    /// new value rewrites the text. It has no template.
+    /// A text box with up and down buttons (Themes/Generic.xaml) editing a <see cref="Value"/> that is also
+    /// shown as <see cref="Text"/>: a new text sets the value, a new value rewrites the text.
     /// </summary>
+    [TemplatePart(Name = PartTextBox, Type = typeof(TextBox))]
+    [TemplatePart(Name = PartIncreaseButton, Type = typeof(ButtonBase))]
+    [TemplatePart(Name = PartDecreaseButton, Type = typeof(ButtonBase))]
     public abstract class UpDownBase<T> : Control
     {
+        private const string PartTextBox = "PART_TextBox";
+        private const string PartIncreaseButton = "PART_IncreaseButton";
+        private const string PartDecreaseButton = "PART_DecreaseButton";
+
         /// <summary>The edited value.</summary>
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
             "Value", typeof(T), typeof(UpDownBase<T>),
@@ -48,8 +56,25 @@ namespace Xceed.Wpf.Toolkit.Primitives
             set { this.SetValue(DefaultValueProperty, value); }
         }
 
-        /// <summary>The template's text box (null: this stand-in has no template).</summary>
-        protected TextBox TextBox { get; }
+        /// <summary>The template's text box (null before the template is applied).</summary>
+        protected TextBox TextBox { get; private set; }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            this.TextBox = this.GetTemplateChild(PartTextBox) as TextBox;
+            var increaseButton = this.GetTemplateChild(PartIncreaseButton) as ButtonBase;
+            var decreaseButton = this.GetTemplateChild(PartDecreaseButton) as ButtonBase;
+            if (increaseButton != null)
+            {
+                increaseButton.Click += (sender, e) => this.OnIncrement();
+            }
+            if (decreaseButton != null)
+            {
+                decreaseButton.Click += (sender, e) => this.OnDecrement();
+            }
+            this.Text = this.ConvertValueToText();
+        }
 
         /// <summary>Raises the value by one step.</summary>
         protected abstract void OnIncrement();
