@@ -34,7 +34,8 @@ namespace MELDARIA.ALControl.ModuleControl.Converters
             // than -1.
             int index = (count > 0) ? count - 1 : 0;
 
-            return index;
+            // A double target (a Slider's Maximum) takes no boxed Int32 from a converter.
+            return targetType == typeof(double) ? (object)(double)index : index;
         }
 
         /// <summary>

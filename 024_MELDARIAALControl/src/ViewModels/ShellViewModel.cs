@@ -33,6 +33,8 @@ namespace MELDARIA.ALControl.ViewModels
 		private ViewModelBase _progress;
 		/// <summary>保存の確認で[はい]を選んだとき、保存が済んでから行う操作です。</summary>
 		private Action _afterSave;
+		/// <summary>接続のOnlineトランザクションの完了を待っている間、trueです。</summary>
+		private bool _isConnecting;
 
 		/// <summary><see cref="ShellViewModel"/>クラスの新しいインスタンスを初期化します。</summary>
 		public ShellViewModel()
@@ -51,7 +53,7 @@ namespace MELDARIA.ALControl.ViewModels
 			StorePresetCommand = new ListenerCommand<int>(OnStorePreset);
 			BootPresetCommand = new ListenerCommand<int>(no => ModelFacade.SeupBootPresetNumber(no));
 			// Connect and bulk receive start from offline, disconnect and bulk send need the units online.
-			ConnectCommand = new ViewModelCommand(OnConnect, () => ModelFacade.IsOffline);
+			ConnectCommand = new ViewModelCommand(OnConnect, () => ModelFacade.IsOffline && !_isConnecting);
 			DisconnectCommand = new ViewModelCommand(OnDisconnect, () => ModelFacade.IsOnline);
 			BulkTxCommand = new ViewModelCommand(() => OpenCommunication(CommunicationEntityBase.DirectionKind.PcToUnit), () => ModelFacade.IsOnline);
 			BulkRxCommand = new ViewModelCommand(OnBulkRx, () => ModelFacade.IsOffline);
@@ -198,7 +200,8 @@ namespace MELDARIA.ALControl.ViewModels
 		/// <summary>ウィンドウに落とされたファイルを開きます。</summary>
 		private void OnProjectOpen(string filePath)
 		{
-			ReplaceProject(() => OpenProject(filePath));
+			// The drop's own event returns first; the save question follows it.
+			WpfUtility.BeginInvoke(() => ReplaceProject(() => OpenProject(filePath)));
 		}
 
 		private void OpenProject(string filePath)
@@ -322,7 +325,13 @@ namespace MELDARIA.ALControl.ViewModels
 			// The units are online now: their check follows.
 			if (transactionType == (uint)ALControlLibIF.TransactionTypeENUM.Online)
 			{
-				WpfUtility.BeginInvoke(CheckConnection);
+				WpfUtility.BeginInvoke(() =>
+				{
+					if (!_isConnecting) return;
+					_isConnecting = false;
+					ConnectCommand.RaiseCanExecuteChanged();
+					CheckConnection();
+				});
 			}
 			// The speakers read offline only once the Offline transaction has cleared the units. It leaves
 			// the TCP layer offline too, which goes online again for the next scan and connection.
@@ -395,7 +404,13 @@ namespace MELDARIA.ALControl.ViewModels
 		private void OnConnect()
 		{
 			// False: the Online requests are queued, and the check follows their completion (OnTransactionComplete).
-			ModelFacade.BeginOpenConnection();
+			if (ModelFacade.BeginOpenConnection())
+			{
+				CheckConnection();
+				return;
+			}
+			_isConnecting = true;
+			ConnectCommand.RaiseCanExecuteChanged();
 		}
 
 		private void CheckConnection()
@@ -423,6 +438,7 @@ namespace MELDARIA.ALControl.ViewModels
 		private void OnDisconnect()
 		{
 			ModelFacade.BeginCloseConnection();
+			OnConnectionChanged(false);
 		}
 
 		/// <summary>接続設定ウィザードを開き、[完了]で閉じたかどうかを返します。</summary>

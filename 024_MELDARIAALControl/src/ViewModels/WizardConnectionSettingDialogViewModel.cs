@@ -576,6 +576,9 @@ namespace MELDARIA.ALControl.ViewModels
 		protected sealed override void OnUnloaded()
 		{
 			base.OnUnloaded();
+			// Closed on the IP setting page: the IP setting ends as when the page is left.
+			if (ControlVisibilities[0] == Visibility.Visible)
+				WizardMachineIpSettingControlHided();
 			IPSettingDialogViewModel.CleanParent();
 		    AddUnitDialogViewModel = null;
 			IPSettingDialogViewModel = null;
