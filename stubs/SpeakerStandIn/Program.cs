@@ -1,7 +1,8 @@
 // Console entry of the loudspeaker unit stand-in (see SpeakerStandIn.cs): starts one unit per
 // address given, e.g. "SpeakerStandIn 127.0.0.2 127.0.0.3", answering UDP scans on port 35286
 // of all local addresses, until Enter is pressed. A first argument "fw=0x0000" makes the units
-// report an older firmware version than the program's (0x0100), for the firmware update.
+// report an older firmware version than the program's (0x0100), for the firmware update: once
+// a unit has written the firmware file it receives, it reports 0x0100.
 using System;
 using System.Linq;
 using System.Net;
@@ -17,7 +18,7 @@ namespace MELDARIA.SpeakerStandIn
                 Console.WriteLine("usage: SpeakerStandIn [fw=<firmware version>] <unit IP address>...");
                 return 1;
             }
-            ushort firmware = 0x0100;
+            ushort firmware = SpeakerUnit.CurrentFirmwareVersion;
             if (args[0].StartsWith("fw="))
             {
                 firmware = Convert.ToUInt16(args[0].Substring(3), 16);

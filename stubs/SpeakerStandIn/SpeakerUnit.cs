@@ -35,6 +35,10 @@ namespace MELDARIA.SpeakerStandIn
         /// Byte count of one name text of the speaker check answer (2-byte length and 96 bytes).
         /// </summary>
         private const int NAME_SIZE = 96;
+        /// <summary>
+        /// The firmware version the program expects (application.cfg); a unit reports it once a firmware is written.
+        /// </summary>
+        public const ushort CurrentFirmwareVersion = 0x0100;
 
         private readonly object _lock = new object();
         private readonly List<TcpListener> _listeners = new List<TcpListener>();
@@ -61,7 +65,7 @@ namespace MELDARIA.SpeakerStandIn
             SubnetMask = IPAddress.Parse("255.0.0.0");
             Gateway = IPAddress.Any;
             WebPort = 80;
-            FirmwareVersion = 0x0100;
+            FirmwareVersion = CurrentFirmwareVersion;
             SyncPort = TcpCommConstant.TCP_PORT_SYNC_COMM;
             StatusPort = TcpCommConstant.TCP_PORT_STATUS_COMM;
             FtpPort = 21;
@@ -504,8 +508,9 @@ namespace MELDARIA.SpeakerStandIn
                 else if (command == PacketSubCmd.REQ_UNIT_CHECK_BINARY ||
                          command == PacketSubCmd.REQ_UNIT_CHECK_FLUSH)
                 {
-                    // 1: the received file checked / written.
+                    // 1: the received file checked / written; once written, the unit runs the current version.
                     data = new byte[] { (byte)(FirmwareFile != null && FirmwareFile.Length > 0 ? 1 : 2) };
+                    if (command == PacketSubCmd.REQ_UNIT_CHECK_FLUSH && data[0] == 1) FirmwareVersion = CurrentFirmwareVersion;
                 }
                 // Any other request (setup, system parameter download, bundle name) is acknowledged.
             }
@@ -539,15 +544,16 @@ namespace MELDARIA.SpeakerStandIn
         }
 
         /// <summary>
-        /// Speaker check answer (512 bytes): web port, unit id, firmware version, stack link
-        /// position, master and main IP, five names.
+        /// Speaker check answer (512 bytes): web port (read as the unit type), firmware version
+        /// (32 bits), unit id (16 bits), stack link position, master and main IP, five names, as
+        /// NotifyCheckSpeaker takes them.
         /// </summary>
         private byte[] SpeakerCheckAnswer()
         {
             var data = new byte[512];
             int offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16(WebPort, data, 0);
-            offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32(UnitId, data, offset);
-            offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16(FirmwareVersion, data, offset);
+            offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32(FirmwareVersion, data, offset);
+            offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16((ushort)UnitId, data, offset);
             Array.Copy(StackLink, 0, data, offset, 6);
             offset += 6;
             Array.Copy(Address.GetAddressBytes(), 0, data, offset, 4);

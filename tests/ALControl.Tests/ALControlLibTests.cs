@@ -12,8 +12,8 @@ using Xunit;
 namespace ALControl.Tests
 {
     // 025 ALControlLib through MainControlProcessor.GetInstance(), below the entities.
-    // Under Mono these jobs cannot run, because they reach WPF's Application
-    // (WpfUtility.BeginInvoke/Invoke -> Application.Current, PresentationFramework):
+    // No Application runs here (tests/PresentationFramework), so WpfUtility.BeginInvoke/Invoke drop
+    // what these jobs do on the UI thread, and their results cannot be seen:
     // Prepare and CreateProject (entity clear), AddNewStack, BeginSaveProject(As)/BeginOpenProject
     // (operation log, ProjectCompleteCallback), saving speakers (PresetManager.Copy raises the
     // preset entities), copy/paste/clone and renaming (stack entities), LogProcessor.AddLog (its

@@ -16,9 +16,8 @@ namespace ALControl.Tests
     // The Communication menu's jobs as the program joins them: the library is prepared as App does
     // (MainControlProcessor's Prepare, which wires the engine's own callbacks and reads the shipped
     // application.cfg, then PrepareOnline), against stand-in units on a loopback subnet of this run.
-    // Under Mono, Prepare stops at its CreateProject (the entities reach WPF's Application) after
-    // the callbacks and application.cfg are in place; the scan list's entities stay unfilled the
-    // same way, so the scan is read from the unit list the engine's detect callback fills.
+    // No Application runs here (tests/PresentationFramework), so the entity lists that WpfUtility
+    // fills on the UI thread stay empty: the results are read from the library's unit list.
     [Collection("MainControlProcessor")]
     public class CommunicationTests : IDisposable
     {
@@ -42,14 +41,7 @@ namespace ALControl.Tests
 
         public CommunicationTests()
         {
-            try
-            {
-                Lib.Prepare();
-            }
-            catch (FileNotFoundException)
-            {
-                // PresentationFramework, reached by CreateProject under Mono.
-            }
+            Lib.Prepare();
             ModelFacade.PrepareOnline();
             var config = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.NetworkConfig;
             config.UdpCommRemoteAddress = Pc.ToString();
@@ -67,7 +59,7 @@ namespace ALControl.Tests
         /// <summary>
         /// Starts a job and waits for the completion of its transaction.
         /// </summary>
-        static void Run(ALControlLibIF.TransactionTypeENUM transaction, Action begin)
+        static void Run(ALControlLibIF.TransactionTypeENUM transaction, Action begin, int seconds = 15)
         {
             using (var done = new ManualResetEvent(false))
             {
@@ -79,7 +71,7 @@ namespace ALControl.Tests
                 try
                 {
                     begin();
-                    Assert.True(done.WaitOne(15000), transaction + " did not complete");
+                    Assert.True(done.WaitOne(seconds * 1000), transaction + " did not complete");
                 }
                 finally
                 {
@@ -117,17 +109,49 @@ namespace ALControl.Tests
             }
         }
 
-        [Fact]
-        public void ConnectBringsTheScannedUnitOnline()
+        /// <summary>
+        /// Connects as the shell's Connect (false tells that the Online requests are queued), then
+        /// checks the units as the check dialog that follows it does.
+        /// </summary>
+        static SpeakerUnitInformation ConnectAndCheck(IPAddress address)
         {
-            using (var standIn = new SpeakerStandIn(Pc, 35286, new SpeakerUnit(Loopback(9), 0x00A0B0C0D009UL, 9)))
+            Scan();
+            Run(ALControlLibIF.TransactionTypeENUM.Online, () => Assert.False(ModelFacade.BeginOpenConnection()));
+            Assert.True(MainControlProcessor.GetInstance().TcpNetworkProcessorInterface.IsConnected(Listed(address).SpeakerDeviceId));
+            Run(ALControlLibIF.TransactionTypeENUM.CheckSpeaker, () => Assert.False(ModelFacade.BeginCheckSpeaker()));
+            return Listed(address);
+        }
+
+        [Fact]
+        public void ConnectBringsTheScannedUnitOnlineAndChecksIt()
+        {
+            using (var standIn = new SpeakerStandIn(Pc, 35286, new SpeakerUnit(Loopback(9), 0x00A0B0C0D009UL, 77)))
             {
                 standIn.Start();
-                Scan();
 
-                // As the shell's Connect: false tells that the Online requests are queued.
-                Run(ALControlLibIF.TransactionTypeENUM.Online, () => Assert.False(ModelFacade.BeginOpenConnection()));
-                Assert.True(MainControlProcessor.GetInstance().TcpNetworkProcessorInterface.IsConnected(Listed(Loopback(9)).SpeakerDeviceId));
+                SpeakerUnitInformation unit = ConnectAndCheck(Loopback(9));
+
+                Assert.Equal(SpeakerStatusConstant.UnitCheckStatusENUM.CheckCompleted, unit.JobStatus.UnitCheckStatus);
+                Assert.Equal(77, unit.UnitIdInfo.UnitId);
+            }
+        }
+
+        [Fact]
+        public void FirmwareUpdateBringsAnOlderUnitToTheCurrentVersion()
+        {
+            using (var standIn = new SpeakerStandIn(Pc, 35286, new SpeakerUnit(Loopback(10), 0x00A0B0C0D00AUL, 10) { FirmwareVersion = 0x0000 }))
+            {
+                standIn.Start();
+                SpeakerUnitInformation unit = ConnectAndCheck(Loopback(10));
+                Assert.Equal(SpeakerStatusConstant.UnitCheckStatusENUM.VersionError, unit.JobStatus.UnitCheckStatus);
+
+                // As the wizard's firmware page: the shipped firmware.dat goes by FTP, is checked and
+                // written, and the unit is reconnected after its reload and checked.
+                Run(ALControlLibIF.TransactionTypeENUM.FwUploading, () => Assert.False(ModelFacade.BeginUpdateFirmware(unit.SpeakerDeviceId)), 30);
+                Assert.Equal(File.ReadAllBytes("firmware.dat"), standIn.Units[0].FirmwareFile);
+
+                Run(ALControlLibIF.TransactionTypeENUM.CheckSpeaker, () => Assert.False(ModelFacade.BeginCheckSpeaker()));
+                Assert.Equal(SpeakerStatusConstant.UnitCheckStatusENUM.CheckCompleted, unit.JobStatus.UnitCheckStatus);
             }
         }
 

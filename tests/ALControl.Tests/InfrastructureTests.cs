@@ -16,10 +16,10 @@ using Xunit;
 namespace ALControl.Tests
 {
     /// <summary>
-    /// 001 under Mono. The program starts its model with the library's Prepare, which cannot run here (CreateProject
-    /// clears the entity lists through WpfLib's WpfUtility, which reads System.Windows.Application), and ModelFacade's
-    /// jobs reach the entities and the logs the same way (create project, add stack, save, steering), so they are not
-    /// tested here; nor are the converters, which implement WPF's IValueConverter (PresentationFramework).
+    /// 001 under Mono. ModelFacade's jobs that end in the entities and the logs (create project, add stack, save,
+    /// steering) change them through WpfLib's WpfUtility on the UI thread, which no Application runs here
+    /// (tests/PresentationFramework), so they are not tested here; nor are the converters, which implement WPF's
+    /// IValueConverter (PresentationFramework).
     /// </summary>
     [Collection("MainControlProcessor")]
     public class InfrastructureTests

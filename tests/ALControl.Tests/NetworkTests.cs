@@ -16,11 +16,10 @@ namespace ALControl.Tests
     // 025's network jobs against two stand-in units (stubs/SpeakerStandIn) on loopback: UDP goes to
     // 127.n.n.1 by the UdpCommRemoteAddress setting, the units listen on 127.n.n.2 and 127.n.n.3
     // (sync 35301, status 35302, FTP 21).
-    // MainControlProcessor.GetInstance().Interface.Prepare() cannot run under Mono: CreateProject
-    // clears the entity lists through WpfLib's WpfUtility, which reads System.Windows.Application
-    // (PresentationFramework). So these tests drive the layer the Interface hands each job to,
+    // These tests drive the layer the Interface hands each job to,
     // MainControlProcessor.GetInstance().SpeakerControlProcessorInterface, with completion callbacks
-    // in place of the engine's, as MainControlProcessorEngine.Prepare wires them.
+    // in place of the engine's, as MainControlProcessorEngine.Prepare wires them (CommunicationTests
+    // go through the engine's own).
     [Collection("MainControlProcessor")]
     public partial class NetworkTests : IDisposable
     {
@@ -41,7 +40,6 @@ namespace ALControl.Tests
         readonly SpeakerStandIn _standIn;
         readonly Dictionary<uint, Tuple<int, byte[]>> _completed = new Dictionary<uint, Tuple<int, byte[]>>();
         readonly List<SpeakerStatusConstant.DetectedDeviceTAG> _detected = new List<SpeakerStatusConstant.DetectedDeviceTAG>();
-        readonly List<SpeakerStatusConstant.UnitCheckStatusENUM> _fwStatus = new List<SpeakerStatusConstant.UnitCheckStatusENUM>();
         readonly List<Tuple<byte, byte[]>> _received = new List<Tuple<byte, byte[]>>();
         SpkInformation _projectSpeaker;
 
@@ -77,7 +75,7 @@ namespace ALControl.Tests
             Speakers.SetNotifyNetworkStatusCallback((device, status) => Units.NotifyConnectionStatus(device, status));
             Speakers.SetNotifyReconnectCallback((device, length, data) => { });
             Speakers.SetNotifyStatusCallback((device, status) => { });
-            Speakers.SetNotifyFwUpdateStatusCallback((device, status) => { lock (_fwStatus) _fwStatus.Add(status); });
+            Speakers.SetNotifyFwUpdateStatusCallback((device, status) => { });
             Speakers.SetNotifyFilterParameterCallback((device, preset, length, data) => { lock (_received) _received.Add(Tuple.Create(preset, data)); });
             Speakers.SetNotifySendParameterCallback((device, preset, length, data) => { });
             Speakers.Prepare();
@@ -284,9 +282,11 @@ namespace ALControl.Tests
             byte[] data;
             var attr = new ControlSpeakerParamTAG { iattr1 = UtilityProcessor.ConvertIpAddress2UnsignedInteger32(Ip2) };
             Assert.Equal(0, Control(device, "CHECK_SPEAKER", attr, out data));
-            // The 512-byte speaker check answer carries the unit id after the web port.
+            // The 512-byte speaker check answer carries the 32-bit firmware version after the web
+            // port, then the 16-bit unit id.
             Assert.Equal(512, data.Length);
-            Assert.Equal(2, (data[2] << 24) | (data[3] << 16) | (data[4] << 8) | data[5]);
+            Assert.Equal(0x0100, (data[2] << 24) | (data[3] << 16) | (data[4] << 8) | data[5]);
+            Assert.Equal(2, (data[6] << 8) | data[7]);
 
             Speakers.ClearTcpSession(device);
             Assert.False(MainControlProcessor.GetInstance().TcpNetworkProcessorInterface.IsConnected(device));
@@ -330,25 +330,6 @@ namespace ALControl.Tests
 
             // SyncCommTimeout (2 s) on the session's one-second timer.
             Assert.Equal(1, WaitComplete(request, 10).Item1);
-        }
-
-        [Fact]
-        public void FirmwareUpdateTransfersTheFileToTheUnit()
-        {
-            var config = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.NetworkConfig;
-            System.IO.File.WriteAllBytes(config.FwUploadFileName, new byte[] { 0x46, 0x57, 1, 2, 3 });
-            ushort device = Connect(Ip2);
-
-            uint request = NextRequest();
-            Assert.Equal(0, Speakers.UploadFW(request, device, FtpCommConstant.TransFileTypeENUM.FwBinary));
-
-            // The file goes by FTP, is checked and written; the unit drops the connection to
-            // reload, is reconnected after ReconnectInterval and checked.
-            Assert.Equal(0, WaitComplete(request, 20).Item1);
-            Assert.Equal(new byte[] { 0x46, 0x57, 1, 2, 3 }, StandIn(Ip2).FirmwareFile);
-            Assert.Equal(config.FwUploadFileName, StandIn(Ip2).FirmwareFileName);
-            lock (_fwStatus) Assert.Contains(SpeakerStatusConstant.UnitCheckStatusENUM.FwResultChecking, _fwStatus);
-            System.IO.File.Delete(config.FwUploadFileName);
         }
 
         [Fact]
