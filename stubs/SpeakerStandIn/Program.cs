@@ -1,8 +1,9 @@
 // Console entry of the loudspeaker unit stand-in (see SpeakerStandIn.cs): starts one unit per
-// address given, e.g. "SpeakerStandIn 127.0.0.2 127.0.0.3", answering UDP scans on port 35286
-// of all local addresses, until Enter is pressed. A first argument "fw=0x0000" makes the units
-// report an older firmware version than the program's (0x0100), for the firmware update: once
-// a unit has written the firmware file it receives, it reports 0x0100.
+// address given, the units forming one stack, e.g. "SpeakerStandIn 127.0.0.2 127.0.0.3",
+// answering UDP scans on port 35286 of all local addresses, until Enter is pressed. A first
+// argument "fw=0x0000" makes the units report an older firmware version than the program's
+// (0x0100), for the firmware update: once a unit has written the firmware file it receives, it
+// reports 0x0100.
 using System;
 using System.Linq;
 using System.Net;

@@ -26,7 +26,7 @@ namespace MELDARIA.SpeakerStandIn
         public const byte SYSTEM = 0xFD;
         public const byte STATICS = 0xFE;
         public const ushort STEERING_SIMULATION = 32;
-        public const int STEERING_SIMULATION_SIZE = 132;
+        public const int STEERING_SIMULATION_SIZE = 152;
         public const ushort STATIC_COBRA = 32769;
     }
 
@@ -44,9 +44,18 @@ namespace MELDARIA.SpeakerStandIn
         private readonly UdpClient _udp;
         private Thread _thread;
 
+        /// <summary>
+        /// The units form one stack, as a system set up earlier: unit i is speaker i of n, and the
+        /// first is the main speaker and master.
+        /// </summary>
         public SpeakerStandIn(IPAddress udp_address, int udp_port, params SpeakerUnit[] units)
         {
             Units = units.ToList().AsReadOnly();
+            for (int i = 0; i < units.Length; i++)
+            {
+                units[i].MainUnit = units[0];
+                units[i].StackLink = new byte[] { 1, 1, 1, 1, (byte)units.Length, (byte)(i + 1) };
+            }
             _udp = new UdpClient(new IPEndPoint(udp_address, udp_port));
         }
 

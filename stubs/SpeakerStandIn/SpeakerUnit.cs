@@ -96,9 +96,19 @@ namespace MELDARIA.SpeakerStandIn
         /// </summary>
         public byte[] StackLink { get; set; }
         /// <summary>
+        /// The unit of its stack's main speaker (null: the unit itself), whose address and name
+        /// the speaker check answer reports as the master's and main speaker's.
+        /// </summary>
+        public SpeakerUnit MainUnit { get; set; }
+        /// <summary>
         /// A silent unit accepts connections and requests but never answers.
         /// </summary>
         public bool IsSilent { get; set; }
+        /// <summary>
+        /// Sends the packages of each answer last first (the receiving side hands them over on
+        /// pool threads, so it may take them in any order).
+        /// </summary>
+        public bool IsAnswerReversed { get; set; }
         #endregion
 
         #region state kept from the requests
@@ -318,11 +328,12 @@ namespace MELDARIA.SpeakerStandIn
         }
 
         /// <summary>
-        /// Sends the answer: result code and data, in packages of at most one body; a full package
-        /// is followed by another (an empty one when the answer fills the last exactly).
+        /// Sends the answer: result code and data, in packages of at most one body numbered from 0
+        /// (package ID); a full package is followed by another (an empty one when the answer fills
+        /// the last exactly).
         /// </summary>
-        private static void Answer(NetworkStream stream, ushort seq_id, ushort command_id,
-                                   TcpCommConstant.CommandResultValueENUM result, byte[] data)
+        private void Answer(NetworkStream stream, ushort seq_id, ushort command_id,
+                            TcpCommConstant.CommandResultValueENUM result, byte[] data)
         {
             var body = new byte[TcpCommConstant.TCP_RESULT_SIZE + (data == null ? 0 : data.Length)];
             HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16((ushort)result, body, 0);
@@ -331,23 +342,26 @@ namespace MELDARIA.SpeakerStandIn
             int offset = 0;
             int size;
             byte package_id = 0;
+            var packages = new List<TcpControlCommand>();
+            do
+            {
+                size = Math.Min(TcpCommConstant.TCP_BODY_SIZE, body.Length - offset);
+                var command = new TcpControlCommand();
+                command.CreateHeaderBlock(seq_id, (ushort)TcpCommConstant.CommandTypeENUM.Answer, command_id, package_id++);
+                if (size > 0)
+                {
+                    var part = new byte[size];
+                    Array.Copy(body, offset, part, 0, size);
+                    command.SetParameterBlock(size, part);
+                }
+                command.SetFooterField();
+                packages.Add(command);
+                offset += size;
+            } while (size == TcpCommConstant.TCP_BODY_SIZE);
+            if (IsAnswerReversed) packages.Reverse();
             lock (stream)
             {
-                do
-                {
-                    size = Math.Min(TcpCommConstant.TCP_BODY_SIZE, body.Length - offset);
-                    var command = new TcpControlCommand();
-                    command.CreateHeaderBlock(seq_id, (ushort)TcpCommConstant.CommandTypeENUM.Answer, command_id, package_id++);
-                    if (size > 0)
-                    {
-                        var part = new byte[size];
-                        Array.Copy(body, offset, part, 0, size);
-                        command.SetParameterBlock(size, part);
-                    }
-                    command.SetFooterField();
-                    stream.Write(command.Buffer, 0, command.Length);
-                    offset += size;
-                } while (size == TcpCommConstant.TCP_BODY_SIZE);
+                foreach (TcpControlCommand command in packages) stream.Write(command.Buffer, 0, command.Length);
             }
         }
         #endregion
@@ -426,7 +440,8 @@ namespace MELDARIA.SpeakerStandIn
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_PARAMETER_RECEIVE_SYSTEM)
                 {
-                    data = ParameterAnswer(ControlParameterSelector.SYSTEM, _system);
+                    // The system data is answered without a selector, as it was sent.
+                    data = _system.Length > 0 ? _system : EmptySystem();
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_CTRL_MUTE_ALL)
                 {
@@ -544,23 +559,26 @@ namespace MELDARIA.SpeakerStandIn
         }
 
         /// <summary>
-        /// Speaker check answer (512 bytes): web port (read as the unit type), firmware version
-        /// (32 bits), unit id (16 bits), stack link position, master and main IP, five names, as
-        /// NotifyCheckSpeaker takes them.
+        /// Speaker check answer (512 bytes): unit type (1 main speaker, 0 the others), firmware
+        /// version (32 bits), unit id (16 bits), stack link position, master and main IP, five
+        /// names (master stack, master speaker, stack, main speaker, speaker), as
+        /// NotifyCheckSpeaker takes them. The stack is the system name; its main speaker is the
+        /// master.
         /// </summary>
         private byte[] SpeakerCheckAnswer()
         {
+            SpeakerUnit main = MainUnit ?? this;
             var data = new byte[512];
-            int offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16(WebPort, data, 0);
+            int offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16((ushort)(main == this ? 1 : 0), data, 0);
             offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32(FirmwareVersion, data, offset);
             offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16((ushort)UnitId, data, offset);
             Array.Copy(StackLink, 0, data, offset, 6);
             offset += 6;
-            Array.Copy(Address.GetAddressBytes(), 0, data, offset, 4);
+            Array.Copy(main.Address.GetAddressBytes(), 0, data, offset, 4);
             offset += 4;
-            Array.Copy(Address.GetAddressBytes(), 0, data, offset, 4);
+            Array.Copy(main.Address.GetAddressBytes(), 0, data, offset, 4);
             offset += 4;
-            foreach (string name in new[] { SystemName, Name, SystemName, Name, Name })
+            foreach (string name in new[] { SystemName, main.Name, SystemName, main.Name, Name })
             {
                 offset = ConvertControlFormatProcessor.FormattingStringBlock(NAME_SIZE, name, data, offset);
             }
@@ -570,7 +588,7 @@ namespace MELDARIA.SpeakerStandIn
         /// <summary>
         /// Sync state answer: current preset, 32 preset timestamps, current/static/system
         /// timestamps, mute state, the static cobra block and the 32 steering simulation blocks
-        /// kept for the unit (zero until sent).
+        /// (presets 1..32, zero: the program sends none).
         /// </summary>
         private byte[] SyncStateAnswer()
         {
@@ -588,14 +606,38 @@ namespace MELDARIA.SpeakerStandIn
             data.AddRange(DriverMutes);
             data.Add(0);
             data.Add(0);
-            data.AddRange(FindBlock(ControlParameterSelector.STATIC_COBRA) ?? BlockOf(ControlParameterSelector.STATIC_COBRA, 3));
-            for (byte filter = 0; filter < 32; filter++)
+            // The static cobra block leads the statics sent (ControlParameterFormatStaticCobraConfiguration).
+            data.AddRange((FindBlock(ControlParameterSelector.STATIC_COBRA) ?? BlockOf(ControlParameterSelector.STATIC_COBRA, 3)).Take(2 + 3));
+            for (byte filter = 1; filter <= 32; filter++)
             {
                 data.Add(filter);
                 data.Add(0);
                 data.AddRange(BlockOf(ControlParameterSelector.STEERING_SIMULATION, ControlParameterSelector.STEERING_SIMULATION_SIZE));
             }
             return data.ToArray();
+        }
+
+        /// <summary>
+        /// The system data of a unit that was never sent any, as the system download lays it out
+        /// (FilterParameterCallback): 32 preset records (number, name), 64 bundle records (id,
+        /// category, bundle number, name), then the system parameter block header; empty names,
+        /// zero values.
+        /// </summary>
+        private static byte[] EmptySystem()
+        {
+            var data = new byte[32 * (2 + 2 + NAME_SIZE) + 64 * (4 + 2 + NAME_SIZE) + 4];
+            int offset = 0;
+            for (byte preset = 1; preset <= 32; preset++)
+            {
+                data[offset] = preset;
+                offset = ConvertControlFormatProcessor.FormattingStringBlock(NAME_SIZE, string.Empty, data, offset + 2);
+            }
+            for (byte bundle = 1; bundle <= 64; bundle++)
+            {
+                data[offset] = bundle;
+                offset = ConvertControlFormatProcessor.FormattingStringBlock(NAME_SIZE, string.Empty, data, offset + 4);
+            }
+            return data;
         }
 
         private static byte[] BlockOf(ushort block_id, int size)

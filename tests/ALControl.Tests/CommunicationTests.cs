@@ -1,12 +1,16 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using MELDARIA.ALControl.Infrastructure.Models;
 using MELDARIA.ALControl.ViewModels;
 using MELDARIA.ALControlLib.Common;
+using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.Interface;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
+using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.SpeakerUnitProcessorSection;
 using MELDARIA.SpeakerStandIn;
 using Xunit;
@@ -17,7 +21,8 @@ namespace ALControl.Tests
     // (MainControlProcessor's Prepare, which wires the engine's own callbacks and reads the shipped
     // application.cfg, then PrepareOnline), against stand-in units on a loopback subnet of this run.
     // No Application runs here (tests/PresentationFramework), so the entity lists that WpfUtility
-    // fills on the UI thread stay empty: the results are read from the library's unit list.
+    // fills on the UI thread stay empty: the results are read from the library's unit list and the
+    // project parameters.
     [Collection("MainControlProcessor")]
     public class CommunicationTests : IDisposable
     {
@@ -54,18 +59,27 @@ namespace ALControl.Tests
         {
             MainControlProcessor.GetInstance().SpeakerControlProcessorInterface.ClearTcpSessions();
             Units.ClearSpeakerUnitList();
+            Lib.CreateProject();
+        }
+
+        static ProjectParameter Project
+        {
+            get { return MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter; }
         }
 
         /// <summary>
-        /// Starts a job and waits for the completion of its transaction.
+        /// Starts a job, waits for the completion of its transaction and returns its result.
         /// </summary>
-        static void Run(ALControlLibIF.TransactionTypeENUM transaction, Action begin, int seconds = 15)
+        static int Run(ALControlLibIF.TransactionTypeENUM transaction, Action begin, int seconds = 15)
         {
+            int completed = int.MinValue;
             using (var done = new ManualResetEvent(false))
             {
                 EngineTransactionCompleteHandler complete = (id, type, result) =>
                 {
-                    if (type == (uint)transaction) done.Set();
+                    if (type != (uint)transaction) return;
+                    completed = result;
+                    done.Set();
                 };
                 Lib.TransactionComplete += complete;
                 try
@@ -78,6 +92,7 @@ namespace ALControl.Tests
                     Lib.TransactionComplete -= complete;
                 }
             }
+            return completed;
         }
 
         /// <summary>
@@ -152,6 +167,110 @@ namespace ALControl.Tests
 
                 Run(ALControlLibIF.TransactionTypeENUM.CheckSpeaker, () => Assert.False(ModelFacade.BeginCheckSpeaker()));
                 Assert.Equal(SpeakerStatusConstant.UnitCheckStatusENUM.CheckCompleted, unit.JobStatus.UnitCheckStatus);
+            }
+        }
+
+        /// <summary>
+        /// Two units started together: one stack, unit 1 its main speaker (unit IDs 1 and 2).
+        /// </summary>
+        static SpeakerStandIn OneStackOfTwoUnits()
+        {
+            return new SpeakerStandIn(Pc, 35286, new SpeakerUnit(Loopback(11), 0x00A0B0C0D011UL, 1), new SpeakerUnit(Loopback(12), 0x00A0B0C0D012UL, 2));
+        }
+
+        /// <summary>
+        /// Connects a new project of one stack of two speakers (IDs 1 and 2) as the shell goes:
+        /// Online, the connection check (planned units for the project's speakers, which do not
+        /// answer), the connection wizard's end (those units deleted from its list, Finish links
+        /// the speakers to the units), then the communication dialog's sync check, whose result
+        /// is returned.
+        /// </summary>
+        static int ConnectProjectOfOneStack()
+        {
+            Assert.True(Lib.CreateProject());
+            Lib.AddNewStack("Stack", "Unit1", "Unit2");
+            Scan();
+            Run(ALControlLibIF.TransactionTypeENUM.Online, () => Assert.False(ModelFacade.BeginOpenConnection()));
+            ModelFacade.StartCheckingConnection();
+            Assert.True(ModelFacade.MakeSpeakerUnitInformation());
+            Run(ALControlLibIF.TransactionTypeENUM.CheckSpeaker, () => Assert.False(ModelFacade.BeginCheckSpeaker()));
+            ModelFacade.EndCheckingConnection();
+            foreach (SpeakerUnitInformation planned in Units.GetOnlinizeUnitList().Where(unit => unit.JobStatus.UnitCheckStatus == SpeakerStatusConstant.UnitCheckStatusENUM.CommError).ToList())
+            {
+                ModelFacade.DeleteUnit(planned.SpeakerDeviceId);
+            }
+            Assert.True(ModelFacade.LinkSpeaker());
+            ModelFacade.StartCommunication();
+            return Run(ALControlLibIF.TransactionTypeENUM.SynchronizeChecking, () => Assert.False(ModelFacade.BeginSynchronizeCheck()));
+        }
+
+        [Fact]
+        public void ConnectSynchronizesTheUnitsOfOneStack()
+        {
+            using (var standIn = OneStackOfTwoUnits())
+            {
+                standIn.Start();
+
+                Assert.Equal(0, ConnectProjectOfOneStack());
+
+                // The new project differs from the units: the dialog's Refresh sends it, and with
+                // nothing left to synchronize the dialog reaches SyncComplete.
+                Assert.True(ModelFacade.IsNeedSync());
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.Synchronization, () => Assert.False(ModelFacade.BeginSynchronize()), 30));
+                Assert.False(ModelFacade.IsNeedSync());
+            }
+        }
+
+        [Fact]
+        public void BulkSendThenBulkReceiveBringTheStackAndItsSettingsIntoANewProject()
+        {
+            using (var standIn = OneStackOfTwoUnits())
+            {
+                standIn.Start();
+                Assert.Equal(0, ConnectProjectOfOneStack());
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.Synchronization, () => Assert.False(ModelFacade.BeginSynchronize()), 30));
+                ModelFacade.EndCommunication();
+                ModelFacade.IsOnline = true;
+
+                // Bulk send, with a setting of the second speaker's preset 1.
+                SpkConfigure preset = Project.SpkManager.ListFind(2).PresetManager.SpkConfig[0];
+                preset.SpkGainConfigure.Gain = -70;
+                preset.SpkDelayConfigure.Delay = 480;
+                ModelFacade.StartCommunication();
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.BulkUploading, () => Assert.False(ModelFacade.BeginBulkUpload()), 30));
+                ModelFacade.EndCommunication();
+                Run(ALControlLibIF.TransactionTypeENUM.Offline, () => ModelFacade.BeginCloseConnection());
+                ModelFacade.PrepareOnline();
+
+                // Bulk receive into a new project. The UI-thread step that follows each unit's
+                // speaker check after the scan (OnFindSpeakerComplete: WpfUtility.Invoke of
+                // AddBulkUnitList) does not run without an Application, so it is done here.
+                Assert.True(ModelFacade.CreateProject());
+                ModelFacade.StartReceiveBulk();
+                Run(ALControlLibIF.TransactionTypeENUM.UdpFindSpeaker, () => Assert.True(ModelFacade.BeginGettingReceiveBulkList(Pc)));
+                for (int i = 0; i < 100 && Units.GetOnlinizeUnitList().Count(unit => unit.JobStatus.IsUnitCheckCompleted) < 2; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                var bulkUnits = (ReceiveBulkEntityManager)typeof(ProjectEntity).GetField("_bulkUnits", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ModelFacade.ProjectEntity);
+                foreach (SpeakerUnitInformation unit in Units.GetOnlinizeUnitList())
+                {
+                    Assert.True(Units.AddBulkUnitList(bulkUnits, unit.SpeakerDeviceId));
+                }
+                Assert.Equal(2, ModelFacade.ProjectEntity.ReceiveBulkList.Count);
+                Assert.Equal(ALControlLibIF.SpeakerInformationState.Normal, ModelFacade.CheckSpeakerInformation());
+                Assert.True(ModelFacade.MakeSystemStructure());
+                ModelFacade.EndReceiveBulk(true);
+                StackInformation stack = Project.StackManager.ListStackInformation.Single();
+                Assert.Equal(new ushort[] { 1, 2 }, stack._speaker.Take(stack._speakerCnt));
+
+                ModelFacade.StartCommunication();
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.SynchronizeChecking, () => Assert.False(ModelFacade.BeginSynchronizeCheck())));
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.BulkDownloading, () => Assert.False(ModelFacade.BeginBulkDownload()), 30));
+                Assert.False(ModelFacade.IsNeedSync());
+                preset = Project.SpkManager.ListFind(2).PresetManager.SpkConfig[0];
+                Assert.Equal((short)-70, preset.SpkGainConfigure.Gain);
+                Assert.Equal(480, preset.SpkDelayConfigure.Delay);
             }
         }
 

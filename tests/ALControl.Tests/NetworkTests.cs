@@ -367,39 +367,26 @@ namespace ALControl.Tests
             Assert.Equal(77UL, StandIn(Ip2).StaticTimeStamp);
         }
 
+        /// <summary>
+        /// The sync state answer takes six packages; the unit sends them last first, as the
+        /// receiving side may hand them over in any order, and the answer is taken by package ID.
+        /// </summary>
         [Fact]
-        public void BulkUploadThenDownloadBringsTheSameParametersBack()
+        public void AnswerPackagesAreTakenInTheOrderOfTheirPackageId()
         {
+            StandIn(Ip2).IsAnswerReversed = true;
             ushort device = Connect(Ip2);
-            SpkInformation speaker = LinkProjectSpeaker(device);
-            speaker.SpkConfigure.SpkGainConfigure.Gain = -60;
-            speaker.SpkConfigure.SpkDelayConfigure.Delay = 480;
-            speaker.StorePreset(1, 1111);
-            // As the speaker check and the sync check leave it: the unit is its own stack master
-            // and preset 1 differs.
-            Units.FindDevice(device).StackLinkStructInfo.MasterSpeakerIP = Ip2;
-            Units.FindDevice(device).SyncStatus.PresetStatus[0].IsMismatch = true;
-            Units.FindDevice(device).SyncStatus.CurrentPresetNo = 1;
-            var way = typeof(MainControlProcessor).Assembly.GetType("MELDARIA.ALControlLib.SpeakerControlProcessorSection.SpeakerControlProcessor+SyncWayENUM");
 
             uint request = NextRequest();
-            Assert.Equal(0, Speakers.ExecSync(request, device, Convert.ToByte(Enum.Parse(way, "PC_to_UNIT"))));
-            Assert.Equal(0, WaitComplete(request).Item1);
-            Assert.Equal(1111UL, StandIn(Ip2).GetPresetTimeStamp(1));
+            Assert.Equal(0, Speakers.CheckSync(request, device));
+            Tuple<int, byte[]> done = WaitComplete(request);
 
-            request = NextRequest();
-            Assert.Equal(0, Speakers.ExecSync(request, device, Convert.ToByte(Enum.Parse(way, "UNIT_to_PC"))));
-            Assert.Equal(0, WaitComplete(request).Item1);
-
-            // The download is parsed as the library parses it into the project.
-            Tuple<byte, byte[]> preset;
-            lock (_received) preset = _received.Single(item => item.Item1 == 1);
-            Assert.Equal(1, preset.Item1);
-            var back = new SpkConfigure();
-            Assert.True(ControlParameterProcessor.ParseParameter(device, back, new RoutingConfigure(), new RoutingStaticConfigure(),
-                new StaticParameterManager(), new SteeringSimulationInformation(), 2, preset.Item2.Length, preset.Item2));
-            Assert.Equal((short)-60, back.SpkGainConfigure.Gain);
-            Assert.Equal(480, back.SpkDelayConfigure.Delay);
+            // Current preset, 35 time stamps, mute state, static cobra block, 32 steering blocks.
+            Assert.Equal(0, done.Item1);
+            const int steering = 2 + 2 + 152;
+            Assert.Equal(1 + 35 * 8 + 3 + 8 + 2 + 5 + 32 * steering, done.Item2.Length);
+            Assert.Equal(1, done.Item2[0]);
+            Assert.Equal(32, done.Item2[done.Item2.Length - steering]);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -24,7 +25,8 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
     /// preset name transfer the preset's name. An answer
     /// payload begins with a 2-byte result code (TcpCommConstant.CommandResultValueENUM) followed
     /// by the data. Either way a package with a full body (1006 bytes) is followed by another one
-    /// of the same sequence; each request package is answered before the next goes. FTP commands
+    /// of the same sequence; the packages of an answer are numbered from 0 (package ID). Each
+    /// request package is answered before the next goes. FTP commands
     /// (TcpNetworkProcessor.FtpCommandENUM) upload the firmware file FwUploadFileName by FTP.
     /// </remarks>
     public sealed class TcpSessionManager : IDisposable {
@@ -53,9 +55,11 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         /// </summary>
         private TcpControlCommandManager _current;
         private ushort _currentCommand;
-        private MemoryStream _receiveData;
+        /// <summary>
+        /// The bodies of the answer packages to the request package in flight, by package ID.
+        /// </summary>
+        private Dictionary<byte, byte[]> _answerPackages;
         private bool _isLastPackage;
-        private bool _isResultExpected;
         private int _waitSeconds;
         private bool _isRequireReconnect;
         private int _reconnectSeconds;
@@ -341,10 +345,9 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                 }
                 this._current = manager;
                 this._currentCommand = manager.ControlCommand;
-                this._receiveData = new MemoryStream();
+                this._answerPackages = new Dictionary<byte, byte[]>();
                 this._waitSeconds = 0;
                 this._isLastPackage = ( manager.PrepareFirst() == manager.MultiPackageCount - 1 );
-                this._isResultExpected = true;
                 this.SendCurrentPackage();
             }
         }
@@ -364,7 +367,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
             lock ( this._lock ) {
                 manager = this._current;
                 this._current = null;
-                this._receiveData = null;
+                this._answerPackages = null;
             }
             if ( manager == null ) {
                 return;
@@ -432,42 +435,55 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                 }
                 this._waitSeconds = 0;
 
-                int offset = TcpCommConstant.TCP_HEADER_SIZE;
-                if ( this._isResultExpected ) {
-                    // The first answer package after a request package starts with the result.
-                    this._isResultExpected = false;
-                    UInt16 code;
-                    if ( body < TcpCommConstant.TCP_RESULT_SIZE ||
-                         HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out code, receive_data, offset ) != 0 ||
-                         code != (UInt16)TcpCommConstant.CommandResultValueENUM.Success ) {
-                        result = (UInt16)EngineProcResultENUM.ERROR_RES_REQUEST_INVALID;
-                        isComplete = true;
-                    }
-                    offset += TcpCommConstant.TCP_RESULT_SIZE;
+                // The packages are handed over on pool threads and may come out of order: the
+                // answer is taken by package ID, from 0 to the first package with a short body.
+                byte[] package = new byte[body];
+                Array.Copy( receive_data, TcpCommConstant.TCP_HEADER_SIZE, package, 0, body );
+                this._answerPackages[receive_data[TcpCommConstant.TCP_RECEIVE_OFFSET_PACKAGE_ID]] = package;
+                byte[] answer = this.AssembleAnswer();
+                if ( answer == null ) {
+                    return;
                 }
+                this._answerPackages.Clear();
 
-                if ( !isComplete ) {
-                    if ( !this._isLastPackage ) {
-                        // The answer to a package that is followed by more: the next package goes.
-                        int index = this._current.PrepareNext();
-                        this._isLastPackage = ( index == this._current.MultiPackageCount - 1 );
-                        this._isResultExpected = true;
-                        this.SendCurrentPackage();
-                    } else {
-                        // The answer data; a package with a full body is followed by another.
-                        this._receiveData.Write( receive_data, offset, TcpCommConstant.TCP_HEADER_SIZE + body - offset );
-                        if ( body < TcpCommConstant.TCP_BODY_SIZE ) {
-                            isComplete = true;
-                            if ( this._receiveData.Length > 0 ) {
-                                data = this._receiveData.ToArray();
-                            }
-                        }
+                // The answer starts with the result.
+                UInt16 code;
+                if ( answer.Length < TcpCommConstant.TCP_RESULT_SIZE ||
+                     HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value( out code, answer, 0 ) != 0 ||
+                     code != (UInt16)TcpCommConstant.CommandResultValueENUM.Success ) {
+                    result = (UInt16)EngineProcResultENUM.ERROR_RES_REQUEST_INVALID;
+                    isComplete = true;
+                } else if ( !this._isLastPackage ) {
+                    // The answer to a package that is followed by more: the next package goes.
+                    int index = this._current.PrepareNext();
+                    this._isLastPackage = ( index == this._current.MultiPackageCount - 1 );
+                    this.SendCurrentPackage();
+                } else {
+                    isComplete = true;
+                    if ( answer.Length > TcpCommConstant.TCP_RESULT_SIZE ) {
+                        data = answer.Skip( TcpCommConstant.TCP_RESULT_SIZE ).ToArray();
                     }
                 }
             }
             if ( isComplete ) {
                 this.CompleteCurrent( result, command_id, data );
             }
+        }
+
+        /// <summary>
+        /// The answer once its packages have come, from package 0 to one with a short body (a
+        /// package with a full body is followed by another), or null.
+        /// </summary>
+        private byte[] AssembleAnswer() {
+            var answer = new MemoryStream();
+            byte[] package;
+            for ( int id = 0; id <= byte.MaxValue && this._answerPackages.TryGetValue( (byte)id, out package ); id++ ) {
+                answer.Write( package, 0, package.Length );
+                if ( package.Length < TcpCommConstant.TCP_BODY_SIZE ) {
+                    return answer.ToArray();
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -584,6 +600,30 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         }
 
         /// <summary>
+        /// 全スタティックブロック(STATIC_ALL)を案件から書き込みます: コブラ設定、スピーカのスタックの
+        /// スタティックルーティング(インプット、アウトプット、バンドル)、電源投入時メモリ。
+        /// </summary>
+        private static int FormatStatics( SpkInformation spkInfo, byte[] buffer, int offset ) {
+            int max = buffer.Length;
+            ProjectParameter project = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
+            StaticParameterManager statics = project.StaticParameterManager;
+            offset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraConfiguration( spkInfo.LinkSpkInformation._spkID, statics.RouteCobraCfg, buffer, offset, max );
+            StackInformation stack = project.StackManager.ListFind( spkInfo._stack );
+            if ( stack != null ) {
+                RoutingStaticConfigure routing = stack.RoutingManager.RoutingPresetManager.RoutingStaticConfigure;
+                for ( byte ch = 1; ch <= Constant.SYS_COBRA_INPUT_NUM; ch++ ) {
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraInputSelector( routing, ch, buffer, offset, max );
+                }
+                offset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraOutputSelector( routing, buffer, offset, max );
+                // The physical ports are the receivers (Rx) and then the transmitter.
+                for ( byte physical = 0; physical <= routing.RouteCobraBundleConfigure.Rx.Length; physical++ ) {
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle( routing, physical, buffer, offset, max );
+                }
+            }
+            return ControlParameterFormatProcessor.ControlParameterFormatStaticPowerOnMemory( statics.PowerOnMemoryConfigure, buffer, offset, max );
+        }
+
+        /// <summary>
         /// 機能(DeviceFunctionIndex)のパラメータブロックを案件の現在値から書き込みます。
         /// 案件の値を持たない機能は、機能IDと属性のみを書き込みます。
         /// </summary>
@@ -617,6 +657,8 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                                 : ControlParameterFormatProcessor.ControlParameterFormatSteeringFilter( spk, ch, buffer, offset, max );
                         }
                         return offset;
+                    case ControlParameterFormatProcessor.ControlFilterTypeConstant.STATIC_ALL:
+                        return FormatStatics( spkInfo, buffer, offset );
                     case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_POWER_ON_MEMORY_SET:
                         return ControlParameterFormatProcessor.ControlParameterFormatStaticPowerOnMemory(
                             MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.StaticParameterManager.PowerOnMemoryConfigure,
