@@ -36,6 +36,22 @@ namespace MELDARIA.SpeakerStandIn
         /// </summary>
         private const int NAME_SIZE = 96;
         /// <summary>
+        /// System data preset record: preset number, reserved byte, name (2-byte length and 96 bytes).
+        /// </summary>
+        private const int PRESET_RECORD_SIZE = 2 + 2 + NAME_SIZE;
+        /// <summary>
+        /// System data bundle record: bundle id, category, bundle number (16 bits), name.
+        /// </summary>
+        private const int BUNDLE_RECORD_SIZE = 4 + 2 + NAME_SIZE;
+        /// <summary>
+        /// System block header: block id, reserved byte, length (16 bits).
+        /// </summary>
+        private const int SYSTEM_BLOCK_HEADER_SIZE = 4;
+        /// <summary>
+        /// Block ids from this one up are static blocks; those below are live (preset mode) blocks.
+        /// </summary>
+        private const ushort STATIC_BLOCK_ID = 0x8000;
+        /// <summary>
         /// The firmware version the program expects (application.cfg); a unit reports it once a firmware is written.
         /// </summary>
         public const ushort CurrentFirmwareVersion = 0x0100;
@@ -47,10 +63,12 @@ namespace MELDARIA.SpeakerStandIn
 
         private readonly Dictionary<byte, byte[]> _presets = new Dictionary<byte, byte[]>();
         private readonly ulong[] _presetTimeStamps = Enumerable.Repeat(NO_TIMESTAMP, 32).ToArray();
-        private readonly Dictionary<byte, string> _presetNames = new Dictionary<byte, string>();
         private List<byte[]> _current = new List<byte[]>();
         private readonly List<byte[]> _statics = new List<byte[]>();
-        private byte[] _system = new byte[0];
+        // The system data in its parts, as a unit that was never sent any has them.
+        private readonly byte[][] _presetRecords = EmptyRecords(32, PRESET_RECORD_SIZE);
+        private readonly byte[][] _bundleRecords = EmptyRecords(64, BUNDLE_RECORD_SIZE);
+        private byte[] _systemBlock = new byte[SYSTEM_BLOCK_HEADER_SIZE];
         private readonly List<ushort> _commands = new List<ushort>();
 
         public SpeakerUnit(IPAddress address, ulong macAddress, uint unitId)
@@ -169,9 +187,27 @@ namespace MELDARIA.SpeakerStandIn
         {
             lock (_lock)
             {
+                if (preset_no < 1 || preset_no > 32) return null;
                 string name;
-                return _presetNames.TryGetValue(preset_no, out name) ? name : null;
+                return ConvertControlFormatProcessor.ConvertStringFormat2Value(out name, _presetRecords[preset_no - 1], 2) == 0 &&
+                       name.Length > 0 ? name : null;
             }
+        }
+
+        /// <summary>
+        /// The current parameter blocks, concatenated.
+        /// </summary>
+        public byte[] GetCurrent()
+        {
+            lock (_lock) { return Concat(_current); }
+        }
+
+        /// <summary>
+        /// The system data: preset records, bundle records and system block, concatenated.
+        /// </summary>
+        public byte[] GetSystem()
+        {
+            lock (_lock) { return Concat(_presetRecords.Concat(_bundleRecords).Concat(new[] { _systemBlock })); }
         }
         #endregion
 
@@ -401,16 +437,20 @@ namespace MELDARIA.SpeakerStandIn
                     UnitId = word;
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_FILTER ||
-                         command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_ROUTING)
+                         command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_ROUTING ||
+                         command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_STATIC2)
                 {
-                    if (blocks.Length > 0) _current.Add(blocks);
-                    CurrentTimeStamp = timestamp;
-                }
-                else if (command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_STATIC2)
-                {
-                    if (blocks.Length > 0) _statics.Add(blocks);
-                    StaticTimeStamp = timestamp;
-                    data = new byte[] { ControlParameterSelector.STATICS };
+                    // Live blocks join the current parameters, static blocks the statics (by the first block id).
+                    if (blocks.Length > 0) (BlockId(blocks) < STATIC_BLOCK_ID ? _current : _statics).Add(blocks);
+                    if (command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_STATIC2)
+                    {
+                        StaticTimeStamp = timestamp;
+                        data = new byte[] { ControlParameterSelector.STATICS };
+                    }
+                    else
+                    {
+                        CurrentTimeStamp = timestamp;
+                    }
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_PARAMETER_STORE_STATIC)
                 {
@@ -425,7 +465,10 @@ namespace MELDARIA.SpeakerStandIn
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_SYSTEM)
                 {
-                    _system = blocks;
+                    // Split into 32 preset records and 64 bundle records; the rest is the system block.
+                    if (blocks.Length < 32 * PRESET_RECORD_SIZE + 64 * BUNDLE_RECORD_SIZE) return TcpCommConstant.CommandResultValueENUM.ParameterError;
+                    int offset = Split(blocks, Split(blocks, 0, _presetRecords, PRESET_RECORD_SIZE), _bundleRecords, BUNDLE_RECORD_SIZE);
+                    _systemBlock = blocks.Skip(offset).ToArray();
                     SystemTimeStamp = timestamp;
                     data = new byte[] { ControlParameterSelector.SYSTEM };
                 }
@@ -441,7 +484,7 @@ namespace MELDARIA.SpeakerStandIn
                 else if (command == PacketSubCmd.REQ_UNIT_PARAMETER_RECEIVE_SYSTEM)
                 {
                     // The system data is answered without a selector, as it was sent.
-                    data = _system.Length > 0 ? _system : EmptySystem();
+                    data = GetSystem();
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_CTRL_MUTE_ALL)
                 {
@@ -480,16 +523,21 @@ namespace MELDARIA.SpeakerStandIn
                          command == PacketSubCmd.REQ_UNIT_TRASH_PRESET_INDIV)
                 {
                     // The edits of the current parameters are dropped and the preset is reloaded
-                    // (as SpkManager.TrashPreset does in the project).
+                    // (as SpkManager.TrashPreset does in the project); the individual variant may
+                    // carry the program's current parameters, which then become the current ones.
                     if (b1 < 1 || b1 > 32) return TcpCommConstant.CommandResultValueENUM.ParameterError;
-                    _current = new List<byte[]> { GetPresetBlocks(b1) };
+                    bool isCarried = command == PacketSubCmd.REQ_UNIT_TRASH_PRESET_INDIV && blocks.Length > 0;
+                    _current = new List<byte[]> { isCarried ? blocks : GetPresetBlocks(b1) };
                     CurrentPresetNo = b1;
                     CurrentTimeStamp = _presetTimeStamps[b1 - 1];
                     data = ParameterAnswer(b1, Concat(_current));
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_SEND_PRESET_MISMATCH)
                 {
+                    // The preset number changes; the program's current parameters, if carried,
+                    // become the current ones.
                     if (b1 < 1 || b1 > 32) return TcpCommConstant.CommandResultValueENUM.ParameterError;
+                    if (blocks.Length > 0) _current = new List<byte[]> { blocks };
                     CurrentPresetNo = b1;
                     data = ParameterAnswer(b1, Concat(_current));
                 }
@@ -504,11 +552,20 @@ namespace MELDARIA.SpeakerStandIn
                 }
                 else if (command == PacketSubCmd.REQ_TRANSFER_PRESET_NAME)
                 {
-                    string name;
-                    if (blocks.Length > 0 && ConvertControlFormatProcessor.ConvertStringFormat2Value(out name, blocks, 0) == 0)
-                    {
-                        _presetNames[b1] = name;
-                    }
+                    // The name field replaces the one of the preset's record.
+                    if (b1 < 1 || b1 > 32 || blocks.Length != 2 + NAME_SIZE) return TcpCommConstant.CommandResultValueENUM.ParameterError;
+                    Array.Copy(blocks, 0, _presetRecords[b1 - 1], 2, blocks.Length);
+                }
+                else if (command == PacketSubCmd.REQ_TRANSFER_BUNDLE_UNITNAME)
+                {
+                    // The record replaces the bundle record of its id (byte 0).
+                    if (blocks.Length != BUNDLE_RECORD_SIZE || blocks[0] < 1 || blocks[0] > 64) return TcpCommConstant.CommandResultValueENUM.ParameterError;
+                    _bundleRecords[blocks[0] - 1] = blocks;
+                }
+                else if (command == PacketSubCmd.REQ_DOWNLOAD_SYSTEM_PARAMETER)
+                {
+                    if (blocks.Length < SYSTEM_BLOCK_HEADER_SIZE) return TcpCommConstant.CommandResultValueENUM.ParameterError;
+                    _systemBlock = blocks;
                 }
                 else if (command == PacketSubCmd.REQ_UNIT_UPDATE_FIRM)
                 {
@@ -527,7 +584,7 @@ namespace MELDARIA.SpeakerStandIn
                     data = new byte[] { (byte)(FirmwareFile != null && FirmwareFile.Length > 0 ? 1 : 2) };
                     if (command == PacketSubCmd.REQ_UNIT_CHECK_FLUSH && data[0] == 1) FirmwareVersion = CurrentFirmwareVersion;
                 }
-                // Any other request (setup, system parameter download, bundle name) is acknowledged.
+                // Any other request (setup) is acknowledged.
             }
             return TcpCommConstant.CommandResultValueENUM.Success;
         }
@@ -618,26 +675,32 @@ namespace MELDARIA.SpeakerStandIn
         }
 
         /// <summary>
-        /// The system data of a unit that was never sent any, as the system download lays it out
-        /// (FilterParameterCallback): 32 preset records (number, name), 64 bundle records (id,
-        /// category, bundle number, name), then the system parameter block header; empty names,
-        /// zero values.
+        /// System data records of a unit that was never sent any, as the system download lays
+        /// them out (FilterParameterCallback): numbered 1..count, empty names, zero values.
         /// </summary>
-        private static byte[] EmptySystem()
+        private static byte[][] EmptyRecords(int count, int size)
         {
-            var data = new byte[32 * (2 + 2 + NAME_SIZE) + 64 * (4 + 2 + NAME_SIZE) + 4];
-            int offset = 0;
-            for (byte preset = 1; preset <= 32; preset++)
+            var records = new byte[count][];
+            for (int i = 0; i < count; i++)
             {
-                data[offset] = preset;
-                offset = ConvertControlFormatProcessor.FormattingStringBlock(NAME_SIZE, string.Empty, data, offset + 2);
+                records[i] = new byte[size];
+                records[i][0] = (byte)(i + 1);
             }
-            for (byte bundle = 1; bundle <= 64; bundle++)
+            return records;
+        }
+
+        /// <summary>
+        /// Fills the records with the data's consecutive parts of this size from the offset;
+        /// returns the offset after them.
+        /// </summary>
+        private static int Split(byte[] data, int offset, byte[][] records, int size)
+        {
+            for (int i = 0; i < records.Length; i++, offset += size)
             {
-                data[offset] = bundle;
-                offset = ConvertControlFormatProcessor.FormattingStringBlock(NAME_SIZE, string.Empty, data, offset + 4);
+                records[i] = new byte[size];
+                Array.Copy(data, offset, records[i], 0, size);
             }
-            return data;
+            return offset;
         }
 
         private static byte[] BlockOf(ushort block_id, int size)

@@ -221,21 +221,36 @@ namespace ALControl.Tests
             }
         }
 
+        /// <summary>
+        /// Connects and synchronizes the new project of one stack, and closes the communication
+        /// dialog with the units online.
+        /// </summary>
+        static void ConnectAndSynchronizeProjectOfOneStack()
+        {
+                Assert.Equal(0, ConnectProjectOfOneStack());
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.Synchronization, () => Assert.False(ModelFacade.BeginSynchronize()), 30));
+                ModelFacade.EndCommunication();
+                ModelFacade.IsOnline = true;
+        }
+
         [Fact]
         public void BulkSendThenBulkReceiveBringTheStackAndItsSettingsIntoANewProject()
         {
             using (var standIn = OneStackOfTwoUnits())
             {
                 standIn.Start();
-                Assert.Equal(0, ConnectProjectOfOneStack());
-                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.Synchronization, () => Assert.False(ModelFacade.BeginSynchronize()), 30));
-                ModelFacade.EndCommunication();
-                ModelFacade.IsOnline = true;
+                ConnectAndSynchronizeProjectOfOneStack();
 
-                // Bulk send, with a setting of the second speaker's preset 1.
+                // Bulk send, with settings of preset 1 (the second speaker's DSP, the stack's
+                // mixer), a preset name, a bundle and a log filter.
                 SpkConfigure preset = Project.SpkManager.ListFind(2).PresetManager.SpkConfig[0];
                 preset.SpkGainConfigure.Gain = -70;
                 preset.SpkDelayConfigure.Delay = 480;
+                FaderOfPreset1().Param[1]._fader = -20;
+                Project.CircleManager.GetDefaultCircle().PresetManager.SetPresetName(1, "Hall & <Stage>");
+                Project.CobraNetManager.ListFind(3)._bundle = 300;
+                Project.CobraNetManager.ListFind(3)._name = "Front";
+                Project.LogFilteringParameter._moveStack = 7;
                 ModelFacade.StartCommunication();
                 Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.BulkUploading, () => Assert.False(ModelFacade.BeginBulkUpload()), 30));
                 ModelFacade.EndCommunication();
@@ -271,6 +286,51 @@ namespace ALControl.Tests
                 preset = Project.SpkManager.ListFind(2).PresetManager.SpkConfig[0];
                 Assert.Equal((short)-70, preset.SpkGainConfigure.Gain);
                 Assert.Equal(480, preset.SpkDelayConfigure.Delay);
+                Assert.Equal(-20, FaderOfPreset1().Param[1]._fader);
+                Assert.Equal("Hall & <Stage>", Project.CircleManager.GetDefaultCircle().PresetManager.GetPresetName(1));
+                Assert.Equal(300, Project.CobraNetManager.ListFind(3)._bundle);
+                Assert.Equal("Front", Project.CobraNetManager.ListFind(3)._name);
+                Assert.Equal(7, Project.LogFilteringParameter._moveStack);
+            }
+        }
+
+        static MixerFaderConfigure FaderOfPreset1()
+        {
+            return Project.StackManager.ListStackInformation.Single().RoutingManager.RoutingPresetManager.RoutingConfigure[0].RouteMixerConfigure.MixerFaderConfigure;
+        }
+
+        [Fact]
+        public void MixerBundleAndLogEditsOnlineReachTheUnit()
+        {
+            using (var standIn = OneStackOfTwoUnits())
+            {
+                standIn.Start();
+                ConnectAndSynchronizeProjectOfOneStack();
+
+                // As the editors do: the stack's first input fader, bundle 6's number in the
+                // bundle dialog, the "store preset" operation log filter.
+                FaderEntity fader = Lib.GetStack(Project.StackManager.ListStackInformation.Single()._id).FaderInEntities[0];
+                fader.Fader = -12;
+                Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(Lib.RequestByControl(fader)));
+                ModelFacade.StartBundleRxEdit()[5].InputNumber = 300;
+                Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(ModelFacade.EndBundleRxEdit(true)));
+                LogFilterEntity store = ModelFacade.StartOperationLogFilterEdit().Single(filter => filter.FilterID == LogFilterID.SavePreset);
+                bool isOutput = !store.IsOutput;
+                store.IsOutput = isOutput;
+                Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(ModelFacade.EndOperationLogFilterEdit(true)));
+
+                // The main speaker's unit holds them, read as the program reads a unit's data.
+                var routing = new RoutingConfigure();
+                byte[] current = standIn.Units[0].GetCurrent();
+                Assert.True(ControlParameterProcessor.ParseParameter(0, new SpkConfigure(), routing, new RoutingStaticConfigure(), new StaticParameterManager(), new SteeringSimulationInformation(), 0, current.Length, current));
+                Assert.Equal(-12, routing.RouteMixerConfigure.MixerFaderConfigure.Param[0]._fader);
+                byte[] system = standIn.Units[0].GetSystem();
+                int bundle6 = 32 * 100 + 5 * 102;
+                Assert.Equal(300, (system[bundle6 + 2] << 8) | system[bundle6 + 3]);
+                Project.LogFilteringParameter._storePreset = (byte)(isOutput ? 0 : 1);
+                SystemParameterFormatProcessor.ParseSystemParameter(system, 32 * 100 + 64 * 102);
+                Assert.Equal(isOutput ? 1 : 0, Project.LogFilteringParameter._storePreset);
+                Run(ALControlLibIF.TransactionTypeENUM.Offline, () => ModelFacade.BeginCloseConnection());
             }
         }
 

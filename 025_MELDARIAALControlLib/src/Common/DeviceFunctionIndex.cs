@@ -23,7 +23,8 @@ namespace MELDARIA.ALControlLib.Common {
         FUNC_SRD_08_GROUP_UNLOCK_GET_STATE = FilterType.GROUP,
         FUNC_SRD_08_COBRANET_CONFIG_SET = FilterType.STATIC_COBRA,
         FUNC_SRD_08_POWER_ON_MEMORY_SET = FilterType.STATIC_POWER_ON_MEMORY,
-        FUNC_SRD_08_COBRANET_FILTER_SET = FilterType.STATIC_COBRA_INPUT_SELECTOR,
-        FUNC_SRD_08_COBRANET_FILTER_LOAD = FilterType.COBRA_INPUT_SELECTOR,
+        /// <summary>The bundle of a receiver (attr2: physical port, Rx A..D).</summary>
+        FUNC_SRD_08_COBRANET_FILTER_SET = FilterType.STATIC_COBRA_BUNDLE,
+        FUNC_SRD_08_COBRANET_FILTER_LOAD = FilterType.COBRA_BUNDLE,
     }
 }

@@ -21,8 +21,10 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
     /// at most 1006 bytes, CRC-16). A request payload is the attribute block of
     /// ControlCommandInformation (B1..B8, Word, Word2, Uint, Uint2, Ulong in network order)
     /// followed by one parameter block per ControlFilterInformation, written from the project by
-    /// ControlParameterFormatProcessor; a preset send also carries that preset's blocks and a
-    /// preset name transfer the preset's name. An answer
+    /// ControlParameterFormatProcessor; a preset send also carries that preset's blocks (with the
+    /// stack's routing and steering simulation from its master speaker), an upload of the current
+    /// preset the current ones, a preset name or bundle transfer that name or bundle record, and
+    /// the system requests the system data of SystemParameterFormatProcessor. An answer
     /// payload begins with a 2-byte result code (TcpCommConstant.CommandResultValueENUM) followed
     /// by the data. Either way a package with a full body (1006 bytes) is followed by another one
     /// of the same sequence; the packages of an answer are numbered from 0 (package ID). Each
@@ -253,7 +255,8 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                 return this.FtpUpload( seq_id, command, param );
             }
 
-            byte[] payload = new byte[TcpCommConstant.TCP_SEND_BUFFER_SIZE * 4];
+            // The largest request, the system data, takes 10,244 bytes after the attributes.
+            byte[] payload = new byte[TcpCommConstant.TCP_SEND_BUFFER_SIZE * 8];
             int length = this.FormatRequest( command, param, payload );
             if ( length < 0 ) {
                 return (int)EngineProcResultENUM.ERROR_RES_REQUEST_INVALID;
@@ -554,15 +557,125 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
             if ( spk == null ) {
                 return offset;
             }
+            ProjectParameter project = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
+            StackInformation stack = project.StackManager.ListFind( spk._stack );
+            // The stack's routing and steering simulation are taken from its master speaker's unit.
+            bool isMaster = stack != null && stack._masterSpeaker == spk._idx;
+            byte preset_no = param.ByteAttribute1;
             if ( command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_PRESET &&
-                 param.ByteAttribute1 >= 1 && param.ByteAttribute1 <= spk.PresetManager.SpkConfig.Length ) {
+                 preset_no >= 1 && preset_no <= spk.PresetManager.SpkConfig.Length ) {
                 // A preset send carries the blocks stored in the project for that preset.
-                offset = FormatSpkConfigure( spk.PresetManager.SpkConfig[param.ByteAttribute1 - 1], buffer, offset );
+                offset = FormatSpkConfigure( spk.PresetManager.SpkConfig[preset_no - 1], buffer, offset );
+                if ( isMaster ) {
+                    offset = FormatRouting( stack.RoutingManager.RoutingPresetManager.RoutingConfigure[preset_no - 1], buffer, offset );
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatSteeringSimulation( stack.SteeringSimulationManager.SteeringSimulationInfo[preset_no - 1], buffer, offset, buffer.Length );
+                }
+            } else if ( command == PacketSubCmd.REQ_UNIT_TRASH_PRESET_INDIV || command == PacketSubCmd.REQ_UNIT_SEND_PRESET_MISMATCH ) {
+                // Uploading the current preset carries the project's current parameters.
+                offset = FormatSpkConfigure( spk.SpkConfigure, buffer, offset );
+                if ( isMaster ) {
+                    offset = FormatRouting( stack.RoutingManager.RoutingConfigure, buffer, offset );
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatSteeringSimulation( stack.SteeringSimulationManager.CurrentInformation, buffer, offset, buffer.Length );
+                }
             } else if ( command == PacketSubCmd.REQ_TRANSFER_PRESET_NAME ) {
                 // A preset name transfer carries the name of that preset in the project.
-                string name = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.CircleManager
-                                .ListFind( spk._circle ).PresetManager.GetPresetName( param.ByteAttribute1 );
-                offset = ConvertControlFormatProcessor.FormattingStringBlock( PRESET_NAME_SIZE, name ?? string.Empty, buffer, offset );
+                offset = FormatName( project.CircleManager.ListFind( spk._circle ).PresetManager.GetPresetName( preset_no ), buffer, offset );
+            } else if ( command == PacketSubCmd.REQ_TRANSFER_BUNDLE_UNITNAME ) {
+                offset = FormatBundleRecord( project.CobraNetManager.ListFind( param.ByteAttribute1 ), buffer, offset );
+            } else if ( command == PacketSubCmd.REQ_DOWNLOAD_SYSTEM_PARAMETER ) {
+                offset = FormatSystemBlock( buffer, offset );
+            } else if ( command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_SYSTEM ) {
+                // The system data: the 32 preset names, the 64 bundle records, then the system block.
+                CirclePresetManager presets = project.CircleManager.ListFind( spk._circle ).PresetManager;
+                for ( ushort preset = 1; preset <= LibConstant.PRESET_FUNC_LEN && offset >= 0; preset++ ) {
+                    buffer[offset] = (byte)preset;
+                    buffer[offset + 1] = 0;
+                    offset = FormatName( presets.GetPresetName( preset ), buffer, offset + 2 );
+                }
+                foreach ( CobraInputInformation bundle in project.CobraNetManager.ListCobraInputInformation ) {
+                    offset = FormatBundleRecord( bundle, buffer, offset );
+                }
+                offset = FormatSystemBlock( buffer, offset );
+            }
+            return offset;
+        }
+
+        /// <summary>
+        /// 名称(2バイトの長さと96バイト)を書き込みます。ユニットから読み戻す側は名称をXMLのテキストとして
+        /// 読むため、XMLの特殊文字は実体参照で書き込みます。
+        /// </summary>
+        private static int FormatName( string name, byte[] buffer, int offset ) {
+            if ( offset < 0 ) {
+                return -1;
+            }
+            return ConvertControlFormatProcessor.FormattingStringBlock( PRESET_NAME_SIZE, System.Security.SecurityElement.Escape( name ?? string.Empty ), buffer, offset );
+        }
+
+        /// <summary>
+        /// バンドル情報(ID、種別、バンドル番号、名称)を書き込みます。
+        /// </summary>
+        private static int FormatBundleRecord( CobraInputInformation bundle, byte[] buffer, int offset ) {
+            if ( bundle == null || offset < 0 ) {
+                return -1;
+            }
+            buffer[offset++] = (byte)bundle._id;
+            buffer[offset++] = 0;   // category: the project's bundles are the input bundles
+            offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( bundle._bundle, buffer, offset );
+            return FormatName( bundle._name, buffer, offset );
+        }
+
+        /// <summary>
+        /// システムパラメータのブロック1(ブロックID、長さ、セキュリティ・ログフィルタ・故障判定)を書き込みます。
+        /// </summary>
+        private static int FormatSystemBlock( byte[] buffer, int offset ) {
+            const int BLOCK_SIZE = 512;
+            if ( offset < 0 || offset + 4 + BLOCK_SIZE > buffer.Length ) {
+                return -1;
+            }
+            buffer[offset] = 1;
+            buffer[offset + 1] = 0;
+            offset = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( BLOCK_SIZE, buffer, offset + 2 );
+            try {
+                return SystemParameterFormatProcessor.SystemParameterFormatBlock1( buffer, offset );
+            } catch ( Exception ) {
+                return -1;
+            }
+        }
+
+        /// <summary>
+        /// ルーティングの全ブロックを、案件ファイルと同じ順(オートミキサー、ゲート、ダッカー、フェーダー、
+        /// マトリクス、入力選択、コブラ入力選択、コブラ出力選択、コブラバンドル)で書き込みます。
+        /// </summary>
+        private static int FormatRouting( RoutingConfigure routing, byte[] buffer, int offset ) {
+            int max = buffer.Length;
+            RouteMixerConfigure mixer = routing.RouteMixerConfigure;
+            for ( byte ch = 1; ch <= Constant.SYS_MIXER_CH_NUM; ch++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatAutoMixer( mixer, ch, buffer, offset, max );
+            }
+            for ( byte ch = 1; ch <= Constant.SYS_MIXER_CH_NUM; ch++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatGate( mixer, ch, buffer, offset, max );
+            }
+            for ( byte ch = 1; ch <= Constant.SYS_MIXER_CH_NUM; ch++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatDucker( mixer, ch, buffer, offset, max );
+            }
+            for ( byte ch = 1; ch <= Constant.SYS_MIXER_CH_NUM; ch++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatFader( mixer, (byte)Enums.RouteChannelAreaENUM.MatrixInput, ch, buffer, offset, max );
+            }
+            for ( byte ch = 1; ch <= Constant.SYS_MIXER_OUTPUT_NUM; ch++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatFader( mixer, (byte)Enums.RouteChannelAreaENUM.MatrixOutput, ch, buffer, offset, max );
+            }
+            for ( byte in_ch = 1; in_ch <= Constant.SYS_MIXER_CH_NUM; in_ch++ ) {
+                for ( byte out_ch = 1; out_ch <= Constant.SYS_MIXER_OUTPUT_NUM; out_ch++ ) {
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatMatrix( mixer, in_ch, out_ch, buffer, offset, max );
+                }
+            }
+            offset = ControlParameterFormatProcessor.ControlParameterFormatProcessorInputSelector( routing, buffer, offset, max );
+            for ( byte ch = 1; ch <= Constant.SYS_COBRA_INPUT_NUM; ch++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatCobraInputSelector( routing, ch, buffer, offset, max );
+            }
+            offset = ControlParameterFormatProcessor.ControlParameterFormatCobraOutputSelector( routing, buffer, offset, max );
+            for ( byte physical = (byte)Enums.CobraPhysicalENUM.RxA; physical <= (byte)Enums.CobraPhysicalENUM.Tx; physical++ ) {
+                offset = ControlParameterFormatProcessor.ControlParameterFormatCobraBundle( routing, physical, buffer, offset, max );
             }
             return offset;
         }
@@ -624,6 +737,60 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         }
 
         /// <summary>
+        /// FormatRoutingFunction: the function is no routing or CobraNet one.
+        /// </summary>
+        private const int NOT_ROUTING = int.MinValue;
+
+        /// <summary>
+        /// ルーティング・CobraNetの機能のブロックを、スピーカのスタックの案件値から書き込みます: プリセット
+        /// 側は現在のルーティング、スタティック側はスタティックルーティングとスタティックパラメータから。
+        /// </summary>
+        /// <returns>次の位置 / -1:作成失敗 / NOT_ROUTING:ルーティングの機能でない</returns>
+        private static int FormatRoutingFunction( SpkInformation spkInfo, UInt16 function_id, byte attr1, byte attr2, byte[] buffer, int offset ) {
+            int max = buffer.Length;
+            ProjectParameter project = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
+            StackInformation stack = project.StackManager.ListFind( spkInfo._stack );
+            RoutingConfigure routing = ( stack == null ) ? null : stack.RoutingManager.RoutingConfigure;
+            RoutingStaticConfigure statics = ( stack == null ) ? null : stack.RoutingManager.RoutingPresetManager.RoutingStaticConfigure;
+            RouteMixerConfigure mixer = ( routing == null ) ? null : routing.RouteMixerConfigure;
+            switch ( function_id ) {
+                case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_CONTROL_AUTO_MIX:
+                    // The automix editor edits the channel's (attr1) automix, gate and ducker.
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatAutoMixer( mixer, attr1, buffer, offset, max );
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatGate( mixer, attr1, buffer, offset, max );
+                    return ControlParameterFormatProcessor.ControlParameterFormatDucker( mixer, attr1, buffer, offset, max );
+                case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_MIXER_CONTROL:
+                    return ControlParameterFormatProcessor.ControlParameterFormatFader( mixer, attr1, attr2, buffer, offset, max );
+                case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_MIXER_MATRIX:
+                    return ControlParameterFormatProcessor.ControlParameterFormatMatrix( mixer, attr1, attr2, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.ROUTING_ALL:
+                    return ( routing == null ) ? -1 : FormatRouting( routing, buffer, offset );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.PROCESSOR_INPUT_SELECTOR:
+                    return ControlParameterFormatProcessor.ControlParameterFormatProcessorInputSelector( routing, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.COBRA_INPUT_SELECTOR:
+                    return ControlParameterFormatProcessor.ControlParameterFormatCobraInputSelector( routing, attr1, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.COBRA_OUTPUT_SELECTOR:
+                    return ControlParameterFormatProcessor.ControlParameterFormatCobraOutputSelector( routing, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.COBRA_BUNDLE:
+                    return ControlParameterFormatProcessor.ControlParameterFormatCobraBundle( routing, attr1, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.STATIC_COBRA:
+                    return ControlParameterFormatProcessor.ControlParameterFormatStaticCobraConfiguration( spkInfo.LinkSpkInformation._spkID, project.StaticParameterManager.RouteCobraCfg, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.STATIC_COBRA_INPUT_SELECTOR:
+                    return ControlParameterFormatProcessor.ControlParameterFormatStaticCobraInputSelector( statics, attr1, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.STATIC_COBRA_OUTPUT_SELECTOR:
+                    return ControlParameterFormatProcessor.ControlParameterFormatStaticCobraOutputSelector( statics, buffer, offset, max );
+                case ControlParameterFormatProcessor.ControlFilterTypeConstant.STATIC_COBRA_BUNDLE:
+                    return ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle( statics, attr1, buffer, offset, max );
+                case (UInt16)ControlFilterType.STATIC_BLOCK_ID:
+                    // RX_COBRANET_OUTPUT_SETTING, the CobraNet output edit: the output selector and
+                    // the transmitter's bundle.
+                    offset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraOutputSelector( statics, buffer, offset, max );
+                    return ControlParameterFormatProcessor.ControlParameterFormatStaticCobraBundle( statics, (byte)Enums.CobraPhysicalENUM.Tx, buffer, offset, max );
+            }
+            return NOT_ROUTING;
+        }
+
+        /// <summary>
         /// 機能(DeviceFunctionIndex)のパラメータブロックを案件の現在値から書き込みます。
         /// 案件の値を持たない機能は、機能IDと属性のみを書き込みます。
         /// </summary>
@@ -663,6 +830,19 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
                         return ControlParameterFormatProcessor.ControlParameterFormatStaticPowerOnMemory(
                             MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.StaticParameterManager.PowerOnMemoryConfigure,
                             buffer, offset, max );
+                    case (UInt16)DeviceFunctionIndex.FUNC_SRD_08_GROUP_UNLOCK_GET_STATE:
+                        // attr1 and attr2 are the high and low byte of the block the group flag is for.
+                        return ControlParameterFormatProcessor.ControlParameterFormatGroup( spk, (UInt16)( ( attr1 << 8 ) | attr2 ), buffer, offset, max );
+                    case ControlParameterFormatProcessor.ControlFilterTypeConstant.SECURITY:
+                        return ControlParameterFormatProcessor.ControlParameterFormatSecurity( spk, (UInt16)( ( attr1 << 8 ) | attr2 ), buffer, offset, max );
+                    case (UInt16)ControlFilterType.PARAM_BLOCK_STATIC:
+                        // The statics selector: the command (a static send) says so already, and the
+                        // static blocks follow as their own filters.
+                        return offset;
+                }
+                offset = FormatRoutingFunction( spkInfo, function_id, attr1, attr2, buffer, offset );
+                if ( offset != NOT_ROUTING ) {
+                    return offset;
                 }
             }
             offset = ControlParameterFormatProcessor.ControlParameterFormatHeader( function_id, buffer, offset, max );
