@@ -307,11 +307,14 @@ namespace ALControl.Tests
                 standIn.Start();
                 ConnectAndSynchronizeProjectOfOneStack();
 
-                // As the editors do: the stack's first input fader, bundle 6's number in the
+                // As the editors do: the stack's first input fader and automix gate, bundle 6's number in the
                 // bundle dialog, the "store preset" operation log filter.
                 FaderEntity fader = Lib.GetStack(Project.StackManager.ListStackInformation.Single()._id).FaderInEntities[0];
                 fader.Fader = -12;
                 Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(Lib.RequestByControl(fader)));
+                AutomixEntity automix = Lib.GetStack(Project.StackManager.ListStackInformation.Single()._id).AutomixInEntities[0];
+                automix.GateThresh = -25;
+                Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(Lib.RequestByControl(automix)));
                 ModelFacade.StartBundleRxEdit()[5].InputNumber = 300;
                 Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(ModelFacade.EndBundleRxEdit(true)));
                 LogFilterEntity store = ModelFacade.StartOperationLogFilterEdit().Single(filter => filter.FilterID == LogFilterID.SavePreset);
@@ -324,6 +327,7 @@ namespace ALControl.Tests
                 byte[] current = standIn.Units[0].GetCurrent();
                 Assert.True(ControlParameterProcessor.ParseParameter(0, new SpkConfigure(), routing, new RoutingStaticConfigure(), new StaticParameterManager(), new SteeringSimulationInformation(), 0, current.Length, current));
                 Assert.Equal(-12, routing.RouteMixerConfigure.MixerFaderConfigure.Param[0]._fader);
+                Assert.Equal(-25, routing.RouteMixerConfigure.MixerGateConfigure.Param[0]._thresh);
                 byte[] system = standIn.Units[0].GetSystem();
                 int bundle6 = 32 * 100 + 5 * 102;
                 Assert.Equal(300, (system[bundle6 + 2] << 8) | system[bundle6 + 3]);

@@ -215,7 +215,10 @@ namespace MELDARIA.ALControlLib.Common
             /// release and use (4) = 13 bytes.
             /// </summary>
             public const int GATE = (HEADER + 1 + (sizeof(UInt16) * 3) + 4);
-            public const int DUCKER = (HEADER + 2 + (sizeof(UInt16) * 2) + 4);
+            /// <summary>
+            /// Ducker: id (2) + channel and priority (2) + depth (2) + attack, release and use (3) = 9 bytes.
+            /// </summary>
+            public const int DUCKER = (HEADER + 2 + sizeof(UInt16) + 3);
             /// <summary>
             /// Fader: id (2) + area, channel and group (3) + fader and group trim (4) + use (1) =
             /// 10 bytes.
