@@ -473,10 +473,11 @@ namespace MELDARIA.ALControl.Infrastructure.Behaviors
                     }
                     else
                     {
-                        // Rewrites to the canonical form, for example "007" becomes "7" and "1.50"
-                        // becomes "1.5".
+                        // Rewrites to the canonical form, for example "007" becomes "7"; text that
+                        // holds a decimal point is kept as typed so that decimals can be entered.
                         var revised2 = current.ToString();
-                        if (revised2 != revised)
+                        if (revised2 != revised &&
+                            !revised.Contains(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator))
                         {
                             revised = revised2;
                             accepted = false;
