@@ -150,6 +150,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
                 return;
 
             AssociatedObject.Loaded += AssociatedObject_Loaded;
+            AssociatedObject.SizeChanged += AssociatedObject_SizeChanged;
         }
 
         protected sealed override void OnDetaching()
@@ -160,9 +161,15 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
                 return;
 
             AssociatedObject.Loaded -= AssociatedObject_Loaded;
+            AssociatedObject.SizeChanged -= AssociatedObject_SizeChanged;
         }
 
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
+        {
+            Refresh();
+        }
+
+        private void AssociatedObject_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             Refresh();
         }
