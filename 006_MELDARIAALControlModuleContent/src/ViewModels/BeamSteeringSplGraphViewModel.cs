@@ -521,12 +521,16 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
                     double maxSplDistance = splPointList.Max(splPoint => splPoint.X);
                     while (avgStart <= maxSplDistance)
                     {
-                        // Average throws if a bin is empty. Dropped samples can leave a gap wider
-                        // than a bin.
-                        double splAvg = splPointList.Where(splPoint => avgStart <= splPoint.X && splPoint.X < avgEnd).Average(splPoint => splPoint.Y);
-                        // The last bin centre can overshoot the line end, so it is clamped to the
-                        // line length.
-                        graph.Add(new Point(Math.Min(avgPosition, distance), splAvg));
+                        // Empty bins are skipped. Dropped samples can leave a gap wider than a
+                        // bin.
+                        var binPoints = splPointList.Where(splPoint => avgStart <= splPoint.X && splPoint.X < avgEnd).ToList();
+                        if (0 < binPoints.Count)
+                        {
+                            double splAvg = binPoints.Average(splPoint => splPoint.Y);
+                            // The last bin centre can overshoot the line end, so it is clamped to the
+                            // line length.
+                            graph.Add(new Point(Math.Min(avgPosition, distance), splAvg));
+                        }
 
                         avgStart += avgRange;
                         avgEnd += avgRange;
