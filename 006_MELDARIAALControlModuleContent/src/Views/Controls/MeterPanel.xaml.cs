@@ -51,17 +51,50 @@ namespace MELDARIA.ALControl.ModuleContent.Views.Controls
         /// <summary>
         /// Input/Output等、Meterのグループを表す名前。
         /// </summary>
-        public string GroupName { get; set; }
+        public string GroupName
+        {
+            get
+            {
+                return this.GetValue(GroupNameProperty) as string;
+            }
+
+            set
+            {
+                this.SetValue(GroupNameProperty, value);
+            }
+        }
 
         /// <summary>
         /// Input/Outputの<see cref="MeterPanel"/>に割り当てられているチャンネル名を表す。
         /// </summary>
-        public string ChannelName { get; set; }
+        public string ChannelName
+        {
+            get
+            {
+                return this.GetValue(ChannelNameProperty) as string;
+            }
+
+            set
+            {
+                this.SetValue(ChannelNameProperty, value);
+            }
+        }
 
         /// <summary>
         /// <see cref="IsSelectedProperty"/>
         /// </summary>
-        public bool IsSelected { get; set; }
+        public bool IsSelected
+        {
+            get
+            {
+                return (bool)this.GetValue(IsSelectedProperty);
+            }
+
+            set
+            {
+                this.SetValue(IsSelectedProperty, value);
+            }
+        }
 
 #endregion
 
