@@ -482,9 +482,9 @@ namespace MELDARIA.EQCtrl.Logic
             // 範囲補正
             if (eqParam.dGain < 0) eqParam.dGain = 0;
             else if (eqParam.dGain > 18) eqParam.dGain = 18;
-            // The horn EQ needs a positive gain; 0 dB and below leave it as pass-through, which
-            // also keeps the table index at 0 or more.
-            if (eqParam.dGain <= 0)
+            // The horn EQ needs a gain that rounds to at least one half-decibel step; smaller
+            // gains leave it as pass-through, which also keeps the table index at 0 or more.
+            if (Convert.ToInt32(eqParam.dGain * 2.0) <= 0)
             {
                 m_coef.Reset();
                 return;
