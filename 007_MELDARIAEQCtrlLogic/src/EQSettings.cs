@@ -181,7 +181,7 @@ namespace MELDARIA.EQCtrl.Logic
         }
         public void SetQDispMode(QDispMode newMode){
             m_nQDispMode = newMode;
-            m_nColorChanged++;
+            m_nDispOctaveModeChanged++;
             if(null != PropertyChanged) {
                 PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("DispOctaveModeChanged"));
             }
