@@ -526,6 +526,8 @@ namespace MELDARIA.DynamicsCtrl.Logic
             RaisePropertyChanged(() => GateReleaseText);
             RaisePropertyChanged(() => IsGateOn);
             RaisePropertyChanged(() => GateOnOffText);
+            RaisePropertyChanged(() => IsVoiceOn);
+            RaisePropertyChanged(() => VoiceOnOffText);
 
             RaisePropertyChanged(() => DuckerPriority);
             RaisePropertyChanged(() => DuckerPriorityText);
