@@ -171,6 +171,11 @@ namespace MELDARIA.EQCtrl
                 m_updatePending = false;
             }
 
+            if (m_gwnd == null || m_eqChnlObject == null)
+            {
+                return;
+            }
+
             var pas = GetGraphCurve(m_gwnd.GetGraphPoint);
             // A null or empty curve leaves the previous path on screen.
             if (pas != null && pas.Length > 0)
