@@ -129,6 +129,7 @@ namespace MELDARIA.EQCtrl {
         {
             if (m_eqChnlData != null)
             {
+                m_panel.Children.Clear();
                 m_eqChnlData = null;
             }
             m_aryEQPoint.Clear();
