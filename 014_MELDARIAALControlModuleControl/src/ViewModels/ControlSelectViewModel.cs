@@ -332,6 +332,8 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
             // area stays empty.
             _singleRegion.RequestNavigate(typeof(StatusView).Name);
 
+            CobraNetRoutingViewVisibility = Visibility.Collapsed;
+
             Config.IsContentViewVisible = false;
 
             SingleVisibility = Visibility.Visible;
@@ -453,6 +455,8 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
 
             // The start page fills the single area whenever no project or selection is active.
             _singleRegion.RequestNavigate(typeof(StartupView).Name);
+
+            CobraNetRoutingViewVisibility = Visibility.Collapsed;
 
             Config.IsContentViewVisible = false;
 
