@@ -30,6 +30,7 @@ namespace MELDARIA.DynamicsCtrl
 		public void BindObject(MELDARIA.DynamicsCtrl.Logic.AutomixObj objAutomix)
 		{
 			ActiveObject = objAutomix;
+			this.DataContext = null;
 			this.DataContext = this;
 
 		}
