@@ -47,8 +47,8 @@ namespace MELDARIA.DynamicsCtrl
         {
             // Clips both paths to the control's bounds, because the gain-shifted curve can go past
             // the top or bottom.
-            this.m_pathNonGain.Clip = new RectangleGeometry(new Rect(0, 0, this.Width, this.Height));
-            this.m_pathGain.Clip = new RectangleGeometry(new Rect(0, 0, this.Width, this.Height));
+            this.m_pathNonGain.Clip = new RectangleGeometry(new Rect(0, 0, this.ActualWidth, this.ActualHeight));
+            this.m_pathGain.Clip = new RectangleGeometry(new Rect(0, 0, this.ActualWidth, this.ActualHeight));
         }
 
         private static void OnCompValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -118,6 +118,11 @@ namespace MELDARIA.DynamicsCtrl
 
         private void OnCompValueChanged()
         {
+            if (this.ActiveObject == null)
+            {
+                return;
+            }
+
             int nThresh = this.ActiveObject.CompThresh;
             // CompRatio is used as an index into tbRatioValue, so a value outside the table throws
             // here.
