@@ -1226,6 +1226,8 @@ namespace MELDARIA.DynamicsCtrl
                 m_btnCRelease.DataContext = null;
                 m_btnCGain.DataContext = null;
                 m_btnCompOn.DataContext = null;
+                BindingOperations.ClearBinding(m_btnCompOn, ToggleButton.IsCheckedProperty);
+                BindingOperations.ClearBinding(m_btnLevelerOn, ToggleButton.IsCheckedProperty);
                 m_btnTargetLevel.DataContext = null;
                 m_btnMaxGain.DataContext = null;
                 m_btnLAttack.DataContext = null;
@@ -1301,9 +1303,11 @@ namespace MELDARIA.DynamicsCtrl
                 {
                     m_grdComp.Visibility = Visibility.Collapsed;
                 }
-                    // The leveler grid is collapsed in every mode. Only the compressor grid's
-                    // visibility depends on DispMode.
-                    m_grdLeveler.Visibility = Visibility.Collapsed;
+                    // CompLevelerTypeNo holds only compressor types, so SWITCH shows the compressor
+                    // grid; the leveler grid is shown only in ONLYLEVELER mode.
+                    m_grdLeveler.Visibility = (DispMode == DISPMODE.ONLYLEVELER)
+                                                  ? Visibility.Visible
+                                                  : Visibility.Collapsed;
                 
             }
         }
