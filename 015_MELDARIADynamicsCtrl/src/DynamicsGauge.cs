@@ -40,9 +40,8 @@ namespace MELDARIA.DynamicsCtrl
         }
         public Point GetGraphPoint(double dX, double dY)
         {
-            // Fixed range of -80 to 20 on both axes, measured in Width/Height, not the actual
-            // size.
-            return GetGraphPoint(dX, dY, -80d, 20d, -80d, 20d, new Rect(0, 0, this.Width, this.Height));
+            // Fixed range of -80 to 20 on both axes, measured in the actual rendered size.
+            return GetGraphPoint(dX, dY, -80d, 20d, -80d, 20d, new Rect(0, 0, this.ActualWidth, this.ActualHeight));
         }
 
         #region - label
