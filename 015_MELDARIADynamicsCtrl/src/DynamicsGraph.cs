@@ -43,9 +43,11 @@ namespace MELDARIA.DynamicsCtrl
 
 		public Point GetGraphPoint(double dX, double dY)
 		{
-			// Maps a level in the -80..20 range onto this canvas's Width and Height, which are NaN
-			// unless set explicitly, not the actual rendered size.
-			return GetGraphPoint(dX, dY, MIN_GRAPH_THRESH, MAX_GRAPH_THRESH, MIN_GRAPH_THRESH, MAX_GRAPH_THRESH, new Rect(0, 0, this.Width, this.Height));
+			// Maps a level in the -80..20 range onto Width and Height when set explicitly, which
+			// holds before the first layout, otherwise onto the actual rendered size.
+			double dWidth = double.IsNaN(this.Width) ? this.ActualWidth : this.Width;
+			double dHeight = double.IsNaN(this.Height) ? this.ActualHeight : this.Height;
+			return GetGraphPoint(dX, dY, MIN_GRAPH_THRESH, MAX_GRAPH_THRESH, MIN_GRAPH_THRESH, MAX_GRAPH_THRESH, new Rect(0, 0, dWidth, dHeight));
 		}
 
 		
