@@ -92,10 +92,10 @@ namespace MELDARIA.WPFHelper
         {
             try
             {
-                m_rwl.AcquireReaderLock(-1);
-                // With no storage attached the result is 0, which cannot be told apart from a real
-                // 0 byte.
-                if (m_aryBuffer == null)
+                m_rwl.AcquireWriterLock(-1);
+                // With no storage attached, or with nothing queued, the result is 0, which cannot be
+                // told apart from a real 0 byte.
+                if (m_aryBuffer == null || m_nDataCount == 0)
                 {
                     return 0;
                 }
@@ -126,7 +126,7 @@ namespace MELDARIA.WPFHelper
         {
             try
             {
-                m_rwl.AcquireReaderLock(-1);
+                m_rwl.AcquireWriterLock(-1);
                 if (m_aryBuffer == null)
                 {
                     return null;
