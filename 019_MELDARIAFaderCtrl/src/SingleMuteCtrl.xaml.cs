@@ -65,7 +65,7 @@ namespace MELDARIA.FaderCtrl
         /// <summary>
         /// The template parts only exist once the template is applied, so the mute indicator
         /// binding is made at Loaded rather than in the constructor. If BindObject has not run by
-        /// then, the canvas binds to a null DataContext and stays unbound.
+        /// then, the canvas binds to a null DataContext until BindObject supplies the object.
         /// </summary>
         void SingleMuteCtrl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -182,6 +182,10 @@ namespace MELDARIA.FaderCtrl
 
             m_lblName.SetBinding(TextBlock.TextProperty, "Name");
             m_lblName.DataContext = ActiveObject;
+
+            Canvas cmm = m_btnMute.Template == null ? null : m_btnMute.Template.FindName("m_mute", m_btnMute) as Canvas;
+            if (cmm != null)
+                cmm.DataContext = ActiveObject;
         }
 
         /// <summary>
