@@ -123,7 +123,7 @@ namespace MELDARIA.WpfLib.Controls
             // 0.1, and a remainder equal to the step means the value is already a multiple and is
             // kept.
             var remainder = Math.Round(value % increment, significantDigit);
-            var revisedValue = remainder >= increment ? value : value - remainder;
+            var revisedValue = Math.Abs(remainder) >= Math.Abs(increment) ? value : value - remainder;
             revisedValue = Math.Round(revisedValue, significantDigit);
             return revisedValue;
         }
