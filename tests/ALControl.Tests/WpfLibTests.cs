@@ -30,10 +30,10 @@ namespace ALControl.Tests
         {
             var info = new PresetNameInfo { Number = 40 };
 
-            // The indexer checks every attribute; Error checks only [Required] and the extra rule.
+            // The indexer and Error both check every attribute; Error also adds the extra rule.
             Assert.Equal("Name is required.", info[nameof(PresetNameInfo.Name)]);
             Assert.Equal("Number must be 1 to 32.", info[nameof(PresetNameInfo.Number)]);
-            Assert.Equal("Name is required." + Environment.NewLine, info.Error);
+            Assert.Equal("Name is required." + Environment.NewLine + "Number must be 1 to 32." + Environment.NewLine, info.Error);
 
             info.Name = "ALL";
             info.Number = 3;

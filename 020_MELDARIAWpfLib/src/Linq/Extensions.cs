@@ -42,10 +42,9 @@ namespace MELDARIA.WpfLib.Linq
             var context = new ValidationContext(target, null, null);
 
             // 標準バリデーション属性をチェック
-            bool isValid = Validator.TryValidateObject(target, context, results);
-            // The three-argument TryValidateObject checks only [Required] and type-level
-            // attributes. Other attributes such as [Range] are reported only by the per-property
-            // indexer.
+            bool isValid = Validator.TryValidateObject(target, context, results, true);
+            // With validateAllProperties set, TryValidateObject checks every property attribute,
+            // such as [Range], as well as type-level attributes.
             if (!isValid)
             {
                 foreach (var message in results.Select(r => r.ErrorMessage))
