@@ -28,9 +28,12 @@ namespace MELDARIA.D2KCtrl
         //析构函数，close()事件，在程序退出时调用，后台控件
         ~NumericUpDownCtrl()
         {
-            // The finalizer runs on the finalizer thread, so Close must only unhook events and
-            // must not touch the visual tree in any other way.
-            this.Close();
+            // The finalizer runs on the finalizer thread, so Close is only called when this
+            // thread owns the control.
+            if (this.CheckAccess())
+            {
+                this.Close();
+            }
         }
 
         //this.value 指的是类实例的值，不是calss的成员变量 value; 
