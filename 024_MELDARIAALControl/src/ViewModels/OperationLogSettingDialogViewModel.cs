@@ -86,7 +86,7 @@ namespace MELDARIA.ALControl.ViewModels
                 {
                     // Single throws if no entity or more than one entity has this FilterID. Each
                     // shown setting came from one entity, so a match is expected.
-                    LogFilterEntity e = _entities.Single(item => item.FilterID == setting.FilterID);
+                    LogFilterEntity e = _entities.Single(item => item != null && item.FilterID == setting.FilterID);
                     e.IsOutput = setting.IsChecked;
                 }
 
