@@ -302,9 +302,8 @@ namespace MELDARIA.ALControl.ViewModels
             SecurityEntity = ModelFacade.StartSecurityEdit();
             _commitedPassword = String.Empty;
 
-            // The filter view starts on the first speaker. An empty SpeakerLevel array throws
-            // here.
-            if (SecurityEntity.SpeakerLevel != null)
+            // The filter view starts on the first speaker, when there is one.
+            if (SecurityEntity.SpeakerLevel != null && SecurityEntity.SpeakerLevel.Any())
             {
                 // 「動作禁止スピーカーフィルター」のスピーカーフィルターの表示を更新する
                 CurrentSpeakerInfos = GetSpeakerFilterInfo(SecurityEntity.SpeakerLevel[0].Name);
