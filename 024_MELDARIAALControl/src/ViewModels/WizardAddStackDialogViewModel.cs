@@ -240,13 +240,12 @@ namespace MELDARIA.ALControl.ViewModels
         {
             get
             {
-                // All four names are validated even when SpeakerCount is lower. Unused slots keep
-                // their default names, so they still pass Required.
+                // Only the names within SpeakerCount are validated. Unused slots are ignored.
                 return
                     this.IsValid(() => MainName) &&
-                    this.IsValid(() => Sub1Name) &&
-                    this.IsValid(() => Sub2Name) &&
-                    this.IsValid(() => Sub3Name);
+                    (SpeakerCount < 2 || this.IsValid(() => Sub1Name)) &&
+                    (SpeakerCount < 3 || this.IsValid(() => Sub2Name)) &&
+                    (SpeakerCount < 4 || this.IsValid(() => Sub3Name));
             }
         }
 
