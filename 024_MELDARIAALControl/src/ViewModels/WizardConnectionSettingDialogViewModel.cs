@@ -1178,15 +1178,16 @@ namespace MELDARIA.ALControl.ViewModels
 				ModelFacade.BeginGettingUnitIPList(_AcquiredPcIp);
 			};
 
-			// Clearing the selection is expected to raise an LED-off transaction; the rescan is
-			// deferred until that completes so the two UDP operations do not overlap.
-			if (SelectedGoodIpIndex != -1 || SelectedBadIpIndex != -1)
-			{
+			// Clearing the selection raises an LED-off transaction when a UDP-capable unit is
+			// blinking; the rescan is then deferred until that completes so the two UDP
+			// operations do not overlap.
+			bool ledOffPending = (SelectedGoodIpIndex != -1 || SelectedBadIpIndex != -1)
+				&& GoodIps.Concat(BadIps).Any(unit => unit.IsLedBlinking && unit.CanUdpCommunication);
+			if (ledOffPending)
 				_afterLedCtrl = afterLedCtrl;
-				SelectedGoodIpIndex = -1;
-				SelectedBadIpIndex = -1;
-			}
-			else
+			SelectedGoodIpIndex = -1;
+			SelectedBadIpIndex = -1;
+			if (!ledOffPending)
 				afterLedCtrl();
 		}
 		/// <summary>
