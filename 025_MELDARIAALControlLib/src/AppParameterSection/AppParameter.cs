@@ -109,6 +109,8 @@ namespace MELDARIA.ALControlLib.AppParameterSection
             this.SystemConfig.SetDefault();
             //操作設定
             this.ControlConfig.SetDefault();
+            //遅延補正設定
+            this.DelayConfig.SetDefault();
             //セキュリティー設定
             this.SecurityConfig.SetDefault();
             //ログ出力設定
