@@ -204,7 +204,7 @@ namespace MELDARIA.ALControlLib.Common
             /// </summary>
             public const int STEERING_FILTER = (HEADER + 1 + sizeof(float) * 120);
             public const int STEERING_COMP = (HEADER + 2 + 2 + (sizeof(UInt16) * 2) + sizeof(UInt16));
-            public const int STEERING_SIMULATION = (HEADER + 132);
+            public const int STEERING_SIMULATION = (HEADER + 152);
 
             /// <summary>
             /// Auto mix: id (2) + channel (1) + filter (1) = 4 bytes.
