@@ -158,6 +158,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				int res = PrepareUdpClient();
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -165,6 +167,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				res = UdpScanUnit(localIp);
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -233,6 +237,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				int res = PrepareUdpClient();
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -243,6 +249,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				res = UdpChangeIp(localIp, device_id);
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -298,6 +306,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				int res = PrepareUdpClient();
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -305,6 +315,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				res = UdpChangeIpScanning(devices);
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -357,6 +369,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				int res = PrepareUdpClient();
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -367,6 +381,8 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 				res = UdpControlCommand(localIp, device_id, (DeviceScanConstant.ControlIdENUM)control_id);
 				if (res != ErrorCode.NO_ERROR)
 				{
+					_current = null;
+					TerminateUdpClient();
 					return (RESULT_ERROR);
 				}
 
@@ -1853,7 +1869,46 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 					// A request that fails to start is passed over and the next queued one is
 					// tried, until one starts or the queue is empty.
 					ret = DoRequestNextCommand();
+					if (ret != ErrorCode.NO_ERROR)
+					{
+						FailCurrentCommand(ret);
+					}
 				} while (ret != ErrorCode.NO_ERROR && !_queue.IsEmpty);
+			}
+		}
+
+		/// <summary>
+		/// FailCurrentCommand
+		/// </summary>
+		private void FailCurrentCommand(int result)
+		{
+			var command = _current;
+			_current = null;
+
+			StopControlTimer();
+			StopResetTimer();
+			StopScanTimer();
+			TerminateUdpClient();
+
+			if (command == null)
+			{
+				return;
+			}
+
+			switch ((DeviceScanProcessor.DeviceScanStatusENUM)command.ControlCommand)
+			{
+				case DeviceScanProcessor.DeviceScanStatusENUM.SearchUnit:
+					ScanCompleteCallback.BeginInvoke((UInt16)result, command.SequenceID, null, null);
+					break;
+				case DeviceScanProcessor.DeviceScanStatusENUM.ChangeIp:
+				case DeviceScanProcessor.DeviceScanStatusENUM.ChangeIpScanning:
+					IpChangeCompleteCallback.BeginInvoke((UInt16)result, command.SequenceID, command.DeviceID, null, null);
+					break;
+				case DeviceScanProcessor.DeviceScanStatusENUM.ControlCommand:
+					ControlCompleteCallback.BeginInvoke((UInt16)result, command.SequenceID, command.DeviceID, null, null);
+					break;
+				default:
+					break;
 			}
 		}
 
@@ -1886,14 +1941,14 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			{
 				case DeviceScanProcessor.DeviceScanStatusENUM.SearchUnit:
 					//リトライカウンター作成
-					_scanCounter = (UInt16)(GetIpChangingScanCount());
+					_scanCounter = (UInt16)(GetSearchUnitScanCount());
 
 					//送信
 					result = UdpScanUnit(_current.LocalIP);
 					if (result == ErrorCode.NO_ERROR)
 					{
 						//送信成功でスキャンタイマー
-						StartScanTimer(GetIpChangingScanInterval());
+						StartScanTimer(GetSearchUnitScanInterval());
 					}
 					break;
 
@@ -1901,6 +1956,10 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 					//リトライ回数取得
 					_retryCounter = GetCommandRetryMax();
 					result = UdpChangeIp(_current.LocalIP, _current.DeviceID);
+					if (result == ErrorCode.NO_ERROR)
+					{
+						UpdateDeviceChangeIpStatus(_current.DeviceID, SpeakerStatusConstant.IPChangingStatusENUM.WaitWriteAck);
+					}
 					break;
 
 				case DeviceScanProcessor.DeviceScanStatusENUM.ChangeIpScanning:
