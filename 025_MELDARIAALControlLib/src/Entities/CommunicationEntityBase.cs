@@ -185,9 +185,9 @@ namespace MELDARIA.ALControlLib.Entities
             get
             {
                 ulong unitTimeStamp = 0;
-                // Unlike Status, a null manager is not checked here, so the unit must be found for
-                // system, static and preset content.
+                // A unit that cannot be found has no unit date, so null is returned.
                 SpeakerSyncStatusManager smgr = GetSpeakerSyncStatusManager();
+                if (smgr == null) { return null; }
                 switch ((ContentType)_contentType)
                 {
                 case ContentType.SystemParameter:
