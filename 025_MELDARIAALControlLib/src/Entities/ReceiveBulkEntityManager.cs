@@ -55,13 +55,10 @@ namespace MELDARIA.ALControlLib.Entities
         /// </summary>
         public void Clear()
         {
-            lock (_syncRoot)
-            {
-                // Clearing is marshalled through WpfUtility.Invoke with the lock held, so the lock
-                // stays held until that call returns.
-                Action action = () => { ClearCollection(); };
-                WpfUtility.Invoke(action, DispatcherPriority.Normal, null);
-            }
+            // Clearing is marshalled through WpfUtility.Invoke; the lock is taken only inside
+            // the marshalled action, so it is not held while waiting for that call to return.
+            Action action = () => { lock (_syncRoot) { ClearCollection(); } };
+            WpfUtility.Invoke(action, DispatcherPriority.Normal, null);
         }
 
         /// <summary>
