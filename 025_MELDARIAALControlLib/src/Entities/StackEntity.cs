@@ -1145,6 +1145,7 @@ namespace MELDARIA.ALControlLib.Entities
             // The speaker is always added and true always returned; only when is_main is set does
             // it also become the main speaker.
             _speakerManager.Add(speaker);
+            speaker.PropertyChanged += SpeakerPropertyChanged;
             if (is_main)
             {
                 SetMainSpeaker(speaker);
