@@ -139,8 +139,10 @@ namespace MELDARIA.ALControlLib.Entities
         /// <param name="speaker">スピーカエンティティ。</param>
         /// <param name="index">索引。</param>
         public StatusPairEntity(SpeakerEntity speaker, int index)
-            : base(null, speaker, ControlEntityBase.ControlType.Mute, index)
+            : base(null, speaker, ControlEntityBase.ControlType.PairStatus, index)
         {
+            // 固有パラメータ設定。
+            this.Attribute1 = (byte)index;
         }
 
         /// <summary>
