@@ -256,9 +256,12 @@ namespace MELDARIA.ALControlLib.Entities
         {
             get
             {
-                // Unlike the other getters, this one does not check for a null parameter before
-                // reading its space width.
+                // Like the other getters, this one reads 0.0 when there is no current parameter.
                 SteeringEnvParameter stack_param = Parent.GetCurrentSteeringEnvParameter();
+                if (stack_param == null)
+                {
+                    return 0.0;
+                }
                 SteeringSimulateParameter settings = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.SteeringParameter;
 
                 // Pixels per millimetre come from the map width against the room width plus the
@@ -312,6 +315,10 @@ namespace MELDARIA.ALControlLib.Entities
         private long GetXOffset()
         {
             SteeringEnvParameter stack_param = Parent.GetCurrentSteeringEnvParameter();
+            if (stack_param == null)
+            {
+                return 0;
+            }
             SteeringSimulateParameter settingParam = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.SteeringParameter;
 
             long x_offset = EnvProcessor.CalcHorizontalBehindSize(
