@@ -97,7 +97,7 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
                 bool ret = _ioProcessor.Import(impLogFileName, _impLogs);
 
                 // LOG 검색중이면 검색된 결과를 갱신함
-                WpfUtility.Invoke(UpdateSearchResult);
+                WpfUtility.BeginInvoke(UpdateSearchResult);
 
                 return ret;
             }
@@ -207,11 +207,14 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
                 var temp = entity.Collection.Select(item => item.ID).ToList();
                 entity.Clear();
 
-                foreach (var item in temp)
+                lock (_lock)
                 {
-                    // This runs without the lock, unlike the other delete paths, and the method
-                    // returns false even after deleting.
-                    _impLogs.DeleteImpLog((UInt32)item);
+                    foreach (var item in temp)
+                    {
+                        // This runs under the lock, like the other delete paths, and the method
+                        // returns false even after deleting.
+                        _impLogs.DeleteImpLog((UInt32)item);
+                    }
                 }
             }
 
