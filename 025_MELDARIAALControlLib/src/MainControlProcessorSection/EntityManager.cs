@@ -302,9 +302,11 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     // DSPミュートスイッチはマスター1つのみのため
                     entity_base.Stack.BeginRaisePropertyChanged( () => entity_base.Stack.IsDspMuteOn );
                 }
+
+                isSuccess = true;
             }
-            // isSuccess is never set to true, so this method returns false both when the entity is
-            // found and when it is not.
+            // isSuccess is set to true only after the entity is found and refreshed, so this method
+            // returns false when it is not found.
             return isSuccess;
         }
 
