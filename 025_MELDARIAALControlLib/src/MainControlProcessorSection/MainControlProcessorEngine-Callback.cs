@@ -64,15 +64,15 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         foreach (var item in items)
                         {
                             // The lead is the linked speaker whose _idx equals the stack's
-                            // _masterSpeaker. If there is none, the first linked speaker in the
-                            // whole project is used, whatever stack it belongs to.
+                            // _masterSpeaker. If there is none, the first linked speaker of the
+                            // same stack is used.
                             SpkInformation leadingMic
                                 = leadingSpeakers
                                     .SingleOrDefault(spk => spk._idx == stackInfo._masterSpeaker);
 
                             if (leadingMic is null)
                             {
-                                leadingMic = linkedSpeakerList.First();
+                                leadingMic = leadingSpeakers.First();
                             }
 
                             // The preset index of the unlinked speaker is reused on the lead, so
