@@ -529,6 +529,16 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (group_index < 0)
                 return false;
 
+            if (!GetIsOnline())
+            {
+                // Offline the edit still reaches the speaker's sync group in the project; with no
+                // transaction nothing is sent.
+                this._groupProcessor.Synchronize(
+                    spk,
+                    group_index, control.Index, control.Attribute1, null);
+                return true;
+            }
+
             lock (this._lockTransaction)
             {
                 var info = this._transactionManager.CreateNewTransactionInformation();
