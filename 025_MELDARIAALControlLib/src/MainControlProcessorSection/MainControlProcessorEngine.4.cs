@@ -306,6 +306,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         }
 
                     }
+
+                    transactionInformation.IsPrepareComplete = true;
+
+                    this.TransactionStart(
+                        transactionInformation.TransactionID,
+                        transactionInformation.TransactionType);
                 }
             }
 
