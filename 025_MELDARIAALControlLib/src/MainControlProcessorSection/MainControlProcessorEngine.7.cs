@@ -249,10 +249,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 int ret = 0;
                 switch (transaction.TransactionType)
                 {
-                    // For an IP change, a successful reply drives the next step of the IP-change
-                    // state machine; a failure only marks the error.
+                    // For an IP change, any reply while changes are being sent, or a successful
+                    // reply during scanning, drives the next step of the IP-change state machine.
                     case 6: //IP変更処理 
-                        if (isSuccess)
+                        if (isSuccess || this._ipTransactionManager.TransactionStatus == 1)
                         {
                             ret = this.OnIpChangingComplete(transaction);
                         }
@@ -299,9 +299,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         break;
                 }
 
-                // A non-zero result from a handler also counts as a transaction error, including
-                // the -1 that the IP-change steps return while waiting for more replies.
-                if (ret != 0)
+                // A negative result from a handler also counts as a transaction error; a positive
+                // result means more replies are still awaited.
+                if (ret < 0)
                 {
                     transaction.IsTransactionError = true;
                 }
@@ -618,7 +618,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
         /// IP変更トランザクション管理ロジック
         /// </summary>
         /// <param name="transaction">トランザクション情報</param>
-        /// <returns>成功ならば 0、失敗ならば 負の値</returns>
+        /// <returns>成功ならば 0、次の変更を送信中ならば 1、失敗ならば 負の値</returns>
         private int OnIpChangingComplete_Changing(TransactionInformation transaction)
         {
             //キューの残りがあれば送信実行
@@ -638,7 +638,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     null);
                 // The popped request id is expected to be on the transaction already; no request
                 // id is added here.
-                return -1; //完了待ち継続
+                return 1; //完了待ち継続
             }
 
             uint request_id;
