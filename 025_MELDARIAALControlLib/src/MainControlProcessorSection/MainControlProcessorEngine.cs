@@ -514,6 +514,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 				return;
 
 			spkInfo.CopyCurrentParameter(_workMemoryManager.SpeakerWorkMemory, false);
+
+			NotifySpeakerInfoChanged(GetSpeaker(speaker_id));
 		}
 
 		//スタックのクローン
