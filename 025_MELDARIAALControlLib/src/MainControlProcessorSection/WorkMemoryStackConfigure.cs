@@ -31,7 +31,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 ParameterPasteFlg = true;
 
             if (!_stackInfo.CopyCurrentParameter(stack))
-                new ApplicationException();
+                throw new ApplicationException();
 
             SpkManager spkManager = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
             // The speaker snapshots are rebuilt in stack order, so index n here matches speaker
@@ -40,10 +40,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             for (int cnt = 0; cnt < stack._speakerCnt; ++cnt)
             {
                 SpkInformation spkInfo = new SpkInformation();
-                _spkInfo.Add(spkInfo);
                 SpkInformation information = spkManager.ListFind(stack._speaker[cnt]);
                 if (!spkInfo.CopyCurrentParameter(information, true))
-                    new ApplicationException();
+                    throw new ApplicationException();
+                _spkInfo.Add(spkInfo);
             }
         }
 
@@ -88,7 +88,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 if (allFlg)
                 {
                     if (!spkDestInfo.CopyCurrentParameter(spkSrcInfo, true))
-                        new ApplicationException();
+                        throw new ApplicationException();
                 }
                 else
                 {
