@@ -54,6 +54,8 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
                 return false;
             }
 
+            this.TimeStamp = parameterClass.TimeStamp;
+
             return true;
         }
 
