@@ -64,6 +64,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             {
                 // The other object must hold at least 8 entries. No length check is made.
                 _param[i] = parameterClass.Param[i];
+                _param[i]._fircoeff = (float[])parameterClass.Param[i]._fircoeff.Clone();
             }
             
             return true;
