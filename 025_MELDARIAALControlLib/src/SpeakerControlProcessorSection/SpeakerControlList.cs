@@ -38,10 +38,8 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
             lock( _lock )
             {
-                // The Where query is deferred, so the filter runs when the caller enumerates,
-                // after the lock is released; callers that need a snapshot must copy it
-                // themselves.
-                info = _list.Where( item => item.ControlType == req_type );
+                // The filter runs under the lock and the caller receives a snapshot copy.
+                info = _list.Where( item => item.ControlType == req_type ).ToList();
             }
             return info;
         }
@@ -53,9 +51,9 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
             lock( _lock )
             {
-                // Deferred like the request-type overload: enumeration happens outside the lock
-                // and reads the live list.
-                info = _list.Where( item => item.DeviceId == device_id );
+                // Like the request-type overload: the filter runs under the lock and returns a
+                // snapshot copy.
+                info = _list.Where( item => item.DeviceId == device_id ).ToList();
             }
             return info;
         }
