@@ -431,10 +431,11 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
         {
             double gainHorn;
             double theta;
-            // Horn gain is held between 0 and 18 dB. Zero gives the through response.
+            // Horn gain is held between 0 and 18 dB. A gain that rounds to no half-decibel step
+            // gives the through response, which also keeps the table index at 0 or more.
             if (eqParam.dGain < 0) eqParam.dGain = 0;
             else if (eqParam.dGain > 18.0) eqParam.dGain = 18.0;
-            if (eqParam.dGain <= 0)
+            if (Convert.ToInt32(eqParam.dGain * 2.0f) <= 0)
             {
                 m_coef.Reset();
                 return;
