@@ -162,9 +162,8 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
         public static double CalcPixelPerMilliMeter(Int64 map_horizontal_size, Int64 space_width, Int64 behind_blank)
         {
             // Returns 0 for bad sizes, and callers dividing by this result then get infinity or
-            // NaN; space_width equal to behind_blank also returns 0, though the sum would be
-            // valid.
-            if (space_width <= 0 || behind_blank < 0 || space_width == behind_blank) { return 0; }
+            // NaN.
+            if (space_width <= 0 || behind_blank < 0) { return 0; }
             // Example: 800 px over 7000 mm space plus 1000 mm blank gives 0.1 px per mm.
             return (double)map_horizontal_size / (space_width + behind_blank);
         }
