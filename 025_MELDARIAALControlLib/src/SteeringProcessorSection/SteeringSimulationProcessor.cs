@@ -454,8 +454,14 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             }
             finally
 			{
+                var current = Thread.CurrentThread;
                 Action action = () =>
                 {
+                    lock (_procLock)
+                    {
+                        // A run that was terminated and replaced must not finish the newer run.
+                        if (_process != current) return;
+                    }
                     OnThreadProcSimulataionCompoleteCallback(result);
                 };
 
