@@ -235,6 +235,9 @@ namespace MELDARIA.ALControlLib.TcpCommProcessorSection
         {
             try
             {
+                // Any earlier client that is no longer connected is released before a new one is made.
+                Disconnect();
+
                 //Client作成
                 _client = new TcpClientWrapper();
 
