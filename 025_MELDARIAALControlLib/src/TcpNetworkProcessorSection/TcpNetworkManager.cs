@@ -152,17 +152,16 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         public TcpSessionManager CreateSession( UInt16 speaker_id ) {
             // Returns null when a session for the ID already exists. Use GetSession to get the
             // existing one instead.
-            TcpSessionManager result = this.FindSession( speaker_id );
-            if ( result != null ) {
-                return null;
-            }
-
             lock ( this._lock ) {
+                TcpSessionManager result = this.FindSession( speaker_id );
+                if ( result != null ) {
+                    return null;
+                }
+
                 result = new TcpSessionManager( speaker_id );
                 this._sessions.Add( result );
+                return result;
             }
-
-            return result;
         }
 
         /// <summary>
@@ -174,13 +173,15 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         /// <returns>検出もしくは作成されたセッションのオブジェクト</returns>
         public TcpSessionManager GetSession( UInt16 speaker_id ) {
             // Returns an existing session first and creates one only when none is found.
-            TcpSessionManager result = this.FindSession( speaker_id );
-            if ( result != null ) {
+            lock ( this._lock ) {
+                TcpSessionManager result = this.FindSession( speaker_id );
+                if ( result != null ) {
+                    return result;
+                }
+
+                result = this.CreateSession( speaker_id );
                 return result;
             }
-
-            result = this.CreateSession( speaker_id );
-            return result;
         }
 
         /// <summary>
