@@ -74,6 +74,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection {
         private void Dispose(Boolean disposing) {
             if (this._isDisposed == false) {
                 if (disposing == true) {
+                    this._1secIntervalTimer.Dispose();
                     this._manager.Dispose();
                 }
                 this._isDisposed = true;
