@@ -38,8 +38,8 @@ namespace MELDARIA.DynamicsCtrl
         {
             // Clips both paths to the control's bounds, because their end points can lie outside
             // the -80 to 20 graph range.
-            this.m_pathAbove.Clip = new RectangleGeometry(new Rect(0, 0, this.Width, this.Height));
-            this.m_pathBelow.Clip = new RectangleGeometry(new Rect(0, 0, this.Width, this.Height));
+            this.m_pathAbove.Clip = new RectangleGeometry(new Rect(0, 0, this.ActualWidth, this.ActualHeight));
+            this.m_pathBelow.Clip = new RectangleGeometry(new Rect(0, 0, this.ActualWidth, this.ActualHeight));
         }
 
         private static void OnAutomixValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
