@@ -124,9 +124,9 @@ namespace MELDARIA.ALControlLib.LogProcessorSection
 			lock (_lock)
 			{
 				result = _ioProcessor.Import(logFileName, _logs);
-				// The update runs synchronously while the lock is held, so the search result
-				// matches the imported logs before the method returns.
-				WpfUtility.Invoke(new Action(UpdateSearchResult), DispatcherPriority.Normal, (Dispatcher)null);
+				// Posted asynchronously so the import does not wait on the UI thread while the
+				// lock is held.
+				WpfUtility.BeginInvoke(new Action(UpdateSearchResult), DispatcherPriority.Normal, (Dispatcher)null);
 			}
 			return result;
 		}
@@ -212,14 +212,17 @@ namespace MELDARIA.ALControlLib.LogProcessorSection
 		/// <returns>常に偽</returns>
 		public bool DeleteSearchedLog(LogEntityManager entity)
 		{
-			// This runs without the lock, and it always returns false even when logs were deleted.
+			// This always returns false even when logs were deleted.
 			if (entity != null)
 			{
 				List<ulong> ids = entity.Collection.Select(item => item.ID).ToList();
 				entity.Clear();
-				foreach (ulong id in ids)
+				lock (_lock)
 				{
-					_logs.DeleteLog((uint)id);
+					foreach (ulong id in ids)
+					{
+						_logs.DeleteLog((uint)id);
+					}
 				}
 			}
 			return false;
