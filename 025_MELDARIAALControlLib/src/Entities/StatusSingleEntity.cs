@@ -377,12 +377,13 @@ namespace MELDARIA.ALControlLib.Entities
 
         #region Constructors
         /// <summary>
-        /// Mute-only entity without a stack; Attribute1 is left at its base value here, and every
-        /// per-driver property depends on it.
+        /// Entity without a stack; the index doubles as the driver number, as in the other
+        /// constructor.
         /// </summary>
         public StatusSingleEntity(SpeakerEntity speaker, int index)
-            : base((StackEntity)null, speaker, ControlType.Mute, index)
+            : base((StackEntity)null, speaker, ControlType.SingleStatus, index)
         {
+            this.Attribute1 = (Byte)index;
         }
 
         public StatusSingleEntity(StackEntity stack, SpeakerEntity speaker, int index)
