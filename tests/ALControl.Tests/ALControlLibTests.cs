@@ -7,6 +7,7 @@ using MELDARIA.ALControlLib.Interface;
 using MELDARIA.ALControlLib.LogProcessorSection;
 using MELDARIA.ALControlLib.MainControlProcessorSection;
 using MELDARIA.ALControlLib.ProjectParameterSection;
+using MELDARIA.ALControlLib.SteeringProcessorSection;
 using Xunit;
 
 namespace ALControl.Tests
@@ -201,6 +202,9 @@ namespace ALControl.Tests
             ushort[,] map = steering.GetSplMap(stack._id, stack.SteeringSimulationManager.WorkParameter.Frequency);
             Assert.Equal(800 * 305, map.Length);   // the map canvas of the simulation settings
             Assert.Contains(map.Cast<ushort>(), spl => spl > 0);
+
+            // A space as wide as the blank behind it still has a scale: 800 px over 2000 mm.
+            Assert.Equal(0.4, EnvProcessor.CalcPixelPerMilliMeter(800, 1000, 1000));
         }
     }
 }

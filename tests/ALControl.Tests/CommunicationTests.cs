@@ -321,6 +321,9 @@ namespace ALControl.Tests
                 bool isOutput = !store.IsOutput;
                 store.IsOutput = isOutput;
                 Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(ModelFacade.EndOperationLogFilterEdit(true)));
+                // The security dialog's OK on a filter edit: its requests reach every speaker and the edit ends.
+                ModelFacade.StartSecurityEdit();
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.RealTimeCommunicating, () => Assert.True(ModelFacade.EndSecurityEdit(true, false, true))));
 
                 // The main speaker's unit holds them, read as the program reads a unit's data.
                 var routing = new RoutingConfigure();
@@ -335,6 +338,30 @@ namespace ALControl.Tests
                 SystemParameterFormatProcessor.ParseSystemParameter(system, 32 * 100 + 64 * 102);
                 Assert.Equal(isOutput ? 1 : 0, Project.LogFilteringParameter._storePreset);
                 Run(ALControlLibIF.TransactionTypeENUM.Offline, () => ModelFacade.BeginCloseConnection());
+            }
+        }
+
+        [Fact]
+        public void IpSettingOfTwoScannedUnitsMovesBothAndSucceeds()
+        {
+            var config = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.NetworkConfig;
+            config.IpChangingScanCnt = 2;
+            config.IpChangingScanInterval = 300;
+            config.IpChangingResetInterval = 300;
+            using (var standIn = new SpeakerStandIn(Pc, 35286, new SpeakerUnit(Loopback(13), 0x00A0B0C0D013UL, 13), new SpeakerUnit(Loopback(14), 0x00A0B0C0D014UL, 14)))
+            {
+                standIn.Start();
+
+                // As the connection wizard's IP page: scan, each unit's IP dialog, then Send.
+                ModelFacade.StartIpSetting();
+                Scan();
+                ModelFacade.ModifyIpSetting(0x00A0B0C0D013UL, Loopback(15), IPAddress.Parse("255.0.0.0"), IPAddress.Any);
+                ModelFacade.ModifyIpSetting(0x00A0B0C0D014UL, Loopback(16), IPAddress.Parse("255.0.0.0"), IPAddress.Any);
+                Assert.Equal(0, Run(ALControlLibIF.TransactionTypeENUM.IPChanging, () => Assert.True(ModelFacade.SendIpSetting()), 30));
+                ModelFacade.EndIpSetting();
+
+                Assert.Equal(Loopback(15), standIn.Units[0].Address);
+                Assert.Equal(Loopback(16), standIn.Units[1].Address);
             }
         }
 

@@ -42,6 +42,11 @@ namespace ALControl.Tests
             fqQuals.NotifyPropertyChanged();
             Assert.InRange(fqQuals.GetAmplitude(1000.0), -6.1, -5.9);
             Assert.InRange(fqQuals.GetAmplitude(20000.0), -0.1, 0.1);
+
+            // A horn EQ gain below one half-decibel step, as a stored 0.2 dB, leaves the band flat.
+            var horn = new EQCoef();
+            horn.Calc(new EQParam { fkFilter = FILTERKIND.HornEQ, nFilterMode = 1, dFreq = 20000.0, dGain = 0.2, dQValue = 1.0, dAlpha = 1.0 });
+            Assert.True(horn.IsThrough());
         }
 
         [Fact]

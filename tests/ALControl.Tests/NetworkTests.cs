@@ -230,6 +230,8 @@ namespace ALControl.Tests
             var update = Units.FindDevice(device).UpdateLanInfo;
             update.IpAddress = UtilityProcessor.ConvertIpAddress2UnsignedInteger32(Loopback(4));
             update.SpeakerName = "Renamed";
+            // A scan from an address this PC does not have fails at once and does not hold up the change.
+            Assert.NotEqual(0, Speakers.SearchUnitUdp(NextRequest(), IPAddress.Parse("192.0.2.1")));
 
             uint request = NextRequest();
             Assert.Equal(0, Speakers.ChangeIP(request, Pc, device));

@@ -51,6 +51,12 @@ namespace ALControl.Tests
                 {
                     Assert.Equal(sent[unit]._fircoeff, back.SpkSteeringConfigure.SpkSteeringFilterConfigure.Param[unit]._fircoeff);
                 }
+
+                // A copy, as a download works on, has its own coefficients.
+                float first = sent[0]._fircoeff[0];
+                back.SpkSteeringConfigure.SpkSteeringFilterConfigure.Copy(speaker.SpkConfigure.SpkSteeringConfigure.SpkSteeringFilterConfigure);
+                back.SpkSteeringConfigure.SpkSteeringFilterConfigure.Param[0]._fircoeff[0] = first + 1f;
+                Assert.Equal(first, sent[0]._fircoeff[0]);
             }
             finally
             {
