@@ -1,5 +1,5 @@
 // Stands in for the FTP server of the loudspeaker unit, to which ALControl uploads a firmware file
-// (025 FtpCommProcessor through TcpSessionManager). Only what an upload needs: login, binary type,
+// (ALControlLib FtpCommProcessor through TcpSessionManager). Only what an upload needs: login, binary type,
 // passive mode, STOR. The received file is kept on the SpeakerUnit.
 using System;
 using System.IO;

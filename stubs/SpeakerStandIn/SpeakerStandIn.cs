@@ -1,6 +1,6 @@
 // Stands in for the networked loudspeaker units that ALControl finds by UDP and controls over TCP
 // (the device itself is not available). This class hosts the units (SpeakerUnit) and answers the
-// UDP device scan protocol on port 35286 as 025 DeviceScanCommandProcessor defines it: Scanning
+// UDP device scan protocol on port 35286 as ALControlLib DeviceScanCommandProcessor defines it: Scanning
 // (0x90) is answered with one Report (0x91) per unit, WriteIp (0xA0) with WriteIpAck (0xA1) and
 // Control (0xB0) with ControlAck (0xB1). Tests start it in-process; Program.cs runs it as a console
 // program.

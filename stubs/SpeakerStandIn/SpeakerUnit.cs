@@ -1,6 +1,6 @@
 // Stands in for one networked loudspeaker unit (the device ALControl sets up and controls), which
 // we do not have. It listens on the unit's TCP sync port (35301) and status port (35302) and
-// answers the AL8W control packets as 025 ALControlLib builds them (TcpControlCommand header,
+// answers the AL8W control packets as ALControlLib builds them (TcpControlCommand header,
 // CRC-16 of Crc16Processor, TcpSessionManager's request layout, PacketSubCmd command ids). Every
 // answer is derived from the request: the parameters a request carries are kept and sent back when
 // asked. Firmware arrives by FTP (FtpReceiver). The UDP scan side is in SpeakerStandIn.cs.

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // 025 ALControlLib through MainControlProcessor.GetInstance(), below the entities.
+    // ALControlLib through MainControlProcessor.GetInstance(), below the entities.
     // No Application runs here (tests/PresentationFramework), so WpfUtility.BeginInvoke/Invoke drop
     // what these jobs do on the UI thread, and their results cannot be seen:
     // Prepare and CreateProject (entity clear), AddNewStack, BeginSaveProject(As)/BeginOpenProject

@@ -14,9 +14,9 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // 004 CommonLib and 003 WcfLib. The trace source "ALControl.Tests" gets the per-day file
+    // CommonLib and WcfLib. The trace source "ALControl.Tests" gets the per-day file
     // listener from App.config, as the program's App.config does.
-    // 022 D2KCommand holds only WPF RoutedCommands, which Mono cannot load: no test.
+    // D2KCommand holds only WPF RoutedCommands, which Mono cannot load: no test.
     [Collection("LogTrace")]
     public class CommonLibTests
     {
@@ -31,7 +31,7 @@ namespace ALControl.Tests
 
         static string MoveLogTo(string name)
         {
-            // What 024 AppUtility.ChangeLogFilePath does with the configured listener.
+            // What ALControl's AppUtility.ChangeLogFilePath does with the configured listener.
             var dir = Path.Combine(Path.GetTempPath(), name + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             var listener = LogTrace.GetTraceListeners<EachDayFileTraceListener>().Single();

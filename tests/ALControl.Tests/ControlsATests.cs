@@ -3,8 +3,8 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // 013 EQCtrl, 008 XoverCtrl, 009 MeterPanel, 026 LegacyControls are WPF controls and cannot run
-    // under Mono. GraphMinMax (013) is the one piece holding logic of its own below the screen:
+    // EQCtrl, XoverCtrl, MeterPanel and LegacyControls are WPF controls and cannot run
+    // under Mono. GraphMinMax (EQCtrl) is the one piece holding logic of its own below the screen:
     // the graph's level range and grid step that the scale dialog and spin buttons step.
     // It reads the library's application settings, so it shares the library's collection.
     [Collection("MainControlProcessor")]

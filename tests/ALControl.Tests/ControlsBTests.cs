@@ -5,10 +5,10 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // 002+016 FlowView, 005 DelayCtrl, 015 DynamicsCtrl and 019 FaderCtrl are WPF controls and
+    // FlowView, DelayCtrl, DynamicsCtrl and FaderCtrl are WPF controls and
     // cannot run under Mono. Their data objects bound to entities (DelayObj, InputSelectorObj,
     // MatrixObj) cannot be built or driven here either: they need the library's entities, whose
-    // creation and setters reach WPF's Application, and DelayObj binds through 020's
+    // creation and setters reach WPF's Application, and DelayObj binds through WpfLib's
     // BindNotifyChanged (Mono's PropertyChangedEventManager is not implemented). What runs here is
     // the delay control's conversion between taps and the time/distance its panel shows and edits.
     // It reads the library's application settings, so it shares the library's collection.

@@ -7,9 +7,9 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // The DSP logic parts (007+011 EQCtrlLogic, 010, 012, 021) where they run under Mono. Their
+    // The DSP logic parts (EQCtrlLogic, DynamicsCtrlLogic, FaderCtrlLogic, D2KData) where they run under Mono. Their
     // entity-bound objects (EQPointObj, EQChnlObj, XoverChnlObj, FaderObj, CompLevelerObj,
-    // AutomixObj) cannot be built here: their constructors bind to the entity through 020's
+    // AutomixObj) cannot be built here: their constructors bind to the entity through WpfLib's
     // BindNotifyChanged, and Mono's PropertyChangedEventManager throws NotImplementedException;
     // entity setters also reach WPF's Application, and EQSettings needs PresentationCore.
     // So these tests drive the curve, table and meter objects those screens are built on.

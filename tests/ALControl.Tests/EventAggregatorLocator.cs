@@ -10,7 +10,7 @@ namespace ALControl.Tests
     {
         readonly IEventAggregator _eventAggregator = new EventAggregator();
 
-        /// <summary>Sets the locator once; 001's Service keeps the aggregator it first reads.</summary>
+        /// <summary>Sets the locator once; ALControlInfrastructure's Service keeps the aggregator it first reads.</summary>
         public static void Use()
         {
             if (!ServiceLocator.IsLocationProviderSet)

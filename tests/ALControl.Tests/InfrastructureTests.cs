@@ -16,7 +16,7 @@ using Xunit;
 namespace ALControl.Tests
 {
     /// <summary>
-    /// 001 under Mono. ModelFacade's jobs that end in the entities and the logs (create project, add stack, save,
+    /// ALControlInfrastructure under Mono. ModelFacade's jobs that end in the entities and the logs (create project, add stack, save,
     /// steering) change them through WpfLib's WpfUtility on the UI thread, which no Application runs here
     /// (tests/PresentationFramework), so they are not tested here; nor are the converters, which implement WPF's
     /// IValueConverter (PresentationFramework).

@@ -16,7 +16,7 @@ using Xunit;
 namespace ALControl.Tests
 {
     /// <summary>
-    /// 006 ModuleContent's view models under Mono. The views (and ContentViewModel, whose box-button handler names the
+    /// ALControlModuleContent's view models under Mono. The views (and ContentViewModel, whose box-button handler names the
     /// view types) need WPF, and the view model lifecycle runs from the view's Loaded/navigation through ViewModelBase's
     /// ViewLoaded, which reads System.Windows.Application: so the tests call the lifecycle steps it would run
     /// (SubscribeEvents, then OnLoaded) themselves. The beam steering simulation needs stack entities (WPF), so only its
@@ -52,7 +52,7 @@ namespace ALControl.Tests
         public void MixOutMeterTab_RequestsTheKeyTheMixerRoutingViewAnswers_AndShowsTheLevelsItSends()
         {
             var levels = new[] { new LevelStatus("MixOut1", 0, -60), new LevelStatus("MixOut2", 0, -60) };
-            // The mixer-routing view (014) stores its mix-out meters under RequestViewType.MixOutMeterView and answers
+            // The mixer-routing view (ALControlModuleControl) stores its mix-out meters under RequestViewType.MixOutMeterView and answers
             // a request for that key with MixOutMeterViewResponseEvent.
             Action<RequestPayload> mixerRouting = request =>
             {

@@ -11,7 +11,7 @@ using Xunit;
 namespace ALControl.Tests
 {
     /// <summary>
-    /// 014 ModuleControl and 017 ModuleTree under Mono. Their views are WPF, and most of their view models work on the
+    /// ALControlModuleControl and ALControlModuleTree under Mono. Their views are WPF, and most of their view models work on the
     /// stack and speaker entities, which need WPF here (the entities raise their changes through WpfUtility, which reads
     /// System.Windows.Application) or PresentationCore (Visibility, CommandManager): the tree's delete/clone/rename
     /// handlers, the panel switching, the DSP and mixer-routing screens, status and CobraNet screens are joined in

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // 025's network jobs against two stand-in units (stubs/SpeakerStandIn) on loopback: UDP goes to
+    // ALControlLib's network jobs against two stand-in units (stubs/SpeakerStandIn) on loopback: UDP goes to
     // 127.n.n.1 by the UdpCommRemoteAddress setting, the units listen on 127.n.n.2 and 127.n.n.3
     // (sync 35301, status 35302, FTP 21).
     // These tests drive the layer the Interface hands each job to,

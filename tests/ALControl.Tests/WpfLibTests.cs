@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ALControl.Tests
 {
-    // 020 WpfLib. Its validation (NotificationObjectBase's Error and indexer through the Linq
+    // WpfLib. Its validation (NotificationObjectBase's Error and indexer through the Linq
     // extensions) runs here. BindNotifyChanged/BindNotifyCollectionChanged cannot: Mono's WindowsBase
     // throws NotImplementedException from PropertyChangedEventManager and CollectionChangedEventManager.
     // HsvColor (PresentationCore), WpfUtility (Application) and the up-down controls need WPF.
