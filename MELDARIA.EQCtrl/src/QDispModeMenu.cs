@@ -7,7 +7,6 @@ namespace MELDARIA.EQCtrl
 {
     /// <summary>
     /// Q量表示単位切り替えメニュー
-    /// [MELDARIA-LSUP-909-240/-243/-244]
     /// </summary>
     public class QDispModeMenu : ContextMenu
     {

@@ -14,7 +14,6 @@ namespace MELDARIA.EQCtrl
 
         /// <summary>
         /// Qメニュー(ファイン)
-        /// [MELDARIA-LSUP-909-164/V05.00]UPD --->>>
         /// </summary>
         static readonly QMenuElement[] m_aryFineQMenu =
         {
@@ -118,7 +117,6 @@ namespace MELDARIA.EQCtrl
 
         /// <summary>
         /// Q値メニュー(ファイン)オクターブ表示用(分数)
-        /// [MELDARIA-LSUP-909-165,166/V05.00]
         /// </summary>
         static readonly QMenuElement[] m_aryFineOctBandMenu =
         {
@@ -222,7 +220,6 @@ namespace MELDARIA.EQCtrl
 
         /// <summary>
         /// Q値メニュー(ファイン)オクターブ表示用(10進数)
-        /// [MELDARIA-LSUP-909-244]
         /// </summary>
         static readonly QMenuElement[] m_aryFineOctBand2Menu =
         {
@@ -399,7 +396,6 @@ namespace MELDARIA.EQCtrl
 
         /// <summary>
         /// Q値メニュー(ノッチ)オクターブ表示用(分数)
-        /// [MELDARIA-LSUP-909-167]
         /// </summary>
         static readonly QMenuElement[] m_aryNotchOctBandMenu =
         {
@@ -415,7 +411,6 @@ namespace MELDARIA.EQCtrl
 
         /// <summary>
         /// Q値メニュー(ノッチ)オクターブ表示用(10進数)
-        /// [MELDARIA-LSUP-909-247]
         /// </summary>
         static readonly QMenuElement[] m_aryNotchOctBand2Menu =
         {
@@ -428,7 +423,6 @@ namespace MELDARIA.EQCtrl
             new QMenuElement("0.042", 94, true),
             new QMenuElement("0.021", 95, true)
         };
-        //[MELDARIA-LSUP-909-164/V05.00]UPD <<<---
         /// <summary>
         /// 現在のフィルタ種類
         /// </summary>
@@ -465,9 +459,7 @@ namespace MELDARIA.EQCtrl
                 m_dlgSetQIndex = dlgSetQIndex;
 
                 // The menu items use this smaller font size.
-                this.FontSize = 11.0;   // [MELDARIA-LSUP-909-164]
-
-                //[MELDARIA-LSUP-909-163/V05.00]
+                this.FontSize = 11.0;
 
                 //qが
                 //1(ファイン/ハイカット)
@@ -482,7 +474,6 @@ namespace MELDARIA.EQCtrl
                     case MELDARIA.EQCtrl.Logic.FILTERKIND.PEQ:
                     case MELDARIA.EQCtrl.Logic.FILTERKIND.APF:
 
-                        //[MELDARIA-LSUP-909-243]
                         switch (nDispMode)
                         {
                             // The three fine tables share the Q indices 0 to 95 position by
@@ -523,7 +514,6 @@ namespace MELDARIA.EQCtrl
                     //9(ノッチ)の場合は、ノッチＱ表示
                     case MELDARIA.EQCtrl.Logic.FILTERKIND.Notch:
 
-                        //[MELDARIA-LSUP-909-242]
                         switch (nDispMode)
                         {
                             // The notch tables reuse indices 88 to 95 with the same headers as the
@@ -633,8 +623,6 @@ namespace MELDARIA.EQCtrl
             int nQIndex,
             bool bTopMenu)
         {
-            //[MELDARIA-LSUP-909-163 V05.00] UPD--->>>
-
             //メニュー用コマンドを作成
             RoutedCommand rcmdMenu = new RoutedCommand(nQIndex.ToString(), typeof(QMenu));
 
@@ -703,8 +691,6 @@ namespace MELDARIA.EQCtrl
             // Bindings are added for every item, nested ones included. They sit on this menu, so
             // commands from submenu items still bubble up to cmdBind_Executed.
             this.CommandBindings.Add(cmdBinding);//コマンドの追加
-
-            //[MELDARIA-LSUP-909-163 V05.00] UPD---<<<
         }
 
         #endregion
