@@ -60,8 +60,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nGateThresh = null == _entity ? AppEntity.GateThreshMin : _entity.GateThresh;
-                return nGateThresh;
+                return null == _entity ? AppEntity.GateThreshMin : _entity.GateThresh;
             }
             set
             {
@@ -93,8 +92,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nGateHysteresis = null == _entity ? AppEntity.GateHysteresisMin : _entity.GateHysteresis;
-                return nGateHysteresis;
+                return null == _entity ? AppEntity.GateHysteresisMin : _entity.GateHysteresis;
             }
             set
             {
@@ -122,8 +120,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nGateDepth = null == _entity ? AppEntity.GateDepthMin : _entity.GateDepth;
-                return nGateDepth;
+                return null == _entity ? AppEntity.GateDepthMin : _entity.GateDepth;
             }
             set
             {
@@ -170,8 +167,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
             get
             {
                 // With no entity the index is 0, the first table entry.
-                int nGateHold = (null == _entity) ? 0 : _entity.GateHold;
-                return nGateHold;
+                return (null == _entity) ? 0 : _entity.GateHold;
             }
             set
             {
@@ -199,8 +195,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nGateAttack = (null == _entity) ? 0 : _entity.GateAttack;
-                return nGateAttack;
+                return (null == _entity) ? 0 : _entity.GateAttack;
             }
             set
             {
@@ -228,8 +223,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nGateRelease = (null == _entity) ? 0 : _entity.GateRelease;
-                return nGateRelease;
+                return (null == _entity) ? 0 : _entity.GateRelease;
             }
             set
             {
@@ -257,8 +251,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                bool bIsGateOn = (null == _entity) ? false : _entity.IsGateOn;
-                return bIsGateOn;
+                return (null == _entity) ? false : _entity.IsGateOn;
             }
             set
             {
@@ -290,8 +283,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                bool bIsVoiceOn = (null == _entity) ? false : _entity.IsGateVoiceOn;
-                return bIsVoiceOn;
+                return (null == _entity) ? false : _entity.IsGateVoiceOn;
             }
             set
             {
@@ -323,8 +315,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nDuckerPriority = null == _entity ? AppEntity.DuckerPriorityMin : _entity.DuckerPriority;
-                return nDuckerPriority;
+                return null == _entity ? AppEntity.DuckerPriorityMin : _entity.DuckerPriority;
             }
             set
             {
@@ -352,8 +343,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nDuckerDepth = null == _entity ? AppEntity.DuckerDepthMin : _entity.DuckerDepth;
-                return nDuckerDepth;
+                return null == _entity ? AppEntity.DuckerDepthMin : _entity.DuckerDepth;
             }
             set
             {
@@ -389,8 +379,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nDuckerAttack = (null == _entity) ? 0 : _entity.DuckerAttack;
-                return nDuckerAttack;
+                return (null == _entity) ? 0 : _entity.DuckerAttack;
             }
             set
             {
@@ -418,8 +407,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                int nDuckerRelease = (null == _entity) ? 0 : _entity.DuckerRelease;
-                return nDuckerRelease;
+                return (null == _entity) ? 0 : _entity.DuckerRelease;
             }
             set
             {
@@ -447,8 +435,7 @@ namespace MELDARIA.DynamicsCtrl.Logic
         {
             get
             {
-                bool bIsDuckerOn = (null == _entity) ? false : _entity.IsDuckerOn;
-                return bIsDuckerOn;
+                return (null == _entity) ? false : _entity.IsDuckerOn;
             }
             set
             {
@@ -561,10 +548,8 @@ namespace MELDARIA.DynamicsCtrl.Logic
             RouteMixerConfigure rmc = _entity.GetRouteMixerConfigure();
             int nChIndex = rmc.GetChIndex(_entity.Attribute1);
 
-            AutoMixConfigureGroup items = new AutoMixConfigureGroup(rmc.MixerAutoMixConfigure.Param[nChIndex],
+            return new AutoMixConfigureGroup(rmc.MixerAutoMixConfigure.Param[nChIndex],
                 rmc.MixerGateConfigure.Param[nChIndex], rmc.MixerDuckerConfigure.Param[nChIndex]);
-
-            return items;
         }
 
         /// <summary>

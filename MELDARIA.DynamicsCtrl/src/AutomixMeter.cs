@@ -210,7 +210,7 @@ namespace MELDARIA.DynamicsCtrl
                 nYellow = 0;
                 nRed = 0;
             }
-            else if (nLevel < Math.Abs(objAppParam.GateMeterThreshMax) - 3)
+            else if (nLevel < Math.Abs(objAppParam.GateMeterThreshMax) - MARGIN_METER_RED)
             {
                 nGreen = Math.Abs(objAppParam.GateMeterThreshMin);
                 nYellow = nLevel;
@@ -222,8 +222,8 @@ namespace MELDARIA.DynamicsCtrl
                 // 60 green, 17 yellow and 2 red units. Levels are not clamped, so readings outside
                 // the range draw past the meter.
                 nGreen = Math.Abs(objAppParam.GateMeterThreshMin);
-                nYellow = Math.Abs(objAppParam.GateMeterThreshMax) - 3;
-                nRed = nLevel - (Math.Abs(objAppParam.GateMeterThreshMax) - 3);
+                nYellow = Math.Abs(objAppParam.GateMeterThreshMax) - MARGIN_METER_RED;
+                nRed = nLevel - (Math.Abs(objAppParam.GateMeterThreshMax) - MARGIN_METER_RED);
             }
 
             LevelMeterGYRHeight objHeight;

@@ -539,11 +539,10 @@ namespace MELDARIA.DynamicsCtrl
 
                 if (clObject != null && clObject.IsEnabled)
                 {
-                    // The gain limits come from the application entity, although the local names
-                    // say Thresh.
-                    int minThresh = MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompGainMin;
-                    int maxThresh = MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompGainMax;
-                    var valueDlg = new IntValueDlg("Gain Setting", "Gain (dB)", clObject.CompGain, minThresh, maxThresh);
+                    // The gain limits come from the application entity.
+                    int minGain = MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompGainMin;
+                    int maxGain = MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompGainMax;
+                    var valueDlg = new IntValueDlg("Gain Setting", "Gain (dB)", clObject.CompGain, minGain, maxGain);
                     valueDlg.Owner = Window.GetWindow(this);
                     bool? ret = valueDlg.ShowDialog();
                     if (ret == true)
@@ -573,8 +572,8 @@ namespace MELDARIA.DynamicsCtrl
                 {
                     // The target level is limited by the dialog to −20 through 10 dB. These bounds
                     // are fixed here, not read from the application entity.
-                    var valueDlg = new IntValueDlg("Target Level Setting", "Level (dB)", clObject.LevelerTargetLevel, -20,
-                                                   10);
+                    var valueDlg = new IntValueDlg("Target Level Setting", "Level (dB)", clObject.LevelerTargetLevel, CompLevelerObj.MIN_TARGET_LEVEL,
+                                                   CompLevelerObj.MAX_TARGET_LEVEL);
                     valueDlg.Owner = Window.GetWindow(this);
                     bool? ret = valueDlg.ShowDialog();
                     if (ret == true)
@@ -603,7 +602,7 @@ namespace MELDARIA.DynamicsCtrl
                 if (clObject != null && clObject.IsEnabled)
                 {
                     // The leveler maximum gain is limited by the dialog to 0 through 20 dB.
-                    var valueDlg = new IntValueDlg("Max Gain Setting", "Gain (dB)", clObject.LevelerMaxGain, 0, 20);
+                    var valueDlg = new IntValueDlg("Max Gain Setting", "Gain (dB)", clObject.LevelerMaxGain, CompLevelerObj.MIN_LEVELER_GAIN, CompLevelerObj.MAX_LEVELER_GAIN);
                     valueDlg.Owner = Window.GetWindow(this);
                     bool? ret = valueDlg.ShowDialog();
                     if (ret == true)

@@ -246,7 +246,7 @@ namespace MELDARIA.DynamicsCtrl
                 nYellow = 0;	//	D3Rは、0dBより下には黄色が付かないらしい
                 nRed = 0;
             }
-            else if (nLevel < Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMax) - 3)
+            else if (nLevel < Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMax) - MARGIN_METER_RED)
             {
                 nGreen = Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMin);
                 nYellow = nLevel;
@@ -255,8 +255,8 @@ namespace MELDARIA.DynamicsCtrl
             else
             {
                 nGreen = Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMin);
-                nYellow = Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMax) - 3;
-                nRed = nLevel - (Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMax) - 3);
+                nYellow = Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMax) - MARGIN_METER_RED;
+                nRed = nLevel - (Math.Abs(MainControlProcessor.GetInstance().Interface.GetApplicationEntity().CompMeterThresholdMax) - MARGIN_METER_RED);
             }
 
 			LevelMeterGYRHeight l;

@@ -65,11 +65,11 @@ namespace MELDARIA.DynamicsCtrl
 		/// </summary>
 		public void ChangeActivePanel()
 		{
-			bool flip;
+			bool bActive;
 			foreach (AutomixPanel panel in m_panel.Children)
 			{
-				flip = panel.ActiveObject.IsActive;
-				panel.SetActiveExpression(flip);
+				bActive = panel.ActiveObject.IsActive;
+				panel.SetActiveExpression(bActive);
 			}
 		}
 

@@ -457,11 +457,9 @@ namespace MELDARIA.EQCtrl.Logic
         {
             get
             {
-                var ctrlKind = this._entity == null
+                return this._entity == null
                     ? ControlEntityBase.ControlType.EQ
                     : this._entity.ControlTypeKind;
-
-                return ctrlKind;
             }
         }
 
@@ -1074,9 +1072,7 @@ namespace MELDARIA.EQCtrl.Logic
         /// <returns></returns>
         protected virtual int GetFilterTypeData()
         {
-            var retVal = (this._entity == null) ? 0 : this._entity.Type;
-
-            return retVal;
+            return (this._entity == null) ? 0 : this._entity.Type;
         }
 
         /// <summary>
@@ -1104,9 +1100,7 @@ namespace MELDARIA.EQCtrl.Logic
         {
             // With no entity the frequency reads as 10000000, which GetFreq turns into 1000.0 Hz,
             // the same value the Thru row of tbInitPara uses.
-            var retVal = (this._entity == null) ? 10000000 : this._entity.Freq;
-
-            return retVal;
+            return (this._entity == null) ? 10000000 : this._entity.Freq;
         }
 
         /// <summary>
@@ -1135,9 +1129,7 @@ namespace MELDARIA.EQCtrl.Logic
         /// <returns></returns>
         protected virtual int GetGainData()
         {
-            var retVal = (this._entity == null) ? 0 : this._entity.Gain;
-
-            return retVal;
+            return (this._entity == null) ? 0 : this._entity.Gain;
         }
 
         /// <summary>
@@ -1166,9 +1158,7 @@ namespace MELDARIA.EQCtrl.Logic
         /// <returns></returns>
         public virtual int GetQIndex()
         {
-            var retVal = (this._entity == null) ? 0 : this._entity.QIndex;
-
-            return retVal;
+            return (this._entity == null) ? 0 : this._entity.QIndex;
         }
 
         /// <summary>

@@ -233,22 +233,22 @@ namespace MELDARIA.EQCtrl.Logic
                 : applicationInfor.EQFreqMax;
 
             //同じ周波数だと分かりにくいため...隣の周波数を入れる
-            double dtest = Math.Sqrt(2);
+            double dHalfOctave = Math.Sqrt(2);
 
             // The limits keep a half-octave gap (a factor of √2). Example: LPF1 at 1000 Hz caps
             // both HPFs at about 707.1 Hz, and HPF1 at 100 Hz keeps both LPFs at or above about
             // 141.4 Hz.
             if(hpf1 != null)
-                hpf1.SetMaxFreq(dFreqMax / dtest);
+                hpf1.SetMaxFreq(dFreqMax / dHalfOctave);
 
             if(hpf2 != null)
-                hpf2.SetMaxFreq(dFreqMax / dtest);
+                hpf2.SetMaxFreq(dFreqMax / dHalfOctave);
 
             if(lpf1 != null)
-                lpf1.SetMinFreq(dFreqMin * dtest);
+                lpf1.SetMinFreq(dFreqMin * dHalfOctave);
 
             if(lpf2 != null)
-                lpf2.SetMinFreq(dFreqMin * dtest);
+                lpf2.SetMinFreq(dFreqMin * dHalfOctave);
         }
     }
 }

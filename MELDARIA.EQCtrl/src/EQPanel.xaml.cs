@@ -393,25 +393,25 @@ namespace MELDARIA.EQCtrl
 
                 // The current resolution flags are read so the menu can show them. The menu writes
                 // changes back through SetResolution.
-                bool qpf = false, qmf = false;
-                MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().GetResolution(ref qpf, ref qmf);
+                bool bIsFineFreq = false, bIsFineGain = false;
+                MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().GetResolution(ref bIsFineFreq, ref bIsFineGain);
                 // Only a point that allows octave display gets the Q display mode entries. With no
                 // point, or without that support, the shorter menu is built.
                 if(this.ActivePoint == null)
                 {
                     // m_grpMinMax is null until BindMinMax is called, and again after Dispose.
                     this.m_btnOption.ContextMenu = new OptionMenu(this, this.m_grpMinMax,
-                        MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().SetResolution, qpf, qmf);
+                        MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().SetResolution, bIsFineFreq, bIsFineGain);
                 }
                 else if(this.ActivePoint.IsEnableOctaveDisp())
                 {
                     this.m_btnOption.ContextMenu = new OptionMenu(this, this.m_grpMinMax,
-                        this.ActivePoint.SetQDispMode, this.ActivePoint.GetQDispMode(), MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().SetResolution, qpf, qmf);
+                        this.ActivePoint.SetQDispMode, this.ActivePoint.GetQDispMode(), MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().SetResolution, bIsFineFreq, bIsFineGain);
                 }
                 else
                 {
                     this.m_btnOption.ContextMenu = new OptionMenu(this, this.m_grpMinMax,
-                        MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().SetResolution, qpf, qmf);
+                        MELDARIA.EQCtrl.Logic.EQSettings.GetInstance().SetResolution, bIsFineFreq, bIsFineGain);
                 }
 
                 this.m_btnOption.ContextMenu.IsOpen = true;
@@ -481,7 +481,7 @@ namespace MELDARIA.EQCtrl
         }
 
         /// <summary>
-        /// ポイント切り替え whk1-WM47610
+        /// ポイント切り替え
         /// </summary>
         private void OnActivePointChanged()
         {
@@ -539,7 +539,6 @@ namespace MELDARIA.EQCtrl
         }
         /// <summary>
         /// UIElementの使用可否設定のヘルパメソッド
-        /// whk1-WM47805
         /// 親Panelを特定してそちらを使用不可とする
         /// </summary>
         /// <param name="element"></param>

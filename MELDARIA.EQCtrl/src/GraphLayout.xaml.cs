@@ -37,9 +37,9 @@ namespace MELDARIA.EQCtrl {
 		/// </summary>
 		public void Detach()
 		{
-            foreach (var du in m_panel.Children)
+            foreach (var child in m_panel.Children)
             {
-                var d = du as IDisposable;
+                var d = child as IDisposable;
                 if (d != null)
                 {
                     d.Dispose();

@@ -100,7 +100,7 @@ namespace MELDARIA.EQCtrl
                     QDispMode nDispMode = (QDispMode)Enum.Parse(typeof(QDispMode), cmd.Name);
                     // Only the chosen mode is passed on. m_nDispMode and the check marks are not
                     // updated here.
-                    m_dlgSetQDispMode((QDispMode)nDispMode);
+                    m_dlgSetQDispMode(nDispMode);
                 }
             }
             catch(Exception ex)

@@ -141,20 +141,20 @@ namespace MELDARIA.XoverCtrl
 				cb.Executed += new ExecutedRoutedEventHandler(cmdBind_Executed);
 				cb.CanExecute += new CanExecuteRoutedEventHandler(cmdBind_CanExecute);
 
-				MenuItem itemThru = new MenuItem();
-				itemThru.Header = sHeader;
-				itemThru.Command = rc;
+				MenuItem menuItem = new MenuItem();
+				menuItem.Header = sHeader;
+				menuItem.Command = rc;
 
 				if (m_fkCurrent == nFilterKind)
 				{
-					itemThru.IsChecked = true;
+					menuItem.IsChecked = true;
 				}
 
-				Items.Add(itemThru);
+				Items.Add(menuItem);
 
 				if (bSeparator)
 				{
-					itemThru = new MenuItem();
+					menuItem = new MenuItem();
 					Items.Add(new Separator());
 				}
 

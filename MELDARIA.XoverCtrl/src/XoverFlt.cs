@@ -257,14 +257,14 @@ namespace MELDARIA.XoverCtrl
 				// frequency, so the point sits on the response curve.
 				double dCurFreqResp = m_eqChnl.ChnlObject.FqQuals.GetAmplitude(EQObject.Freq);
 				// 計算処理
-				double dMmx = 7.0;
-				double dMymx = 0.0;
+				double dDelta = 7.0;
+				double dCanvasDelta = 0.0;
 
 				// ドラッグ中
 				if (IsActive && EQObject.IsSelectableQ())
 				{
 					// While dragging a selectable Q, the point moves 7 further left.
-					dMymx = 7.0;
+					dCanvasDelta = 7.0;
 				}
 
 				// 座標取得
@@ -276,10 +276,10 @@ namespace MELDARIA.XoverCtrl
 				{
 					// Only Top and Left are used. For example, ptWk (100, 50) gives top 43 and
 					// left 93, or 86 with the drag shift.
-					Rect rt = new Rect(ptWk.X - dMmx, ptWk.Y - dMmx, ptWk.X + dMmx, ptWk.Y + dMmx);
+					Rect rt = new Rect(ptWk.X - dDelta, ptWk.Y - dDelta, ptWk.X + dDelta, ptWk.Y + dDelta);
 
 					Canvas.SetTop(this, rt.Top);
-					Canvas.SetLeft(this, rt.Left - dMymx);
+					Canvas.SetLeft(this, rt.Left - dCanvasDelta);
 
 					Visibility = System.Windows.Visibility.Visible;
 				}

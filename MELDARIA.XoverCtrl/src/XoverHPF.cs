@@ -156,7 +156,7 @@ namespace MELDARIA.XoverCtrl
             // entry.
             var nIndex = GetImageIndex(bFocus);
             Source = (ImageSource)m_aryEQBmp[nIndex].Source;
-            Clip = (Geometry)m_aryEQBmp[nIndex].Clip;
+            Clip = m_aryEQBmp[nIndex].Clip;
             // Runs after the image and the clip change, so the rectangle is computed for the new
             // image.
             CalcRect();

@@ -148,7 +148,7 @@ namespace MELDARIA.XoverCtrl
                     dlg.Owner = Window.GetWindow(this);
                     if (dlg.ShowDialog() == true)
                     {
-                        dNumValue = (double)(dlg.Value);
+                        dNumValue = dlg.Value;
                         // The entered value is clamped to the point's own range. A value above the
                         // max becomes the max; if max is below min, min wins because it is checked
                         // last.
@@ -232,20 +232,20 @@ namespace MELDARIA.XoverCtrl
                     // Each 80 wheel units count as one step, so a standard notch of 120 gives 1
                     // step and 240 gives 3. Integer division drops any remainder under 80, so a
                     // small delta does nothing.
-                    int m_iMouseWheelDelta = e.Delta / 80;
+                    int iMouseWheelDelta = e.Delta / 80;
 
-                    if (m_iMouseWheelDelta < 0)
+                    if (iMouseWheelDelta < 0)
                     {
                         // Post-increment means the loop runs once for each negative unit. For
                         // example, -2 calls DecFreq twice.
-                        while (m_iMouseWheelDelta++ < 0)
+                        while (iMouseWheelDelta++ < 0)
                         {
                             Flt.DecFreq();
                         }
                     }
                     else
                     {
-                        while (m_iMouseWheelDelta-- > 0)
+                        while (iMouseWheelDelta-- > 0)
                         {
                             Flt.IncFreq();
                         }
@@ -269,18 +269,18 @@ namespace MELDARIA.XoverCtrl
                 {
                     // The direction is reversed compared with frequency: rolling down raises the Q
                     // step and rolling up lowers it.
-                    int m_iMouseWheelDelta = e.Delta / 80;
+                    int iMouseWheelDelta = e.Delta / 80;
 
-                    if (m_iMouseWheelDelta < 0)
+                    if (iMouseWheelDelta < 0)
                     {
-                        while (m_iMouseWheelDelta++ < 0)
+                        while (iMouseWheelDelta++ < 0)
                         {
                             Flt.IncQ();
                         }
                     }
                     else
                     {
-                        while (m_iMouseWheelDelta-- > 0)
+                        while (iMouseWheelDelta-- > 0)
                         {
                             Flt.DecQ();
                         }
