@@ -46,8 +46,7 @@ namespace MELDARIA.CommonLib
 
                 // Rewind so the formatter reads from the start of what was just written.
                 stream.Seek(0, SeekOrigin.Begin);
-                var deserialize = serialize.Deserialize(stream) as T;
-                return deserialize;
+                return serialize.Deserialize(stream) as T;
             }
         }
 

@@ -130,8 +130,7 @@ namespace MELDARIA.CommonLib
 
             // The property is static, so no target instance is passed. A property returning null
             // yields a null alias.
-            string value = property.GetValue(null, null) as string;
-            return value;
+            return property.GetValue(null, null) as string;
         }
 
         #endregion

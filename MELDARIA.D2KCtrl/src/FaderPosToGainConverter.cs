@@ -29,8 +29,7 @@ namespace MELDARIA.D2KCtrl
             //增加程序健壮性，当用户输入-50db时，给出的数值差1个db 造成不能输入-51的数值 不能回显-50dB pos = -700 实际上应该是 ppos=-701
             if (pos == -700)
                 pos =-701;
-            int intpos = (int)D2KData.FaderPositionTable.ToPos(pos);
-            return intpos;
+            return D2KData.FaderPositionTable.ToPos(pos);
 
         }
 

@@ -242,8 +242,7 @@ namespace MELDARIA.CommonLib.Configuration
         public static string GetStringOrDefault(string key, string defaultValue = null)
         {
             // The default applies only when the key is absent, not when its value is empty.
-            string result = ConfigurationManager.AppSettings[key] ?? defaultValue;
-            return result;
+            return ConfigurationManager.AppSettings[key] ?? defaultValue;
         }
     }
 }

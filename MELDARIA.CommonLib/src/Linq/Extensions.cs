@@ -32,8 +32,7 @@ namespace MELDARIA.CommonLib.Linq
         {
             // NaN, positive infinity and negative infinity count as invalid. Every finite value,
             // including zero, is valid.
-            var ret = (!(float.IsNaN(value) || float.IsInfinity(value)));
-            return ret;
+            return (!(float.IsNaN(value) || float.IsInfinity(value)));
         }
 
         //*********************************************************************
@@ -51,8 +50,7 @@ namespace MELDARIA.CommonLib.Linq
 
             // The sign is dropped, then digits are counted in the default current-culture string
             // up to the first '.'. Example: -123.45 formats as "123.45", giving 3; 0.5 gives 1.
-            var ret = Math.Abs(value).ToString().Split('.').First().Length;
-            return ret;
+            return Math.Abs(value).ToString().Split('.').First().Length;
         }
 
         //*********************************************************************
@@ -70,8 +68,7 @@ namespace MELDARIA.CommonLib.Linq
             // A string with no '.' has no second part, so Skip(1) yields nothing and the result is
             // 0. Example: 12.5 gives 1 and 12 gives 0. The sign does not matter because only the
             // text after '.' is counted.
-            var ret = ((value.ToString()).Split('.').Skip(1).FirstOrDefault() ?? string.Empty).Length;
-            return ret;
+            return ((value.ToString()).Split('.').Skip(1).FirstOrDefault() ?? string.Empty).Length;
         }
 
         //*********************************************************************
@@ -88,8 +85,7 @@ namespace MELDARIA.CommonLib.Linq
         //*********************************************************************
         public static bool IsValid(this double value)
         {
-            var ret = (!(double.IsNaN(value) || double.IsInfinity(value)));
-            return ret;
+            return (!(double.IsNaN(value) || double.IsInfinity(value)));
         }
 
         //*********************************************************************
@@ -104,8 +100,7 @@ namespace MELDARIA.CommonLib.Linq
             if (value.IsValid() == false)
                 return (-1);
 
-            var ret = Math.Abs(value).ToString().Split('.').First().Length;
-            return ret;
+            return Math.Abs(value).ToString().Split('.').First().Length;
         }
 
         //*********************************************************************
@@ -120,8 +115,7 @@ namespace MELDARIA.CommonLib.Linq
             if (value.IsValid() == false)
                 return (-1);
 
-            var ret = ((value.ToString()).Split('.').Skip(1).FirstOrDefault() ?? string.Empty).Length;
-            return ret;
+            return ((value.ToString()).Split('.').Skip(1).FirstOrDefault() ?? string.Empty).Length;
         }
 
         //*********************************************************************
@@ -134,8 +128,7 @@ namespace MELDARIA.CommonLib.Linq
         public static int IntegralLength(this decimal value)
         {
             // Decimal has no NaN or infinity, so no validity check comes first.
-            var ret = Math.Abs(value).ToString().Split('.').First().Length;
-            return ret;
+            return Math.Abs(value).ToString().Split('.').First().Length;
         }
 
         //*********************************************************************
@@ -149,8 +142,7 @@ namespace MELDARIA.CommonLib.Linq
         {
             // Decimal keeps its scale in ToString, so trailing zeros count. Example: 1.50m gives
             // "1.50", so 2, while 1.5m gives 1.
-            var ret = ((value.ToString()).Split('.').Skip(1).FirstOrDefault() ?? string.Empty).Length;
-            return ret;
+            return ((value.ToString()).Split('.').Skip(1).FirstOrDefault() ?? string.Empty).Length;
         }
 
         //*********************************************************************
@@ -197,8 +189,7 @@ namespace MELDARIA.CommonLib.Linq
             // NumberStyles.Any also accepts thousands separators, currency symbols, exponents and
             // parentheses. No provider is given, so the current culture applies. Null returns
             // false.
-            var ret = (double.TryParse(value, style, null, out dummy));
-            return ret;
+            return (double.TryParse(value, style, null, out dummy));
         }
 
         //*********************************************************************
@@ -680,8 +671,7 @@ namespace MELDARIA.CommonLib.Linq
             }
 
             // Trailing line breaks are removed so the caller decides how the text ends.
-            var alltext = sb.ToString().TrimEnd('\r', '\n');
-            return alltext;
+            return sb.ToString().TrimEnd('\r', '\n');
         }
 
         #endregion

@@ -19,11 +19,9 @@ namespace MELDARIA.CommonLib.Linq
                 throw new NotSupportedException(MELDARIA.CommonLib.Properties.Resources.ErrorLambdaIsNotSupported);
             }
 
-            var name = expression.Member == null
+            return expression.Member == null
                 ? string.Empty
                 : expression.Member.Name;
-
-            return name;
         }
     }
 }

@@ -100,8 +100,7 @@ namespace MELDARIA.WpfLib.Linq
 
             // Attribute errors take precedence. OnValidate runs only when all attributes pass, and
             // only the first attribute message is returned.
-            var actualResult = (isValid) ? target.OnValidate(propertyName) : results.First().ErrorMessage;
-            return actualResult;
+            return (isValid) ? target.OnValidate(propertyName) : results.First().ErrorMessage;
         }
 
         /// <summary>
@@ -121,8 +120,7 @@ namespace MELDARIA.WpfLib.Linq
             // The member name from the expression goes through the indexer, so the indexer's rules
             // decide the result.
             var propertyName = LinqUtility.GetMemberName(propertyExpression);
-            var result = target[propertyName];
-            return result;
+            return target[propertyName];
         }
 
         /// <summary>
@@ -283,8 +281,7 @@ namespace MELDARIA.WpfLib.Linq
             // Assembly.Load throws if the assembly cannot be found. A missing type inside it gives
             // null instead of an exception.
             var assembly = Assembly.Load(assemblyString);
-            var type = assembly.GetType(fullName);
-            return type;
+            return assembly.GetType(fullName);
         }
 
         /// <summary>

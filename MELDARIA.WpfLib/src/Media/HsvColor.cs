@@ -94,8 +94,8 @@ namespace MELDARIA.WpfLib.Media
         {
             // Sector index 0..5, one per 60 degrees of hue. f is the position inside the sector,
             // from 0 up to but excluding 1.
-            int max = (int)Math.Floor(H / 60.0) % 6;
-            double f = H / 60.0 - max;
+            int sector = (int)Math.Floor(H / 60.0) % 6;
+            double f = H / 60.0 - sector;
 
             // Example: H = 30, S = 255, V = 255 gives sector 0, f = 0.5, p = 0, t = 127.5. The
             // byte cast truncates, so the result is RGB(255, 127, 0).
@@ -108,7 +108,7 @@ namespace MELDARIA.WpfLib.Media
             t *= 255;
 
             var rgb = default(Color);
-            switch (max)
+            switch (sector)
             {
                 case 0: rgb = Color.FromRgb(V, (byte)t, (byte)p); break;
                 case 1: rgb = Color.FromRgb((byte)q, V, (byte)p); break;

@@ -69,8 +69,7 @@ namespace MELDARIA.CommonLib.Diagnostics.Tracing
 
 			// Wrapped read-only so callers cannot add or remove listeners through the result. The
 			// listeners themselves are still live objects.
-			var result = new ReadOnlyCollection<TTraceListener>(collection);
-            return result;
+            return new ReadOnlyCollection<TTraceListener>(collection);
         }
 
         /// <summary>

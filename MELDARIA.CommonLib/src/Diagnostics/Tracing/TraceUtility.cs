@@ -159,8 +159,7 @@ namespace MELDARIA.CommonLib.Diagnostics.Tracing
                 return keys.GroupBy((name) => name);
             });
 
-            var attrValues = propNames.SelectMany((nameGrp) => nameGrp.Select((grp) => grp.Key)).ToArray();
-            return attrValues;
+            return propNames.SelectMany((nameGrp) => nameGrp.Select((grp) => grp.Key)).ToArray();
         }
 
         //*********************************************************************
@@ -177,14 +176,14 @@ namespace MELDARIA.CommonLib.Diagnostics.Tracing
         {
             string ret = null;
 
-            var dummy = 0;
+            var id = 0;
             // A null or non-numeric threadId falls back to the current managed thread ID. Example:
             // "12" gives 12, while "abc" gives the caller's thread ID.
-            dummy = (int.TryParse(threadId, out dummy)) ? dummy : Thread.CurrentThread.ManagedThreadId;
+            id = (int.TryParse(threadId, out id)) ? id : Thread.CurrentThread.ManagedThreadId;
 
             // A null format falls back to "{0}". A format without {0} leaves the ID out.
             var fmt = format ?? "{0}";
-            ret = string.Format(fmt, dummy);
+            ret = string.Format(fmt, id);
             return ret;
         }
 

@@ -156,8 +156,7 @@ namespace MELDARIA.CommonLib.Threading.Tasks
 
             // Inlining happens only on worker threads, which keeps the number of threads running
             // this scheduler's tasks within the maximum.
-            var result = this.TryExecuteTask(task);
-            return result;
+            return this.TryExecuteTask(task);
         }
 
         //*********************************************************************
@@ -185,8 +184,7 @@ namespace MELDARIA.CommonLib.Threading.Tasks
             {
                 // This is a linear search through the list. It returns false when a worker has
                 // already taken the task.
-                var result = this._tasks.Remove(task);
-                return result;
+                return this._tasks.Remove(task);
             }
         }
 
@@ -212,8 +210,7 @@ namespace MELDARIA.CommonLib.Threading.Tasks
                     throw new System.NotSupportedException();
 
                 // Returns a copy, so the caller can enumerate it after the lock is released.
-                var result = this._tasks.ToArray();
-                return result;
+                return this._tasks.ToArray();
             }
             finally
             {
