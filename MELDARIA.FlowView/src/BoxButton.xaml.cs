@@ -561,9 +561,7 @@ namespace MELDARIA.FlowView
             ControlTemplate controlTemplate = this.FindResource(resourceKey) as
                 ControlTemplate;
             m_BoxButton.Template = controlTemplate;
-            bool ret = m_BoxButton.ApplyTemplate();
-
-            return ret;
+            return m_BoxButton.ApplyTemplate();
         }
 
         protected virtual void OnProtectionLevelChanged()

@@ -26,7 +26,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
 
         private static readonly DependencyProperty MinimumProperty =
             DependencyProperty.Register("Minimum", typeof (double), typeof (ScaleLineBehavior),
-                                        new PropertyMetadata(double.MinValue, OnMinmumChanged),
+                                        new PropertyMetadata(double.MinValue, OnMinimumChanged),
                                         IsValidDoubleValue);
 
         /// <summary>
@@ -136,9 +136,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
         {
             get
             {
-                var range = Math.Abs(Maximum - Minimum);
-
-                return range;
+                return Math.Abs(Maximum - Minimum);
             }
         }
 
@@ -438,8 +436,8 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
             behavior.RefreshTheme();
         }
 
-        private static void OnMinmumChanged(DependencyObject d,
-                                            DependencyPropertyChangedEventArgs e)
+        private static void OnMinimumChanged(DependencyObject d,
+                                             DependencyPropertyChangedEventArgs e)
         {
             var behavior = d as ScaleLineBehavior;
 

@@ -24,8 +24,8 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
         /// </summary>
         private const double MIN_STACK_HEIGHT = 6;
         private const double MIN_STACK_DEPTH = 2;
-        private const long SPEAKER_HEIGHT_METER = 895;
-        private const long SPEAKER_DEPTH_METER = 255;
+        private const long SPEAKER_HEIGHT_MILLIMETER = 895;
+        private const long SPEAKER_DEPTH_MILLIMETER = 255;
         private const double STACK_THICKNESS = 1.0;
         private const double AUDIENCE_THICKNESS = 5.0;
         private const double ARROW_HEIGHT = 10;
@@ -64,8 +64,8 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
         /// Speaker size is converted from millimetres to steering display distance before the pixel
         /// scale is applied.
         /// </summary>
-        private double SpeakerHeight { get { return UtilityProcessor.ConvertMilliMeter2SteeringDispValue(SPEAKER_HEIGHT_METER); } }
-        private double SpeakerDepth { get { return UtilityProcessor.ConvertMilliMeter2SteeringDispValue(SPEAKER_DEPTH_METER); } }
+        private double SpeakerHeight { get { return UtilityProcessor.ConvertMilliMeter2SteeringDispValue(SPEAKER_HEIGHT_MILLIMETER); } }
+        private double SpeakerDepth { get { return UtilityProcessor.ConvertMilliMeter2SteeringDispValue(SPEAKER_DEPTH_MILLIMETER); } }
 
         protected sealed override void OnAttached()
         {
@@ -156,7 +156,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
             var stackAngle = -env.SettingAngle;                                              // スタック設定角度
 
             var stackAngleTransform = new RotateTransform(stackAngle);
-            var stackPositonTransform = new TranslateTransform();
+            var stackPositionTransform = new TranslateTransform();
             var stackRenderOriginPoint = new Point();
 
             // The offset and rotation origin pick which corner sits on the set position; for top
@@ -165,26 +165,26 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
             switch (env.SettingOrigin)
             {
                 case StackSettingOrigin.BackTop:
-                    stackPositonTransform.X = 0;
-                    stackPositonTransform.Y = -stackHeight;
+                    stackPositionTransform.X = 0;
+                    stackPositionTransform.Y = -stackHeight;
                     stackRenderOriginPoint.X = 0;
                     stackRenderOriginPoint.Y = 1;
                     break;
                 case StackSettingOrigin.BackBottom:
-                    stackPositonTransform.X = 0;
-                    stackPositonTransform.Y = 0;
+                    stackPositionTransform.X = 0;
+                    stackPositionTransform.Y = 0;
                     stackRenderOriginPoint.X = 0;
                     stackRenderOriginPoint.Y = 0;
                     break;
                 case StackSettingOrigin.FrontTop:
-                    stackPositonTransform.X = -stackWidth;
-                    stackPositonTransform.Y = -stackHeight;
+                    stackPositionTransform.X = -stackWidth;
+                    stackPositionTransform.Y = -stackHeight;
                     stackRenderOriginPoint.X = 1;
                     stackRenderOriginPoint.Y = 1;
                     break;
                 case StackSettingOrigin.FrontBottom:
-                    stackPositonTransform.X = -stackWidth;
-                    stackPositonTransform.Y = 0;
+                    stackPositionTransform.X = -stackWidth;
+                    stackPositionTransform.Y = 0;
                     stackRenderOriginPoint.X = 1;
                     stackRenderOriginPoint.Y = 0;
                     break;
@@ -198,7 +198,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
                 var stackRenderTransform = new TransformGroup();
 
                 stackRenderTransform.Children.Add(stackAngleTransform);
-                stackRenderTransform.Children.Add(stackPositonTransform);   // 左下隅原点にて、設定原点は左下の場合の位置
+                stackRenderTransform.Children.Add(stackPositionTransform);   // 左下隅原点にて、設定原点は左下の場合の位置
 
                 switch (env.SettingOrigin)
                 {
@@ -235,8 +235,8 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
             {
                 // The unrotated stack bounds, taken after the origin offset, are what the beams
                 // are placed against.
-                var left = stackLeft + stackPositonTransform.X;
-                var top = stackTop + stackPositonTransform.Y;
+                var left = stackLeft + stackPositionTransform.X;
+                var top = stackTop + stackPositionTransform.Y;
                 var stackRect = new Rect(left, top, stackWidth, stackHeight);
 
                 DrawBeam(stackRect, stackAngle, env.SettingOrigin);
@@ -357,9 +357,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
         {
             // The offset is added in distance units before scaling; distance 2, offset 1 and scale
             // 10 give 30 px.
-            var value = (distance * ppd) + (offset * ppd);
-
-            return value;
+            return (distance * ppd) + (offset * ppd);
         }
 
         private static void OnMaterialChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

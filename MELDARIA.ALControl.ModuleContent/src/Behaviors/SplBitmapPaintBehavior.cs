@@ -171,8 +171,8 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
                     return;
 
                 var palette = new BitmapPalette(ColorMap);
-                var bitmap = new WriteableBitmap((int)width,
-                                                 (int)height,
+                var bitmap = new WriteableBitmap(width,
+                                                 height,
                                                  96,
                                                  96,
                                                  PixelFormats.Indexed8,
@@ -221,9 +221,7 @@ namespace MELDARIA.ALControl.ModuleContent.Behaviors
 
                     // Linear mapping, high to low. With the range 40 to 100 and bottom index 255,
                     // a value of 70 gives (100-70)*255/60 = 127.
-                    var data = (byte)((splMax - normalizedSpl) * colorBottom / splVolume);
-
-                    return data;
+                    return (byte)((splMax - normalizedSpl) * colorBottom / splVolume);
                 }).ToArray();
 
 

@@ -24,8 +24,7 @@ namespace MELDARIA.ALControl.ModuleContent.Converters
             }
 
             // For example, 1000 gives "1000" plus a space and the unit text from the resources.
-            var frequencyText = string.Format("{0} {1}", frequency, UIResources.ViewSteeringFrequencyUnit);
-            return frequencyText;
+            return string.Format("{0} {1}", frequency, UIResources.ViewSteeringFrequencyUnit);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -22,8 +22,7 @@ namespace MELDARIA.ALControl.ModuleContent.Converters
 			// in any case.
 			if (!Boolean.TryParse(value.ToString(), out returnValue))
 				return ScrollBarVisibility.Auto;
-			var visibility = returnValue ? ScrollBarVisibility.Disabled : ScrollBarVisibility.Auto;
-			return visibility;
+			return returnValue ? ScrollBarVisibility.Disabled : ScrollBarVisibility.Auto;
 		}
 
 		public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)

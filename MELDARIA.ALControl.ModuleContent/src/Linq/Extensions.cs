@@ -40,8 +40,7 @@ namespace MELDARIA.ALControl.ModuleContent.Linq
             var formattedText = new FormattedText(value, CultureInfo.CurrentCulture,
                                                   direction, typeFace, fontSize, Brushes.Black);
 
-            var size = new Size(formattedText.Width, formattedText.Height);
-            return size;
+            return new Size(formattedText.Width, formattedText.Height);
         }
 
         #endregion //Functions

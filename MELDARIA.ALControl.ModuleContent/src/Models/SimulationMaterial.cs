@@ -54,8 +54,7 @@ namespace MELDARIA.ALControl.ModuleContent.Models
             get
             {
                 // With no environment the width is 0, which also drives PixelPerDistanceX to 0.
-                var _SpaceWidth = (this.Environment == null) ? 0.0 : this.Environment.SpaceWidth;
-                return _SpaceWidth;
+                return (this.Environment == null) ? 0.0 : this.Environment.SpaceWidth;
             }
         }
 
@@ -63,8 +62,7 @@ namespace MELDARIA.ALControl.ModuleContent.Models
         {
             get
             {
-                var _SpaceHeight = (this.Environment == null) ? 0.0 : this.Environment.SpaceHeight;
-                return _SpaceHeight;
+                return (this.Environment == null) ? 0.0 : this.Environment.SpaceHeight;
             }
         }
 
@@ -77,12 +75,11 @@ namespace MELDARIA.ALControl.ModuleContent.Models
             get
             {
                 if (this.Environment == null) { return 0.0; }
-                var _totalLength = this.SpaceWidth + this.Environment.XZeroOffset;
+                var totalLength = this.SpaceWidth + this.Environment.XZeroOffset;
                 // A zero or negative total gives 0 rather than dividing by zero or returning a
                 // negative scale.
-                if (_totalLength <= 0.0) { return 0.0; }
-                var _pixelPerDistanceX = SimulationConstant.DRAW_WIDTH / _totalLength;
-                return _pixelPerDistanceX;
+                if (totalLength <= 0.0) { return 0.0; }
+                return SimulationConstant.DRAW_WIDTH / totalLength;
             }
         }
 
@@ -95,10 +92,9 @@ namespace MELDARIA.ALControl.ModuleContent.Models
             get
             {
                 if (this.Environment == null) { return 0.0; }
-                var _totalLength = this.SpaceHeight + this.Environment.YZeroOffset;
-                if (_totalLength <= 0.0) { return 0.0; }
-                var _pixelPerDistanceY = SimulationConstant.DRAW_HEIGHT / _totalLength;
-                return _pixelPerDistanceY;
+                var totalLength = this.SpaceHeight + this.Environment.YZeroOffset;
+                if (totalLength <= 0.0) { return 0.0; }
+                return SimulationConstant.DRAW_HEIGHT / totalLength;
             }
         }
 

@@ -222,7 +222,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// </summary>
         public ViewModelCommand PasteBeamSteeringParametersCommand
         {
-            get { return this._pasteBeamSteeringParametersCommand == null ? this._pasteBeamSteeringParametersCommand = new ViewModelCommand(this.PasteBeamSteeringParameters, this.CanPasteBeamSteeringkParameters) : this._pasteBeamSteeringParametersCommand; }
+            get { return this._pasteBeamSteeringParametersCommand == null ? this._pasteBeamSteeringParametersCommand = new ViewModelCommand(this.PasteBeamSteeringParameters, this.CanPasteBeamSteeringParameters) : this._pasteBeamSteeringParametersCommand; }
         }
         #endregion
 
@@ -863,9 +863,9 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         {
             // The selected stack is looked up in the model on each query, not taken from StackID,
             // so copy and paste follow the current selection.
-            StackEntity payload = ModelFacade.StackEntities.FirstOrDefault(stack => stack.IsSelected);
+            StackEntity selectedStack = ModelFacade.StackEntities.FirstOrDefault(stack => stack.IsSelected);
 
-            return (payload != null && payload.CanCopy);
+            return (selectedStack != null && selectedStack.CanCopy);
         }
         #endregion
         #region PasteBeamSteeringParameters - ビームステアリングパラメータのペースト処理を行います。
@@ -881,11 +881,11 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// <summary>
         /// ビームステアリングパラメータのペースト可能判定を行います。
         /// </summary>
-        private bool CanPasteBeamSteeringkParameters()
+        private bool CanPasteBeamSteeringParameters()
         {
-            StackEntity payload = ModelFacade.StackEntities.FirstOrDefault(stack => stack.IsSelected);
+            StackEntity selectedStack = ModelFacade.StackEntities.FirstOrDefault(stack => stack.IsSelected);
 
-            return (payload != null && payload.CanBeamSteeringPaste);
+            return (selectedStack != null && selectedStack.CanBeamSteeringPaste);
         }
         #endregion
     }

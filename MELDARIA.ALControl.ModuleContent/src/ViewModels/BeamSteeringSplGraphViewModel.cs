@@ -38,7 +38,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// <summary>
         /// Y軸最小値レンジ
         /// </summary>
-        private const double AXIS_Y_MIN_RENGE = 10.0;
+        private const double AXIS_Y_MIN_RANGE = 10.0;
 
         #endregion
 
@@ -100,7 +100,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
                     _AxisMin.X = 0.0;
                     _AxisMax.X = Material.SpaceWidth;
                     _AxisMin.Y = GRAPH_SPL_MIN;
-                    _AxisMax.Y = _AxisMin.Y + AXIS_Y_MIN_RENGE;
+                    _AxisMax.Y = _AxisMin.Y + AXIS_Y_MIN_RANGE;
                     _linePoint = null;
                 }
                 else
@@ -115,7 +115,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
                     // above the floor. For example, a peak of 43.2 rounds to 44, which is then
                     // raised to 50.
                     _AxisMax.Y = Math.Ceiling(value.Where(graph => 0 < graph.Count).Max(graph => graph.Max(point => point.Y)));
-                    _AxisMax.Y = Math.Max(_AxisMax.Y, _AxisMin.Y + AXIS_Y_MIN_RENGE);
+                    _AxisMax.Y = Math.Max(_AxisMax.Y, _AxisMin.Y + AXIS_Y_MIN_RANGE);
 
                     // LinePoint keeps the same index order as GraphPoint, with a null entry for
                     // each empty graph, so line N in the view always belongs to audience N.
@@ -236,7 +236,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
                 {
                     _pasteBeamSteeringParametersCommand = new ViewModelCommand(
                           PasteBeamSteeringParameters
-                        , CanPasteBeamSteeringkParameters
+                        , CanPasteBeamSteeringParameters
                     );
                 }
 
@@ -595,7 +595,7 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         /// <summary>
         /// ビームステアリングパラメータペースト(Can判定)
         /// </summary>
-        private bool CanPasteBeamSteeringkParameters()
+        private bool CanPasteBeamSteeringParameters()
         {
             // Paste is available only when the first selected stack accepts beam steering
             // parameters.

@@ -199,15 +199,14 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
                 return;
             }
 
-            // Null entries are skipped; each remaining level is cast to LevelStatus to reach
-            // NotifyOnlineStatus.
+            // Null entries are skipped; each remaining level is told to refresh its online state.
             var connectedLevels = from level in levels
                                   where level != null
                                   select level;
 
             foreach (var level in connectedLevels)
             {
-                ((LevelStatus)level).NotifyOnlineStatus();
+                level.NotifyOnlineStatus();
             }
         }
 

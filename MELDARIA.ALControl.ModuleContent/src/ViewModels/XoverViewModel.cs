@@ -28,22 +28,22 @@ namespace MELDARIA.ALControl.ModuleContent.ViewModels
         #endregion
         #region XoverChnlObj
 
-        private XoverChnlObj _eqChnlObj;
+        private XoverChnlObj _xoverChnlObj;
 
         /// <summary>
         /// クロスオーバーを取得または設定します。
         /// </summary>
         public XoverChnlObj XoverChnlObj
         {
-            get { return _eqChnlObj; }
+            get { return _xoverChnlObj; }
             private set
             {
-                if (_eqChnlObj == value)
+                if (_xoverChnlObj == value)
                 {
                     return;
                 }
 
-                _eqChnlObj = value;
+                _xoverChnlObj = value;
 
                 RaisePropertyChanged(() => XoverChnlObj);
             }

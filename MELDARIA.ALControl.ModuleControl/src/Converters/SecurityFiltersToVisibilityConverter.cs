@@ -39,9 +39,7 @@ namespace MELDARIA.ALControl.ModuleControl.Converters
             var targetFilter = filters.Single(filter => filter.Category == targetCategory);
             // Visible when the operation is not allowed, so the bound element acts as a cover
             // hiding protected settings.
-            var result = ProtectInfo.IsOperationAllowed(targetFilter.Level) ? Visibility.Collapsed : Visibility.Visible;
-
-            return result;
+            return ProtectInfo.IsOperationAllowed(targetFilter.Level) ? Visibility.Collapsed : Visibility.Visible;
         }
 
         /// <summary>

@@ -163,10 +163,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         {
             // The hash comes from Key alone, matching Equals. Two infos with the same source hash
             // alike whatever their entities are.
-            var value = this.CreateTuple();
-            var result = value.GetHashCode();
-
-            return (result);
+            return this.CreateTuple().GetHashCode();
         }
         /// <summary>CobraNetInputInfo.Keyが等しいかどうかを判断します。</summary>
         /// <param name="value">
@@ -184,11 +181,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
             }
 
             // Equality depends only on Key. Entities and TargetInputs are not compared.
-            var selfValue = this.CreateTuple();
-            var otherValue = other.CreateTuple();
-            var result = selfValue.Equals(otherValue);
-
-            return (result);
+            return this.CreateTuple().Equals(other.CreateTuple());
         }
 
         /// <summary>CobraNetInputInfo.Keyが等しいかどうかを判断します。</summary>
@@ -201,9 +194,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         {
             // Casting to Object avoids calling the overloaded == recursively. Two nulls are equal;
             // one null against a non-null is not equal.
-            var result = ((Object)left != null) && ((Object)right != null) ? left.Equals(right) : (Object)left == (Object)right;
-
-            return (result);
+            return ((Object)left != null) && ((Object)right != null) ? left.Equals(right) : (Object)left == (Object)right;
         }
 
         /// <summary>CobraNetInputInfo.Keyが等しいかどうかを判断します。</summary>
@@ -214,9 +205,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         /// </returns>
         public static Boolean operator ==(CobraNetInputInfo left, CobraNetInputInfo right)
         {
-            var result = CobraNetInputInfo.Equals(left, right);
-
-            return (result);
+            return CobraNetInputInfo.Equals(left, right);
         }
 
         /// <summary>CobraNetInputInfo.Keyが等しくないかどうかを判断します。</summary>
@@ -227,9 +216,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         /// </returns>
         public static Boolean operator !=(CobraNetInputInfo left, CobraNetInputInfo right)
         {
-            var result = !CobraNetInputInfo.Equals(left, right);
-
-            return (result);
+            return !CobraNetInputInfo.Equals(left, right);
         }
 
         /// <summary>
@@ -243,9 +230,7 @@ namespace MELDARIA.ALControl.ModuleControl.Models
         {
             // Wrapping Key in a Tuple makes Equals and GetHashCode use the Source's own Equals and
             // GetHashCode.
-            var value = Tuple.Create(this.Key);
-
-            return (value);
+            return Tuple.Create(this.Key);
         }
     }
 }

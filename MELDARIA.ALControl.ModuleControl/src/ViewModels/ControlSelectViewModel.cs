@@ -561,13 +561,13 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
         #endregion
 
         #region グルーピング
-        private Visibility _groupingRoutingViewVisibility = Visibility.Collapsed;
+        private Visibility _groupingViewVisibility = Visibility.Collapsed;
 
         public Visibility GroupingViewVisibility
         {
             get
             {
-                return _groupingRoutingViewVisibility;
+                return _groupingViewVisibility;
             }
             set
             {
@@ -578,7 +578,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                     CobraNetRoutingViewVisibility = Visibility.Collapsed;
                 }
 
-                _groupingRoutingViewVisibility = value;
+                _groupingViewVisibility = value;
 
                 RaisePropertyChanged(() => GroupingViewVisibility);
             }

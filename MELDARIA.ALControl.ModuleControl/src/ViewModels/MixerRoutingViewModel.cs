@@ -228,9 +228,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                 {
                     return null;
                 }
-                var stackId = _currentStackId;
-                var selectedObjectInfo = _currentObjects[stackId];
-                return selectedObjectInfo;
+                return _currentObjects[_currentStackId];
             }
             set
             {

@@ -271,8 +271,7 @@ namespace MELDARIA.ALControl.ModuleControl.ViewModels
                             .Skip(index * 2)
                             .Take(2)
                             .ToArray();
-                        var info = new SpeakerUnitInfo(item, singles);
-                        return info;
+                        return new SpeakerUnitInfo(item, singles);
                     });
                 // ToArray materialises the projection once, so the collection does not re-run it.
                 Infos = new ReadOnlyCollection<SpeakerUnitInfo>(infos.ToArray());

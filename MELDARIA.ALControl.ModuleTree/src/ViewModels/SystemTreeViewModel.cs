@@ -624,14 +624,14 @@ namespace MELDARIA.ALControl.ModuleTree.ViewModels
 				return;
 			}
 			var isSelectedPropertyName = LinqUtility.GetMemberName(() => stack.IsSelected);
-			var isNormalModePropertyName = LinqUtility.GetMemberName(() => stack.IsPresetMode);
+			var isPresetModePropertyName = LinqUtility.GetMemberName(() => stack.IsPresetMode);
 			// A selection event is raised only when IsSelected becomes true. Deselection is
 			// reported through the null check below instead.
 			if ((isSelectedPropertyName == e.PropertyName) && stack.IsSelected)
 			{
 				this.OnStackSelected(stack);
 			}
-			else if (isNormalModePropertyName == e.PropertyName)
+			else if (isPresetModePropertyName == e.PropertyName)
 			{
 				// A change of IsPresetMode publishes AdvancedModeChangedEvent with a null payload.
 				// Subscribers must not rely on the payload.
@@ -923,8 +923,7 @@ namespace MELDARIA.ALControl.ModuleTree.ViewModels
 			}
 			// SingleOrDefault throws if more than one stack has IsSelected set, so this assumes at
 			// most one stack is selected at a time. It returns null when none is selected.
-			var stack = this.Stacks.SingleOrDefault(item => (item != null) && (item.IsSelected));
-			return stack;
+			return this.Stacks.SingleOrDefault(item => (item != null) && (item.IsSelected));
 		}
 
 		private SpeakerEntity GetSelectedSpeaker()
@@ -936,8 +935,7 @@ namespace MELDARIA.ALControl.ModuleTree.ViewModels
 			// Returns the first selected speaker in stack order, then speaker order, so a second
 			// selected speaker is ignored. Unlike GetSelectedStack, a duplicate selection does not
 			// throw here.
-			var speaker = this.Stacks.SelectMany(item => item.SpeakerEntities).FirstOrDefault(item => item.IsSelected);
-			return speaker;
+			return this.Stacks.SelectMany(item => item.SpeakerEntities).FirstOrDefault(item => item.IsSelected);
 		}
 
 		/// <summary>スタック、およびスピーカーの PropertyChanged イベント ハンドラを登録し直します。</summary>
