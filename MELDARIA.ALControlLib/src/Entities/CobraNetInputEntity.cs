@@ -78,9 +78,7 @@ namespace MELDARIA.ALControlLib.Entities
             // equal whatever their source routing.
             var tupleValue = this.CreateTuple();
 
-            int hashcode = tupleValue.GetHashCode();
-
-            return hashcode;
+            return tupleValue.GetHashCode();
         }
 
         /// <summary>
@@ -101,9 +99,7 @@ namespace MELDARIA.ALControlLib.Entities
             var tupleValue = this.CreateTuple();
             var tupleInstance = instance.CreateTuple();
 
-            bool result = tupleValue.Equals(tupleInstance);
-
-            return result;
+            return tupleValue.Equals(tupleInstance);
         }
 
         /// <summary>
@@ -120,9 +116,7 @@ namespace MELDARIA.ALControlLib.Entities
             object righta = right;
 
             // Two nulls are equal, one null is unequal; otherwise the value comparison decides.
-            bool result = ((lefta == default(CobraNetInputEntity) || righta == default(CobraNetInputEntity)) ? (lefta == righta) : left.Equals(right));
-
-            return result;
+            return ((lefta == default(CobraNetInputEntity) || righta == default(CobraNetInputEntity)) ? (lefta == righta) : left.Equals(right));
         }
 
         /// <summary>
@@ -133,9 +127,7 @@ namespace MELDARIA.ALControlLib.Entities
         /// <returns>true：等しい、false：異なる</returns>
         public static bool operator ==(CobraNetInputEntity left, CobraNetInputEntity right)
         {
-            bool result = CobraNetInputEntity.Equals(left, right);
-
-            return result;
+            return CobraNetInputEntity.Equals(left, right);
         }
 
         /// <summary>
@@ -146,9 +138,7 @@ namespace MELDARIA.ALControlLib.Entities
         /// <returns>true：異なる、false：等しい</returns>
         public static bool operator !=(CobraNetInputEntity left, CobraNetInputEntity right)
         {
-            bool result = !CobraNetInputEntity.Equals(left, right);
-
-            return result;
+            return !CobraNetInputEntity.Equals(left, right);
         }
 
         /// <summary>
@@ -157,9 +147,7 @@ namespace MELDARIA.ALControlLib.Entities
         /// <returns></returns>
         private Tuple<InputPoint> CreateTuple()
         {
-            var result = Tuple.Create(this.Input);
-
-            return result;
+            return Tuple.Create(this.Input);
         }
 
         #endregion オーバーライド メソッド
@@ -372,9 +360,7 @@ namespace MELDARIA.ALControlLib.Entities
             {
                 var tupleValue = this.CreateTuple();
 
-                int hashcode = tupleValue.GetHashCode();
-
-                return hashcode;
+                return tupleValue.GetHashCode();
             }
 
             /// <summary>
@@ -393,9 +379,7 @@ namespace MELDARIA.ALControlLib.Entities
                 var tupleValue = this.CreateTuple();
                 var tupleInstance = instance.CreateTuple();
 
-                bool result = tupleValue.Equals(tupleInstance);
-
-                return result;
+                return tupleValue.Equals(tupleInstance);
             }
 
             /// <summary>
@@ -409,9 +393,7 @@ namespace MELDARIA.ALControlLib.Entities
                 object lefta = left;
                 object righta = right;
 
-                bool result = ((lefta == default(CobraNetInputEntity.Source) || righta == default(CobraNetInputEntity.Source)) ? (lefta == righta) : left.Equals(right));
-
-                return result;
+                return ((lefta == default(CobraNetInputEntity.Source) || righta == default(CobraNetInputEntity.Source)) ? (lefta == righta) : left.Equals(right));
             }
 
             /// <summary>
@@ -422,9 +404,7 @@ namespace MELDARIA.ALControlLib.Entities
             /// <returns>true：等しい、false：異なる</returns>
             public static bool operator ==(CobraNetInputEntity.Source left, CobraNetInputEntity.Source right)
             {
-                bool result = CobraNetInputEntity.Source.Equals(left, right);
-
-                return result;
+                return CobraNetInputEntity.Source.Equals(left, right);
             }
 
             /// <summary>
@@ -435,9 +415,7 @@ namespace MELDARIA.ALControlLib.Entities
             /// <returns>true：異なる、false：等しい</returns>
             public static bool operator !=(CobraNetInputEntity.Source left, CobraNetInputEntity.Source right)
             {
-                bool result = !CobraNetInputEntity.Source.Equals(left, right);
-
-                return result;
+                return !CobraNetInputEntity.Source.Equals(left, right);
             }
 
             /// <summary>
@@ -448,9 +426,7 @@ namespace MELDARIA.ALControlLib.Entities
             {
                 // Equality compares the resolved values, so it reads the stack's current routing
                 // table each time and may change as the table changes.
-                var result = Tuple.Create(this.BundleArea, this.ChannelPoint);
-
-                return result;
+                return Tuple.Create(this.BundleArea, this.ChannelPoint);
             }
 
             #endregion オーバーライド メソッド

@@ -296,10 +296,7 @@ namespace MELDARIA.ALControlLib.Entities
         /// </summary>
         public SpeakerUnitInformation GetSpeakerUnitInformation()
         {
-            // The null check adds nothing; the result is returned either way.
-            SpeakerUnitInformation speakerInformation = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(ID);
-            if (speakerInformation == null) { return null; }
-            return speakerInformation;
+            return MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindDevice(ID);
         }
 
         /// <summary>

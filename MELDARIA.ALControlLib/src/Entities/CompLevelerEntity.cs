@@ -427,8 +427,6 @@ namespace MELDARIA.ALControlLib.Entities
         /// </summary>
         public int CompAttack
         {
-            // The fallback 9 matches Constant.ATTACK_DEFAULT; if that constant changes, these
-            // literal returns must change with it.
             get
             {
                 SpkCompConfigure compParam;
@@ -440,19 +438,19 @@ namespace MELDARIA.ALControlLib.Entities
                         bandCompParam = GetSpkBandCompConfigure();
                         if (bandCompParam == null)
                         {
-                            return 9;
+                            return Constant.ATTACK_DEFAULT;
                         }
                         int index = bandCompParam.GetIndex(Attribute1);
                         if (index == -1)
                         {
-                            return 9;
+                            return Constant.ATTACK_DEFAULT;
                         }
                         return bandCompParam.Param[index]._attack;
                     }
                     compParam = GetSpkCompConfigure();
                     if (compParam == null)
                     {
-                        return 9;
+                        return Constant.ATTACK_DEFAULT;
                     }
                     return compParam.Attack;
                 }
@@ -495,8 +493,6 @@ namespace MELDARIA.ALControlLib.Entities
         /// </summary>
         public int CompRelease
         {
-            // The fallback 10 matches Constant.RELEASE_DEFAULT, and the literals below must be
-            // kept in step with it.
             get
             {
                 SpkCompConfigure compParam;
@@ -508,19 +504,19 @@ namespace MELDARIA.ALControlLib.Entities
                         bandCompParam = GetSpkBandCompConfigure();
                         if (bandCompParam == null)
                         {
-                            return 10;
+                            return Constant.RELEASE_DEFAULT;
                         }
                         int index = bandCompParam.GetIndex(Attribute1);
                         if (index == -1)
                         {
-                            return 10;
+                            return Constant.RELEASE_DEFAULT;
                         }
                         return bandCompParam.Param[index]._release;
                     }
                     compParam = GetSpkCompConfigure();
                     if (compParam == null)
                     {
-                        return 10;
+                        return Constant.RELEASE_DEFAULT;
                     }
                     return compParam.Release;
                 }

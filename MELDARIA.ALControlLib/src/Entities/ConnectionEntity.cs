@@ -407,21 +407,14 @@ namespace MELDARIA.ALControlLib.Entities
         public SpkInformation GetSpkInformation(ushort id)
         {
             var pp = MainControlProcessorSection.MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
-            var spkInfo = pp.SpkManager.ListFind(id);
-            return spkInfo;
+            return pp.SpkManager.ListFind(id);
         }
 
         public SpeakerUnitInformation GetSpeakerUnitInformation()
         {
             var interf = MainControlProcessorSection.MainControlProcessor.GetInstance();
 
-            var spInfo = interf.SpeakerUnitProcessorInterface.FindDevice(this.ID);
-            if (spInfo == null)
-            {
-                return null;
-            }
-            
-            return spInfo;
+            return interf.SpeakerUnitProcessorInterface.FindDevice(this.ID);
         }
 
         public SpeakerLanInformation GetSpeakerLanInformation()

@@ -180,12 +180,12 @@ namespace MELDARIA.ALControlLib.Entities
         {
             if (controlType == ControlType.FaderIn)
             {
-                Attribute1 = 3;
+                Attribute1 = (byte)Common.Enums.RouteChannelAreaENUM.MatrixInput;
                 Attribute2 = (byte)(index + 1);
             }
             else
             {
-                Attribute1 = 5;
+                Attribute1 = (byte)Common.Enums.RouteChannelAreaENUM.MatrixOutput;
                 Attribute2 = (byte)(index + 1);
             }
         }

@@ -89,14 +89,14 @@ namespace MELDARIA.ALControlLib.Entities
 			{
 				// Flattens every stack of every stack link, so the flag is true if any single
 				// stack has unsaved steering edits.
-				IEnumerable<StackEntity> stacks = from stacklinlk in MainControlProcessor.GetInstance().Interface.GetStackLinkEntities()	from stack in stacklinlk.StackEntities select (stack);
+				IEnumerable<StackEntity> stacks = from stackLink in MainControlProcessor.GetInstance().Interface.GetStackLinkEntities()	from stack in stackLink.StackEntities select (stack);
 				return stacks.Any( stack => stack.IsEditedForSteering );
 			}
 			set
 			{
 				// Setting the flag writes the same value to every stack; there is no per-stack
 				// control from here.
-				IEnumerable<StackEntity> stacks = from stacklinlk in MainControlProcessor.GetInstance().Interface.GetStackLinkEntities() from stack in stacklinlk.StackEntities select (stack);
+				IEnumerable<StackEntity> stacks = from stackLink in MainControlProcessor.GetInstance().Interface.GetStackLinkEntities() from stack in stackLink.StackEntities select (stack);
 
 				foreach( var stack in stacks )
 				{

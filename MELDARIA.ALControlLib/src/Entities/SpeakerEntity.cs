@@ -735,10 +735,7 @@ namespace MELDARIA.ALControlLib.Entities
         /// <returns>スピーカー単体の制御情報上の格納クラスへの参照</returns>
         public MELDARIA.ALControlLib.SpeakerUnitProcessorSection.SpeakerUnitInformation GetSpeakerUnitInformation()
         {
-            MELDARIA.ALControlLib.SpeakerUnitProcessorSection.SpeakerUnitInformation spk_info = MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindSpeaker(this.ID);
-            if (spk_info == null)
-                return null;
-            return spk_info;
+            return MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.FindSpeaker(this.ID);
         }
 
         /// <summary>

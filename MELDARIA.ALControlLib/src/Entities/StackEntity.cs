@@ -227,9 +227,7 @@ namespace MELDARIA.ALControlLib.Entities
             get
             {
                 // True as soon as any one speaker has its DSP muting on.
-                var idMuting = this.SpeakerEntities.Any(spk => spk.MuteEntity.IsMutingOn);
-
-                return idMuting;
+                return this.SpeakerEntities.Any(spk => spk.MuteEntity.IsMutingOn);
             }
         }
         #endregion MuteStatus
@@ -245,9 +243,7 @@ namespace MELDARIA.ALControlLib.Entities
             {
                 // Reads as muted if any speaker carries the stack mute, even when the others do
                 // not.
-                var id_stack_mute = this.SpeakerEntities.Any(spk => spk.IsStackMute);
-
-                return id_stack_mute;
+                return this.SpeakerEntities.Any(spk => spk.IsStackMute);
             }
 
             set
@@ -276,9 +272,7 @@ namespace MELDARIA.ALControlLib.Entities
         {
             get
             {
-                var is_mute = this.SpeakerEntities.Any(spk => spk.IsAllMute);
-
-                return is_mute;
+                return this.SpeakerEntities.Any(spk => spk.IsAllMute);
             }
 
             set
@@ -375,9 +369,7 @@ namespace MELDARIA.ALControlLib.Entities
             {
                 // All returns true for an empty speaker list, so a stack with no speakers reports
                 // LAN as enabled.
-                var is_lan_enabled = this.SpeakerEntities.All(speaker => speaker.IsLanEnabled);
-
-                return is_lan_enabled;
+                return this.SpeakerEntities.All(speaker => speaker.IsLanEnabled);
             }
         }
         #endregion SpeakerEntity
@@ -390,8 +382,7 @@ namespace MELDARIA.ALControlLib.Entities
                 var mapState= SpeakerEntities.Where(speaker => speaker.IsMain).Select(speaker => speaker.CobraStatus);
                 // Single throws InvalidOperationException unless exactly one speaker in the stack
                 // is the main one.
-                var cobraState = mapState.Single();
-                return cobraState;
+                return mapState.Single();
             }
         }
         #endregion CobraState
@@ -407,8 +398,7 @@ namespace MELDARIA.ALControlLib.Entities
             {
                 // Max over an empty speaker list throws InvalidOperationException, so this needs
                 // at least one speaker; otherwise the highest state wins.
-                var maxCompState = SpeakerEntities.Max(speaker => speaker.CompState);
-                return maxCompState;
+                return SpeakerEntities.Max(speaker => speaker.CompState);
             }
         }
         #endregion CompState
@@ -425,8 +415,7 @@ namespace MELDARIA.ALControlLib.Entities
             {
                 // True when every non-main speaker is locked; the main speaker's lock is ignored,
                 // and a stack holding only its main speaker counts as locked.
-                var isLocked = SpeakerEntities.Where(speaker => speaker.IsMain != true).Any(speaker => speaker.IsLock != true) == false;
-                return isLocked;
+                return SpeakerEntities.Where(speaker => speaker.IsMain != true).Any(speaker => speaker.IsLock != true) == false;
             }
         }
         #endregion LockEntity
@@ -443,8 +432,7 @@ namespace MELDARIA.ALControlLib.Entities
             get
             {
                 // Throws on an empty speaker list; with levels 3, 7 and 5 the stack shows 7.
-                var maxLevel = SpeakerEntities.Max(speaker => speaker.Level);
-                return maxLevel;
+                return SpeakerEntities.Max(speaker => speaker.Level);
             }
         }
         #endregion LevelEntity
@@ -457,9 +445,7 @@ namespace MELDARIA.ALControlLib.Entities
         {
             get
             {
-                var any_failure = SpeakerEntities.Any(speaker => speaker.IsFailure);
-
-                return any_failure;
+                return SpeakerEntities.Any(speaker => speaker.IsFailure);
             }
         }
         #endregion FailureEntity
@@ -767,9 +753,7 @@ namespace MELDARIA.ALControlLib.Entities
 
                 // Looked up by this stack's ID, so output bundle IDs are expected to match stack
                 // IDs.
-                var bundle = proj._outputCobraBundles.Find(ID);
-
-                return bundle;
+                return proj._outputCobraBundles.Find(ID);
             }
         }
         #endregion RouteOutputSelectorConfigure
@@ -941,9 +925,7 @@ namespace MELDARIA.ALControlLib.Entities
             get
             {
                 // The stack is shown online if any speaker is online.
-                var isOnline = SpeakerEntities.Any(speaker => speaker.IsOnline);
-
-                return isOnline;
+                return SpeakerEntities.Any(speaker => speaker.IsOnline);
             }
         }
         #endregion オンライン表示情報
@@ -1091,10 +1073,10 @@ namespace MELDARIA.ALControlLib.Entities
         {
             var speaker = sender as SpeakerEntity;
 
-            var is_selected = LinqUtility.GetMemberName(() => IsSelected);
+            var is_selected_name = LinqUtility.GetMemberName(() => IsSelected);
             // When a speaker becomes selected, the stack drops its own selection and the speaker's
             // IsSelected change is not forwarded, keeping speaker and stack selection exclusive.
-            if (e.PropertyName == is_selected && speaker != null)
+            if (e.PropertyName == is_selected_name && speaker != null)
             {
                 if (speaker.IsSelected)
                 {
@@ -1135,8 +1117,7 @@ namespace MELDARIA.ALControlLib.Entities
 
             // Looked up by this stack's ID; a null result makes every routing and steering getter
             // here return null or its default.
-            var info = param.StackManager.ListFind(ID);
-            return info;
+            return param.StackManager.ListFind(ID);
         }
 
 
@@ -1172,8 +1153,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return null;
             }
 
-            var param = info.RoutingManager.RoutingConfigure;
-            return param;
+            return info.RoutingManager.RoutingConfigure;
         }
 
         public RouteCobraBundleConfigure GetRouteCobraBundleConfigure()
@@ -1189,12 +1169,10 @@ namespace MELDARIA.ALControlLib.Entities
             // the flag points to at that moment.
             if (IsPresetMode)
             {
-                var param = info.RoutingManager.RoutingConfigure.RouteCobraBundleConfigure;
-                return param;
+                return info.RoutingManager.RoutingConfigure.RouteCobraBundleConfigure;
             }
 
-            var preset_param = info.RoutingManager.RoutingPresetManager.RoutingStaticConfigure.RouteCobraBundleConfigure;
-            return preset_param;
+            return info.RoutingManager.RoutingPresetManager.RoutingStaticConfigure.RouteCobraBundleConfigure;
         }
 
         internal RouteCobraSelectorConfigure GetRouteCobraSelectorConfigure()
@@ -1208,14 +1186,10 @@ namespace MELDARIA.ALControlLib.Entities
             // Same source choice as GetRouteCobraBundleConfigure, keyed on IsPresetMode.
             if (IsPresetMode)
             {
-                var param = info.RoutingManager.RoutingConfigure.RouteCobraSelectorConfigure;
-                return param;
+                return info.RoutingManager.RoutingConfigure.RouteCobraSelectorConfigure;
             }
 
-            var preset_param =
-                info.RoutingManager.RoutingPresetManager.RoutingStaticConfigure.RouteCobraSelectorConfigure;
-
-            return preset_param;
+            return info.RoutingManager.RoutingPresetManager.RoutingStaticConfigure.RouteCobraSelectorConfigure;
         }
 
         private RouteInputSelectorConfigure GetRouteInputSelectorConfigure()
@@ -1228,8 +1202,7 @@ namespace MELDARIA.ALControlLib.Entities
 
             // Unlike the other routing getters, this always reads the current routing
             // configuration whatever IsPresetMode is.
-            var param = info.RoutingManager.RoutingConfigure.RouteInputSelectorConfigure;
-            return param;
+            return info.RoutingManager.RoutingConfigure.RouteInputSelectorConfigure;
         }
 
         private RouteOutputSletectorConfigure GetRouteOutputSletectorConfigure()
@@ -1244,14 +1217,10 @@ namespace MELDARIA.ALControlLib.Entities
             // writes the configuration picked by IsPresetMode.
             if (IsPresetMode)
             {
-                var param = info.RoutingManager.RoutingConfigure.RouteOutputSletectorConfigure;
-                return param;
+                return info.RoutingManager.RoutingConfigure.RouteOutputSletectorConfigure;
             }
 
-            var preset_param =
-                info.RoutingManager.RoutingPresetManager.RoutingStaticConfigure.RouteOutputSletectorConfigure;
-
-            return preset_param;
+            return info.RoutingManager.RoutingPresetManager.RoutingStaticConfigure.RouteOutputSletectorConfigure;
         }
 
         #region SteeringInformation
@@ -1263,8 +1232,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return null;
             }
 
-            var param = info.SteeringSimulationManager;
-            return param;
+            return info.SteeringSimulationManager;
         }
 
         internal SteeringSimulationInformation GetCurrentSteeringSimulationInformation()
@@ -1275,8 +1243,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return null;
             }
 
-            var param = smgr.CurrentInformation;
-            return param;
+            return smgr.CurrentInformation;
         }
 
         internal SteeringWorkParameter GetSteeringWorkParameter()
@@ -1287,8 +1254,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return null;
             }
 
-            var param = smgr.WorkParameter;
-            return param;
+            return smgr.WorkParameter;
         }
 
         internal SteeringEnvParameter GetCurrentSteeringEnvParameter()
@@ -1299,8 +1265,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return null;
             }
 
-            var param = sinfo.EnvInformation;
-            return param;
+            return sinfo.EnvInformation;
         }
 
         internal BeamSteeringInformation GetCurrentBeamSteeringInformation(int index)
@@ -1319,8 +1284,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return null;
             }
 
-            var param = sinfo.BeamSteeringInfo[index];
-            return param;
+            return sinfo.BeamSteeringInfo[index];
         }
         #endregion SteeringInformation
 

@@ -60,7 +60,7 @@ namespace MELDARIA.ALControlLib.Entities
                     return false;
                 }
 
-                return StackEntities.Count < 4;
+                return StackEntities.Count < Common.Constant.SYS_STACK_MAX;
             }
         }
         public bool CanDeleteStack
@@ -158,7 +158,7 @@ namespace MELDARIA.ALControlLib.Entities
             _presetManager = new PresetEntityManager();
             // Presets are numbered from 1 to 32, which matches the 1..32 range that
             // IsDuplicateName checks.
-            for (int i = 0; i < 32; i++)
+            for (int i = 0; i < PresetEntity.MAX_PRESET; i++)
             {
                 PresetEntity preset = new PresetEntity(this, i + 1);
                 _presetManager.Add(preset);
@@ -281,7 +281,7 @@ namespace MELDARIA.ALControlLib.Entities
             _presetEntities = new List<PresetEntity>();
             Collection = new ReadOnlyCollection<PresetEntity>(_presetEntities);
             WorkMemoryOrigin = null;
-            IsPresetNameEdit = new bool[32];
+            IsPresetNameEdit = new bool[PresetEntity.MAX_PRESET];
         }
 
         public void Clear()
@@ -354,7 +354,7 @@ namespace MELDARIA.ALControlLib.Entities
         public void ClearEditFlag()
         {
 
-            for (int i = 0; i < 32; i++)
+            for (int i = 0; i < PresetEntity.MAX_PRESET; i++)
             {
                 IsPresetNameEdit[i] = false;
             }
@@ -372,7 +372,7 @@ namespace MELDARIA.ALControlLib.Entities
                 return false;
             }
 
-            if (preset_no < 1 || preset_no > 32)
+            if (preset_no < 1 || preset_no > PresetEntity.MAX_PRESET)
             {
                 return false;
             }

@@ -160,8 +160,7 @@ namespace MELDARIA.ALControlLib.Entities
                 {
                     // Any failure, including an index of -1 or a null Parent, gives null rather
                     // than an exception.
-                    var result = MainControlProcessor.GetInstance().SteeringProcessorInterface.GetSplMap(this.Parent.ID, this.Frequencies[this.SelectedFrequencyIndex]);
-                    return result;
+                    return MainControlProcessor.GetInstance().SteeringProcessorInterface.GetSplMap(this.Parent.ID, this.Frequencies[this.SelectedFrequencyIndex]);
                 }
                 catch (Exception)
                 {

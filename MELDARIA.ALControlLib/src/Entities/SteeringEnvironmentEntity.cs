@@ -163,9 +163,7 @@ namespace MELDARIA.ALControlLib.Entities
                 // Height follows a fixed 305:800 ratio of width plus horizontal offset, less the
                 // vertical offset; e.g. width 700, X offset 100, Y offset 20 gives 800 * 305 / 800
                 // - 20 = 285.
-                double height = (SpaceWidth + XZeroOffset) * 305.0 / 800.0 - YZeroOffset;
-
-                return height;
+                return (SpaceWidth + XZeroOffset) * 305.0 / 800.0 - YZeroOffset;
             }
         }
 
@@ -321,11 +319,10 @@ namespace MELDARIA.ALControlLib.Entities
             }
             SteeringSimulateParameter settingParam = MainControlProcessor.GetInstance().AppParameterInterface.Parameter.SteeringParameter;
 
-            long x_offset = EnvProcessor.CalcHorizontalBehindSize(
+            return EnvProcessor.CalcHorizontalBehindSize(
                 stack_param.Stack,
                 settingParam.SpeakerUnitSize,
                 Parent.SpeakerEntities.Count);
-            return x_offset;
         }
 
         #endregion

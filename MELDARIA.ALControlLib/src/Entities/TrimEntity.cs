@@ -85,7 +85,7 @@ namespace MELDARIA.ALControlLib.Entities {
             /// <summary>
             /// インバータのデフォルト。
             /// </summary>
-            public const bool IS_PRIORITY_DEFAULT = false;
+            public const bool IS_POLARITY_INVERSE_DEFAULT = false;
         }
 
         #region 構築

@@ -299,8 +299,8 @@ namespace MELDARIA.ALControlLib.Entities
 					// The end is not stored directly; x_vec holds the offset from x_pos, so
 					// setting EndX leaves BeginX unchanged. Example: x_pos 200 and an end of 500
 					// give x_vec 300.
-					long x_pos = UtilityProcessor.ConvertSteering2MilliMeter(value);
-					currentSteeringEnvParameter.Audience[ID].x_vec = x_pos - currentSteeringEnvParameter.Audience[ID].x_pos;
+					long end_x_pos = UtilityProcessor.ConvertSteering2MilliMeter(value);
+					currentSteeringEnvParameter.Audience[ID].x_vec = end_x_pos - currentSteeringEnvParameter.Audience[ID].x_pos;
 					BeginRaisePropertyChanged(() => EndX);
 					Parent.IsEditedForSteering = true;
 					MainControlProcessor.GetInstance()?.SteeringProcessorInterface?.NotifySimulationChanged(Parent.ID);
@@ -337,8 +337,8 @@ namespace MELDARIA.ALControlLib.Entities
 				if (currentSteeringEnvParameter != null && ID >= 0 && ID < 2)
 				{
 					// y_vec holds the offset from y_pos, so setting EndY leaves BeginY unchanged.
-					long y_pos = UtilityProcessor.ConvertSteering2MilliMeter(value);
-					currentSteeringEnvParameter.Audience[ID].y_vec = y_pos - currentSteeringEnvParameter.Audience[ID].y_pos;
+					long end_y_pos = UtilityProcessor.ConvertSteering2MilliMeter(value);
+					currentSteeringEnvParameter.Audience[ID].y_vec = end_y_pos - currentSteeringEnvParameter.Audience[ID].y_pos;
 					BeginRaisePropertyChanged(() => EndY);
 					Parent.IsEditedForSteering = true;
 					MainControlProcessor.GetInstance()?.SteeringProcessorInterface?.NotifySimulationChanged(Parent.ID);
@@ -453,7 +453,7 @@ namespace MELDARIA.ALControlLib.Entities
 					// Lookups return -1 when the channel is absent; the getter then reports false
 					// and the setter does nothing.
 					int inChIndex = mixerMatrixConfigure.GetInChIndex(base.Attribute1);
-					int outChIndex = mixerMatrixConfigure.GetOutChIndex(1);
+					int outChIndex = mixerMatrixConfigure.GetOutChIndex(Constant.MATRIX_OUT_CH_1);
 					if (inChIndex == -1 || outChIndex == -1)
 					{
 						return false;
@@ -471,14 +471,14 @@ namespace MELDARIA.ALControlLib.Entities
 						return;
 					}
 					int inChIndex = mixerMatrixConfigure.GetInChIndex(base.Attribute1);
-					int outChIndex = mixerMatrixConfigure.GetOutChIndex(1);
+					int outChIndex = mixerMatrixConfigure.GetOutChIndex(Constant.MATRIX_OUT_CH_1);
 					if (inChIndex == -1 || outChIndex == -1)
 					{
 						return;
 					}
 					mixerMatrixConfigure.Param[inChIndex, outChIndex]._use = (value ? ((byte)1) : ((byte)0));
 				}
-				MainControlProcessor.GetInstance()?.Interface?.RequestByMixerMatrix(this, base.Attribute1, 1);
+				MainControlProcessor.GetInstance()?.Interface?.RequestByMixerMatrix(this, base.Attribute1, Constant.MATRIX_OUT_CH_1);
 				BeginRaisePropertyChanged(() => IsOutput1Enabled);
 				// This always marks the project preset as edited, without checking whether the
 				// value actually changed.
@@ -498,7 +498,7 @@ namespace MELDARIA.ALControlLib.Entities
 						return false;
 					}
 					int inChIndex = mixerMatrixConfigure.GetInChIndex(base.Attribute1);
-					int outChIndex = mixerMatrixConfigure.GetOutChIndex(2);
+					int outChIndex = mixerMatrixConfigure.GetOutChIndex(Constant.MATRIX_OUT_CH_2);
 					if (inChIndex == -1 || outChIndex == -1)
 					{
 						return false;
@@ -516,14 +516,14 @@ namespace MELDARIA.ALControlLib.Entities
 						return;
 					}
 					int inChIndex = mixerMatrixConfigure.GetInChIndex(base.Attribute1);
-					int outChIndex = mixerMatrixConfigure.GetOutChIndex(2);
+					int outChIndex = mixerMatrixConfigure.GetOutChIndex(Constant.MATRIX_OUT_CH_2);
 					if (inChIndex == -1 || outChIndex == -1)
 					{
 						return;
 					}
 					mixerMatrixConfigure.Param[inChIndex, outChIndex]._use = (value ? ((byte)1) : ((byte)0));
 				}
-				MainControlProcessor.GetInstance()?.Interface?.RequestByMixerMatrix(this, base.Attribute1, 2);
+				MainControlProcessor.GetInstance()?.Interface?.RequestByMixerMatrix(this, base.Attribute1, Constant.MATRIX_OUT_CH_2);
 				BeginRaisePropertyChanged(() => IsOutput2Enabled);
 				MainControlProcessor.GetInstance().Interface.GetProjectEntity().IsEditedForPreset = true;
 			}
@@ -680,17 +680,17 @@ namespace MELDARIA.ALControlLib.Entities
 			lock (_syncRoot)
 			{
 				int count = _impedimentFilterEntities.Count;
-				ImpedimentFilterEntity impedimentFilterEntity = null;
+				ImpedimentFilterEntity result = null;
 				for (int i = 0; i < count; i++)
 				{
-					ImpedimentFilterEntity impedimentFilterEntity2 = _impedimentFilterEntities[i];
-					if (impedimentFilterEntity2 != null && impedimentFilterEntity2.ID == id)
+					ImpedimentFilterEntity item = _impedimentFilterEntities[i];
+					if (item != null && item.ID == id)
 					{
-						impedimentFilterEntity = impedimentFilterEntity2;
+						result = item;
 						break;
 					}
 				}
-				return impedimentFilterEntity;
+				return result;
 			}
 		}
 
