@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using MELDARIA.ALControlLib.Common;
 using static MELDARIA.ALControlLib.Common.Enums;
+using FilterType = MELDARIA.ALControlLib.Common.ControlParameterFormatProcessor.ControlFilterTypeConstant;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 
 namespace MELDARIA.ALControlLib.MainControlProcessorSection
@@ -47,233 +48,233 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 ushort header = ControlParameterFormatProcessor.ControlParameterFormatHeader2Value(param_data, ref offset, length);
 
                 // 不正なパラメータ
-                if (0xFFFF == header)
+                if (FilterType.INVALID_FILTER == header)
                 {
                     return false;
                 }
 
-                // Despite its name, parseError is true when the block parsed successfully and
-                // false when it failed, matching the return value of the Parse*Block methods.
-                bool parseError;
+                // parseSucceeded is true when the block parsed successfully and false when it
+                // failed, matching the return value of the Parse*Block methods.
+                bool parseSucceeded;
 
                 // フォーマットに応じて解析処理を振り分ける
                 switch (header)
                 {
                     // ミュート
-                    case 1:
+                    case FilterType.MUTE:
                         {
-                            parseError = ParseMuteBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseMuteBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ゲイン
-                    case 2:
+                    case FilterType.GAIN:
                         {
-                            parseError = ParseGainBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseGainBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // フィルタ
-                    case 3:
+                    case FilterType.LPF_HPF:
                         {
-                            parseError = ParseFilterBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseFilterBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // EQ
-                    case 4:
+                    case FilterType.EQ:
                         {
-                            parseError = ParseEqBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseEqBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // コンプレッサー
-                    case 5:
+                    case FilterType.COMP:
                         {
-                            parseError = ParseCompBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseCompBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // バンドコンプレッサー
-                    case 6:
+                    case FilterType.BAND_COMP:
                         {
-                            parseError = ParseBandCompBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseBandCompBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ディレイ
-                    case 7:
+                    case FilterType.DELAY:
                         {
-                            parseError = ParseDelayBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseDelayBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ステアリングゲイン
-                    case 9:
+                    case FilterType.STEERING_GAIN:
                         {
-                            parseError = ParseSteeringGainBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseSteeringGainBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ステアリングEQ
-                    case 10:
+                    case FilterType.STEERING_EQ:
                         {
-                            parseError = ParseSteeringEqBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseSteeringEqBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ステアリングディレイ
-                    case 11:
+                    case FilterType.STEERING_DELAY:
                         {
-                            parseError = ParseSteeringDelayBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseSteeringDelayBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ステアリングフィルタ
-                    case 12:
+                    case FilterType.STEERING_FILTER:
                         {
-                            parseError = ParseSteeringFilterBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseSteeringFilterBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ステアリングコンプレッサー
-                    case 13:
+                    case FilterType.STEERING_COMP:
                         {
-                            parseError = ParseSteeringCompBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseSteeringCompBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // ステアリングシミュレーション
-                    case 32:
+                    case FilterType.STEERING_SIMULATION:
                         {
-                            parseError = ParseSteeringSimulationBlock(steering_sim, ref offset, length, param_data);
+                            parseSucceeded = ParseSteeringSimulationBlock(steering_sim, ref offset, length, param_data);
                             break;
                         }
 
                     // オートミキサー
-                    case 14:
+                    case FilterType.AUTO_MIX:
                         {
-                            parseError = ParseAutoMixBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseAutoMixBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // ゲート
-                    case 15:
+                    case FilterType.GATE:
                         {
-                            parseError = ParseGateBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseGateBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // ダッカー
-                    case 16:
+                    case FilterType.DUCKER:
                         {
-                            parseError = ParseDuckerBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseDuckerBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // フェーダー
-                    case 17:
+                    case FilterType.FADER:
                         {
-                            parseError = ParseFaderBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseFaderBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // マトリクス
-                    case 18:
+                    case FilterType.MATRIX:
                         {
-                            parseError = ParseMatrixBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseMatrixBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // インプットセレクター
-                    case 4097:
+                    case FilterType.PROCESSOR_INPUT_SELECTOR:
                         {
-                            parseError = ParseProcessorInputSelectorBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseProcessorInputSelectorBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // COBRAインプットセレクター
-                    case 4098:
+                    case FilterType.COBRA_INPUT_SELECTOR:
                         {
-                            parseError = ParseCobraInputSelectorBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseCobraInputSelectorBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // COBRAアウトプットセレクター
-                    case 4099:
+                    case FilterType.COBRA_OUTPUT_SELECTOR:
                         {
-                            parseError = ParseCobraOutputSelectorBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseCobraOutputSelectorBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // COBRAバンドル
-                    case 4100:
+                    case FilterType.COBRA_BUNDLE:
                         {
-                            parseError = ParseCobraBundleBlock(routing, ref offset, length, param_data);
+                            parseSucceeded = ParseCobraBundleBlock(routing, ref offset, length, param_data);
                             break;
                         }
 
                     // スタティックCOBRAコンフィグ
-                    case 32769:
+                    case FilterType.STATIC_COBRA:
                         {
-                            parseError = ParseStaticCobraBlock(device_id, static_param, ref offset, length, param_data);
+                            parseSucceeded = ParseStaticCobraBlock(device_id, static_param, ref offset, length, param_data);
                             break;
                         }
 
                     // スタティックCOBRAインプットセレクター
-                    case 32772:
+                    case FilterType.STATIC_COBRA_INPUT_SELECTOR:
                         {
-                            parseError = ParseStaticCobraInputSelectorBlock(static_routing, ref offset, length, param_data);
+                            parseSucceeded = ParseStaticCobraInputSelectorBlock(static_routing, ref offset, length, param_data);
                             break;
                         }
 
                     // スタティックCOBRAアウトプットセレクター
-                    case 32773:
+                    case FilterType.STATIC_COBRA_OUTPUT_SELECTOR:
                         {
-                            parseError = ParseStaticCobraOutputSelectorBlock(static_routing, ref offset, length, param_data);
+                            parseSucceeded = ParseStaticCobraOutputSelectorBlock(static_routing, ref offset, length, param_data);
                             break;
                         }
 
                     // スタティックCOBRAバンドル
-                    case 32774:
+                    case FilterType.STATIC_COBRA_BUNDLE:
                         {
-                            parseError = ParseStaticCobraBundleBlock(static_routing, ref offset, length, param_data);
+                            parseSucceeded = ParseStaticCobraBundleBlock(static_routing, ref offset, length, param_data);
                             break;
                         }
 
                     // パワーオンメモリー
-                    case 32775:
+                    case FilterType.STATIC_POWER_ON_MEMORY:
                         {
-                            parseError = ParsePowerOnMemoryBlock(static_param, ref offset, length, param_data);
+                            parseSucceeded = ParsePowerOnMemoryBlock(static_param, ref offset, length, param_data);
                             break;
                         }
 
                     // セキュリティ・グループ
-                    case 48:
+                    case FilterType.GROUP:
                         {
-                            parseError = ParseGroupBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseGroupBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
                     // セキュリティ・レベル
-                    case 49:
+                    case FilterType.SECURITY:
                         {
-                            parseError = ParseSecurityBlock(spk, ref offset, length, param_data);
+                            parseSucceeded = ParseSecurityBlock(spk, ref offset, length, param_data);
                             break;
                         }
 
-                    // An unrecognised header sets parseError to false, so an unknown block aborts
+                    // An unrecognised header sets parseSucceeded to false, so an unknown block aborts
                     // the whole parse rather than being skipped. Its length is not known here, so
                     // the cursor could not be moved past it anyway.
                     default:
                         {
-                            parseError = false;
+                            parseSucceeded = false;
                             break;
                         }
                 }
 
                 // 解析エラーあり
-                if (false == parseError)
+                if (false == parseSucceeded)
                 {
                     return false;
                 }
@@ -782,7 +783,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             }
 
             // 参照渡しの為、そんまま代入できない
-            for (int i = (int)0; i < (int)120; i++)
+            for (int i = 0; i < 120; i++)
             {
                 // Each coefficient is copied into the array already held by the configuration.
                 // Assigning the whole struct would make the slot share the local 120-element array
@@ -1383,14 +1384,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // stays 0 and the priority is written to the first stack slot. SingleOrDefault throws
             // if two speakers share the same ID.
             var project = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
-            var sInfo = project.SpkManager.ListSpkInformation.SingleOrDefault(
+            var spkInfo = project.SpkManager.ListSpkInformation.SingleOrDefault(
                 item => (item.LinkSpkInformation._spkID == device_id));
-            if (null != sInfo)
+            if (null != spkInfo)
             {
-                var sinfo = project.StackManager.ListFind(sInfo._stack);
+                var stackInfo = project.StackManager.ListFind(spkInfo._stack);
                 // IndexOf returns -1 when the stack found by ListFind is not in
                 // ListStackInformation, and that -1 is then used as the Priority index.
-                itemIndex = project.StackManager.ListStackInformation.IndexOf(sinfo);
+                itemIndex = project.StackManager.ListStackInformation.IndexOf(stackInfo);
             }
 
             // 設定
@@ -1607,43 +1608,43 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             SyncFilterENUM sync_enm = SyncFilterENUM.Mute;
             switch (param._id)
             {
-                case (byte)1:
+                case FilterType.MUTE:
                     {
                         sync_enm = SyncFilterENUM.Mute;
                         break;
                     }
 
-                case (byte)2:
+                case FilterType.GAIN:
                     {
                         sync_enm = SyncFilterENUM.Gain;
                         break;
                     }
 
-                case (byte)3:
+                case FilterType.LPF_HPF:
                     {
                         sync_enm = SyncFilterENUM.Pf;
                         break;
                     }
 
-                case (byte)4:
+                case FilterType.EQ:
                     {
                         sync_enm = SyncFilterENUM.Eq;
                         break;
                     }
 
-                case (byte)5:
+                case FilterType.COMP:
                     {
                         sync_enm = SyncFilterENUM.Comp;
                         break;
                     }
 
-                case (byte)6:
+                case FilterType.BAND_COMP:
                     {
                         sync_enm = SyncFilterENUM.Fcomp;
                         break;
                     }
 
-                case (byte)7:
+                case FilterType.DELAY:
                     {
                         sync_enm = SyncFilterENUM.Delay;
                         break;
@@ -1699,43 +1700,43 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             SpeakerSecurityTypeENUM sec_enm = SpeakerSecurityTypeENUM.Mute;
             switch (param._id)
             {
-                case (byte)1:
+                case FilterType.MUTE:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.Mute;
                         break;
                     }
 
-                case (byte)2:
+                case FilterType.GAIN:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.Gain;
                         break;
                     }
 
-                case (byte)3:
+                case FilterType.LPF_HPF:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.LpfHpf;
                         break;
                     }
 
-                case (byte)4:
+                case FilterType.EQ:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.EQ;
                         break;
                     }
 
-                case (byte)5:
+                case FilterType.COMP:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.Comp;
                         break;
                     }
 
-                case (byte)6:
+                case FilterType.BAND_COMP:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.BandComp;
                         break;
                     }
 
-                case (byte)7:
+                case FilterType.DELAY:
                     {
                         sec_enm = SpeakerSecurityTypeENUM.Delay;
                         break;

@@ -129,7 +129,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             PresetNameEntitiesInterface = new PresetEntityManager();
             // Creates 32 preset name slots. The first number passed is i + 1 and the second is i,
             // so slot 0 gets 1 and 0, and slot 31 gets 32 and 31.
-            for( var i = 0; i < 32; i++ )
+            for( var i = 0; i < Common.LibConstant.PRESET_FUNC_LEN; i++ )
             {
                 var pe = new PresetEntity( PresetNameEntitiesInterface, null, i + 1, i );
                 PresetNameEntitiesInterface.Add( pe );
@@ -413,9 +413,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
         private StackLinkEntity FindStackLinkCore( UInt16 id )
         {
-            StackLinkEntity stack_link_entity = StackLinkEntitiesInterface.Find( id );
-
-            return stack_link_entity;
+            return StackLinkEntitiesInterface.Find( id );
         }
 
         private StackEntity FindStackCore( UInt16 stack_link_id, UInt16 id )
@@ -426,9 +424,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 return null;
             }
 
-            var stack_entity = stack_link_entity.FindStack( id );
-
-            return stack_entity;
+            return stack_link_entity.FindStack( id );
         }
 
         private SpeakerEntity FindSpeakerCore( UInt16 id )
@@ -438,20 +434,20 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             // Collection entries are read by index each time, so the scan assumes nothing changes
             // them while the lock is held.
-            int cnt = StackLinkEntitiesInterface.Collection.Count;
-            for( int li = 0; li < cnt; li++ )
+            int link_count = StackLinkEntitiesInterface.Collection.Count;
+            for( int li = 0; li < link_count; li++ )
             {
                 var stack_link_entity = StackLinkEntitiesInterface.Collection[li];
                 if( stack_link_entity != null )
                 {
-                    int cnt2 = stack_link_entity.StackEntities.Count;
-                    for( var si = 0; si < cnt2; si++ )
+                    int stack_count = stack_link_entity.StackEntities.Count;
+                    for( var si = 0; si < stack_count; si++ )
                     {
                         var stack_entity = stack_link_entity.StackEntities[si];
 
                         // Unlike the stack link, each stack entry is used without a null check.
-                        int cnt3 = stack_entity.SpeakerEntities.Count;
-                        for( int spi = 0; spi < cnt3;spi++ )
+                        int speaker_count = stack_entity.SpeakerEntities.Count;
+                        for( int spi = 0; spi < speaker_count;spi++ )
                         {
                             if( stack_entity.SpeakerEntities[spi].ID == id )
                             {
@@ -482,8 +478,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 return null;
             }
 
-            var speaker_entity = stack_entity.FindSpeaker( speaker_id );
-            return speaker_entity;
+            return stack_entity.FindSpeaker( speaker_id );
         }
 
         private bool AddStackCore(ProjectParameterSection.StackInformation stack)
@@ -597,10 +592,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             }
 
             ControlEntityBase entity_base = null;
-            var filter_i = filter_id;
             // The entity index is used only for the list-valued filters. For the other filters it
             // is ignored, but UpdateEntity still reads it for the DSP mute refresh.
-            switch( filter_i )
+            switch( filter_id )
             {
                 case (uint)SetControlPacketParameterID.MUTE_SW:
                     entity_base = speaker_entity.MuteEntity;

@@ -83,13 +83,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // 인덱스를 벗어남
             if (sync_index < 0 || sync_index > 6)
             {
-                // Valid sync indexes are 0 to 6, one per sync kind handled in Synchronize; 0xFF
-                // matches GROUP_SYNC_NUMBER_INVALID.
-                return 0xFF;
+                // Valid sync indexes are 0 to 6, one per sync kind handled in Synchronize.
+                return Constant.GROUP_SYNC_NUMBER_INVALID;
             }
 
-            SpkManager ListSpkInformation = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
-            int spk_cnt = ListSpkInformation.ListSpkInformation.Count;
+            SpkManager spkManager = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
+            int spk_cnt = spkManager.ListSpkInformation.Count;
 
             byte num = Constant.GROUP_SYNC_NUMBER_MIN;
 
@@ -102,7 +101,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // SPEAKER의 SYNCHRONIZE 번호가 중복되었는지를 비교함
                 for (int index = 0; index < spk_cnt; index++)
                 {
-                    SpkInformation spk_configure = ListSpkInformation.ListSpkInformation[index];
+                    SpkInformation spk_configure = spkManager.ListSpkInformation[index];
                     // Speakers on every circle are checked here, unlike Synchronize, which only
                     // matches speakers on the same circle.
                     if (spk_configure != null && spk_configure.SpkConfigure.SpkGroupSyncConfigure._sync[sync_index] == num)
@@ -124,7 +123,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (num > Constant.GROUP_SYNC_NUMBER_MAX)
             {
                 // All 16 group numbers are already in use at this sync index.
-                return 0xFF;
+                return Constant.GROUP_SYNC_NUMBER_INVALID;
             }
 
             return num;
@@ -154,14 +153,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 return;
             }
 
-            SpkManager ListSpkInformation = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
-            int spk_cnt = ListSpkInformation.ListSpkInformation.Count;
+            SpkManager spkManager = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
+            int spk_cnt = spkManager.ListSpkInformation.Count;
 
             for (int index = 0; index < spk_cnt; index++)
             {
-                SpkInformation spk_configure = ListSpkInformation.ListSpkInformation[index];
+                SpkInformation spk_configure = spkManager.ListSpkInformation[index];
 
-                spk_configure = ListSpkInformation.ListSpkInformation[index];
+                spk_configure = spkManager.ListSpkInformation[index];
                 // Targets are the other speakers on the same circle with the same group number at
                 // this sync index; the origin speaker is skipped by its index so it is not written
                 // to itself.
@@ -192,12 +191,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 return false;
             }
 
-            SpkManager ListSpkInformation = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
-            int spk_cnt = ListSpkInformation.ListSpkInformation.Count;
+            SpkManager spkManager = MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager;
+            int spk_cnt = spkManager.ListSpkInformation.Count;
 
             for (int index = 0; index < spk_cnt; index++)
             {
-                SpkInformation spk_configure = ListSpkInformation.ListSpkInformation[index];
+                SpkInformation spk_configure = spkManager.ListSpkInformation[index];
 
                 if (spk_configure != null && spk_configure._idx != spk._idx && spk_configure._circle == spk._circle
                     && spk_configure.SpkConfigure.SpkGroupSyncConfigure._sync[sync_index] == group_no)
@@ -233,47 +232,47 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             switch (sync_index)
             {
                 // SPEAKER MUTE SYNC
-                case 0:
+                case (int)SyncFilterENUM.Mute:
                     dst_spk.SpkConfigure.SpkMuteConfigure.Copy(origin_spk.SpkConfigure.SpkMuteConfigure);
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.MUTE_SW, 0);
-                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.MUTE, 0, transaction);
+                    SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.MUTE, 0, transaction);
                     break;
 
                 // SPEAKER GAIN SYNC
-                case 1:
+                case (int)SyncFilterENUM.Gain:
                     dst_spk.SpkConfigure.SpkGainConfigure.Copy(origin_spk.SpkConfigure.SpkGainConfigure);
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.SRC_GAIN, 0);
-                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.GAIN, 0, transaction);
+                    SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.GAIN, 0, transaction);
                     break;
 
                 // LPF/HPF SYNC
-                case 2:
+                case (int)SyncFilterENUM.Pf:
                     // The filter slot is picked from attr, so only the changed LPF or HPF
                     // parameter is copied and not the whole filter set.
                     index = origin_spk.SpkConfigure.SpkFilterConfigure.GetIndex(attr);
                     dst_spk.SpkConfigure.SpkFilterConfigure.Param[index] = origin_spk.SpkConfigure.SpkFilterConfigure.Param[index];
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.XO_FA, entity_index);
-                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.LPF_HPF, attr, transaction);
+                    SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.LPF_HPF, attr, transaction);
                     break;
 
                 // PEQ SYNC
-                case 3:
+                case (int)SyncFilterENUM.Eq:
                     // attr is used directly as the EQ band index, so it must be within the bounds
                     // of the EQ parameter array.
                     dst_spk.SpkConfigure.SpkEqConfigure.Param[attr] = origin_spk.SpkConfigure.SpkEqConfigure.Param[attr];
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.EQ_FILTER, entity_index);
-                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.EQ, attr, transaction);
+                    SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.EQ, attr, transaction);
                     break;
 
                 // COMPRESSOR SYNC
-                case 4:
+                case (int)SyncFilterENUM.Comp:
                     dst_spk.SpkConfigure.SpkCompConfigure.Copy(origin_spk.SpkConfigure.SpkCompConfigure);
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.COMP_PARAM, 0);
-                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.COMP, 0, transaction);
+                    SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.COMP, 0, transaction);
                     break;
 
                 // BAND COMPRESSOR SYNC
-                case 5:
+                case (int)SyncFilterENUM.Fcomp:
                     // The whole band compressor setting is copied, but attr chooses which band's
                     // entity is refreshed and which band's command is sent: 0 for low, any other
                     // value for high.
@@ -281,22 +280,22 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     if (attr == 0)
                     {
                         _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.LPF_COMP_PARAM, 0);
-                        SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.BAND_COMP, 0, transaction);
+                        SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.BAND_COMP, 0, transaction);
                     }
                     else
                     {
                         _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.HPF_COMP_PARAM, 0);
                         // The high band is sent with the low-band filter code and attribute 1, so
                         // the attribute, not the filter code, selects the band on the device.
-                        SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.BAND_COMP, 1, transaction);
+                        SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.BAND_COMP, 1, transaction);
                     }
                     break;
 
                 // DELAY SYNC
-                case 6:
+                case (int)SyncFilterENUM.Delay:
                     dst_spk.SpkConfigure.SpkDelayConfigure.Copy(origin_spk.SpkConfigure.SpkDelayConfigure);
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.DELAY_TIME, 0);
-                    SynchronizeControl(dst_spk, (ushort)ControlParameterFormatProcessor.ControlFilterTypeConstant.DELAY, 0, transaction);
+                    SynchronizeControl(dst_spk, ControlParameterFormatProcessor.ControlFilterTypeConstant.DELAY, 0, transaction);
                     break;
 
                 default:
@@ -380,7 +379,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             switch (sync_index)
             {
-                case 0:
+                case (int)SyncFilterENUM.Mute:
                     // 스피커 뮤트
                     dst_spk.SpkConfigure.SpkMuteConfigure.Copy(src_spk.SpkConfigure.SpkMuteConfigure);
                     se(SpeakerSecurityTypeENUM.Mute);
@@ -390,14 +389,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     _entityManager.UpdateEntity(dst_spk._stack, dst_spk._idx, (uint)SetControlPacketParameterID.MUTE_SW, 0);
                     break;
 
-                case 1:
+                case (int)SyncFilterENUM.Gain:
                     // 스피커 게인
                     dst_spk.SpkConfigure.SpkGainConfigure.Copy(src_spk.SpkConfigure.SpkGainConfigure);
                     se(SpeakerSecurityTypeENUM.Gain);
                     sec(SecurityCategory.Gain);
                     break;
 
-                case 2:
+                case (int)SyncFilterENUM.Pf:
                     // LPF/HPF
                     dst_spk.SpkConfigure.SpkFilterConfigure.Copy(src_spk.SpkConfigure.SpkFilterConfigure);
                     se(SpeakerSecurityTypeENUM.LpfHpf);
@@ -405,28 +404,28 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     break;
 
                 // EQ
-                case 3:
+                case (int)SyncFilterENUM.Eq:
                     dst_spk.SpkConfigure.SpkEqConfigure.Copy(src_spk.SpkConfigure.SpkEqConfigure);
                     se(SpeakerSecurityTypeENUM.EQ);
                     sec(SecurityCategory.EQ);
                     break;
 
                 // Compressor
-                case 4:
+                case (int)SyncFilterENUM.Comp:
                     dst_spk.SpkConfigure.SpkCompConfigure.Copy(src_spk.SpkConfigure.SpkCompConfigure);
                     se(SpeakerSecurityTypeENUM.Comp);
                     sec(SecurityCategory.Comp);
                     break;
 
                 // BandCompressor
-                case 5:
+                case (int)SyncFilterENUM.Fcomp:
                     dst_spk.SpkConfigure.SpkBandCompConfigure.Copy(src_spk.SpkConfigure.SpkBandCompConfigure);
                     se(SpeakerSecurityTypeENUM.BandComp);
                     sec(SecurityCategory.BandComp);
                     break;
 
                 // DELAY
-                case 6:
+                case (int)SyncFilterENUM.Delay:
                     dst_spk.SpkConfigure.SpkDelayConfigure.Copy(src_spk.SpkConfigure.SpkDelayConfigure);
                     se(SpeakerSecurityTypeENUM.Delay);
                     sec(SecurityCategory.Delay);

@@ -466,7 +466,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             // The IP manager's status is set before the transaction is made and before any
             // ChangeIP is sent.
-            _ipTransactionManager.TransactionStatus = 1;
+            _ipTransactionManager.TransactionStatus = (ushort)IpChangingTransactionManager.TransactionStatusENUM.IPChanging;
 
             //編集Transaction開始
             TransactionInformation transInfo;
@@ -835,10 +835,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             //編集Transaction開始
             TransactionInformation transInfo;
-            bool lockTaken2 = false;
+            bool transactionLockTaken = false;
             try
             {
-                Monitor.Enter((_lockTransaction), ref lockTaken2);
+                Monitor.Enter((_lockTransaction), ref transactionLockTaken);
 
                 //Transaction Object作成
                 transInfo = _transactionManager.CreateNewTransactionInformation();
@@ -895,7 +895,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             }
             finally
             {
-                if (lockTaken2)
+                if (transactionLockTaken)
                 {
                     Monitor.Exit((_lockTransaction));
                 }
@@ -988,8 +988,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 //通信処理
                 Func<UInt32, UInt16, FtpCommConstant.TransFileTypeENUM, Int32> method;
                 method = MainControlProcessor.GetInstance().SpeakerControlProcessorInterface.UploadFW;
-                // 0 is passed as the FtpCommConstant.TransFileTypeENUM value.
-                method.BeginInvoke(requestId, actDeviceId, 0, null, null);
+                method.BeginInvoke(requestId, actDeviceId, FtpCommConstant.TransFileTypeENUM.FwBinary, null, null);
             }
             finally
             {

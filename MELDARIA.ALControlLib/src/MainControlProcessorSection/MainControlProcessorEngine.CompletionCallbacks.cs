@@ -93,7 +93,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             parameter.Stack = steeringInfo.EnvInformation.Stack;
             parameter.IsMultiSteering = steeringInfo.IsMultiSteering;
 
-            // BeginSteeringInfo must hold at least two entries; index 0 fills Beam1 and index 1
+            // BeamSteeringInfo must hold at least two entries; index 0 fills Beam1 and index 1
             // fills Beam2.
             parameter.Beam1._angle = steeringInfo.BeamSteeringInfo[0]._angle;
             parameter.Beam1._band = steeringInfo.BeamSteeringInfo[0]._band;
@@ -121,7 +121,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
         private void ProjectCompleteCallback(int result, uint request_id, int ctrl_type)
         {
             //パワーオン処理
-            if (ctrl_type == 17)
+            if (ctrl_type == (int)MainControlProcessor.ControlCode.ImportProject)
             {
                 //認証データを初期化
                 this.SecurityProcessor.SetDefault();
@@ -189,8 +189,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 //Finalize処理
                 //---------------------------------------
                 // PowerOn/Reloadの場合、処理結果を呼出す
-                if (ctrl_type == 17
-                    || ctrl_type == 18)
+                if (ctrl_type == (int)MainControlProcessor.ControlCode.ImportProject
+                    || ctrl_type == (int)MainControlProcessor.ControlCode.ExportProject)
                 {
                     // Only a zero result counts as success here; any other value reaches the
                     // listener as -1.
@@ -251,47 +251,47 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 {
                     // For an IP change, any reply while changes are being sent, or a successful
                     // reply during scanning, drives the next step of the IP-change state machine.
-                    case 6: //IP変更処理 
-                        if (isSuccess || this._ipTransactionManager.TransactionStatus == 1)
+                    case (uint)TransactionTypeENUM.IPChanging: //IP変更処理 
+                        if (isSuccess || this._ipTransactionManager.TransactionStatus == (ushort)IpChangingTransactionManager.TransactionStatusENUM.IPChanging)
                         {
                             ret = this.OnIpChangingComplete(transaction);
                         }
                         break;
 
-                    case 7:   //機器認識
+                    case (uint)TransactionTypeENUM.CheckSpeaker:   //機器認識
                         ret = this.OnCheckSpeakerComplete(
                             isSuccess, device_id, length, receive_data);
                         break;
 
-                    case 9:       //FWアップロード後処理
+                    case (uint)TransactionTypeENUM.FwUploading:       //FWアップロード後処理
                         ret = this.OnCheckFwUploadComplete(
                             isSuccess, device_id, length, receive_data);
                         break;
 
-                    case 5:    //機器リスト応答
+                    case (uint)TransactionTypeENUM.TcpFindSpeaker:    //機器リスト応答
                         if (isSuccess)
                         {
                             ret = this.OnFindSpeakerComplete(device_id, length, receive_data);
                         }
                         break;
 
-                    case 10:  //機器ID更新
+                    case (uint)TransactionTypeENUM.UnitIdUpdating:  //機器ID更新
                         if (isSuccess)
                         {
                             ret = this.OnUnitIdUpdateComplete(device_id);
                         }
                         break;
 
-                    case 11:      //同期状態取得
+                    case (uint)TransactionTypeENUM.SynchronizeChecking:      //同期状態取得
                         if (isSuccess)
                         {
                             ret = this.OnCheckSyncComplete(device_id, length, receive_data);
                         }
                         break;
 
-                    case 12:   //個別ダウンロード
-                    case 15:  //プロジェクトロード
-                    case 16: //同期更新
+                    case (uint)TransactionTypeENUM.Synchronization:   //個別ダウンロード
+                    case (uint)TransactionTypeENUM.BulkDownloading:  //プロジェクトロード
+                    case (uint)TransactionTypeENUM.BulkUploading: //同期更新
                         if (isSuccess)
                         {
                             ret = this.OnSyncComplete(device_id);
@@ -316,47 +316,47 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 //---------------------------------------
                 switch (transaction.TransactionType)
                 {
-                    case 4:     //機器リスト検索完了
+                    case (uint)TransactionTypeENUM.UdpFindSpeaker:     //機器リスト検索完了
                         this.OnUdpFindSpeakerComplete();
                         break;
 
-                    case 11:       //全機器同期状態取得完了
+                    case (uint)TransactionTypeENUM.SynchronizeChecking:       //全機器同期状態取得完了
                         if (transaction.IsTransactionError == false)
                         {
                             this.OnCheckSyncAllComplete();
                         }
                         break;
 
-                    case 12:  //同期更新完了
-                    case 16:   //ロード完了
+                    case (uint)TransactionTypeENUM.Synchronization:  //同期更新完了
+                    case (uint)TransactionTypeENUM.BulkUploading:   //ロード完了
                         if (transaction.IsTransactionError == false)
                         {
                             this.OnSyncAllComplete();
                         }
                         break;
 
-                    case 15:   //プロジェクトロード完了
+                    case (uint)TransactionTypeENUM.BulkDownloading:   //プロジェクトロード完了
                         if (transaction.IsTransactionError == false)
                         {
                             this.OnBulkDownloadAllComplete();
                         }
                         break;
 
-                    case 1:          //オフライン化更新
+                    case (uint)TransactionTypeENUM.Offline:          //オフライン化更新
                         this.OnOffline();
                         break;
 
-                    case 13:             //ミュート状態一括更新
+                    case (uint)TransactionTypeENUM.RealTimeCommunicating:             //ミュート状態一括更新
                         break;
 
-                    case 14:        //VOLUME/EQ値状態一括更新
+                    case (uint)TransactionTypeENUM.ControlLed:        //VOLUME/EQ値状態一括更新
                         break;
                 }
 
                 //処理結果を通知する
                 int cResult =
-                    (transaction.TransactionType == 0
-                    || transaction.TransactionType == 1)
+                    (transaction.TransactionType == (uint)TransactionTypeENUM.Online
+                    || transaction.TransactionType == (uint)TransactionTypeENUM.Offline)
                     ? (int)MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionResultENUM.Success
                     // ↑リストアップで、タイムアウト、もしくは、少なくとも一台処理可能な機器があった場合は、成功
                     : (transaction.IsTransactionError == false)
@@ -599,11 +599,11 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // the changes; any other value fails.
             switch (this._ipTransactionManager.TransactionStatus)
             {
-                case 1:
+                case (ushort)IpChangingTransactionManager.TransactionStatusENUM.IPChanging:
                     ret = this.OnIpChangingComplete_Changing(transaction);
                     break;
 
-                case 2:
+                case (ushort)IpChangingTransactionManager.TransactionStatusENUM.Scanning:
                     ret = this.OnIpChangingComplete_Scanning();
                     break;
 
@@ -661,7 +661,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             } //lock
 
             //IP変更独自トランザクションのステータス変更
-            this._ipTransactionManager.TransactionStatus = 2;
+            this._ipTransactionManager.TransactionStatus = (ushort)IpChangingTransactionManager.TransactionStatusENUM.Scanning;
 
             return 0;
         }

@@ -73,10 +73,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             ProjectParameter projectParameter = GetCurrentProjectParameter();
 
             // Linkで設定されている機器を探す。
-            SpkInformation isLinkSpeaker = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk.LinkSpkInformation._spkID == deviceId);
+            SpkInformation linkSpeaker = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk.LinkSpkInformation._spkID == deviceId);
 
             // 設定対象機器の設定を取得する。
-            StackInformation stackInfoByFind = projectParameter.StackManager.ListStackInformation.Single(stack => stack._id == isLinkSpeaker._stack);
+            StackInformation stackInfoByFind = projectParameter.StackManager.ListStackInformation.Single(stack => stack._id == linkSpeaker._stack);
 
             // マスタースタック機器を取得する。
             SpkInformation stackMasterByFind = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk._idx == stackInfoByFind._masterSpeaker);
@@ -106,7 +106,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 || info.MasterSpeakerName != nextMasterStackMasterByFind._name
                 || info.StackName != stackInfoByFind._name
                 || info.MainSpeakerName != stackMasterByFind._name
-                || info.SpeakerName != isLinkSpeaker._name)
+                || info.SpeakerName != linkSpeaker._name)
                 return true;
 
             if (info.StacklinkCount != projectParameter.CircleManager.ListCircleInformation.Count
@@ -118,7 +118,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // found gives IndexOf -1, so the index becomes 0 and never matches a real position.
             int stacklinkIndex = projectParameter.CircleManager.ListCircleInformation.IndexOf(circleInfo) + 1;
             int stackIndex = Array.IndexOf(circleInfo._stack, stackInfoByFind._id) + 1;
-            int speakerIndex = Array.IndexOf(stackInfoByFind._speaker, isLinkSpeaker._idx) + 1;
+            int speakerIndex = Array.IndexOf(stackInfoByFind._speaker, linkSpeaker._idx) + 1;
 
             if (info.StacklinkIndex != stacklinkIndex
                 || info.StackIndex != stackIndex
@@ -184,10 +184,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             ProjectParameter projectParameter = GetCurrentProjectParameter();
 
             // Linkで設定されている機器を探す。
-            SpkInformation isLinkSpeaker = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk.LinkSpkInformation._spkID == deviceId);
+            SpkInformation linkSpeaker = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk.LinkSpkInformation._spkID == deviceId);
 
             // 設定対象機器の設定を取得する。
-            StackInformation stackInfoByFind = projectParameter.StackManager.ListStackInformation.Single(stack => stack._id == isLinkSpeaker._stack);
+            StackInformation stackInfoByFind = projectParameter.StackManager.ListStackInformation.Single(stack => stack._id == linkSpeaker._stack);
 
             List<SteeringSimulationConfigureTAG> list = new List<SteeringSimulationConfigureTAG>();
 
@@ -224,7 +224,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (onlineUnits.Any(unit => GetHasStaticDateMismatch(unit.SpeakerDeviceId))) return true;
             // Presets 1 to 32 are checked here, while GetReceiveSteeringInfo reads preset status
             // indexes 0 to 31.
-            for (int i = 1; i <= 32; i++)
+            for (int i = 1; i <= LibConstant.PRESET_FUNC_LEN; i++)
             {
                 if (onlineUnits.Any(unit => GetHasFilterMismatch(unit.SpeakerDeviceId, (ushort)i)))
                     return true;
@@ -257,10 +257,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             ProjectParameter projectParameter = GetCurrentProjectParameter();
 
             // Linkで設定されている機器を探す。
-            SpkInformation isLinkSpeaker = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk.LinkSpkInformation._spkID == deviceId);
+            SpkInformation linkSpeaker = projectParameter.SpkManager.ListSpkInformation.Single(spk => spk.LinkSpkInformation._spkID == deviceId);
 
             // 設定対象機器の設定を取得する。
-            StackInformation stackInfoByFind = projectParameter.StackManager.ListStackInformation.Single(stack => stack._id == isLinkSpeaker._stack);
+            StackInformation stackInfoByFind = projectParameter.StackManager.ListStackInformation.Single(stack => stack._id == linkSpeaker._stack);
 
             // 設定対象機器の円管を取得する。
             CircleInformation circleInfo = projectParameter.CircleManager.ListCircleInformation.Single(circle => circle._id == stackInfoByFind._circle);
@@ -275,7 +275,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // counts.
             int stacklinkIndex = projectParameter.CircleManager.ListCircleInformation.IndexOf(circleInfo) + 1;
             int stackIndex = Array.IndexOf(circleInfo._stack, stackInfoByFind._id) + 1;
-            int speakerIndex = Array.IndexOf(stackInfoByFind._speaker, isLinkSpeaker._idx) + 1;
+            int speakerIndex = Array.IndexOf(stackInfoByFind._speaker, linkSpeaker._idx) + 1;
 
             if (info.StacklinkIndex != stacklinkIndex
                 || info.StackIndex != stackIndex
@@ -294,7 +294,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 if (unitInfo.SpeakerType != (ushort)SpeakerStatusConstant.SpeakerDeviceTypeENUM.Main)
                     continue;
 
-                for (ushort i = 0; i < 32; i++)
+                for (ushort i = 0; i < LibConstant.PRESET_FUNC_LEN; i++)
                 {
                     if (unitInfo.SyncStatus.PresetStatus[i].IsMismatch == true)
                         return true;

@@ -171,33 +171,33 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			ulong key = 0;
 			ProjectEntity project = GetProjectEntity();
 			switch (factor.KeyKind) {
-				case 0:
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.All:
 					break;
-				case 1:
-					key = (ulong)UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateYear:
+					key = UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
 					// Keeps only the top byte of the value from ConvertDateTime2Ulong, so KeyKind
 					// 1 matches on that field alone; KeyKind 2 keeps two bytes and KeyKind 3 keeps
 					// three, each kind narrowing the match.
 					key &= 0xFF0000000000UL;
 					break;
-				case 2:
-					key = (ulong)UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateMonth:
+					key = UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
 					key &= 0xFFFF00000000UL;
 					break;
-				case 3:
-					key = (ulong)UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateDay:
+					key = UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
 					key &= 0xFFFFFF000000UL;
 					break;
-				case 4:
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.User:
 					key = factor.UserKey;
 					break;
-				case 5:
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Operation:
 					key = factor.OperationKey;
 					break;
-				case 6:
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Stack:
 					key = factor.StackKey;
 					break;
-				case 7:
+				case (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Speaker:
 					key = factor.SpeakerKey;
 					break;
 				default:
@@ -254,36 +254,36 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			ulong key = 0;
 			ProjectEntity project = GetProjectEntity();
 			switch (factor.KeyKind) {
-				case 1:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.DateYear:
 					// Same masking as the operation log search: KeyKind 1, 2 and 3 keep the top
 					// one, two and three bytes of the converted date.
-					key = (ulong)UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
+					key = UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
 					key &= 0xFF0000000000UL;
 					break;
-				case 2:
-					key = (ulong)UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.DateMonth:
+					key = UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
 					key &= 0xFFFF00000000UL;
 					break;
-				case 3:
-					key = (ulong)UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.DateDay:
+					key = UtilityProcessor.ConvertDateTime2Ulong(factor.DateKey);
 					key &= 0xFFFFFF000000UL;
 					break;
-				case 0:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Id:
 					key = factor.IdKey;
 					break;
-				case 4:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Impediment:
 					key = factor.ImpedimentKey;
 					break;
-				case 5:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Mode:
 					key = factor.ModeKey;
 					break;
-				case 6:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Stack:
 					key = factor.StackKey;
 					break;
-				case 7:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Speaker:
 					key = factor.SpeakerKey;
 					break;
-				case 8:
+				case (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.All:
 					break;
 				default:
 					return false;
@@ -706,8 +706,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		public bool GetIsNeedFwUpdate()
 		{
 			try {
-				bool ret = !MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.IsFwCheckCleared();
-				return ret;
+				return !MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.IsFwCheckCleared();
 			} catch {
 				// If the check throws, true is returned so that an update is treated as needed.
 				return true;
@@ -720,8 +719,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		public bool GetIsNeedGuiUpdate()
 		{
 			try {
-				bool ret = !MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.IsGuiCheckCleared();
-				return ret;
+				return !MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.IsGuiCheckCleared();
 			} catch {
 				return true;
 			}

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using MELDARIA.ALControlLib.Common;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 using MELDARIA.ALControlLib.Entities;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 
@@ -267,35 +268,34 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             {
                 lock (_lockTransaction)
                 {
-                    // Stack IDs 1 to 7 are sent in a fixed order, one request per stack, all
-                    // within one transaction.
-                    var stackIds = new ushort[] {1, 2, 3, 4, 5, 6,7};
+                    // Block ids 1 (MUTE) to 7 (DELAY) are sent in a fixed order, all within one
+                    // transaction.
+                    var filterIds = new ushort[] {1, 2, 3, 4, 5, 6,7};
 
 
                     var transactionInformation = _transactionManager.CreateNewTransactionInformation();
 
-                    transactionInformation.TransactionType = 13;
+                    transactionInformation.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
-                    foreach (var stackId in stackIds)
+                    foreach (var filterId in filterIds)
                     {
-                        var stackid = stackId;
-                        // The stack ID is split big-endian across attr2 (high byte) and attr3 (low
+                        // The block id is split big-endian across attr2 (high byte) and attr3 (low
                         // byte). For example, 7 gives attr2 = 0x00 and attr3 = 0x07.
                         var sendParam = new ControlSpeakerParamTAG
                             {
-                                attr1 = 0x31,
-                                attr2 = (byte) (stackid >> 8),
-                                attr3 = (byte) (stackid & 0xFF)
+                                attr1 = ControlParameterFormatProcessor.ControlFilterTypeConstant.SECURITY,
+                                attr2 = (byte) (filterId >> 8),
+                                attr3 = (byte) (filterId & 0xFF)
                             };
 
 
 
                         var ok = TransactionSpeakers(
                             transactionInformation,
-                            17,
+                            ControlId.CONTROL_FILTER,
                             sendParam);
 
-                        // On the first failure the whole transaction is removed, so stacks already
+                        // On the first failure the whole transaction is removed, so blocks already
                         // queued are dropped as well. No partial set is left pending.
                         if(!ok)
                         {
@@ -476,7 +476,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             // Assumes exactly 32 presets. Both IsPresetNameEdit and presetEntities must hold at
             // least 32 entries.
-            for (var wk_cnt = 0; wk_cnt < 32; wk_cnt++)
+            for (var wk_cnt = 0; wk_cnt < LibConstant.PRESET_FUNC_LEN; wk_cnt++)
             {
                 if (_entityManager.PresetNameEntitiesInterface.IsPresetNameEdit[wk_cnt])
                 {
@@ -494,12 +494,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             lock (_lockTransaction)
             {
                 var transactionInformation = _transactionManager.CreateNewTransactionInformation();
-                transactionInformation.TransactionType = 13;
+                transactionInformation.TransactionType = (uint)TransactionTypeENUM.RealTimeCommunicating;
 
 
                 for (
                     var presetIndex = 0;
-                    presetIndex < 32;
+                    presetIndex < LibConstant.PRESET_FUNC_LEN;
                     presetIndex++)
                 {
                     if (_entityManager.PresetNameEntitiesInterface.IsPresetNameEdit[presetIndex])
@@ -513,7 +513,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         };
                         var presetOk = TransactionSpeakers(
                             transactionInformation,
-                            209,
+                            ControlId.UPLOAD_PRESET_NAME,
                             presetSendParam);
 
                         if (!presetOk)
@@ -538,7 +538,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                     var systemPramOk = TransactionSpeakers(
                        transactionInformation,
-                       160,
+                       ControlId.UPDATE_SYSTEM_TIMESTAMP,
                        systemSendParam);
 
                     if (!systemPramOk)

@@ -92,9 +92,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // Failure is logged with code 0xFFF1 and success with 0; operation code 4 identifies a
             // load.
             if (result)
-                LogOperation(4, 0, 0, preset_number, 0, 0, true);
+                LogOperation((ushort)Enums.LogOperationTypeENUM.LoadPreset, 0, 0, preset_number, 0, 0, true);
             else
-                LogOperation(4, 0, 0, preset_number, 0, 0xFFF1, true);
+                LogOperation((ushort)Enums.LogOperationTypeENUM.LoadPreset, 0, 0, preset_number, 0, 0xFFF1, true);
             return result;
         }
 
@@ -145,7 +145,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 // If the speakers cannot be addressed, the transaction is removed so it is never
                 // left open; the local preset change made above remains in place.
-                bool ret = TransactionSpeakers(info, (UInt16)ControlId.LOAD_PRESET, data);
+                bool ret = TransactionSpeakers(info, ControlId.LOAD_PRESET, data);
                 if (!ret)
                 {
                     _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -169,7 +169,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             {
                 // Operation code 5 identifies a save; 0xFFF3 marks a failure because there is no
                 // default circle.
-                LogOperation(5, 0, 0, preset_number, 0, 0xFFF3, true);
+                LogOperation((ushort)Enums.LogOperationTypeENUM.StorePreset, 0, 0, preset_number, 0, 0xFFF3, true);
                 return false;
             }
 
@@ -195,7 +195,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             nextEntity.BeginRaisePropertyChanged(() => nextEntity.IsDefault);
             nextEntity.BeginRaisePropertyChanged(() => nextEntity.IsLoaded);
 
-            LogOperation(5, 0, 0, preset_number, 0, 0, true);
+            LogOperation((ushort)Enums.LogOperationTypeENUM.StorePreset, 0, 0, preset_number, 0, 0, true);
 
             if (!GetIsOnline())
                 return true;
@@ -215,7 +215,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     ulattr = timestamp,
                 };
 
-                bool ret = TransactionSpeakers(info, (UInt16)ControlId.STORE_PRESET, data);
+                bool ret = TransactionSpeakers(info, ControlId.STORE_PRESET, data);
                 if (!ret)
                 {
                     _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -264,7 +264,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     ulattr = 0,
                 };
 
-                bool ret = TransactionSpeakers(info, (UInt16)ControlId.TRASH_PRESET, data);
+                bool ret = TransactionSpeakers(info, ControlId.TRASH_PRESET, data);
                 if (!ret)
                 {
                     _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -284,7 +284,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             // Any number outside 1..32 is stored as 255; only the low byte is kept, so the value
             // always fits the byte field.
-            if (presetNumber <= 0 || presetNumber > 32)
+            if (presetNumber <= 0 || presetNumber > LibConstant.PRESET_FUNC_LEN)
                 presetNumber = 255;
             param.StaticParameterManager.PowerOnMemoryConfigure.Pom =
                 (byte)((presetNumber) & 0xFF);
@@ -301,7 +301,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // A stored value outside 1..32, including 255, is reported as 0, so callers see 0
             // rather than the raw stored byte.
             if (param.StaticParameterManager.PowerOnMemoryConfigure.Pom <= 0 ||
-                param.StaticParameterManager.PowerOnMemoryConfigure.Pom > 32)
+                param.StaticParameterManager.PowerOnMemoryConfigure.Pom > LibConstant.PRESET_FUNC_LEN)
                 return 0;
 
             return param.StaticParameterManager.PowerOnMemoryConfigure.Pom;
@@ -436,7 +436,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         ulattr = 0,
                     };
 
-                    bool ret = TransactionSpeakers(info, (UInt16)ControlId.UPLOAD_PRESET_NAME, data);
+                    bool ret = TransactionSpeakers(info, ControlId.UPLOAD_PRESET_NAME, data);
                     if (!ret)
                     {
                         _transactionManager.RemoveTransactionInformation(info.TransactionID);
@@ -564,7 +564,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 // The send is asynchronous through BeginInvoke; completion is tracked through the
                 // request ID registered on the transaction, not through a callback.
                 this.ControlSpeakerHandler.BeginInvoke(request_id, spk.LinkSpkInformation._spkID,
-                    (UInt16)ControlId.CONTROL_FILTER,
+                    ControlId.CONTROL_FILTER,
                     data, null, null);
 
                 // Group synchronization receives the same transaction, so any requests it adds
@@ -636,7 +636,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 };
 
                 this.ControlSpeakerHandler.BeginInvoke(request_id, stack.LinkSpkInformation._spkID,
-                    (UInt16)ControlId.CONTROL_FILTER,
+                    ControlId.CONTROL_FILTER,
                     data, null, null);
             }
 
@@ -713,7 +713,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 data.attr2 = (UInt16)(attr1 >> 8);
                 data.attr3 = (UInt16)(attr1 & 0xFF);
                 ControlSpeakerHandler.BeginInvoke(request_id, device_address,
-                    (UInt16)ControlId.CONTROL_FILTER,
+                    ControlId.CONTROL_FILTER,
                     data, null, null);
 
                 // The function write is added to the same transaction only when the group
@@ -724,9 +724,9 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     info.AddRequestId(request_id);
 
                     data = new ControlSpeakerParamTAG();
-                    data.attr1 = (UInt16)attr1;
+                    data.attr1 = attr1;
                     ControlSpeakerHandler.BeginInvoke(request_id, device_address,
-                        (UInt16)ControlId.CONTROL_FILTER,
+                        ControlId.CONTROL_FILTER,
                         data, null, null);
                 }
 
@@ -774,7 +774,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 };
 
                 this.ControlSpeakerHandler.BeginInvoke(request_id, stack.LinkSpkInformation._spkID,
-                    (UInt16)ControlId.CONTROL_FILTER,
+                    ControlId.CONTROL_FILTER,
                     data, null, null);
             }
 
@@ -942,7 +942,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 return false;
 
             // Static data is marked for storing only outside preset mode; in preset mode, a filter
-            // load is sent with message index 33 instead of a static set.
+            // load is sent with CONTROL_ROUTING instead of a static set.
             if (!stack.IsPresetMode)
             {
                 GetCurrentProjectParameter().StaticParameterManager._timeStamp =
@@ -959,7 +959,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
             UInt16 message_index = !stack.IsPresetMode
                 ? ControlId.CONTROL_STATIC
-                : (UInt16)33;
+                : ControlId.CONTROL_ROUTING;
             UInt16 function_index = !stack.IsPresetMode
                 ? (UInt16)DeviceFunctionIndex.FUNC_SRD_08_COBRANET_FILTER_SET
                 : (UInt16)DeviceFunctionIndex.FUNC_SRD_08_COBRANET_FILTER_LOAD;

@@ -60,7 +60,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             // Both modes send CONTROL_STATIC (0x31). The action
             // code tells the unit which bundle-transmit variant is meant. The same pairing appears
             // in the input and output selector methods below.
-            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : (ushort)0x31;
+            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : ControlId.CONTROL_STATIC;
             var action = stack.IsPresetMode ? FilterType.COBRA_BUNDLE : FilterType.STATIC_COBRA_BUNDLE;
 
             lock (_lockTransaction)
@@ -79,8 +79,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 var structControlSpeakerParamTag = new ControlSpeakerParamTAG();
                 structControlSpeakerParamTag.attr1 = action;
-                // attr2 is fixed at 4 for the bundle-transmit request.
-                structControlSpeakerParamTag.attr2 = 4;
+                // attr2 is fixed at the Tx port for the bundle-transmit request.
+                structControlSpeakerParamTag.attr2 = (ushort)CobraPhysicalENUM.Tx;
                 structControlSpeakerParamTag.attr3 = 0;
                 structControlSpeakerParamTag.iattr1 = 0;
                 structControlSpeakerParamTag.iattr2 = 0;
@@ -215,7 +215,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         structControlSpeakerParamTag.iattr2 = 0;
                         structControlSpeakerParamTag.ulattr = 0;
                     
-                        this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, (ushort)0x41,
+                        this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, ControlId.CONTROL_MUTE_ALL,
                             structControlSpeakerParamTag, null, null);
                     }
                 }
@@ -279,7 +279,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         structControlSpeakerParamTag.iattr2 = 0;
                         structControlSpeakerParamTag.ulattr = 0;
 
-                        this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, (ushort)0x51,
+                        this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, ControlId.CONTROL_MUTE_STACK,
                             structControlSpeakerParamTag, null, null);
                     }
                 }
@@ -327,7 +327,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     structControlSpeakerParamTag.iattr1 = 0;
                     structControlSpeakerParamTag.iattr2 = 0;
                     structControlSpeakerParamTag.ulattr = 0;
-                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, (ushort)0x61,
+                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, ControlId.CONTROL_MUTE_SPEAKER,
                         structControlSpeakerParamTag, null, null);
                 }
 
@@ -370,7 +370,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                     structControlSpeakerParamTag.iattr1 = 0;
                     structControlSpeakerParamTag.iattr2 = 0;
                     structControlSpeakerParamTag.ulattr = 0;
-                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, (ushort)0x71,
+                    this.ControlSpeakerHandler.BeginInvoke(reqId, spkUnit.SpeakerDeviceId, ControlId.CONTROL_MUTE_UNIT,
                         structControlSpeakerParamTag, null, null);
                 }
 
@@ -520,7 +520,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (spk == null)
                 return false;
 
-            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : (ushort)0x31;
+            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : ControlId.CONTROL_STATIC;
             var action = stack.IsPresetMode ? FilterType.COBRA_INPUT_SELECTOR : FilterType.STATIC_COBRA_INPUT_SELECTOR;
 
             lock (_lockTransaction)
@@ -574,7 +574,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             if (spk == null)
                 return false;
 
-            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : (ushort)0x31;
+            var command = stack.IsPresetMode ? ControlId.CONTROL_STATIC : ControlId.CONTROL_STATIC;
             var action = stack.IsPresetMode ? FilterType.COBRA_OUTPUT_SELECTOR : FilterType.STATIC_COBRA_OUTPUT_SELECTOR;
 
             lock (_lockTransaction)
@@ -647,7 +647,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
             {
                 // A NetworkStatus of exactly 1 counts as connected, and any other value counts as
                 // not connected.
-                retBool = (MainControlProcessor.GetInstance().TcpNetworkProcessorInterface.NetworkStatus == 1);
+                retBool = (MainControlProcessor.GetInstance().TcpNetworkProcessorInterface.NetworkStatus == (int)TcpNetworkStatusENUM.ONLINE);
             }
             return retBool;
         }
@@ -702,10 +702,10 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 structControlSpeakerParamTag.iattr2 = 0;
                 structControlSpeakerParamTag.ulattr = 0;
 
-                // This sends command 1 with zero attributes to the speakers through
+                // This sends SETUP_SPEAKER with zero attributes to the speakers through
                 // TransactionSpeakers. On failure the transaction is removed and the mute/LED
                 // resync below is skipped entirely.
-                var success = TransactionSpeakers(tran, 1, structControlSpeakerParamTag);
+                var success = TransactionSpeakers(tran, ControlId.SETUP_SPEAKER, structControlSpeakerParamTag);
                 if (!success)
                 {
                     _transactionManager.RemoveTransactionInformation(tran.TransactionID);

@@ -1,5 +1,6 @@
 using System;
 using MELDARIA.ALControlLib.Common;
+using TransactionTypeENUM = MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM;
 using System.Collections.Generic;
 using MELDARIA.ALControlLib.ProjectParameterSection;
 using MELDARIA.ALControlLib.Entities;
@@ -28,8 +29,8 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			byte frame_io_type = receive_data[offset++];
 			// The report carries one 8-byte big-endian time stamp per preset, 32 presets, so this
 			// block spans 256 bytes after the frame type byte.
-			ulong[] preset_time_stamps = new ulong[32];
-			for (int i = 0; i < 32; i++)
+			ulong[] preset_time_stamps = new ulong[LibConstant.PRESET_FUNC_LEN];
+			for (int i = 0; i < LibConstant.PRESET_FUNC_LEN; i++)
 			{
 				preset_time_stamps[i] = 0UL;
 				int convertResult = HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned64Value(out preset_time_stamps[i], receive_data, offset);
@@ -76,7 +77,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			result = HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value(out configure_tag, receive_data, offset);
 			// The static configuration block must be introduced by tag 32769; any other tag
 			// rejects the whole report.
-			if (result == -1 || configure_tag != 32769)
+			if (result == -1 || configure_tag != ControlParameterFormatProcessor.ControlFilterTypeConstant.STATIC_COBRA)
 			{
 				return -1;
 			}
@@ -98,7 +99,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 				offset++;
 				ushort filter_tag;
 				result = HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value(out filter_tag, receive_data, offset);
-				if (result != -1 && filter_tag == 32)
+				if (result != -1 && filter_tag == ControlParameterFormatProcessor.ControlFilterTypeConstant.STEERING_SIMULATION)
 				{
 					offset += 2;
 					SteeringSimulationConfigureTAG steering_configure = default(SteeringSimulationConfigureTAG);
@@ -260,18 +261,18 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 						bool systemChanged = false;
 						bool staticChanged = false;
 						TransactionInformation transactionInformation = this._transactionManager.CreateNewTransactionInformation();
-						transactionInformation.TransactionType = 12U;
+						transactionInformation.TransactionType = (uint)TransactionTypeENUM.Synchronization;
 						this.TransactionStart(transactionInformation.TransactionID, transactionInformation.TransactionType);
 						SpeakerControlProcessor.SyncWayENUM syncWay = SpeakerControlProcessor.SyncWayENUM.PC_to_UNIT;
 						uint syncCount = 0U;
 						// The system and static flags are assigned from the opposite status kinds;
 						// each flag selects which time stamp gets refreshed.
-						if (onlinizeUnitList.Any((SpeakerUnitInformation unit) => unit.SyncStatus.StaticStatus.SyncStatus == 2))
+						if (onlinizeUnitList.Any((SpeakerUnitInformation unit) => unit.SyncStatus.StaticStatus.SyncStatus == LibConstant.SYNC_STATUS.COMPLETE))
 						{
 							systemChanged = true;
 							currentProjectParameter.SystemParameterManager.TimeStamp = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
 						}
-						if (onlinizeUnitList.Any((SpeakerUnitInformation unit) => unit.SyncStatus.SystemStatus.SyncStatus == 2))
+						if (onlinizeUnitList.Any((SpeakerUnitInformation unit) => unit.SyncStatus.SystemStatus.SyncStatus == LibConstant.SYNC_STATUS.COMPLETE))
 						{
 							staticChanged = true;
 							currentProjectParameter.StaticParameterManager._timeStamp = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
@@ -291,16 +292,16 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 							if (systemChanged)
 							{
 								syncCount += 1U;
-								syncStatus.SystemStatus.SyncStatus = 1;
+								syncStatus.SystemStatus.SyncStatus = (ushort)SpeakerStatusConstant.SyncStatusENUM.SyncNow;
 								syncStatus.SystemStatus.IsMismatch = true;
 							}
 							if (staticChanged)
 							{
 								syncCount += 1U;
-								syncStatus.StaticStatus.SyncStatus = 1;
+								syncStatus.StaticStatus.SyncStatus = (ushort)SpeakerStatusConstant.SyncStatusENUM.SyncNow;
 								syncStatus.StaticStatus.IsMismatch = true;
 							}
-							for (ushort presetIndex = 0; presetIndex < 32; presetIndex += 1)
+							for (ushort presetIndex = 0; presetIndex < LibConstant.PRESET_FUNC_LEN; presetIndex += 1)
 							{
 								// Preset numbers sent to units are one-based, so index 0 is preset
 								// 1.
@@ -314,7 +315,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 									// master's unit recalculates and applies the filter to every
 									// speaker in the stack. Every stack member still counts the
 									// preset and is marked for sending.
-									if (hasMasterUnit && masterUnit.SyncStatus.PresetStatus[(int)presetIndex].SyncStatus != 0)
+									if (hasMasterUnit && masterUnit.SyncStatus.PresetStatus[(int)presetIndex].SyncStatus != (ushort)SpeakerStatusConstant.SyncStatusENUM.NoSync)
 									{
 										if (speakerId == src_stack._masterSpeaker)
 										{
@@ -331,20 +332,20 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 										syncCount += 1U;
 										currentProjectParameter.SpkManager.ListSpkInformation.First((SpkInformation spk) => 
 										spk._idx == speak_idx).PresetManager._spkTimeStamp[(int)presetIndex] = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
-										syncStatus.PresetStatus[(int)presetIndex].SyncStatus = 1;
+										syncStatus.PresetStatus[(int)presetIndex].SyncStatus = (ushort)SpeakerStatusConstant.SyncStatusENUM.SyncNow;
 										syncStatus.PresetStatus[(int)presetIndex].IsMismatch = true;
 									}
-									else if (syncStatus.PresetStatus[(int)presetIndex].SyncStatus == 2)
+									else if (syncStatus.PresetStatus[(int)presetIndex].SyncStatus == LibConstant.SYNC_STATUS.COMPLETE)
 									{
-										SteeringSimulationInformation simulationInfo2 = src_stack.SteeringSimulationManager.SteeringSimulationInfo[(int)presetIndex];
-										ISteeringProcessor steeringProcessor2 = MainControlProcessor.GetInstance().SteeringProcessorInterface;
-										SimulationInterfaceParameter parameter2 = CreateSimulationInterfaceParameter(src_stack, simulationInfo2);
-										steeringProcessor2.CalculateFilter(parameter2);
-										steeringProcessor2.SetFilter(dst_spk, (ushort)(presetIndex + 1));
+										SteeringSimulationInformation simulationInfo = src_stack.SteeringSimulationManager.SteeringSimulationInfo[(int)presetIndex];
+										ISteeringProcessor steeringProcessor = MainControlProcessor.GetInstance().SteeringProcessorInterface;
+										SimulationInterfaceParameter parameter = CreateSimulationInterfaceParameter(src_stack, simulationInfo);
+										steeringProcessor.CalculateFilter(parameter);
+										steeringProcessor.SetFilter(dst_spk, (ushort)(presetIndex + 1));
 										syncCount += 1U;
 										currentProjectParameter.SpkManager.ListSpkInformation.First((SpkInformation spk) => 
 										spk._idx == dst_spk._idx).PresetManager._spkTimeStamp[(int)presetIndex] = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
-										syncStatus.PresetStatus[(int)presetIndex].SyncStatus = 1;
+										syncStatus.PresetStatus[(int)presetIndex].SyncStatus = (ushort)SpeakerStatusConstant.SyncStatusENUM.SyncNow;
 										syncStatus.PresetStatus[(int)presetIndex].IsMismatch = true;
 									}
 								}
@@ -372,12 +373,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 										detailEntity.BeginRaisePropertyChanged(() => detailEntity.Status);
 									}
 								}
-								uint transactionId = this._transactionManager.GetRequestId();
-								transactionInformation.AddRequestId(transactionId);
+								uint requestId = this._transactionManager.GetRequestId();
+								transactionInformation.AddRequestId(requestId);
 								// The sync runs asynchronously. IsPrepareComplete is set after
 								// each dispatch, so it is already true while later units are still
 								// being added.
-								this.ExecSyncHandler.BeginInvoke(transactionId, device.SpeakerDeviceId, (byte)syncWay, null, null);
+								this.ExecSyncHandler.BeginInvoke(requestId, device.SpeakerDeviceId, (byte)syncWay, null, null);
 								transactionInformation.IsPrepareComplete = true;
 							}
 						}

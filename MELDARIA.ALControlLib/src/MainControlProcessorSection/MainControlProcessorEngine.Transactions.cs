@@ -60,12 +60,12 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
                 //Unit列挙（ダミー情報補完）
 
-                byte speakerTotalCount = onlinizeUnitList.First().StackLinkStructInfo.StackCount;
+                byte stackTotalCount = onlinizeUnitList.First().StackLinkStructInfo.StackCount;
                 List<SpeakerUnitInformation> dummyUnit = new List<SpeakerUnitInformation>();
                 // Stack and speaker indexes are 1-based. The stack count is read from the first
                 // online unit only, so all units are taken to agree on it. With a count of 3 and
                 // only stack 2 online, stacks 1 and 3 each get one placeholder.
-                for (byte stackIndex = 1; stackIndex <= speakerTotalCount; stackIndex++)
+                for (byte stackIndex = 1; stackIndex <= stackTotalCount; stackIndex++)
                 {
                     List<SpeakerUnitInformation> stackSpeakerInfos = onlinizeUnitList.Where(unit =>
                         unit.StackLinkStructInfo.StackIndex == stackIndex).ToList();
@@ -140,7 +140,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 idCounter = 1;
                 // Same scheme for speaker names. Placeholders that MakeDummy named "Speaker 1" are
                 // not in this set, so that name can appear on more than one unit.
-                foreach (var dummyStack in dummyUnit.Where(unit => unit.StackLinkStructInfo.SpeakerName == string.Empty))
+                foreach (var dummySpeaker in dummyUnit.Where(unit => unit.StackLinkStructInfo.SpeakerName == string.Empty))
                 {
                     string speakerName = string.Format("Speaker {0}", idCounter);
                     while (onlinizeUnitList.Any((unit) => unit.StackLinkStructInfo.SpeakerName == speakerName))
@@ -148,13 +148,13 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         idCounter++;
                         speakerName = string.Format("Speaker {0}", idCounter);
                     }
-                    dummyStack.StackLinkStructInfo.SpeakerName = speakerName;
+                    dummySpeaker.StackLinkStructInfo.SpeakerName = speakerName;
                 }
 
                 /*
                  * ストラクチャ情報列挙
                  */
-                for (int stackIndex = 1; stackIndex <= speakerTotalCount; stackIndex++)
+                for (int stackIndex = 1; stackIndex <= stackTotalCount; stackIndex++)
                 {
                     // Second pass. After padding, every index from 1 to the speaker count has
                     // exactly one unit, so the lookups below are expected to find one. A null here
@@ -212,7 +212,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                         // flat starting state.
                         appParam.SpkSteeringInitialConfig[(uint)stackData._speakerCnt][o].SetInitialConfigure(
                             projectParameter.SpkManager.ListFind(stackData._speaker[o]).SpkConfigure);
-                        for (int pre = 0; pre < 32; pre++)
+                        for (int pre = 0; pre < LibConstant.PRESET_FUNC_LEN; pre++)
                         {
                             appParam.SpkSteeringInitialConfig[(uint)stackData._speakerCnt][o].SetInitialConfigure(
                                 projectParameter.SpkManager.ListFind(stackData._speaker[o]).PresetManager.SpkConfig[pre]);

@@ -295,7 +295,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 				return;
 			}
 
-			if (circleInfo._stackCnt >= 4)
+			if (circleInfo._stackCnt >= Constant.SYS_STACK_MAX)
 			{
 				LogOperation((ushort)NotifyLogId.AddStack, 0, 0, (ushort)ELogTarget.Stack, 0, (ushort)NotifyStackLogResult.ErrorStackMax, true); // Log:スタックの新規作成不可（最大数を超えた数のスピーカがくわえられている）
 				return;
@@ -363,7 +363,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			for (int i = 0; i < stackInfo._speakerCnt; i++)
 			{
 				app.SpkSteeringInitialConfig[(uint)(stackInfo._speakerCnt)][i].SetInitialConfigure(project.SpkManager.ListFind(stackInfo._speaker[i]).SpkConfigure);
-				for (int j = 0; j < 32; j++)
+				for (int j = 0; j < LibConstant.PRESET_FUNC_LEN; j++)
 				{
 					app.SpkSteeringInitialConfig[(uint)(stackInfo._speakerCnt)][i].SetInitialConfigure(project.SpkManager.ListFind(stackInfo._speaker[i]).PresetManager.SpkConfig[j]);
 				}
@@ -396,14 +396,14 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			StackInformation stackInfo = project.StackManager.ListFind(stack_id);
 			if (stackInfo == null)
 			{
-				LogOperation(9, stack_id, 0, 2, 0, (ushort)NotifyStackLogResult.ErrorDataNone, true); // Log:スタックの削除不可（存在しないスタック指示）
+				LogOperation(9, stack_id, 0, (ushort)ELogTarget.Stack, 0, (ushort)NotifyStackLogResult.ErrorDataNone, true); // Log:スタックの削除不可（存在しないスタック指示）
 				return false;
 			}
 
 			CircleInformation circleInfo = project.CircleManager.GetDefaultCircle();
 			if (circleInfo == null)
 			{
-				LogOperation(9, stack_id, 0, 2, 0, (ushort)NotifyStackLogResult.ErrorCircleNone, true); // Log:スタックの削除不可（サークルが存在しない）
+				LogOperation(9, stack_id, 0, (ushort)ELogTarget.Stack, 0, (ushort)NotifyStackLogResult.ErrorCircleNone, true); // Log:スタックの削除不可（サークルが存在しない）
 				return false;
 			}
 
@@ -412,7 +412,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			bool ret = this._entityManager.RemoveStack(stack_id);
 			if (ret == false)
 			{
-				LogOperation(9, stack_id, 0, 2, 0, (ushort)NotifyStackLogResult.ErrorStackMax, true); // Log:スタックの削除不可（最小数以下のスタックが存在）
+				LogOperation(9, stack_id, 0, (ushort)ELogTarget.Stack, 0, (ushort)NotifyStackLogResult.ErrorStackMax, true); // Log:スタックの削除不可（最小数以下のスタックが存在）
 				return false;
 			}
 
@@ -431,7 +431,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			project.SystemParameterManager.TimeStamp = UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
 			this.IsNeedSystemStore = true;
 
-			LogOperation(9, stack_id, 0, 2, 0, (ushort)0, true); // Log:スタックの削除完了
+			LogOperation(9, stack_id, 0, (ushort)ELogTarget.Stack, 0, (ushort)0, true); // Log:スタックの削除完了
 
 
 			return true;
@@ -543,7 +543,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 			}
 
 			//スタック数が最大
-			if (circleInfo._stackCnt >= 4)
+			if (circleInfo._stackCnt >= Constant.SYS_STACK_MAX)
 			{
 				return false;
 			}
@@ -650,9 +650,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 
 			// The name comes from the next id, so a counter of 3 gives "Stack(4)". The addition is
 			// done as int, so a counter of 65535 gives "Stack(65536)" and does not wrap.
-			string out_string = string.Format("Stack({0})", stack_id + 1);
-
-			return out_string;
+			return string.Format("Stack({0})", stack_id + 1);
 		}
 
 		//スタック名称変更

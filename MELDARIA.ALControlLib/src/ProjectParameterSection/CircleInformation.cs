@@ -43,7 +43,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
         public CircleInformation()
         {
-            _stack = new UInt16[4];
+            _stack = new UInt16[Common.Constant.SYS_STACK_MAX];
             this.CircleSyncManager = new CircleSyncManager();
             this.PresetManager = new CirclePresetManager();
             SetDefault();
@@ -64,7 +64,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             
             this._currentPresetNumber = parameterClass._currentPresetNumber;
 
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < Common.Constant.SYS_STACK_MAX; ++i)
             {
                 this._stack[i] = parameterClass._stack[i];
             }
@@ -85,7 +85,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             // numbering.
             this._currentPresetNumber = 1;
 
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < Common.Constant.SYS_STACK_MAX; ++i)
             {
                 this._stack[i] = STACK_DEFAULT;
             }
@@ -98,7 +98,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         /// </summary>
         public bool AddStack(StackInformation stack)
         {
-            if (stack == null || this._stackCnt >= 4)
+            if (stack == null || this._stackCnt >= Common.Constant.SYS_STACK_MAX)
                 return false;
             
             // The post-increment stores the ID at the old count, then grows the count. Once the
@@ -130,7 +130,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
                     }
 
                     // 빈 STACK에 STACK_DEFAULT 값 입력
-                    for (; i < 4; ++i)
+                    for (; i < Common.Constant.SYS_STACK_MAX; ++i)
                     {
                         this._stack[i] = CircleInformation.STACK_DEFAULT;
                     }

@@ -37,7 +37,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
                 // Presets are numbered 1 to 32; for example i = 0 gives number 1 named "Preset 1",
                 // and i = 31 gives "Preset 32".
-                for (int i = 0; i < 32; i++)
+                for (int i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; i++)
                 {
                     CirclePresetInformation circlePreset = new CirclePresetInformation(i + 1);
                     // The constructor already sets this number; assigning it again keeps the name

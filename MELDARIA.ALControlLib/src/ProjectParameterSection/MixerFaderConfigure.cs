@@ -35,7 +35,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             {
                 return Constant.INDEX_INVALID;
             }
-            if (charea == 3)
+            if (charea == (byte)Enums.RouteChannelAreaENUM.MatrixInput)
             {
                 if (ch > 6)
                 {
@@ -43,7 +43,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
                 }
                 return ch - 1;
             }
-            if (charea == 5)
+            if (charea == (byte)Enums.RouteChannelAreaENUM.MatrixOutput)
             {
                 if (ch > 2)
                 {

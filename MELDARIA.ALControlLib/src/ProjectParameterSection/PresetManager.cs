@@ -22,10 +22,10 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection {
         #region コンストラクタ
         public PresetManager() {
             // 32 fixed slots. Timestamps and speaker configurations share the same index.
-            this._spkTimeStamp = new UInt64[32];
+            this._spkTimeStamp = new UInt64[Common.Constant.SYS_SPK_PRESET_NUM];
 
-            this.SpkConfigure = new SpkConfigure[32];
-            for (int i = 0; i < 32; ++i) {
+            this.SpkConfigure = new SpkConfigure[Common.Constant.SYS_SPK_PRESET_NUM];
+            for (int i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; ++i) {
                 SpkConfigure[i] = new SpkConfigure();
             }
 
@@ -47,7 +47,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection {
 
             // Timestamps are copied before the speaker configurations, so a later failure returns
             // false with the timestamps already replaced.
-            for (Int32 i = 0; i < 32; ++i) {
+            for (Int32 i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; ++i) {
                 this._spkTimeStamp[i] = parameterClass._spkTimeStamp[i];
                 // Raises the IsDefault change on each preset entity, so GetPresets must hold at
                 // least 32 entries.
@@ -55,7 +55,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection {
                 e.BeginRaisePropertyChanged(() => e.IsDefault);
             }
 
-            for (Int32 i = 0; i < 32; ++i) {
+            for (Int32 i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; ++i) {
                 if (!this.SpkConfigure[i].Copy(parameterClass.SpkConfig[i], is_copy_steering)) {
                     return false;
                 }
@@ -67,12 +67,12 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection {
         /// パラメータ情報初期値設定処理
         /// </summary>
         public void SetDefault() {
-            for (Int32 i = 0; i < 32; ++i) {
+            for (Int32 i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; ++i) {
                 // Every slot is stamped with the current time.
                 _spkTimeStamp[i] = Common.UtilityProcessor.ConvertDateTime2Ulong(DateTime.Now);
             }
 
-            for (Int32 i = 0; i < 32; ++i) {
+            for (Int32 i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; ++i) {
                 this.SpkConfigure[i].SetDefault();
             }
 		}

@@ -328,8 +328,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         /// <param name="index">リスト０始まりの検索で使うインデックス</param>
         private string GetDefaultName(int index)
         {
-            string name = String.Format("Source {0}", index + 1);
-            return name;
+            return String.Format("Source {0}", index + 1);
         }
 
         /// <summary>

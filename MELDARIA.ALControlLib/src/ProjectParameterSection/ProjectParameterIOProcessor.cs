@@ -1155,43 +1155,43 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//プリセット変更
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._changePreset = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._changePreset = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//プリセット呼出し
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._loadPreset   = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._loadPreset   = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//プリセット保存
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._storePreset  = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._storePreset  = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//プリセット同期
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._syncPreset   = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._syncPreset   = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//スタック追加
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._addStack     = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._addStack     = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//スタック削除
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._removeStack  = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._removeStack  = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//スタック設定変更
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._changeStack  = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._changeStack  = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//スタック接続変更
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._moveStack    = (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._moveStack    = readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//通信設定変更
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._operationComm= (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._operationComm= readBufferLogFilt[localOffset++];
 				//------------------------------------------------------------------------------------
 				//ファイル保存操作
 				//------------------------------------------------------------------------------------
-				prjParameter.LogFilteringParameter._operationProject	= (byte)readBufferLogFilt[localOffset++];
+				prjParameter.LogFilteringParameter._operationProject	= readBufferLogFilt[localOffset++];
 
 			}
 			catch
@@ -1249,14 +1249,14 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				}
 
 				int localOffset = 0;
-				prjParameter.ImpedimentFilteringParameter._saveLog  	 = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._temperature   = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._overCurrent    = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._vcc   		 = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._cobranetDsp    = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._controlDsp   	 = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._faultIn   = (byte)readBufferImpedFilt[localOffset++];
-				prjParameter.ImpedimentFilteringParameter._network    = (byte)readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._saveLog  	 = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._temperature   = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._overCurrent    = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._vcc   		 = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._cobranetDsp    = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._controlDsp   	 = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._faultIn   = readBufferImpedFilt[localOffset++];
+				prjParameter.ImpedimentFilteringParameter._network    = readBufferImpedFilt[localOffset++];
 			}
 			catch
 			{
@@ -2355,7 +2355,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			localStackInfo._speakerCnt = spkCount;
 			localOffset += 2;
 
-			// All LAYER_MAX slots are always present in the file, whatever the speaker count is.
+			// All SYS_STACK_SPK_MAX slots are always present in the file, whatever the speaker count is.
 			for(int i = 0;i < Constant.SYS_STACK_SPK_MAX;i++)
 			{
 				//------------------------------------------------------------------------------------
@@ -2959,7 +2959,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//基点
 				//------------------------------------------------------------------------------------
-				steeringStack.base_point = (byte)readBuffer[localOffset++];
+				steeringStack.base_point = readBuffer[localOffset++];
 				localOffset += 1;
 
 				//------------------------------------------------------------------------------------
@@ -3002,7 +3002,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 					//------------------------------------------------------------------------------------
 					//使用フラグ
 					//------------------------------------------------------------------------------------
-					localStackInfo.SteeringSimulationManager.SteeringSimulationInfo[i].EnvInformation.Audience[j]._use = (byte)readBuffer[localOffset++];
+					localStackInfo.SteeringSimulationManager.SteeringSimulationInfo[i].EnvInformation.Audience[j]._use = readBuffer[localOffset++];
 					localOffset += 1;
 					//------------------------------------------------------------------------------------
 					//座標
@@ -3236,7 +3236,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 					//スタック配列
 					//------------------------------------------------------------------------------------
 					ushort stack;
-					// All SRC_MAX stack slots are present, whatever the stack count is.
+					// All SYS_STACK_MAX stack slots are present, whatever the stack count is.
 					for(int j = 0;j < Constant.SYS_STACK_MAX;j++)
 					{
 						result = HostNetByteOrderProcessor.ConvertNetByteOrderBytes2Unsigned16Value(out stack , readBufferGrp , localOffset);
@@ -3264,7 +3264,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 						//------------------------------------------------------------------------------------
 						//プリセット番号
 						//------------------------------------------------------------------------------------
-						linkPresetInfo.Number = (byte)readBufferGrp[localOffset++];
+						linkPresetInfo.Number = readBufferGrp[localOffset++];
 						//------------------------------------------------------------------------------------
 						//予約
 						//------------------------------------------------------------------------------------
@@ -4878,7 +4878,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				syncStack = 0;
 				if(stackInfo.StackSyncInformation._sync[i] == true)
 				{
-					syncStack = (byte)PRJ_PARAMETER_SYNC_INFO_ENABLE;
+					syncStack = PRJ_PARAMETER_SYNC_INFO_ENABLE;
 				}
 				syncStackData = syncStackData | syncStack;
 			}
@@ -4920,7 +4920,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			//------------------------------------------------------------------------------------
 			//Cobra-Net 入力
 			//------------------------------------------------------------------------------------
-			for(int i = 1;i < (int)(Constant.SYS_COBRA_INPUT_NUM + 1);i++)
+			for(int i = 1;i < Constant.SYS_COBRA_INPUT_NUM + 1;i++)
 			{
 				if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatStaticCobraInputSelector(stackInfo.RoutingManager.RoutingPresetManager.RoutingStaticConfigure , (byte)i , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 				{
@@ -5046,7 +5046,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//AutoMixer
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
+				for(int j = 1;j < Constant.SYS_MIXER_CH_NUM + 1;j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatAutoMixer(
 					                                                                                  routingInfo.RouteMixerConfigure , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
@@ -5059,7 +5059,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Gate
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
+				for(int j = 1;j < Constant.SYS_MIXER_CH_NUM + 1;j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatGate(
 					                                                                             routingInfo.RouteMixerConfigure , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
@@ -5072,7 +5072,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Ducker
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
+				for(int j = 1;j < Constant.SYS_MIXER_CH_NUM + 1;j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatDucker(
 					                                                                               routingInfo.RouteMixerConfigure , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
@@ -5085,7 +5085,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Fader
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
+				for(int j = 1;j < Constant.SYS_MIXER_CH_NUM + 1;j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatFader(
 					                                                                              routingInfo.RouteMixerConfigure , 
@@ -5113,9 +5113,9 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Matrix
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(Constant.SYS_MIXER_CH_NUM + 1);j++)
+				for(int j = 1;j < Constant.SYS_MIXER_CH_NUM + 1;j++)
 				{
-					for(int k = (int)EnumMatrixToChannel.OUT_CH1;k < (int)(Constant.SYS_MIXER_OUTPUT_NUM + 1);k++)
+					for(int k = (int)EnumMatrixToChannel.OUT_CH1;k < Constant.SYS_MIXER_OUTPUT_NUM + 1;k++)
 					{
 						if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatMatrix(routingInfo.RouteMixerConfigure , (byte)j , (byte)k , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 						{
@@ -5137,7 +5137,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//Cobraネット入力選択
 				//------------------------------------------------------------------------------------
-				for(int j = 1;j < (int)(Constant.SYS_COBRA_INPUT_NUM + 1);j++)
+				for(int j = 1;j < Constant.SYS_COBRA_INPUT_NUM + 1;j++)
 				{
 					if((writeOffset = ControlParameterFormatProcessor.ControlParameterFormatCobraInputSelector(routingInfo , (byte)j , writeBuffer , writeOffset , writeBuffer.Length)) == -1)
 					{
@@ -5241,7 +5241,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 				//------------------------------------------------------------------------------------
 				//基点
 				//------------------------------------------------------------------------------------
-				writeBuffer[writeOffset++] = (byte)steeringParam.Stack.base_point;
+				writeBuffer[writeOffset++] = steeringParam.Stack.base_point;
 				//------------------------------------------------------------------------------------
 				//KEEP
 				//------------------------------------------------------------------------------------

@@ -49,31 +49,31 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
             switch (physical)
             {
-                case 0:
+                case (byte)Enums.CobraPhysicalENUM.RxA:
                     {
                         retvalue = this.Rx[0];
                     }
                     break;
 
-                case 1:
+                case (byte)Enums.CobraPhysicalENUM.RxB:
                     {
                         retvalue = this.Rx[1];
                     }
                     break;
 
-                case 2:
+                case (byte)Enums.CobraPhysicalENUM.RxC:
                     {
                         retvalue = this.Rx[2];
                     }
                     break;
 
-                case 3:
+                case (byte)Enums.CobraPhysicalENUM.RxD:
                     {
                         retvalue = this.Rx[3];
                     }
                     break;
 
-                case 4:
+                case (byte)Enums.CobraPhysicalENUM.Tx:
                     {
                         retvalue = this.Tx;
                     }
@@ -91,35 +91,35 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
             switch (physical)
             {
-                case 0:
+                case (byte)Enums.CobraPhysicalENUM.RxA:
                     {
                         this.Rx[0] = bundle_no;
                         retvalue = true;
                     }
                     break;
 
-                case 1:
+                case (byte)Enums.CobraPhysicalENUM.RxB:
                     {
                         this.Rx[1] = bundle_no;
                         retvalue = true;
                     }
                     break;
 
-                case 2:
+                case (byte)Enums.CobraPhysicalENUM.RxC:
                     {
                         this.Rx[2] = bundle_no;
                         retvalue = true;
                     }
                     break;
 
-                case 3:
+                case (byte)Enums.CobraPhysicalENUM.RxD:
                     {
                         this.Rx[3] = bundle_no;
                         retvalue = true;
                     }
                     break;
 
-                case 4:
+                case (byte)Enums.CobraPhysicalENUM.Tx:
                     {
                         this.Tx = bundle_no;
                         retvalue = true;

@@ -13,7 +13,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
         public RouteCobraSelectorConfigure()
         {
-            this._ch = new RouteCobraSelectorTAG[(int)Common.Constant.SYS_COBRA_INPUT_NUM];
+            this._ch = new RouteCobraSelectorTAG[Common.Constant.SYS_COBRA_INPUT_NUM];
             this.SetDefault();
         }
 
@@ -38,7 +38,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             {
                 return false;
             }
-            for (int loop = 0; loop < (int)Common.Constant.SYS_COBRA_INPUT_NUM; loop++)
+            for (int loop = 0; loop < Common.Constant.SYS_COBRA_INPUT_NUM; loop++)
             {
                 // The source's Ch must hold at least COBRA_SELECTOR_SIZE entries. The elements are
                 // copied one by one, which assumes RouteCobraSelectorTAG is a struct.
@@ -50,7 +50,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 
         public void SetDefault()
         {
-            for (int loop = 0; loop < (int)Common.Constant.SYS_COBRA_INPUT_NUM; loop++)
+            for (int loop = 0; loop < Common.Constant.SYS_COBRA_INPUT_NUM; loop++)
             {
                 this._ch[loop]._enable = ENABLE_DEFAULT;
                 this._ch[loop]._physicalNo = PHYSICAL_NO_DEFAULT;

@@ -118,7 +118,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             this.RouteCobraBundleConfigure.Enable = (byte)(is_advanced ? 1 : 0);
 
             // コブラネットセレクタ
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < Common.Constant.SYS_COBRA_INPUT_NUM; i++)
             {
                 this.RouteCobraSelectorConfigure.Ch[i]._physicalNo = static_params.RouteCobraSelectorConfigure.Ch[i]._physicalNo;
                 this.RouteCobraSelectorConfigure.Ch[i]._bundleCh = static_params.RouteCobraSelectorConfigure.Ch[i]._bundleCh;

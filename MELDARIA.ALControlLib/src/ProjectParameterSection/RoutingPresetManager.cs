@@ -30,8 +30,8 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			// One static configuration plus 32 routing configurations.
 			RoutingStaticConfigure = new RoutingStaticConfigure();
 
-			RoutingConfigure = new RoutingConfigure[32];
-			for (int i = 0; i < 32; i++)
+			RoutingConfigure = new RoutingConfigure[Common.Constant.SYS_SPK_PRESET_NUM];
+			for (int i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; i++)
 			{
 				RoutingConfigure[i] = new RoutingConfigure();
 			}
@@ -56,7 +56,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			if (!RoutingStaticConfigure.Copy(parameterClass.RoutingStaticConfigure)) { return false; }
 
 			//ルーティング設定クラス
-			for (int i = 0; i < 32; i++)
+			for (int i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; i++)
 			{
 				if (!RoutingConfigure[i].Copy(parameterClass.RoutingConfigure[i])) { return false; }
 			}
@@ -73,7 +73,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
 			RoutingStaticConfigure.SetDefault();
 
 			//ルーティング設定クラス
-			for (int i = 0; i < 32; i++)
+			for (int i = 0; i < Common.Constant.SYS_SPK_PRESET_NUM; i++)
 			{
 				RoutingConfigure[i].SetDefault();
 			}

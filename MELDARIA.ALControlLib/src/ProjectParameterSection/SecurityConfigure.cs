@@ -64,7 +64,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         {
             // There are 32 preset-store entries, and Copy and SetDefault both loop over 32. A
             // replaced array shorter than 32 makes them throw.
-            this._storepreset=new UInt16[32];
+            this._storepreset=new UInt16[Common.Constant.SYS_SPK_PRESET_NUM];
             this.SetDefault();
         }
 
@@ -84,7 +84,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             this._chgitemname=parameterClass._chgitemname;
             // Copies the preset array element by element so that the two instances do not share
             // storage.
-            for(Int32 i=0;i<32;i++)
+            for(Int32 i=0;i<Common.Constant.SYS_SPK_PRESET_NUM;i++)
             {
                 this._storepreset[i]=parameterClass._storepreset[i];
             }
@@ -102,7 +102,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             this._userlvlsetting=SecurityConfigure.USER_LV_SETTING_DEFAULT;
             this._chgitems=SecurityConfigure.CHG_ITEMS_DEFAULT;
             this._chgitemname=SecurityConfigure.CHG_ITEM_NAME_DEFAULT;
-            for(Int32 i=0;i<32;i++)
+            for(Int32 i=0;i<Common.Constant.SYS_SPK_PRESET_NUM;i++)
             {
                 this._storepreset[i]=SecurityConfigure.STORE_PRESET_DEFAULT;
             }

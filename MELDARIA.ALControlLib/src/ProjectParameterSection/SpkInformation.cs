@@ -198,11 +198,9 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             }
 
             // 結合する。
-            string      name = string.Format( "{0}_{1}",
-                                              ( info._name.Length <= 0 ) ? ( "?????" ) : ( info._name ),
-                                              _name );
-
-            return name;
+            return string.Format( "{0}_{1}",
+                                  ( info._name.Length <= 0 ) ? ( "?????" ) : ( info._name ),
+                                  _name );
         }
 
         // デフォルト値へ戻す

@@ -50,7 +50,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             _sync = new Object();
             // A stack holds at most four speakers; AddSpeaker and the copy loops rely on this
             // size.
-            _speaker = new UInt16[4];
+            _speaker = new UInt16[Constant.SYS_STACK_SPK_MAX];
             SystemPresetInformation = new SystemPresetInformation();
             StackSyncInformation = new StackSyncInformation();
             RoutingManager = new RoutingManager();
@@ -71,7 +71,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             _name = parameterClass._name;
             _currentPresetNo = parameterClass._currentPresetNo;
             _speakerCnt = parameterClass._speakerCnt;
-            for (int cnt = 0; cnt < 4; cnt++)
+            for (int cnt = 0; cnt < Constant.SYS_STACK_SPK_MAX; cnt++)
             {
                 _speaker[cnt] = parameterClass._speaker[cnt];
             }
@@ -102,12 +102,12 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             {
                 // Speaker slots hold indices into the project speaker list, not the speakers
                 // themselves, so each one is looked up there.
-                SpkInformation information1 = spkManager.ListFind(_speaker[cnt]);
-                SpkInformation information2 = spkManager.ListFind(parameterClass._speaker[cnt]);
+                SpkInformation targetSpkInfo = spkManager.ListFind(_speaker[cnt]);
+                SpkInformation sourceSpkInfo = spkManager.ListFind(parameterClass._speaker[cnt]);
                 // A missing speaker stops the copy partway, and speakers already copied in earlier
                 // slots stay changed.
-                if (information1 == null || information2 == null) { return false; }
-                information1.CopyParameter(information2, true);
+                if (targetSpkInfo == null || sourceSpkInfo == null) { return false; }
+                targetSpkInfo.CopyParameter(sourceSpkInfo, true);
             }
             if (!SystemPresetInformation.Copy(parameterClass.SystemPresetInformation)) { return false; }
             if (!StackSyncInformation.Copy(parameterClass.StackSyncInformation)) { return false; }
@@ -153,7 +153,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
             _name = NAME_DEFAULT;
             _currentPresetNo = CURRENT_PRESET_NO_DEFAULT;
             _speakerCnt = SPEAKER_CNT_DEFAULT;
-            for (int cnt = 0; cnt < 4; cnt++)
+            for (int cnt = 0; cnt < Constant.SYS_STACK_SPK_MAX; cnt++)
             {
                 _speaker[cnt] = SPEAKER_DEFAULT;
             }
@@ -173,7 +173,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         {
             if (spk == null) { return false; }
             // A full stack of four rejects the add instead of overwriting a slot.
-            if (_speakerCnt >= 4) { return false; }
+            if (_speakerCnt >= Constant.SYS_STACK_SPK_MAX) { return false; }
             // The count is increased only after the index is stored in the next free slot, so
             // slots below the count are always filled.
             _speaker[_speakerCnt++] = spk._idx;
@@ -186,16 +186,16 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         public void LoadPreset(UInt16 preset_number)
         {
             // Valid preset numbers are 1 to 32; anything else is ignored without error.
-            if (preset_number <= 0 || preset_number > 32) { return ; }
+            if (preset_number <= 0 || preset_number > Constant.SYS_SPK_PRESET_NUM) { return ; }
             lock (_sync)
             {
                 RoutingConfigure current = GetCurrentRoutingConfigure();
-                RoutingConfigure preset = GetPresetRoutingConfigure((UInt16)preset_number);
+                RoutingConfigure preset = GetPresetRoutingConfigure(preset_number);
                 if (preset == null) { return; }
                 // The routing preset is copied into the current routing first, and only then is
                 // the matching steering preset loaded, so both come from the same number.
                 current.Copy(preset);
-                SteeringSimulationManager.LoadPreset((UInt16)preset_number);
+                SteeringSimulationManager.LoadPreset(preset_number);
             }
         }
         /// <summary>
@@ -204,11 +204,11 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         /// <param name="preset_number">プリセットNo</param>
         public void StorePreset(UInt16 preset_number)
         {
-            if (preset_number <= 0 || preset_number > 32) { return ; }
+            if (preset_number <= 0 || preset_number > Constant.SYS_SPK_PRESET_NUM) { return ; }
             lock (_sync)
             {
                 RoutingConfigure current = GetCurrentRoutingConfigure();
-                RoutingConfigure preset = GetPresetRoutingConfigure((UInt16)preset_number);
+                RoutingConfigure preset = GetPresetRoutingConfigure(preset_number);
                 if (preset == null) { return; }
                 // The direction is the reverse of LoadPreset: the current routing overwrites the
                 // stored preset slot.
@@ -239,7 +239,7 @@ namespace MELDARIA.ALControlLib.ProjectParameterSection
         /// <returns>プリセットルーティング設定</returns>
         private RoutingConfigure GetPresetRoutingConfigure(UInt16 preset_no)
         {
-            if (preset_no <= 0 || preset_no > 32) { return null; }
+            if (preset_no <= 0 || preset_no > Constant.SYS_SPK_PRESET_NUM) { return null; }
             // Preset numbers start at 1 while the array starts at 0, so preset 1 maps to element 0
             // and preset 32 to element 31.
             return RoutingManager.RoutingPresetManager.RoutingConfigure[preset_no - 1];
