@@ -87,7 +87,7 @@ namespace MELDARIA.ALControlLib.AppParameterSection
             this.SpkSteeringInitialConfig = new Dictionary<uint, List<SpkSteeringInitialConfigure>>();
             // Builds one list per driver-unit count from 1 to 4, and list N holds N entries, so
             // key 3 maps to three initial-angle entries.
-            for (uint uiUnitCnt = 1; uiUnitCnt <= 4; uiUnitCnt++)
+            for (uint uiUnitCnt = 1; uiUnitCnt <= Common.Constant.SYS_STACK_SPK_MAX; uiUnitCnt++)
             {
                 List<SpkSteeringInitialConfigure> list = new List<SpkSteeringInitialConfigure>();
                 this.SpkSteeringInitialConfig.Add(uiUnitCnt, list);

@@ -1160,7 +1160,7 @@ namespace MELDARIA.ALControlLib.AppParameterSection {
                                 // The same index variable is passed by ref and moved forward by
                                 // the parser, so it must be reset to 0 after every record (see
                                 // below). Each record is read into the start of buffer.
-                                ret = ControlParameterFormatProcessor.ControlParameterFormatSteeringEQ2Value(ref offset, ref initValue, buffer, ref index, 10);
+                                ret = ControlParameterFormatProcessor.ControlParameterFormatSteeringEQ2Value(ref offset, ref initValue, buffer, ref index, STEERING_INIT_PARM_STEERING_EQ_SIZE);
                                 if (-1 == ret) {
                                     throw new IOException();
                                 }

@@ -2980,10 +2980,10 @@ namespace MELDARIA.ALControlLib.Common
             }
 
             // Reserved bytes.
-			buffer[offset] = 0x00;
-			buffer[offset+1] = 0x00;
-			buffer[offset+2] = 0x00;
-			buffer[offset+3] = 0x00;
+			buffer[offset] = Constant.RESERVED;
+			buffer[offset+1] = Constant.RESERVED;
+			buffer[offset+2] = Constant.RESERVED;
+			buffer[offset+3] = Constant.RESERVED;
             offset = offset + 4;
 
             return offset;

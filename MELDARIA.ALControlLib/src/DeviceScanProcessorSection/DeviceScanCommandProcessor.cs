@@ -199,14 +199,14 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			int len = offset;
 			// Every outgoing command starts with the same 4-byte identify code and 2-byte protocol
 			// version that ParseHeader checks on receipt.
-			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32( 0x9F38A581u, buffer, len);
+			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32( DscConstant.UDP_COMM_IDENTIFY_CODE, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
 
-			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( (ushort)0x0100, buffer, len);
+			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( DscConstant.UDP_COMM_PROTOCOL_VERSION, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
 
 			// Command byte for a scan; the reply carries 0x91 at this position.
-			buffer[len++] = (byte)0x90;
+			buffer[len++] = DscConstant.UDP_COMM_COMMAND_ID_SCANNING;
 
 			//マジックナンバー演算
 			ushort magicNo = ArithmeticMagicNo( localIp, buffer, offset, len-offset );
@@ -232,14 +232,14 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			if( localIp == null || buffer == null || offset < 0 || max_size < Constant.UDP_COMMAND_LENGTH_WRITE_IP) return Constant.INVALID ;
 
 			int len = offset;
-			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32( 0x9F38A581u, buffer, len);
+			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32( DscConstant.UDP_COMM_IDENTIFY_CODE, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
 
-			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( (ushort)0x0100, buffer, len);
+			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( DscConstant.UDP_COMM_PROTOCOL_VERSION, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
 
 			// Command byte for an IP write; the acknowledgement carries 0xA1.
-			buffer[len++] = (byte)0xA0;
+			buffer[len++] = DscConstant.UDP_COMM_COMMAND_ID_WRITE;
 
 			// Field order must match UDP_COMMAND_LENGTH_WRITE_IP: MAC 6, DNS flag 1, five 4-byte
 			// addresses, port 2, two 32-byte strings, then a 2-byte magic number, 102 bytes in
@@ -294,15 +294,15 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			if( localIp == null || buffer == null || offset < 0 || max_size < Constant.UDP_COMMAND_LENGTH_CONTROL) return Constant.INVALID ;
 
 			int len = offset;
-			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32( 0x9F38A581u, buffer, len);
+			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned32( DscConstant.UDP_COMM_IDENTIFY_CODE, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
 
-			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( (ushort)0x0100, buffer, len);
+			len = HostNetByteOrderProcessor.GetNetByteOrderBytesUnsigned16( DscConstant.UDP_COMM_PROTOCOL_VERSION, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
 
 			// Command byte for control, followed by the control code and the 6-byte MAC; the
 			// acknowledgement carries 0xB1.
-			buffer[len++] = (byte)0xB0;
+			buffer[len++] = DscConstant.UDP_COMM_COMMAND_ID_CONTROL;
 			buffer[len++] = ctrlCommand;
 			len = HostNetByteOrderProcessor.GetNetByteOrderBytesMacAddress( macAddress, buffer, len);
 			if( len == Constant.INVALID ) return Constant.INVALID ;
@@ -338,7 +338,7 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 
 			// The identify code and version are checked in order, and the first mismatch is
 			// returned before the command id is read.
-			if( info._identifyCode != 0x9F38A581u )
+			if( info._identifyCode != DscConstant.UDP_COMM_IDENTIFY_CODE )
 			{
 				return (int)ParseHeaderResultENUM.IdentifyError;
 			}
@@ -347,7 +347,7 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			if( ret != 0 ) return (int)ParseHeaderResultENUM.ParseError;
 			index += 2;
 
-			if( info._protocolVersion != 0x0100 )
+			if( info._protocolVersion != DscConstant.UDP_COMM_PROTOCOL_VERSION )
 			{
 				return (int)ParseHeaderResultENUM.ProtocolVersionError;
 			}
@@ -375,7 +375,7 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 
 			//依存関係はないが、形式だけ解析することにした所以。
 			byte ident = receive_data[6];
-			if( ident != (byte)0x91 ) return (int)ParseResultENUM.CommandError;
+			if( ident != DscConstant.UDP_COMM_COMMAND_ID_REPORT ) return (int)ParseResultENUM.CommandError;
 
 			// From offset 7: write mode 1, MAC 6, DHCP 1, IP, mask and gateway 4 each, DNS flag 1,
 			// two DNS 4 each, port 2, then three 32-byte strings, which end at offset 134.
@@ -448,7 +448,7 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 
 			//依存関係はないが、形式だけ解析することにした所以。
 			byte ident = receive_data[6];
-			if( ident != (byte)0xA1 ) return (int)ParseResultENUM.CommandError;
+			if( ident != DscConstant.UDP_COMM_COMMAND_ID_WRITE_ACK ) return (int)ParseResultENUM.CommandError;
 
 			// Write ack status is the single byte after the command byte.
 			info._status = receive_data[Constant.UDP_COMM_WRITE_ACK_OFFSET_STATUS];
@@ -474,7 +474,7 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 
 			//依存関係はないが、形式だけ解析することにした所以。
 			byte ident = receive_data[6];
-			if( ident != (byte)0xB1 ) return (int)ParseResultENUM.CommandError;
+			if( ident != DscConstant.UDP_COMM_COMMAND_ID_CONTROL_ACK ) return (int)ParseResultENUM.CommandError;
 
 			// Control ack echoes the control code at offset 7 and the status at offset 8.
 			info._controlCommand = receive_data[Constant.UDP_COMM_CONTROL_ACK_OFFSET_CMD];

@@ -760,7 +760,7 @@ namespace MELDARIA.ALControlLib.DeviceScanProcessorSection
 			}
 
 			//送信
-			int res = _udpCommProcessor.Send(remoteEp, (int)length, buffer);		//送信は非同期
+			int res = _udpCommProcessor.Send(remoteEp, length, buffer);		//送信は非同期
 			if (res != ErrorCode.NO_ERROR)
 			{
 				return false;

@@ -179,12 +179,12 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
         {
             lock (_lock)
             {
-                ImpLogInformation newImpLog = _impLogs.FindImpLog(id);
-                if (newImpLog != null && _entity != null)
+                ImpLogInformation impLog = _impLogs.FindImpLog(id);
+                if (impLog != null && _entity != null)
                 {
                     // The entry is removed from the shown search results first, while it can still
                     // be found by id.
-                    ImpedimentSearchProcessor.DeleteSearchLog(newImpLog, _entity);
+                    ImpedimentSearchProcessor.DeleteSearchLog(impLog, _entity);
                 }
 
                 // The id is narrowed to 32 bits for deletion, so ids above that range would name a

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using MELDARIA.ALControlLib.Entities;
+using static MELDARIA.ALControlLib.Interface.ALControlLibIF;
 
 namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
 {
@@ -10,7 +11,7 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
         /// <summary>
         /// ログからIDにてコレクションする
         /// </summary>
-        public static bool SearchImpLogId(UInt64 searchDate, ImpedimentManager Logs, ImpedimentEntityManager dstList)
+        public static bool SearchImpLogId(UInt64 searchId, ImpedimentManager Logs, ImpedimentEntityManager dstList)
         {
             if ((Logs == null) || (dstList == null))
             {
@@ -30,8 +31,8 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
                     }
 
                     // Unlike the date searches, this one compares the Id against the whole
-                    // searchDate value and uses no mask.
-                    if (information.Id == searchDate)
+                    // searchId value and uses no mask.
+                    if (information.Id == searchId)
                     {
                         dstList.AddImpediment(information);
                     }
@@ -360,50 +361,50 @@ namespace MELDARIA.ALControlLib.ImpedimentProcessorSection
             bool isHit = false;
 
             //ID
-            if (findKey == (UInt16)(0))
+            if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.Id)
             {
                 // findVal is truncated to 16 bits before it is compared with Id, so only its low
                 // 16 bits take part.
                 isHit = ((UInt16)findVal == record.Id);
             }
             //年月日時分秒の年だけだす
-            else if (findKey == (UInt16)(1))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.DateYear)
             {
                 // Both sides are masked here, so the caller may pass a full date value.
                 isHit = ((findVal & 0x0000FF0000000000UL) == (record.Date & 0x0000FF0000000000UL));
             }
             //年月日時分秒の月だけだす
-            else if (findKey == (UInt16)(2))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.DateMonth)
             {
                 isHit = ((findVal & 0x0000FFFF00000000UL) == (record.Date & 0x0000FFFF00000000UL));
             }
             //年月日時分秒の日だけだす
-            else if (findKey == (UInt16)(3))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.DateDay)
             {
                 isHit = ((findVal & 0x0000FFFFFF000000UL) == (record.Date & 0x0000FFFFFF000000UL));
             }
             //Impediment
-            else if (findKey == (UInt16)(4))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.Impediment)
             {
                 isHit = ((UInt16)findVal == record.Impediment);
             }
             //MODE
-            else if (findKey == (UInt16)(5))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.Mode)
             {
                 isHit = ((UInt16)findVal == record.Mode);
             }
             //STACK
-            else if (findKey == (UInt16)(6))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.Stack)
             {
                 isHit = ((UInt16)findVal == record.Stack);
             }
             //SPEAKER
-            else if (findKey == (UInt16)(7))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.Speaker)
             {
                 isHit = ((UInt16)findVal == record.Speaker);
             }
             //すべて
-            else if (findKey == (UInt16)(8))
+            else if (findKey == (UInt16)ImpLogSearchInfoTypeENUM.All)
             {
                 // Key 8 matches every record. Any key above 8 matches none.
                 isHit = true;

@@ -62,8 +62,8 @@ namespace MELDARIA.ALControlLib.LogProcessorSection
                 try
                 {
                     // リストから指定したIDのログのみを無名メソッド型で消し去る
-                    List<LogInformation> logInfail = _logInfo.Where(log => log._id == logId).ToList();
-                    foreach (LogInformation log in logInfail)
+                    List<LogInformation> targets = _logInfo.Where(log => log._id == logId).ToList();
+                    foreach (LogInformation log in targets)
                     {
                         _logInfo.Remove(log);
                     }
@@ -97,10 +97,9 @@ namespace MELDARIA.ALControlLib.LogProcessorSection
             lock (_lock)
             {
                 // リストから指定したリストを無名メソッド型で引っ張ってくる
-                LogInformation log = _logInfo.FirstOrDefault(_ => _._id == id);
                 // Returns null when no record matches. The id comparison is made as ulong, so it
                 // matches the uint overload of DeleteLog only for ids up to uint.MaxValue.
-                return log;
+                return _logInfo.FirstOrDefault(_ => _._id == id);
             }
         }
 

@@ -54,7 +54,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection {
                 ControlStatus = UInt16.MaxValue;
                 ControlAttribute = 0;
                 // The timeout countdown starts at 60 for every new or reset entry.
-                TimeoutCounter = 60;
+                TimeoutCounter = SpeakerControlProcessor.Constant.CONTROL_TIMEOUT_SEC;
             }
         #endregion メソッド
     }

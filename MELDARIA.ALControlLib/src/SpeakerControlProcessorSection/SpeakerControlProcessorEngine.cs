@@ -375,7 +375,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             try
             {
                 //脱着デバイス情報の新規作成
-                spk_unit = (SpeakerUnitInformation)MainControlProcessorSection.MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.CreateDevice();
+                spk_unit = MainControlProcessorSection.MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.CreateDevice();
 
                 //TCP接続
                 int result = TcpNetwork.Connect(spk_unit.SpeakerDeviceId, targetIp);
@@ -465,7 +465,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             try
             {
                 //脱着デバイス情報の新規作成
-                spk_unit = (SpeakerUnitInformation)MainControlProcessorSection.MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.CreateDevice();
+                spk_unit = MainControlProcessorSection.MainControlProcessor.GetInstance().SpeakerUnitProcessorInterface.CreateDevice();
 
                 //TCP接続
                 int result = TcpNetwork.Connect(spk_unit.SpeakerDeviceId, targetIp);
@@ -859,7 +859,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             int ret;
             // The connect happens before the lock, so a slow connect does not hold up replies for
             // other transactions.
-            if (ctrl_type == (ushort)ControlId.CHECK_SPEAKER)
+            if (ctrl_type == ControlId.CHECK_SPEAKER)
             {
                 //スピーカ接続確認の前にTCP接続する
                 //attr.iattr1     ：IPアドレスの格納
@@ -879,70 +879,70 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             {
                 switch (ctrl_type)
                 {
-                   case (ushort)ControlId.CHECK_SPEAKER:
+                   case ControlId.CHECK_SPEAKER:
                         ret = ControlSpeakerCheckSpeaker(requestId, device_id);
                         break;
 
-                    case (ushort)ControlId.SETUP_SPEAKER:
+                    case ControlId.SETUP_SPEAKER:
                         ret = ControlSpeakerSetup(requestId, device_id);
                         break;
 
-                    case (ushort)ControlId.CONTROL_FILTER:
+                    case ControlId.CONTROL_FILTER:
                         ret = ControlSpeakerControlFilter(requestId, device_id, attr.attr1, attr.attr2, attr.attr3);
                         break;
-                    case (ushort)ControlId.CONTROL_ROUTING:
+                    case ControlId.CONTROL_ROUTING:
                         ret = ControlSpeakerControlRouting(requestId, device_id, attr.attr1, attr.attr2, attr.attr3);
                         break;
-                    case (ushort)ControlId.CONTROL_STATIC:
+                    case ControlId.CONTROL_STATIC:
                         ret = ControlSpeakerControlStatic(requestId, device_id, attr.attr1, attr.attr2, attr.attr3, attr.ulattr);
                         break;
-                    case (ushort)ControlId.CONTROL_STATIC_COBRANET_OUTPUT:
+                    case ControlId.CONTROL_STATIC_COBRANET_OUTPUT:
                         ret = ControlSpeakerControlStaticCobraNetOutput(requestId, device_id, attr.ulattr);
                         break;
-                    case (ushort)ControlId.STORE_STATIC:
+                    case ControlId.STORE_STATIC:
                         ret = ControlSpeakerStoreStatic(requestId, device_id, attr.ulattr);
                         break;
 
-                    case (ushort)ControlId.CONTROL_MUTE_ALL:
+                    case ControlId.CONTROL_MUTE_ALL:
                         ret = ControlSpeakerControlMuteAll(requestId, device_id, (byte)attr.attr1);
                         break;
-                    case (ushort)ControlId.CONTROL_MUTE_STACK:
+                    case ControlId.CONTROL_MUTE_STACK:
                         ret = ControlSpeakerControlMuteStack(requestId, device_id, (byte)attr.attr1);
                         break;
-                    case (ushort)ControlId.CONTROL_MUTE_SPEAKER:
+                    case ControlId.CONTROL_MUTE_SPEAKER:
                         ret = ControlSpeakerControlMuteSpeaker(requestId, device_id, (byte)attr.attr1);
                         break;
-                    case (ushort)ControlId.CONTROL_MUTE_UNIT:
+                    case ControlId.CONTROL_MUTE_UNIT:
                         ret = ControlSpeakerControlMuteUnit(requestId, device_id);
                         break;
 
-                    case (ushort)ControlId.LOAD_PRESET:
+                    case ControlId.LOAD_PRESET:
                         ret = ControlSpeakerLoadPreset(requestId, device_id, (byte)attr.attr1);
                         break;
-                    case (ushort)ControlId.STORE_PRESET:
+                    case ControlId.STORE_PRESET:
                         ret = ControlSpeakerStorePreset(requestId, device_id, (byte)attr.attr1, attr.ulattr);
                         break;
-                    case (ushort)ControlId.TRASH_PRESET:
+                    case ControlId.TRASH_PRESET:
                         ret = ControlSpeakerTrashPreset(requestId, device_id, (byte)attr.attr1);
                         break;
-                    case (ushort)ControlId.BLINK_LED:
+                    case ControlId.BLINK_LED:
                         ret = ControlSpeakerBlinkLed(requestId, device_id, (byte)attr.attr1);
                         break;
 
-                    case (ushort)ControlId.UPDATE_SYSTEM_TIMESTAMP:
+                    case ControlId.UPDATE_SYSTEM_TIMESTAMP:
                         ret = ControlSpeakerUpdateSystemTimestamp(requestId, device_id, attr.ulattr);
                         break;
-                    case (ushort)ControlId.STORE_SYSTEM_PARAM:
+                    case ControlId.STORE_SYSTEM_PARAM:
                         ret = ControlSpeakerStoreSystemParam(requestId, device_id, attr.ulattr);
                         break;
-                    case (ushort)ControlId.UPLOAD_SYSTEM_PARAM:
+                    case ControlId.UPLOAD_SYSTEM_PARAM:
                         ret = ControlSpeakerUploadSystemParam(requestId, device_id, (byte)attr.attr1);
                         break;
-                    case (ushort)ControlId.UPLOAD_PRESET_NAME:
+                    case ControlId.UPLOAD_PRESET_NAME:
                         ret = ControlSpeakerUploadPresetName(requestId, device_id, (byte)attr.attr1);
                         break;
 
-                    case (ushort)ControlId.UPLOAD_BUNDLE_NAME:
+                    case ControlId.UPLOAD_BUNDLE_NAME:
                         ret = ControlSpeakerUploadBundleName(requestId, device_id, (byte)attr.attr1);
                         break;
 
@@ -1537,7 +1537,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             // This helper and those below register and send without locking and without a failure
             // completion. Callers must hold _lockControlComplete and report failure themselves, as
             // ControlSpeaker does.
-            return ControlSpeakerGeneral(requestId, device_id, (ushort)ControlId.CHECK_SPEAKER, PacketSubCmd.REQ_UNIT_SPEAKER_CHECK);
+            return ControlSpeakerGeneral(requestId, device_id, ControlId.CHECK_SPEAKER, PacketSubCmd.REQ_UNIT_SPEAKER_CHECK);
         }
 
         /// <summary>
@@ -1548,7 +1548,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         private int ControlSpeakerSetup(uint requestId, ushort device_id)
         {
-            return ControlSpeakerGeneral(requestId, device_id, (ushort)ControlId.SETUP_SPEAKER, PacketSubCmd.REQ_UNIT_SPEAKER_SETUP);
+            return ControlSpeakerGeneral(requestId, device_id, ControlId.SETUP_SPEAKER, PacketSubCmd.REQ_UNIT_SPEAKER_SETUP);
         }
 
         /// <summary>
@@ -1562,7 +1562,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         public int ControlSpeakerControlFilter(uint requestId, ushort device_id, ushort attr1, ushort attr2, ushort attr3)
         {
-            return ControlSpeakerParameter(requestId, device_id, (ushort)ControlId.CONTROL_FILTER, PacketSubCmd.REQ_UNIT_PARAMETER_SEND_FILTER, attr1, (byte)attr2, (byte)attr3);
+            return ControlSpeakerParameter(requestId, device_id, ControlId.CONTROL_FILTER, PacketSubCmd.REQ_UNIT_PARAMETER_SEND_FILTER, attr1, (byte)attr2, (byte)attr3);
         }
 
         /// <summary>
@@ -1576,7 +1576,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>0:開始成功、1:開始失敗</returns>
         public int ControlSpeakerControlRouting(uint requestId, ushort device_id, ushort attr1, ushort attr2, ushort attr3)
         {
-            return ControlSpeakerParameter(requestId, device_id, (ushort)ControlId.CONTROL_ROUTING, PacketSubCmd.REQ_UNIT_PARAMETER_SEND_ROUTING, attr1, (byte)attr2, (byte)attr3);
+            return ControlSpeakerParameter(requestId, device_id, ControlId.CONTROL_ROUTING, PacketSubCmd.REQ_UNIT_PARAMETER_SEND_ROUTING, attr1, (byte)attr2, (byte)attr3);
         }
 
         /// <summary>
@@ -1591,7 +1591,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>0:開始成功、1:開始失敗</returns>
         public int ControlSpeakerControlStatic(uint requestId, ushort device_id, ushort attr1, ushort attr2, ushort attr3, ulong timestamp)
         {
-            return ControlSpeakerParameter(requestId, device_id, (ushort)ControlId.CONTROL_STATIC,
+            return ControlSpeakerParameter(requestId, device_id, ControlId.CONTROL_STATIC,
                                                     PacketSubCmd.REQ_UNIT_PARAMETER_SEND_STATIC2, attr1, (byte)attr2, (byte)attr3, timestamp);
         }
 
@@ -1610,7 +1610,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.CONTROL_STATIC,
+                                                            ControlId.CONTROL_STATIC,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -1664,7 +1664,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp( requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.STORE_STATIC,
+                                                            ControlId.STORE_STATIC,
                                                             (ushort)0);
             // The static store is reported to the caller when the unit replies, through the
             // default branch of TcpCommandCompleteCallback.
@@ -1699,7 +1699,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         public int ControlSpeakerControlMuteAll(uint requestId, ushort device_id, byte onoff)
         {
-            return ControlSpeakerControlMute(requestId, device_id, (UInt16)ControlId.CONTROL_MUTE_ALL,
+            return ControlSpeakerControlMute(requestId, device_id, ControlId.CONTROL_MUTE_ALL,
                                                 PacketSubCmd.REQ_UNIT_CTRL_MUTE_ALL, onoff);
         }
 
@@ -1712,7 +1712,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         public int ControlSpeakerControlMuteStack(uint requestId, ushort device_id, byte onoff)
         {
-            return ControlSpeakerControlMute(requestId, device_id, (UInt16)ControlId.CONTROL_MUTE_STACK,
+            return ControlSpeakerControlMute(requestId, device_id, ControlId.CONTROL_MUTE_STACK,
                                                 PacketSubCmd.REQ_UNIT_CTRL_MUTE_STACK, onoff);
         }
 
@@ -1725,7 +1725,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         public int ControlSpeakerControlMuteSpeaker(uint requestId, ushort device_id, byte onoff)
         {
-            return ControlSpeakerControlMute(requestId, device_id, (UInt16)ControlId.CONTROL_MUTE_SPEAKER,
+            return ControlSpeakerControlMute(requestId, device_id, ControlId.CONTROL_MUTE_SPEAKER,
                                                 PacketSubCmd.REQ_UNIT_CTRL_MUTE_SPEAKER, onoff);
         }
 
@@ -1743,7 +1743,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.CONTROL_MUTE_UNIT,
+                                                            ControlId.CONTROL_MUTE_UNIT,
                                                             (ushort)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -1796,7 +1796,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         public int ControlSpeakerLoadPreset(uint requestId, ushort device_id, byte preset_no)
         {
-            return ControlSpeakerControlPreset(requestId, device_id, (UInt16)ControlId.LOAD_PRESET,
+            return ControlSpeakerControlPreset(requestId, device_id, ControlId.LOAD_PRESET,
                                                    PacketSubCmd.REQ_UNIT_LOAD_PRESET, preset_no, 0);
         }
 
@@ -1810,7 +1810,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>0:開始成功、1:開始失敗</returns>
         public int ControlSpeakerStorePreset(uint requestId, ushort device_id, byte preset_no, ulong timestamp)
         {
-            return ControlSpeakerControlPreset(requestId, device_id, (UInt16)ControlId.STORE_PRESET,
+            return ControlSpeakerControlPreset(requestId, device_id, ControlId.STORE_PRESET,
                                                     PacketSubCmd.REQ_UNIT_STORE_PRESET, preset_no, timestamp);
         }
 
@@ -1823,7 +1823,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         /// <returns>制御の正常終了はゼロ。その他は異常</returns>
         public int ControlSpeakerTrashPreset(uint requestId, ushort device_id, byte preset_no)
         {
-            return ControlSpeakerControlPreset(requestId, device_id, (UInt16)ControlId.TRASH_PRESET,
+            return ControlSpeakerControlPreset(requestId, device_id, ControlId.TRASH_PRESET,
                                                     PacketSubCmd.REQ_UNIT_TRASH_PRESET, preset_no, 0);
         }
 
@@ -1842,7 +1842,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                     //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.BLINK_LED,
+                                                            ControlId.BLINK_LED,
                                                             0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -1881,7 +1881,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                            (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                           (ushort)ControlId.UPDATE_SYSTEM_TIMESTAMP,
+                                                           ControlId.UPDATE_SYSTEM_TIMESTAMP,
                                                            (ushort)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -1918,7 +1918,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.STORE_SYSTEM_PARAM,
+                                                            ControlId.STORE_SYSTEM_PARAM,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -1954,7 +1954,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.UPLOAD_SYSTEM_PARAM,
+                                                            ControlId.UPLOAD_SYSTEM_PARAM,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -1990,7 +1990,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.UPLOAD_PRESET_NAME,
+                                                            ControlId.UPLOAD_PRESET_NAME,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -2026,7 +2026,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
             //※制御情報登録の時点で、検索開始が可能だとする
             ushort seq_id = _manager.SetTransactionTcp(requestId, device_id,
                                                             (ushort)ControlTypeConstant.CONTROL_SPEAKER,
-                                                            (ushort)ControlId.UPLOAD_PRESET_NAME,
+                                                            ControlId.UPLOAD_PRESET_NAME,
                                                             (byte)0);
             if (seq_id == UInt16.MaxValue)
             {
@@ -2566,7 +2566,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
             // Steps run from 0 to 36. Any other ControlStatus means the record is not a sync, and
             // it is left as it is.
-            if (sci.ControlStatus < 0 || sci.ControlStatus > 36) { return; }
+            if (sci.ControlStatus < 0 || sci.ControlStatus > (ushort)SyncSequenceENUM.Complete) { return; }
 
             // A sync needs the unit's mismatch flags. Without the device record the sync ends with
             // an error.
@@ -2788,7 +2788,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
             //プリセット送信でタイムスタンプを差し込む
             if (command == PacketSubCmd.REQ_UNIT_PARAMETER_SEND_PRESET &&
-                preset_no >= 1 && preset_no <= 32
+                preset_no >= 1 && preset_no <= LibConstant.PRESET_FUNC_LEN
                 )
             {
                 cci.UlongAttribute = GetPresetTimeStamp(sci.DeviceId, preset_no);
@@ -3049,7 +3049,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         private ulong GetPresetTimeStamp(ushort device_id, byte preset_no)
         {
             //プリセット番号(1-32)
-            if (preset_no <= 0 || 32 < preset_no)
+            if (preset_no <= 0 || LibConstant.PRESET_FUNC_LEN < preset_no)
             {
                 return 0;
             }

@@ -67,7 +67,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 case 0:
                     if ((ch >= Constant.COMP_CH_MIN) && (ch <= Constant.COMP_CH_MAX) && (offset >= Constant.COMP_OFFSET_MIN) && (offset <= Constant.COMP_OFFSET_MAX))
                     {
-                        index = (Int32)((int)CompAreaOffsetENUM.Comp + ((ch - 1) + offset));/* index = 0 */
+                        index = (int)CompAreaOffsetENUM.Comp + ((ch - 1) + offset);/* index = 0 */
                     }
                     break;
 
@@ -76,14 +76,14 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                     {
                         // The channel stride is 2, the number of BandComp offsets, so offset 1 on
                         // ch 1 gives index 2.
-                        index = (Int32)((int)CompAreaOffsetENUM.BandComp + (((ch - 1) * 2) + offset));/* index = 1,2 */
+                        index = (int)CompAreaOffsetENUM.BandComp + (((ch - 1) * 2) + offset);/* index = 1,2 */
                     }
                     break;
 
                 case 2:
                     if ((ch >= Constant.OUTPUT_COMP_CH_MIN) && (ch <= Constant.OUTPUT_COMP_CH_MAX) && (offset >= Constant.OUTPUT_COMP_OFFSET_MIN) && (offset <= Constant.OUTPUT_COMP_OFFSET_MAX))
                     {
-                        index = (Int32)((int)CompAreaOffsetENUM.OutputComp + ((ch - 1) + offset));/* index = 3,4,5,6,7,8,9,10 */
+                        index = (int)CompAreaOffsetENUM.OutputComp + ((ch - 1) + offset);/* index = 3,4,5,6,7,8,9,10 */
                     }
                     break;
 

@@ -42,13 +42,13 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
         /// </summary>
         internal enum LevelAreaOffsetENUM
         {
-            AnalogInput = (int)(0),
-            CobraNetInput = (int)(2),
-            MatrixOutput = (int)(6),
-            ProcessorInput = (int)(8),
-            ProcessorOutput = (int)(9),
-            Output = (int)(10),
-            CobraNetOutput = (int)(18),
+            AnalogInput = 0,
+            CobraNetInput = 2,
+            MatrixOutput = 6,
+            ProcessorInput = 8,
+            ProcessorOutput = 9,
+            Output = 10,
+            CobraNetOutput = 18,
 
         }
 
@@ -61,7 +61,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
 
         public SpeakerLevelStatus()
         {
-            this.Status = new LevelStatusTAG[20];
+            this.Status = new LevelStatusTAG[Common.Constant.SYS_SPK_LEVEL_NUM];
             this.SetDefault();
         }
 
@@ -139,9 +139,9 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
         private void SetDefault()
         {
 
-            // 20 must stay in step with the array size in the constructor and with the end of the
-            // last offset area.
-            for (int cnt = 0; cnt < 20; ++cnt)
+            // SYS_SPK_LEVEL_NUM, the array size in the constructor, must stay in step with the end
+            // of the last offset area.
+            for (int cnt = 0; cnt < Common.Constant.SYS_SPK_LEVEL_NUM; ++cnt)
             {
                 this.Status[cnt]._level._arithmetricValue = 0f;
                 this.Status[cnt]._level._rawValue = 0f;

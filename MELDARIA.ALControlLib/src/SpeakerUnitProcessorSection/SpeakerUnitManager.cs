@@ -590,11 +590,11 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 {
                     return false;
                 }
-                if (stackInfo.StackCount > 4 || stackInfo.StackIndex > 4)
+                if (stackInfo.StackCount > Common.Constant.SYS_STACK_MAX || stackInfo.StackIndex > Common.Constant.SYS_STACK_MAX)
                 {
                     return false;
                 }
-                if (stackInfo.SpeakerCount > 4 || stackInfo.SpeakerIndex > 4)
+                if (stackInfo.SpeakerCount > Common.Constant.SYS_STACK_SPK_MAX || stackInfo.SpeakerIndex > Common.Constant.SYS_STACK_SPK_MAX)
                 {
                     return false;
                 }
@@ -959,13 +959,13 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 lock (_lock)
                 {
                     var spkUnit = FindDevice(device_id);
-                    // isError is true when the unit is fine: its check is finished, its unit ID is
+                    // isCleared is true when the unit is fine: its check is finished, its unit ID is
                     // set and it has no duplicate among finished units.
-                    bool isError = spkUnit.JobStatus.IsUnitCheckCompleted &&
+                    bool isCleared = spkUnit.JobStatus.IsUnitCheckCompleted &&
                         spkUnit.UnitIdInfo.UnitId != 0xffff &&
                         spkUnit.UnitIdInfo.UnitId != 0 &&
                         !IsDuplicateUnitId(spkUnit.UnitIdInfo.UnitId, spkUnit.SpeakerDeviceId);
-                    if (!isError) return false;
+                    if (!isCleared) return false;
 
                     var spkList = MELDARIA.ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.SpkManager.ListSpkInformation;
                     // Single throws unless exactly one project speaker has this unit ID; the catch
@@ -986,8 +986,8 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                     // スタックリストでスピーカー要素の制御スピーカ番号
                     var masterSpkEquals = MELDARIA.ALControlLib.MainControlProcessorSection.MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter.StackManager.ListFind(projectSpkInfo._stack)._masterSpeaker == projectSpkInfo._idx;
                     //スタックリストのメインスピーカー状態，ユニットチェック完了かつ正しいユニットID
-                    isError = spkMain == masterSpkEquals;
-                    return isError;
+                    isCleared = spkMain == masterSpkEquals;
+                    return isCleared;
                 }
             }
             catch (System.Exception)

@@ -312,8 +312,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
 
                 find.DeviceStatus = (Byte)SpeakerStatusConstant.SpeakerUnitStatusENUM.Udp_Detect;
 
-                var device = find.SpeakerDeviceId;
-                return device;
+                return find.SpeakerDeviceId;
             }
         }
 
@@ -496,8 +495,8 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
         {
             lock (_lock)
             {
-                var apparam = MainControlProcessorSection.MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
-                if (apparam == null)
+                var project = MainControlProcessorSection.MainControlProcessor.GetInstance().ProjectParameterInterface.Parameter;
+                if (project == null)
                 {
                     return false;
                 }
@@ -530,7 +529,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 // timestamp and to each of the preset timestamps.
                 if (static_ts != 0xffffffffffffffff)
                 {
-                    device.SyncStatus.StaticStatus.IsMismatch = (static_ts != apparam.StaticParameterManager._timeStamp);
+                    device.SyncStatus.StaticStatus.IsMismatch = (static_ts != project.StaticParameterManager._timeStamp);
                 }
                 else
                 {
@@ -541,7 +540,7 @@ namespace MELDARIA.ALControlLib.SpeakerUnitProcessorSection
                 device.SyncStatus.SystemStatus.UpdateTimeStamp = system_ts;             //機器側のSystemableパラメータのタイムスタンプが有効な場合は、機器側の状態を更新
                 if (system_ts != 0xffffffffffffffff)
                 {
-                    device.SyncStatus.SystemStatus.IsMismatch = (system_ts != apparam.SystemParameterManager.TimeStamp);
+                    device.SyncStatus.SystemStatus.IsMismatch = (system_ts != project.SystemParameterManager.TimeStamp);
                 }
                 else
                 {

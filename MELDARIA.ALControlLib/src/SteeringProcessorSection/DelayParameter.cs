@@ -144,13 +144,13 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             }
 
             // A zero angle leaves every delay at zero.
-            if (beam_angle == (double)0.0)
+            if (beam_angle == 0.0)
             {
                 return true;
             }
 
             //左向きステアリング
-            if (beam_angle < (double)0.0)
+            if (beam_angle < 0.0)
             {
                 //左向きはディレイ0から算出される時間だけ進んでから放音スタート
                 for (int i = 1; i < unit_num; ++i)
@@ -219,7 +219,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             {
                 if (i == 0)
                 {
-                    dispersion[i] = (double)0.0;
+                    dispersion[i] = 0.0;
                 }
                 else
                 {

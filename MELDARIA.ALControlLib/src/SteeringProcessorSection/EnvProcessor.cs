@@ -100,7 +100,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             // Only a position behind zero needs blank space; for example, behind = -250 returns
             // 250 and any value of 0 or more returns 0.
             if (behind >= 0) { return 0; }
-            else { return (Int64)((-1) * 1 * behind); }
+            else { return (-1) * 1 * behind; }
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             double x, y;
             // The offset from the top to the bottom unit is the driver spacing times (unit_num -
             // 1); only the bottom-based points 1 and 3 add it to y.
-            double uuu = spk_contents.driver_units_distance * (unit_num - 1);
+            double drivers_span = spk_contents.driver_units_distance * (unit_num - 1);
             switch (stack.base_point)
             {
                 case 0:
@@ -124,7 +124,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
                     break;
                 case 1:
                     x = spk_contents.FrontBottomOffset.x_pos;
-                    y = spk_contents.FrontBottomOffset.y_pos + uuu;
+                    y = spk_contents.FrontBottomOffset.y_pos + drivers_span;
                     break;
                 case 2:
                     x = spk_contents.BackTopOffset.x_pos;
@@ -132,7 +132,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
                     break;
                 case 3:
                     x = spk_contents.BackBottomOffset.x_pos;
-                    y = spk_contents.BackBottomOffset.y_pos + uuu;
+                    y = spk_contents.BackBottomOffset.y_pos + drivers_span;
                     break;
                 default:
                     // Unlike CalcHorizontalBehindSize, an unknown base point throws here instead

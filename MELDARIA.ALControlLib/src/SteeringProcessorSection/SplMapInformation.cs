@@ -100,13 +100,13 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
             // Preset numbers 1 to 32 map to slots 0 to 31, and 0 or anything above 32 throws. The
             // saved slot shares the same array objects as the current map, so later SetSpl calls
             // also change the saved preset.
-            Dictionary<uint, UInt16[,]> hoppers = _savedSplMap[preset_number - 1];
+            Dictionary<uint, UInt16[,]> savedMaps = _savedSplMap[preset_number - 1];
 
-            hoppers.Clear();
+            savedMaps.Clear();
             
             foreach (var item in _splMap)
             {
-                hoppers.Add( item.Key, item.Value);
+                savedMaps.Add( item.Key, item.Value);
             }
         }
 

@@ -446,9 +446,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection
                 return new Dictionary<uint, ushort[,]>();
             }
 
-            var results = new Dictionary<uint, ushort[,]>(savedResult);
-
-            return results;
+            return new Dictionary<uint, ushort[,]>(savedResult);
         }
 
 

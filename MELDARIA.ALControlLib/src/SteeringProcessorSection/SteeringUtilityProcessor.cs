@@ -13,23 +13,19 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection {
         /// <returns>メートル値</returns>
         public static double MilliMeter2Meter( long mm ) {
             // For example, 1500 mm gives 1.5 m.
-            return ( ( double ) ( mm / 1000.0 ) );
+            return ( mm / 1000.0 );
         }
 
         /// Mag→I成分変換
         public static double MagToReal( double a, double p ) {
-            double re;
             // a is a level in dB and p a phase in degrees, with magnitude 10^(a/20). For example,
             // a = 6 and p = 0 give about 1.995.
-            re = Math.Pow( 10.0, ( a / 20.0 ) ) * System.Math.Cos( deg2rad( p ) );
-            return ( re );
+            return Math.Pow( 10.0, ( a / 20.0 ) ) * System.Math.Cos( deg2rad( p ) );
         }
 
         /// Mag→Q成分変換
         public static double MagToImag( double a, double p ) {
-            double im;
-            im = Math.Pow( 10.0, ( a / 20.0 ) ) * System.Math.Sin( deg2rad( p ) );
-            return ( im );
+            return Math.Pow( 10.0, ( a / 20.0 ) ) * System.Math.Sin( deg2rad( p ) );
         }
 
         /// <summary>
@@ -38,8 +34,7 @@ namespace MELDARIA.ALControlLib.SteeringProcessorSection {
         public static double calculatePow( double re, double im ) {
             // Inverse of the level used by MagToReal/MagToImag: a 6 dB magnitude gives back 6. A
             // zero vector gives negative infinity.
-            double dRet = 10 * System.Math.Log10( ( re * re ) + ( im * im ) );
-            return ( dRet );
+            return 10 * System.Math.Log10( ( re * re ) + ( im * im ) );
         }
 
         /// <summary>

@@ -138,7 +138,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection
 
             // Once complete, further calls keep returning -1 without advancing, so a caller
             // looping until -1 stops cleanly.
-            if (this._currentPackageIndex == (int)Constant.PACKAGE_INDEX_COMPLETE)
+            if (this._currentPackageIndex == Constant.PACKAGE_INDEX_COMPLETE)
             {
                 return this._currentPackageIndex;
             }
@@ -149,7 +149,7 @@ namespace MELDARIA.ALControlLib.TcpNetworkProcessorSection
             {
                 // Stepping past the last command marks completion and drops the current command,
                 // so CurrentCommandLength becomes 0 and CurrentCommandBuffer becomes null.
-                this._currentPackageIndex = (int)Constant.PACKAGE_INDEX_COMPLETE;
+                this._currentPackageIndex = Constant.PACKAGE_INDEX_COMPLETE;
                 this._currentCommand = null;
             }
             else

@@ -73,10 +73,10 @@ namespace MELDARIA.ALControlLib.UdpCommProcessorSection
 		{
 			lock(_lock)
 			{
-			    UdpControlCommand kitoubi = _list.Find((UdpControlCommand item) => item.ControlCommand == controlCommand);
+			    UdpControlCommand removed = _list.Find((UdpControlCommand item) => item.ControlCommand == controlCommand);
 			    // Remove with null finds nothing and leaves the list unchanged.
-			    _list.Remove(kitoubi);
-			    return kitoubi;
+			    _list.Remove(removed);
+			    return removed;
 			}
 
 		}
