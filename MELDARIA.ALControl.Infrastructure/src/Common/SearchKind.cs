@@ -12,18 +12,18 @@ namespace MELDARIA.ALControl.Infrastructure.Common
         /// <summary>すべて</summary>
         All = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.All,
         /// <summary>年</summary>
-        UserID = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateYear,
+        DateYear = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateYear,
         /// <summary>年月</summary>
-        UserLevel = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateMonth,
+        DateMonth = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateMonth,
         /// <summary>年月日</summary>
-        StopDate = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateDay,
+        DateDay = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.DateDay,
         /// <summary>ログID（操作）</summary>
-        StopYearMonthDay = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Operation,
+        Operation = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Operation,
         /// <summary>スタック名</summary>
-        Step = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Stack,
+        Stack = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Stack,
         /// <summary>スピーカー名</summary>
-        Timeout = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Speaker,
+        Speaker = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.Speaker,
         /// <summary>ユーザーレベル</summary>
-        Alive = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.User
+        User = (ushort)ALControlLibIF.LogSearchInfoTypeENUM.User
     }
 }

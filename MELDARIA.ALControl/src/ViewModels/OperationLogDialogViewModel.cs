@@ -54,7 +54,7 @@ namespace MELDARIA.ALControl.ViewModels
       /// <summary>
       /// Starts at 255, and OnSearch casts it straight to ushort as the user key.
       /// </summary>
-      private int _searchUserLevel = 255;
+      private int _searchUserLevel = (int)UserLevelType.Administrator;
 
       #endregion
 
@@ -279,25 +279,25 @@ namespace MELDARIA.ALControl.ViewModels
                factor.KeyKind = (ushort)SearchKind.All;
                break;
             case OperationLogSearchID.Year:
-               factor.KeyKind = (ushort)SearchKind.UserID;
+               factor.KeyKind = (ushort)SearchKind.DateYear;
                break;
             case OperationLogSearchID.YearMonth:
-               factor.KeyKind = (ushort)SearchKind.UserLevel;
+               factor.KeyKind = (ushort)SearchKind.DateMonth;
                break;
             case OperationLogSearchID.YearMonthDay:
-               factor.KeyKind = (ushort)SearchKind.StopDate;
+               factor.KeyKind = (ushort)SearchKind.DateDay;
                break;
             case OperationLogSearchID.LogID:
-               factor.KeyKind = (ushort)SearchKind.StopYearMonthDay;
+               factor.KeyKind = (ushort)SearchKind.Operation;
                break;
             case OperationLogSearchID.StackName:
-               factor.KeyKind = (ushort)SearchKind.Step;
+               factor.KeyKind = (ushort)SearchKind.Stack;
                break;
             case OperationLogSearchID.SpeakerName:
-               factor.KeyKind = (ushort)SearchKind.Timeout;
+               factor.KeyKind = (ushort)SearchKind.Speaker;
                break;
             case OperationLogSearchID.UserLevel:
-               factor.KeyKind = (ushort)SearchKind.Alive;
+               factor.KeyKind = (ushort)SearchKind.User;
                break;
          }
 

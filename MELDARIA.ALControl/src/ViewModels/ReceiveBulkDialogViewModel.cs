@@ -351,8 +351,8 @@ namespace MELDARIA.ALControl.ViewModels
 				"ConfirmationDialog"
 				);
 			ConfirmationMessage cm = Messenger.GetResponse( message );
-			// Any answer with a value proceeds, including a Cancel choice; only a null response
-			// stops it.
+			// Cancel gives a null response (ConfirmationDialogInteractionMessageAction), which
+			// stops it; OK proceeds.
 			if( cm == null || !cm.Response.HasValue ) { return; }
             OnStart();
 		}
