@@ -91,10 +91,10 @@ namespace MELDARIA.ALControl.Infrastructure.Behaviors
             {
                 // システムメニューを非表示にし、ダイアログ風にする.
                 var hwnd = new WindowInteropHelper(window).Handle;
-                // -16 is the window style index, and the cleared bit 0x00080000 is the system menu
-                // flag, which removes the icon and close box from the title bar.
-                var dwWndStyle = NativeMethods.GetWindowLong(hwnd, -16);
-                NativeMethods.SetWindowLong(hwnd, -16, dwWndStyle & ~0x00080000u);
+                // Clearing the system menu flag from the window style removes the icon and close box
+                // from the title bar.
+                var dwWndStyle = NativeMethods.GetWindowLong(hwnd, (int)WindowLongIndex.Style);
+                NativeMethods.SetWindowLong(hwnd, (int)WindowLongIndex.Style, dwWndStyle & ~(uint)MELDARIA.CommonLib.Win32.WindowStyle.SysMenu);
             }
 
             // Unhooking means reloading the element does not apply the style twice.

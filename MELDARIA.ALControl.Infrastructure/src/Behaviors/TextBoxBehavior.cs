@@ -292,9 +292,9 @@ namespace MELDARIA.ALControl.Infrastructure.Behaviors
                         }
 
                         // 修飾キー
-                        bool isModified = ((ModifierKeys)Keyboard.Modifiers).HasFlag(ModifierKeys.Alt) ||
-                                          ((ModifierKeys)Keyboard.Modifiers).HasFlag(ModifierKeys.Control) ||
-                                          ((ModifierKeys)Keyboard.Modifiers).HasFlag(ModifierKeys.Shift);
+                        bool isModified = Keyboard.Modifiers.HasFlag(ModifierKeys.Alt) ||
+                                          Keyboard.Modifiers.HasFlag(ModifierKeys.Control) ||
+                                          Keyboard.Modifiers.HasFlag(ModifierKeys.Shift);
                         // Any Alt, Ctrl or Shift chord is blocked, including Ctrl+V; pasting is
                         // left to the context menu.
                         if (isModified)
@@ -475,11 +475,11 @@ namespace MELDARIA.ALControl.Infrastructure.Behaviors
                     {
                         // Rewrites to the canonical form, for example "007" becomes "7"; text that
                         // holds a decimal point is kept as typed so that decimals can be entered.
-                        var revised2 = current.ToString();
-                        if (revised2 != revised &&
+                        var canonical = current.ToString();
+                        if (canonical != revised &&
                             !revised.Contains(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator))
                         {
-                            revised = revised2;
+                            revised = canonical;
                             accepted = false;
                         }
                     }
@@ -589,8 +589,7 @@ namespace MELDARIA.ALControl.Infrastructure.Behaviors
             }
 
             // IsValid comes from an extension method, so what it rejects is decided there.
-            var result = num.Value.IsValid();
-            return result;
+            return num.Value.IsValid();
         }
         #endregion
     }

@@ -63,8 +63,7 @@ namespace MELDARIA.ALControl.Infrastructure.Commands
         public bool CanExecute(T parameter = default(T))
         {
             // Without a check delegate the command is always enabled.
-            var result = this._canExecute == null || this._canExecute(parameter);
-            return result;
+            return this._canExecute == null || this._canExecute(parameter);
         }
 
         /// <summary>

@@ -65,8 +65,7 @@ namespace MELDARIA.ALControl.Infrastructure.Common
             where TEventType : EventBase, new()
         {
             // A static mirror of ViewModelBase.GetEvent for code that has no view model.
-            TEventType eventAgregate = EventAggregator.GetEvent<TEventType>();
-            return eventAgregate;
+            return EventAggregator.GetEvent<TEventType>();
         }
     }
 }

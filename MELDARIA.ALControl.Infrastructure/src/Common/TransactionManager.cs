@@ -179,10 +179,10 @@ namespace MELDARIA.ALControl.Infrastructure.Common
                 }
 
                 // タイムアウトしたトランザクションを取得
-                var completedIds = (from item in _transactions.Select(item => item.Value)
-                                    where item.IsTimeout == true
-                                    select item).ToArray();
-                foreach (var item in completedIds)
+                var timedOutItems = (from item in _transactions.Select(item => item.Value)
+                                     where item.IsTimeout == true
+                                     select item).ToArray();
+                foreach (var item in timedOutItems)
                 {
                     _transactions.Remove(item.ID);
 
@@ -213,7 +213,7 @@ namespace MELDARIA.ALControl.Infrastructure.Common
                 }
             }
 
-            internal TransactionData(uint id, TransactionTypeENUM type, int timeoutCounter = 30)
+            internal TransactionData(uint id, TransactionTypeENUM type, int timeoutCounter = TIMEOUT_COUNT)
             {
                 this.ID = id;
                 this.Type = type;

@@ -158,12 +158,11 @@ namespace MELDARIA.ALControl.Infrastructure.Configuration
             {
                 // Hidden takes priority over the floating flag, so a hidden floating area reports
                 // Hidden.
-                ContentViewLayout state = IsContentViewVisible ?
-                                         IsContentViewFloating ?
-                                             ContentViewLayout.Floating :
-                                             ContentViewLayout.Docking :
-                                         ContentViewLayout.Hidden;
-                return state;
+                return IsContentViewVisible ?
+                       IsContentViewFloating ?
+                           ContentViewLayout.Floating :
+                           ContentViewLayout.Docking :
+                       ContentViewLayout.Hidden;
             }
         }
 

@@ -26,10 +26,10 @@ namespace MELDARIA.ALControl.Infrastructure.Converters
             }
 
             // Any non-null value that is not this enum throws InvalidCastException here.
-            var increaseType = (InputSelectedChannelType)value;
+            var channelType = (InputSelectedChannelType)value;
 
             String str;
-            switch (increaseType)
+            switch (channelType)
             {
                 case InputSelectedChannelType.Analog1:
                     str = UIResources.ViewInputSelectorRadioAnalog1;
@@ -78,8 +78,7 @@ namespace MELDARIA.ALControl.Infrastructure.Converters
                                   CultureInfo culture)
         {
             // Converting back is not supported: it returns null.
-            Object tmp = null;
-            return tmp;
+            return null;
         }
 
         #endregion IValueConverter メンバー

@@ -55,8 +55,7 @@ namespace MELDARIA.ALControl.Infrastructure.Converters
 
             // Uses the value's own ToString with the current culture, so 1.5 may show as "1,5" on
             // some machines.
-            String result = value.ToString();
-            return result;
+            return value.ToString();
         }
     }
 }

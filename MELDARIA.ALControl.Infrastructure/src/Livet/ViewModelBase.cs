@@ -90,8 +90,7 @@ namespace MELDARIA.ALControl.Infrastructure.Livet
             {
                 // Reads the default of IsInDesignMode registered on DependencyObject; inside a
                 // designer that default is true, at run time it is false.
-                Boolean isDesignMode = (Boolean)DesignerProperties.IsInDesignModeProperty.GetMetadata(typeof(DependencyObject)).DefaultValue;
-                return isDesignMode;
+                return (Boolean)DesignerProperties.IsInDesignModeProperty.GetMetadata(typeof(DependencyObject)).DefaultValue;
             }
         }
 
@@ -127,8 +126,7 @@ namespace MELDARIA.ALControl.Infrastructure.Livet
             {
                 // Called by WPF binding for each bound property name; a null or empty result means
                 // that property shows no error.
-                String error = this.GetPropertyError(columnName);
-                return error;
+                return this.GetPropertyError(columnName);
             }
         }
 
@@ -141,8 +139,7 @@ namespace MELDARIA.ALControl.Infrastructure.Livet
         {
             get
             {
-                String error = this.GetError();
-                return error;
+                return this.GetError();
             }
         }
 
@@ -157,8 +154,7 @@ namespace MELDARIA.ALControl.Infrastructure.Livet
             {
                 // True exactly when Error is null or empty, which is the opposite of what the name
                 // suggests; callers must read it that way.
-                Boolean hasError = String.IsNullOrEmpty(this.Error);
-                return hasError;
+                return String.IsNullOrEmpty(this.Error);
             }
         }
 
@@ -266,8 +262,7 @@ namespace MELDARIA.ALControl.Infrastructure.Livet
         {
             // Each event type is a single shared instance per aggregator, so publishers and
             // subscribers meet by type alone.
-            TEventType eventAgregate = Service.EventAggregator.GetEvent<TEventType>();
-            return eventAgregate;
+            return Service.EventAggregator.GetEvent<TEventType>();
         }
 
 

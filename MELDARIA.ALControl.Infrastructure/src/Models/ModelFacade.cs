@@ -445,16 +445,14 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// 既に登録されているスタック名かどうか判定
 		/// </summary>
 		public static bool IsExistStackName(string stackName){
-			bool ret = MainControlProcessor.GetInstance().Interface.IsExistStackName(stackName);
-			return ret;
+			return MainControlProcessor.GetInstance().Interface.IsExistStackName(stackName);
 		}
 
 		/// <summary>
 		/// 既に登録されているスタック名かどうか判定
 		/// </summary>
 		public static bool IsExistStackName(string stackName, UInt16 stackId) {
-			bool ret = MainControlProcessor.GetInstance().Interface.IsExistStackName(stackName, stackId);
-			return ret;
+			return MainControlProcessor.GetInstance().Interface.IsExistStackName(stackName, stackId);
 		}
 
 		/// <summary>
@@ -541,8 +539,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// セキュリティ設定編集開始処理
 		/// </summary>
 		public static SecurityEntity StartSecurityEdit() {
-			SecurityEntity entity = MainControlProcessor.GetInstance().Interface.StartSecurityEdit();
-			return entity;
+			return MainControlProcessor.GetInstance().Interface.StartSecurityEdit();
 		}
 
 		/// <summary>
@@ -685,8 +682,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 			// The flag is cleared before the engine creates the project, so a new project starts
 			// unedited even if creation fails and the previous project stays in memory.
 			ProjectEntity.IsEditedForProject = false;
-			bool ret = MainControlProcessor.GetInstance().Interface.CreateProject();
-			return ret;
+			return MainControlProcessor.GetInstance().Interface.CreateProject();
 		}
 
 		/// <summary>
@@ -695,24 +691,21 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// <param name="filePath">対象となるファイルのパス</param>
 		/// <returns>指定したファイルが普通の場合true。</returns>
 		public static bool BeginOpenProject(string filePath) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginOpenProject(filePath);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginOpenProject(filePath);
 		}
 
 		/// <summary>
 		/// プロジェクトをSaveする。
 		/// </summary>
 		public static bool BeginSaveProject() {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginSaveProject();
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginSaveProject();
 		}
 
 		/// <summary>
 		/// プロジェクトをSaveAsする。
 		/// </summary>
 		public static bool BeginSaveProjectAs(string filePath) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginSaveProjectAs(filePath);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginSaveProjectAs(filePath);
 		}
 
 		/// <summary>
@@ -720,38 +713,34 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// </summary>
 		/// <param name="password">対象となるアドミニストレータパスワード。</param>
 		public static bool LoginAdministrator(string password) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.ChangeUser(password);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.ChangeUser(password);
 		}
 
 		/// <summary>
 		/// Administratorでログアウトする。
 		/// </summary>
 		public static bool LogoutAdministrator() {
-			bool isOk = MainControlProcessor.GetInstance().Interface.LogoutAdministrator();
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.LogoutAdministrator();
 		}
 
 		/// <summary>
 		/// アンプと接続する処理
 		/// </summary>
 		public static bool BeginOpenConnection() {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginOpenConnection();
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginOpenConnection();
 		}
 
 		/// <summary>
 		/// FMP切断要求を行います
 		/// </summary>
 		public static bool BeginCloseConnection() {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginCloseConnection();
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginCloseConnection();
 		}
 
 		/// <summary>
 		/// BootPreset番号の設定を行う。
 		/// </summary>
-		public static bool SeupBootPresetNumber(int presetNumber) {
+		public static bool SetupBootPresetNumber(int presetNumber) {
 			// The number is passed through as an int here, and the project is marked edited
 			// regardless of the result.
 			bool isOk = MainControlProcessor.GetInstance().Interface.SetPowerOnPresetNumber(presetNumber);
@@ -780,8 +769,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		public static int CheckDuplicateName(params string[] names) {
 			// Per the contract above, 0 means no duplicate and any other value is a hash code, so
 			// callers must compare with 0 rather than treat the result as a count.
-			int ret = MainControlProcessor.GetInstance().Interface.CheckDuplicateName(names);
-			return ret;
+			return MainControlProcessor.GetInstance().Interface.CheckDuplicateName(names);
 		}
 
 		/// <summary>
@@ -795,8 +783,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// ip設定機能の接続対象スピーカユニット一覧の取得を開始する
 		/// </summary>
 		public static bool BeginGettingUnitIPList(IPAddress ipAddress) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginGettingUnitIPList(ipAddress);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginGettingUnitIPList(ipAddress);
 		}
 
 		/// <summary>
@@ -825,8 +812,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// </summary>
 		/// <returns>不正送信の場合 false</returns>
 		public static bool SendIpSetting() {
-			bool isOk = MainControlProcessor.GetInstance().Interface.SendIpSetting();
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.SendIpSetting();
 		}
 
 		/// <summary>
@@ -841,8 +827,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// </summary>
 		/// <param name="deviceId">対象スピーカのデバイスID</param>
 		public static bool BeginUpdateFirmware(UInt16 deviceId) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginUpdateFirmware(deviceId);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginUpdateFirmware(deviceId);
 		}
 
 		/// <summary>
@@ -850,8 +835,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// </summary>
 		/// <returns>送信を開始した場合true</returns>
 		public static bool BeginSendUnitIdSetting() {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginSendUnitIdSetting();
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginSendUnitIdSetting();
 		}
 
 
@@ -861,8 +845,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// <param name="ipAddress">対象ユニットのIP Address</param>
 		/// <param name="controlLed">要求処理</param>
 		public static bool BeginBlinkLed(IPAddress ipAddress, ControlLed controlLed = ControlLed.On) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginBlinkLed(ipAddress, controlLed);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginBlinkLed(ipAddress, controlLed);
 		}
 		/// <summary>
 		/// ユニットのLEDを点滅させる。
@@ -870,8 +853,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// <param name="speakerID">スピーカID</param>
 		/// <param name="controlLed">LED点灯／消灯の要求</param>
 		public static bool BeginBlinkLed(UInt16 speakerID, ALControlLibIF.ControlLed controlLed) {
-			bool isOK = MainControlProcessor.GetInstance().Interface.BeginBlinkLed(speakerID, controlLed);
-			return isOK;
+			return MainControlProcessor.GetInstance().Interface.BeginBlinkLed(speakerID, controlLed);
 		}
 
 		/// <summary>
@@ -887,8 +869,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// 指定したユニットを追加する
 		/// </summary>
 		public static bool BeginAddUnit(IPAddress ipAddress) {
-			bool isOk = MainControlProcessor.GetInstance().Interface.BeginAddUnit(ipAddress);
-			return isOk;
+			return MainControlProcessor.GetInstance().Interface.BeginAddUnit(ipAddress);
 		}
 
 		/// <summary>
@@ -920,8 +901,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// <param name="id">スタックID</param>
 		/// <returns>スタック名</returns>
 		public static string GetCloneStackName(ushort id) {
-			string stackName = MainControlProcessor.GetInstance().Interface.GetCloneStackName(id);
-			return stackName;
+			return MainControlProcessor.GetInstance().Interface.GetCloneStackName(id);
 		}
 
 		/// <summary>
@@ -1013,8 +993,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// </summary>
 		/// <returns>最小の newStack(XXX)</returns>
 		public static string GetNewStackName() {
-			string ret = MainControlProcessor.GetInstance().Interface.GetNewStackName();
-			return ret;
+			return MainControlProcessor.GetInstance().Interface.GetNewStackName();
 		}
 
 		/// <summary>
@@ -1063,8 +1042,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// <param name="stackLinkID">LinkID</param>
 		/// <returns>Stack情報</returns>
 		private static ReadOnlyObservableCollection<StackEntity> GetStackEntities(int stackLinkID = DEFAULT_STACK_LINK_ID) {
-			ReadOnlyObservableCollection<StackEntity> stackEntities = MainControlProcessor.GetInstance().Interface.GetStackEntities(stackLinkID);
-			return stackEntities;
+			return MainControlProcessor.GetInstance().Interface.GetStackEntities(stackLinkID);
 		}
 
 		/// <summary>

@@ -183,9 +183,8 @@ namespace MELDARIA.ALControl.Infrastructure.ViewModels
             get
             {
                 // A null, empty or blank caption hides the close link.
-                var visibility = string.IsNullOrWhiteSpace(CloseCaption) ?
-                                    Visibility.Collapsed : Visibility.Visible;
-                return (visibility);
+                return string.IsNullOrWhiteSpace(CloseCaption) ?
+                       Visibility.Collapsed : Visibility.Visible;
             }
         }
         #endregion

@@ -74,16 +74,16 @@ namespace MELDARIA.ALControl.Behaviors
         string GetDragFile(IDataObject data)
         {
             // Anything other than a file drop, such as text, leaves this null.
-            var ext = data.GetData(DataFormats.FileDrop) as string[];
+            var filePaths = data.GetData(DataFormats.FileDrop) as string[];
 
             // Exactly one existing file is accepted; several files, a folder path or a missing
             // file give null, and nothing is published.
-            bool canOpen = ext != null && ext.Length == 1 && File.Exists(ext[0]);
+            bool canOpen = filePaths != null && filePaths.Length == 1 && File.Exists(filePaths[0]);
             if (!canOpen)
             {
                 return null;
             }
-            return ext[0];
+            return filePaths[0];
         }
     }
 

@@ -79,7 +79,7 @@ namespace MELDARIA.ALControl.Behaviors
         wndtop = Forms.Screen.PrimaryScreen.WorkingArea.Top;
       }
 
-      var flag = false; // 取得したデータ値で異常があったかどうかの Flag
+      var isPlacementInvalid = false; // 取得したデータ値で異常があったかどうかの Flag
       var rect = new Drawing.Rectangle((int) wndleft, (int) wndtop, (int) wndwidth, (int) wndheight);
 
       // After Intersect, rect holds only the visible part and is empty if nothing overlaps.
@@ -89,15 +89,15 @@ namespace MELDARIA.ALControl.Behaviors
       // Less than one eighth visible counts as bad; e.g. 800x600 = 480000 needs at least 60000
       // visible pixels.
       if (intsz*8 < wndsz) // 画面からはみ出し過ぎの時
-        flag = true;
+        isPlacementInvalid = true;
       // A side under 30 or larger than the whole virtual screen is treated as corrupt data.
       if (wndwidth < 30 ||
           wndwidth > scrsz.Width ||
           wndheight < 30 ||
           wndheight > scrsz.Height) // 自ウィンドウのサイズが変だった時
-        flag = true;
+        isPlacementInvalid = true;
 
-      if (flag)
+      if (isPlacementInvalid)
       {
         // 設定値が異常値とみなされた場合は
         // メインモニタの最大化状態でウィンドウを表示する
@@ -120,9 +120,9 @@ namespace MELDARIA.ALControl.Behaviors
 
       // A saved state of 2 means maximized and 1 means minimized; any other value keeps the state
       // set above.
-      if (wndstate == 2)
+      if (wndstate == (int)WindowState.Maximized)
         AssociatedObject.WindowState = WindowState.Maximized;
-      else if (wndstate == 1)
+      else if (wndstate == (int)WindowState.Minimized)
         AssociatedObject.WindowState = WindowState.Minimized;
     }
 
@@ -190,8 +190,7 @@ namespace MELDARIA.ALControl.Behaviors
       {
         // The union box can include gaps between monitors, so a point inside it may still be off
         // every screen.
-        var result = new Drawing.Rectangle(minX, minY, maxX - minX, maxY - minY);
-        return result;
+        return new Drawing.Rectangle(minX, minY, maxX - minX, maxY - minY);
       }
     }
     #endregion

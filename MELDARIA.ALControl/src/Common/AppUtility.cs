@@ -20,12 +20,12 @@ namespace MELDARIA.ALControl.Common
 		{
 			// A null address yields four null strings, which the add-unit dialog treats as empty
 			// fields.
-			string[] ipAddressStrings = new string[4];
+			string[] ipAddressStrings = new string[AppConstant.IP_ADDRESS_FIELD_COUNT];
 			if(null != ipAddress)
 			{
 				// Assumes IPv4; an IPv6 address is truncated to its first four bytes.
 				byte[] ipAddressBytes = ipAddress.GetAddressBytes();
-				for(int i = 0;4 > i;++i)
+				for(int i = 0;AppConstant.IP_ADDRESS_FIELD_COUNT > i;++i)
 				{
 					ipAddressStrings[i] = ipAddressBytes[i].ToString();
 				}
@@ -42,13 +42,12 @@ namespace MELDARIA.ALControl.Common
 		{
 			// Each field must parse as 0 to 255 or byte.Parse throws; at least four strings are
 			// required.
-			byte[] ipAddressBytes = new byte[4];
-			for(int i = 0;4 > i;++i)
+			byte[] ipAddressBytes = new byte[AppConstant.IP_ADDRESS_FIELD_COUNT];
+			for(int i = 0;AppConstant.IP_ADDRESS_FIELD_COUNT > i;++i)
 			{
 				ipAddressBytes[i] = byte.Parse(ipAddressStrings[i]);
 			}
-			IPAddress ipAddress = new IPAddress(ipAddressBytes);
-			return ipAddress;
+			return new IPAddress(ipAddressBytes);
 		}
 
 		/// <summary>

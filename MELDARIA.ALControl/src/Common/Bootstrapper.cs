@@ -17,8 +17,7 @@ namespace MELDARIA.ALControl.Common
 		/// <returns>シェル</returns>
 		protected sealed override DependencyObject CreateShell()
 		{
-			Shell shell = Container.GetExportedValue<Shell>();
-			return shell;
+			return Container.GetExportedValue<Shell>();
 		}
 
 		/// <summary>
@@ -46,8 +45,8 @@ namespace MELDARIA.ALControl.Common
 
 			// Scans the working directory, not the executable's folder, so exports found depend on
 			// where the process was started from.
-			var dirtacalog = new System.ComponentModel.Composition.Hosting.DirectoryCatalog(".");
-			AggregateCatalog.Catalogs.Add(dirtacalog);
+			var directoryCatalog = new System.ComponentModel.Composition.Hosting.DirectoryCatalog(".");
+			AggregateCatalog.Catalogs.Add(directoryCatalog);
 		}
 
 		protected sealed override Microsoft.Practices.Prism.Regions.RegionAdapterMappings ConfigureRegionAdapterMappings()

@@ -25,24 +25,23 @@ namespace MELDARIA.ALControl.Converters
                 return Visibility.Collapsed;
             }
 
-            int valueKind;
+            int count;
             // The value goes through ToString, so both numbers and numeric strings are accepted;
             // anything unparsable collapses.
-            if (Int32.TryParse(value.ToString(), out valueKind) == false)
+            if (Int32.TryParse(value.ToString(), out count) == false)
             {
                 return Visibility.Collapsed;
             }
 
-            int paramKind;
-            if (Int32.TryParse(parameter.ToString(), out paramKind) == false)
+            int threshold;
+            if (Int32.TryParse(parameter.ToString(), out threshold) == false)
             {
                 return Visibility.Collapsed;
             }
 
             // The threshold is inclusive; for example, a count of 3 with parameter "3" is Visible,
             // and 2 with "3" is Collapsed.
-            Visibility visibility = valueKind >= paramKind ? Visibility.Visible : Visibility.Collapsed;
-            return visibility;
+            return count >= threshold ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>ターゲットの値の変換を試みます。</summary>

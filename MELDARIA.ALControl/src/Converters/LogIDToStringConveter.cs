@@ -44,13 +44,11 @@ namespace MELDARIA.ALControl.Converters
 
             // SingleOrDefault gives null when no entry has this id and throws if more than one
             // does.
-            string message =
+            return
                 InfraConstant.LogFilterIDs
                     .Where(pair => pair.Key == (int)logID)
                     .Select(pair => pair.Value)
                     .SingleOrDefault();
-
-            return message;
         }
 
         /// <summary>

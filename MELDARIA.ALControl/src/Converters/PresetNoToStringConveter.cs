@@ -15,8 +15,8 @@ namespace MELDARIA.ALControl.Converters
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			var result = value as int?;
-			if(!result.HasValue)
+			var presetNumber = value as int?;
+			if(!presetNumber.HasValue)
 			{
 				return string.Empty;
 			}
@@ -27,7 +27,7 @@ namespace MELDARIA.ALControl.Converters
 			{
 				// Single throws on both a missing and a duplicated key; either case shows an empty
 				// string.
-				returnValue = InfraConstant.PresetNames.Single(x => x.Key == result.Value).Value;
+				returnValue = InfraConstant.PresetNames.Single(x => x.Key == presetNumber.Value).Value;
 			}
 			catch
 			{

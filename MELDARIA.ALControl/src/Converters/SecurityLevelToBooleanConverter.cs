@@ -21,8 +21,7 @@ namespace MELDARIA.ALControl.Converters
                 return DependencyProperty.UnsetValue;
 
             var security = (SecurityLevel)value;
-            var isAllowed = ProtectInfo.IsSecurityChangeAllowed(security);
-            return isAllowed;
+            return ProtectInfo.IsSecurityChangeAllowed(security);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

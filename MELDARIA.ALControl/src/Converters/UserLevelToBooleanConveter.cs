@@ -34,8 +34,7 @@ namespace MELDARIA.ALControl.Converters
             // The compare goes through SecurityLevel, so the bound value must be a boxed
             // SecurityLevel; a UserLevelType with the same number still compares unequal and gives
             // true.
-            bool result = !value.Equals((SecurityLevel)(short)UserLevelType.UnAuthorized);
-            return result;
+            return !value.Equals((SecurityLevel)(short)UserLevelType.UnAuthorized);
         }
 
         /// <summary>
@@ -50,8 +49,7 @@ namespace MELDARIA.ALControl.Converters
         {
             // A non-bool value throws here; true becomes Authorized and false becomes
             // UnAuthorized, so any other level is lost on the way back.
-            SecurityLevel level = (bool)value ? (SecurityLevel)(short)UserLevelType.Authorized : (SecurityLevel)(short)UserLevelType.UnAuthorized;
-            return level;
+            return (bool)value ? (SecurityLevel)(short)UserLevelType.Authorized : (SecurityLevel)(short)UserLevelType.UnAuthorized;
         }
     }
 }

@@ -31,9 +31,7 @@ namespace MELDARIA.ALControl.Converters
                            where pair.Key == (int)userLevel
                            select pair.Value;
          // An unknown level gives null; a key listed twice makes SingleOrDefault throw.
-         string caption = captionPair.SingleOrDefault();
-
-         return caption;
+         return captionPair.SingleOrDefault();
       }
 
       public object ConvertBack(object value, Type targetType,

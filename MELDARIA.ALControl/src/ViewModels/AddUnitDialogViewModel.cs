@@ -173,8 +173,8 @@ namespace MELDARIA.ALControl.ViewModels
 			this.Result = ResultKind.Cancel;
 			// A new array replaces the old one, so strings derived from an earlier IpAddress are
 			// dropped.
-			_ipAddressStrings = new string[4];
-			for(int i = 0;4 > i;++i)
+			_ipAddressStrings = new string[AppConstant.IP_ADDRESS_FIELD_COUNT];
+			for(int i = 0;AppConstant.IP_ADDRESS_FIELD_COUNT > i;++i)
 			{
 				_ipAddressStrings[i] = null;
 			}

@@ -22,7 +22,7 @@ namespace MELDARIA.ALControl.ViewModels
 		/// <summary>
 		/// スピーカチェックのトランザクション種別
 		/// </summary>
-		private const uint SpeakerCheckTransactionType = 7u;
+		private const uint SpeakerCheckTransactionType = (uint)MELDARIA.ALControlLib.Interface.ALControlLibIF.TransactionTypeENUM.CheckSpeaker;
 
 		private bool _isConfigureEnabled;
 		private bool _isSkipConfiguringEnabled;

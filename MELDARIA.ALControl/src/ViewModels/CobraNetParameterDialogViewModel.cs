@@ -117,12 +117,11 @@ namespace MELDARIA.ALControl.ViewModels
 
                 // Each priority must pass both Required and Range(0, 128); one blank or
                 // out-of-range field disables OK.
-                bool isValid =
+                return
                     this.IsValid( () => Priority1 ) &&
                     this.IsValid( () => Priority2 ) &&
                     this.IsValid( () => Priority3 ) &&
                     this.IsValid( () => Priority4 );
-                return isValid;
             }
         }
 

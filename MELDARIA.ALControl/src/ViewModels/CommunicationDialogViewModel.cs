@@ -302,12 +302,12 @@ namespace MELDARIA.ALControl.ViewModels
             var transaction = Infrastructure.Common.TransactionManager.Instance.TransactionList;
             // While any of these long transactions is pending, the direction must not change under
             // it.
-            bool isEnable =
+            bool isLongTransactionPending =
                 transaction.Contains(TransactionTypeENUM.Synchronization) ||
                 transaction.Contains(TransactionTypeENUM.BulkUploading) ||
                 transaction.Contains(TransactionTypeENUM.BulkDownloading);
 
-            IsDirectionSelectionEnabled = !isEnable;
+            IsDirectionSelectionEnabled = !isLongTransactionPending;
         }
 
         /// <summary>

@@ -181,8 +181,7 @@ namespace MELDARIA.ALControl.ViewModels
             get { 
                 // False both when the collection is null and when it is empty, so bindings get a
                 // clear no-data state instead of a null to handle.
-                bool isExist = (ImpedimentEntities != null && ImpedimentEntities.Count > 0);
-                return isExist;
+                return (ImpedimentEntities != null && ImpedimentEntities.Count > 0);
             }
         }
 
@@ -415,8 +414,7 @@ namespace MELDARIA.ALControl.ViewModels
             {
                 // The format string from MessageResources gets the displayed-log text put into its
                 // placeholder, so both resources must agree on the argument count.
-                string message = String.Format(MessageResources.InfoConfirmRemove, UIResources.TextDisplayedLog);
-                return message;
+                return String.Format(MessageResources.InfoConfirmRemove, UIResources.TextDisplayedLog);
             }
         }
 
@@ -494,28 +492,28 @@ namespace MELDARIA.ALControl.ViewModels
             switch (searchId)
             {
                 case ImpedimentLogSearchID.All: 
-                    searchFactor.KeyKind = 8;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.All;
                     break;
                 case ImpedimentLogSearchID.SpeakerName:
-                    searchFactor.KeyKind = 7;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Speaker;
                     break;
                 case ImpedimentLogSearchID.StackName:
-                    searchFactor.KeyKind = 6;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Stack;
                     break;
                 case ImpedimentLogSearchID.ImpedimentID:
-                    searchFactor.KeyKind = 4;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Impediment;
                     break;
                 case ImpedimentLogSearchID.Mode:
-                    searchFactor.KeyKind = 5;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.Mode;
                     break;
                 case ImpedimentLogSearchID.Year:
-                    searchFactor.KeyKind = 1;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.DateYear;
                     break;
                 case ImpedimentLogSearchID.YearMonth:
-                    searchFactor.KeyKind = 2;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.DateMonth;
                     break;
                 case ImpedimentLogSearchID.YearMonthDay:
-                    searchFactor.KeyKind = 3;
+                    searchFactor.KeyKind = (ushort)ALControlLibIF.ImpLogSearchInfoTypeENUM.DateDay;
                     break;
             }
 
@@ -704,10 +702,10 @@ namespace MELDARIA.ALControl.ViewModels
         /// <summary>
         /// 	ログ表示対象データ変更修正を呼ばれる。
         /// <param name="sender">送信オブジェクト</param>
-        /// <param name="y">コレクション変更修正イベント引数</param>
+        /// <param name="e">コレクション変更修正イベント引数</param>
         /// </summary>
         //--------------------------------------------------------------------------
-        void ProjectEntity_ImpedimentLogChanged(object sender, NotifyCollectionChangedEventArgs y)
+        void ProjectEntity_ImpedimentLogChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Only the existence flag is refreshed here; the list binding already follows the
             // observable collection itself.

@@ -8,8 +8,6 @@ using MELDARIA.ALControlLib.Entities;
 
 namespace MELDARIA.ALControl.ViewModels
 {
-	using IMOUT = ImpedimentFilterID;
-
 	/// <summary>
 	/// エラーログ絞り込み設定ダイアログのビューモデルを表現します。
 	/// </summary>
@@ -24,12 +22,12 @@ namespace MELDARIA.ALControl.ViewModels
 			/// <summary>
 			/// フィルター識別子を取得します。
 			/// </summary>
-			public IMOUT FilterID { get; private set; }
+			public ImpedimentFilterID FilterID { get; private set; }
 
 			/// <summary>
 			/// 表示順の添字に当たる<see cref="InfraConstant.ImpedimentFilterIDs"/>のラベルで初期化します。
 			/// </summary>
-			public LogSettingInfo(IMOUT filterID, int index, Boolean isChecked)
+			public LogSettingInfo(ImpedimentFilterID filterID, int index, Boolean isChecked)
 				: base(InfraConstant.ImpedimentFilterIDs[index].Value, isChecked)
 			{
 				this.FilterID = filterID;
@@ -95,13 +93,13 @@ namespace MELDARIA.ALControl.ViewModels
 
 				// Index is taken after null entities are dropped, so it counts only non-null
 				// entries.
-				var infos3 = this._entities
+				var indexedEntities = this._entities
 					.Where(entity => !(entity == null))
 					.Select((Value, Index) => new { Value, Index });
 
-				foreach (var infos2 in infos3)
+				foreach (var indexedEntity in indexedEntities)
 				{
-					settings.Add(new LogSettingInfo(infos2.Value.FilterID, infos2.Index, infos2.Value.IsOutput));
+					settings.Add(new LogSettingInfo(indexedEntity.Value.FilterID, indexedEntity.Index, indexedEntity.Value.IsOutput));
 				}
 			}
 		}

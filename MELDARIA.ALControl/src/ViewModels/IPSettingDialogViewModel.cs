@@ -469,9 +469,9 @@ namespace MELDARIA.ALControl.ViewModels
         public void Reset(ulong macAddress, IPAddress ipAddress,
             IPAddress subnetMask, IPAddress gateway)
         {
-            _ipAddressStrings = new string[4];
-            _subnetMaskStrings = new string[4];
-            _gatewayStrings = new string[4];
+            _ipAddressStrings = new string[AppConstant.IP_ADDRESS_FIELD_COUNT];
+            _subnetMaskStrings = new string[AppConstant.IP_ADDRESS_FIELD_COUNT];
+            _gatewayStrings = new string[AppConstant.IP_ADDRESS_FIELD_COUNT];
             MacAddress = macAddress;
             IpAddress = ipAddress;
             SubnetMask = subnetMask;

@@ -50,9 +50,8 @@ namespace MELDARIA.ALControl.ViewModels
                 {
                     // For non-maintenance users, only levels strictly below High are
                     // offered.
-                    var temp = new ReadOnlyCollection<ProtectInfo>
+                    return new ReadOnlyCollection<ProtectInfo>
                         (InfraConstant.Protects.Where(item => item.Security < SecurityLevel.High).ToArray());
-                    return temp;
                 }
             }
         }
@@ -152,8 +151,7 @@ namespace MELDARIA.ALControl.ViewModels
         {
             get
             {
-                bool result = ModelFacade.CurrentUserLevel == UserLevelType.Administrator;
-                return result;
+                return ModelFacade.CurrentUserLevel == UserLevelType.Administrator;
             }
         }
         /// <summary>
@@ -213,8 +211,7 @@ namespace MELDARIA.ALControl.ViewModels
                 bool isInputValidated2 = this.IsValid(() => ConfirmPassword);
 
                 // 入力ﾁｪｯｸをしたらﾊﾟｽﾜｰﾄﾞが一致しているかﾁｪｯｸ。
-                bool isEnabled = isInputValidated && isInputValidated2 && Password == ConfirmPassword;
-                return isEnabled;
+                return isInputValidated && isInputValidated2 && Password == ConfirmPassword;
             }
         }
 
@@ -226,9 +223,7 @@ namespace MELDARIA.ALControl.ViewModels
             get
             {
                 // Pink marks the fields as invalid or mismatched until OK becomes possible.
-                Brush brush = IsOkEnabled ? Brushes.Transparent : Brushes.Pink;
-
-                return brush;
+                return IsOkEnabled ? Brushes.Transparent : Brushes.Pink;
             }
         }
 
@@ -362,12 +357,10 @@ namespace MELDARIA.ALControl.ViewModels
                 // If no speaker matches, SingleOrDefault returns null and the following access
                 // throws. The catch turns that case, and duplicate names, into null. Stack and
                 // speaker name filters are excluded from the list.
-                var result = SecurityEntity.SpeakerLevel
+                return SecurityEntity.SpeakerLevel
                     .SingleOrDefault(item => item != null && item.Name == speakerName)
                     .SpeakerFilterLevel
                     .Where(filter => filter.Category != SecurityCategory.Unknown);
-
-                return result;
             }
             catch
             {

@@ -51,7 +51,7 @@ namespace MELDARIA.ALControl.ViewModels
 			EditPresetNameCommand = new ViewModelCommand(() => Transition(new EditPresetNameDialogViewModel(), AppConstant.MESSAGE_KEY_TRANSITION_EDIT_PRESET_NAME_DIALOG));
 			LoadPresetCommand = new ListenerCommand<int>(no => ModelFacade.LoadPreset(no));
 			StorePresetCommand = new ListenerCommand<int>(OnStorePreset);
-			BootPresetCommand = new ListenerCommand<int>(no => ModelFacade.SeupBootPresetNumber(no));
+			BootPresetCommand = new ListenerCommand<int>(no => ModelFacade.SetupBootPresetNumber(no));
 			// Connect and bulk receive start from offline, disconnect and bulk send need the units online.
 			ConnectCommand = new ViewModelCommand(OnConnect, () => ModelFacade.IsOffline && !_isConnecting);
 			DisconnectCommand = new ViewModelCommand(OnDisconnect, () => ModelFacade.IsOnline);
@@ -506,7 +506,7 @@ namespace MELDARIA.ALControl.ViewModels
 
 		private static ReadOnlyCollection<PresetMenuItem> CreatePresetMenuItems(ListenerCommand<int> command, bool withLast)
 		{
-			var items = Enumerable.Range(1, 32)
+			var items = Enumerable.Range(1, PresetEntity.MAX_PRESET)
 				.Select(no => new PresetMenuItem(no, UIResources.ResourceManager.GetString(string.Format("MenuMemory{0:00}", no), UIResources.Culture), command))
 				.ToList();
 			if (withLast)

@@ -49,8 +49,7 @@ namespace MELDARIA.ALControl.ViewModels
       {
         // The password is valid when it is present and 4 to 16 characters long, per the attributes
         // on Password.
-        var result = ((IValidationInfo) this).IsValid(() => Password);
-        return result;
+        return ((IValidationInfo) this).IsValid(() => Password);
       }
     }
 
@@ -62,8 +61,7 @@ namespace MELDARIA.ALControl.ViewModels
       get
       {
         // An invalid password turns the text box pink, matching the disabled OK button.
-        var result = IsOkEnabled ? Brushes.Transparent : Brushes.Pink;
-        return result;
+        return IsOkEnabled ? Brushes.Transparent : Brushes.Pink;
       }
     }
     #endregion

@@ -304,12 +304,12 @@ namespace MELDARIA.ALControl.ViewModels
             // スタックを新規追加
             ModelFacade.AddNewStack(StackName, speakerNames);
 
-            var stack = ModelFacade.StackEntities;
-            if (stack != null)
+            var stacks = ModelFacade.StackEntities;
+            if (stacks != null)
             {
                 // The new stack is located by name. SingleOrDefault throws if two stacks share
                 // this name.
-                StackEntity newStack = stack.SingleOrDefault(item => item != null && item.Name == StackName);
+                StackEntity newStack = stacks.SingleOrDefault(item => item != null && item.Name == StackName);
                 if (newStack != null)
                 {
                     // The event is published before the stack is selected, so subscribers can
@@ -353,9 +353,7 @@ namespace MELDARIA.ALControl.ViewModels
         private string[] GetSpeakerNames()
         {
             // スピーカー名の配列を作成
-            string[] speakerNames = new string[] { MainName, Sub1Name, Sub2Name, Sub3Name }.Take(SpeakerCount).ToArray();
-
-            return speakerNames;
+            return new string[] { MainName, Sub1Name, Sub2Name, Sub3Name }.Take(SpeakerCount).ToArray();
         }
     }
 }

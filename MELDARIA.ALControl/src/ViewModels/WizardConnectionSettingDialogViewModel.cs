@@ -958,7 +958,7 @@ namespace MELDARIA.ALControl.ViewModels
             {
                 // A unit whose update failed shows a connection error instead of the generic
                 // firmware message.
-                if (ModelFacade.ProjectEntity.BadFirmwares.Any(BadFirmwares => BadFirmwares.Status == MachineEntity.StatusKind.CommError))
+                if (ModelFacade.ProjectEntity.BadFirmwares.Any(unit => unit.Status == MachineEntity.StatusKind.CommError))
                     MessageOfFirmware = MessageResources.InfoConnectionError;
                 else
                     MessageOfFirmware = MessageResources.InfoHaveFwProblem;
