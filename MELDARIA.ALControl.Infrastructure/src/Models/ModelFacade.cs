@@ -193,7 +193,7 @@ namespace MELDARIA.ALControl.Infrastructure.Models {
 		/// </summary>
 		public static CobraNetBitLengthKind CobraNetBitLength {
 			get {
-				return MainControlProcessor.GetInstance().Interface.GetCobarNetBitLength();
+				return MainControlProcessor.GetInstance().Interface.GetCobraNetBitLength();
 			}
 			set {
 				MainControlProcessor.GetInstance().Interface.SetCobraNetBitLength(value);

@@ -251,7 +251,7 @@ namespace MELDARIA.ALControlLib.Entities
 		{
 			get
 			{
-				return MainControlProcessor.GetInstance().Interface.GetCobarNetBitLength();
+				return MainControlProcessor.GetInstance().Interface.GetCobraNetBitLength();
 			}
 		}
 

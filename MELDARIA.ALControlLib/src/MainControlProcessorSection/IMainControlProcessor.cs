@@ -520,7 +520,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
 		/// The name is spelled Cobar here while the setter says Cobra; callers must use each
 		/// spelling as it stands.
 		/// </summary>
-		CobraNetBitLengthKind GetCobarNetBitLength();
+		CobraNetBitLengthKind GetCobraNetBitLength();
 
 		void SetCobraNetBitLength(CobraNetBitLengthKind bitLength);
 

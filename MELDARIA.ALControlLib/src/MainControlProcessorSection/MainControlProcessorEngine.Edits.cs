@@ -140,7 +140,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
         /// <summary>
         /// Resolution holds the bit length as a raw byte.
         /// </summary>
-        public CobraNetBitLengthKind GetCobarNetBitLength()
+        public CobraNetBitLengthKind GetCobraNetBitLength()
         {
             var parameter = GetCurrentProjectParameter();
             return
