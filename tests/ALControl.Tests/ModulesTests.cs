@@ -84,11 +84,13 @@ namespace ALControl.Tests
             object rename = CreateTreeDialog("EditStackNameDialogViewModel", right);
             Set(rename, "Name", "Right");
             Assert.True((bool)Get(rename, "IsOkEnabled"));
+            Assert.False((bool)Get(rename, "HasError"));
             Set(rename, "Name", "Left");
             Assert.False((bool)Get(rename, "IsOkEnabled"));
             Assert.Equal(MessageResources.ErrorStackNameDuplicated, ((System.ComponentModel.IDataErrorInfo)rename)["Name"]);
             Set(rename, "Name", "");
             Assert.False((bool)Get(rename, "IsOkEnabled"));
+            Assert.True((bool)Get(rename, "HasError"));
 
             // Cloning (no stack id yet): every existing name is taken.
             object clone = CreateTreeDialog("EditStackNameDialogViewModel", (ushort)0);

@@ -152,9 +152,7 @@ namespace MELDARIA.ALControl.Infrastructure.Livet
         {
             get
             {
-                // True exactly when Error is null or empty, which is the opposite of what the name
-                // suggests; callers must read it that way.
-                return String.IsNullOrEmpty(this.Error);
+                return !String.IsNullOrEmpty(this.Error);
             }
         }
 
