@@ -479,12 +479,10 @@ namespace MELDARIA.EQCtrl
                 // setters write into the slot picked by TypeValue. Assigning them first would copy
                 // the new type's values over the old type's slot.
                 m_type = value;
-                // With no subscriber, the stored range and step for the new type are not loaded.
-                // Vert and StepY keep the previous type's values.
+                this.Vert = m_aryVert[TypeValue];
+                this.StepY = m_aryStepY[TypeValue];
                 if (this.m_propertyChangedEventHandler != null)
                 {
-                    this.Vert = m_aryVert[TypeValue];
-                    this.StepY = m_aryStepY[TypeValue];
                     m_propertyChangedEventHandler(this, new PropertyChangedEventArgs("GraphType"));
                 }
             }

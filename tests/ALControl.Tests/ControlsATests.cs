@@ -20,5 +20,18 @@ namespace ALControl.Tests
             Assert.Equal(new Range(-18.0, -15.0), gmm.Vert);
             Assert.False(gmm.FuncYRange(YRangeCommand.DEC_TOP));
         }
+
+        [Fact]
+        public void Switching_the_graph_type_takes_that_types_range_and_step()
+        {
+            var gmm = new GraphMinMax();
+
+            gmm.GraphType = GraphTypeMode.Phase;
+
+            Assert.Equal(new Range(-180.0, 180.0), gmm.Vert);
+            Assert.Equal(30.0, gmm.StepY);
+            gmm.GraphType = GraphTypeMode.Amplitude;
+            Assert.Equal(new Range(-18.0, 18.0), gmm.Vert);
+        }
     }
 }
