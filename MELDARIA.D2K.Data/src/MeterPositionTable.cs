@@ -17,8 +17,8 @@ namespace MELDARIA.D2K.Data
 
         /// <summary>
         /// Values at or below the first entry give 0 and values at or above the last give 80.
-        /// Otherwise only exact matches count, and the lowest index wins: 28 gives 33, 38 gives 39,
-        /// 1 gives 1, and 27 gives 0.
+        /// An exact match gives its lowest index: 28 gives 33, 38 gives 39 and 1 gives 1. A value
+        /// between two entries gives the lower gain, so 27 gives 32.
         /// </summary>
         public static short ToGain(int nPos)
         {
@@ -29,6 +29,7 @@ namespace MELDARIA.D2K.Data
             for (int i = 0; i < TABLE_SIZE; i++)
             {
                 if (m_gain_to_position[i] == nTemp) { return Convert.ToInt16(i); }
+                if (m_gain_to_position[i] > nTemp) { return Convert.ToInt16(i - 1); }
             }
 
             return 0;

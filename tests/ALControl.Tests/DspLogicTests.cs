@@ -80,6 +80,8 @@ namespace ALControl.Tests
             Assert.Equal(4095, FaderPositionTable.ToPos(100));
             Assert.Equal(-700, FaderPositionTable.ToRealGain(-2048));
             Assert.Equal(-1, FaderPositionTable.ToGain(FaderPositionTable.ToPos(0) - 1));
+            // The meter table too: 27 lies between the positions of gains 32 (26) and 33 (28).
+            Assert.Equal(32, MeterPositionTable.ToGain(27));
         }
 
         [Fact]
