@@ -2397,8 +2397,7 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
                 }
             }
 
-            // The lock is taken because the timer and the disconnect path call this method without
-            // holding it.
+            // The lock is taken because the disconnect path calls this method without holding it.
             lock (_lockControlComplete)
             {
                 if (isError)
@@ -2958,8 +2957,8 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
         {
             List<SpeakerControlInformation> updFwList;
 
-            // The list is copied under the lock. The steps are then run outside it, so replies are
-            // not held up while requests go out.
+            // The steps run under the same lock as the replies, so a tick and a reply never move
+            // one update at the same time.
             lock (_lockControlComplete)
             {
                 //ファームウェア更新シーケンスの取得
@@ -2981,39 +2980,39 @@ namespace MELDARIA.ALControlLib.SpeakerControlProcessorSection
 
                 //前処理開始をオン
                 _timerProcessing = true;
-            }//lock
 
-            foreach (SpeakerControlInformation sci in updFwList)
-            {
-                //更新処理
-                if (sci.TimeoutCounter == 0)
+                foreach (SpeakerControlInformation sci in updFwList)
                 {
-                    //タイムアウト中である場合
-
-                    this.UpdateFwSequence(1, sci, 0, null);
-                    continue;
-                }
-                else
-                {
-                    //ステータスによって間隔経過後の処理を行うかを判定する
-                    switch ((ControlStatus)sci.ControlStatus)
+                    //更新処理
+                    if (sci.TimeoutCounter == 0)
                     {
-                        case ControlStatus.UPDATE_FW_CHECK_BINARY_INTERVAL:             //ファイルチェック 間隔経過後の処理
-                            break;
-                        case ControlStatus.UPDATE_FW_CHECK_FLUSH_INTERVAL:              //アップデート完了通知 間隔経過後の処理
-                            break;
-                        case ControlStatus.UPDATE_FW_CONNECT_INTERVAL:                  //再接続時の処理
-                            break;
-                        default:
-                            //リトライ中以外の間はUpdateFwSequenceに来ない
-                            continue;
-                    }
+                        //タイムアウト中である場合
 
-                    //UpdateFwSequenceを呼び出して再度ステータスから進める
-                    UpdateFwSequence(0, sci, 0, null);
-                    continue;
-                }
-            }//foreach
+                        this.UpdateFwSequence(1, sci, 0, null);
+                        continue;
+                    }
+                    else
+                    {
+                        //ステータスによって間隔経過後の処理を行うかを判定する
+                        switch ((ControlStatus)sci.ControlStatus)
+                        {
+                            case ControlStatus.UPDATE_FW_CHECK_BINARY_INTERVAL:             //ファイルチェック 間隔経過後の処理
+                                break;
+                            case ControlStatus.UPDATE_FW_CHECK_FLUSH_INTERVAL:              //アップデート完了通知 間隔経過後の処理
+                                break;
+                            case ControlStatus.UPDATE_FW_CONNECT_INTERVAL:                  //再接続時の処理
+                                break;
+                            default:
+                                //リトライ中以外の間はUpdateFwSequenceに来ない
+                                continue;
+                        }
+
+                        //UpdateFwSequenceを呼び出して再度ステータスから進める
+                        UpdateFwSequence(0, sci, 0, null);
+                        continue;
+                    }
+                }//foreach
+            }//lock
 
             lock (_lockControlComplete)
             {
