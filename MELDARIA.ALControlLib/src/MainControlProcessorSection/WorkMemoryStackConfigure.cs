@@ -93,7 +93,7 @@ namespace MELDARIA.ALControlLib.MainControlProcessorSection
                 else
                 {
                     if (!spkDestInfo.CopyCurrentBeamSteeringParameter(spkSrcInfo, true))
-                        new ApplicationException();
+                        throw new ApplicationException();
                 }
             }
         }
