@@ -199,9 +199,8 @@ namespace MELDARIA.ALControl.Infrastructure.ViewModels
         #region Public Method
         protected override void OnUnloaded()
         {
-            // Dropping the delegates releases subscribers; after this CloseRequest would throw on
-            // the null delegate.
-            this.m_CloseRequested = null;
+            // Dropping the delegates releases subscribers; the no-op delegate stays for CloseRequest.
+            this.m_CloseRequested = () => { };
             base.OnUnloaded();
         }
         #endregion
